@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AdvanceTemplateViewCell : ViewCell
+    {
+        /// <summary>
+        /// InitializeComponent loads the XAML layout; without it the cell renders empty.
+        /// </summary>
+        public AdvanceTemplateViewCell()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartItemType;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ExpenseCellTemplate : StackLayout
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Prism.Navigation;
+using ValdaDor.Mobile.Platform.Base.View;
+using ValdaDor.Mobile.Platform.ViewModels.Auth;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Views.Auth
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginPage : ValdaDorPageBase<LoginViewModel>
+    {
+    }
+}

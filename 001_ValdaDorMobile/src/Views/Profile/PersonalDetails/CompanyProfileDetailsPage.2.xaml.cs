@@ -1,0 +1,14 @@
+using Prism.Navigation;
+using ValdaDor.Mobile.Platform.Base.View;
+using ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails;
+using ValdaDor.Mobile.Platform.ViewModels.Profile.ProfileType;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CompanyProfileDetailsPage : ValdaDorPageBase<CompanyProfileDetailsViewModel>
+    {
+    }
+}

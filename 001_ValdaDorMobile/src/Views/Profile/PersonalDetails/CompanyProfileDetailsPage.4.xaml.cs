@@ -1,0 +1,12 @@
+using ValdaDor.Mobile.Platform.Base.View;
+using ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CompanyProfileDetailsPage : ValdaDorPageBase<CompanyProfileDetailsViewModel>
+    {
+        
+    }
+}

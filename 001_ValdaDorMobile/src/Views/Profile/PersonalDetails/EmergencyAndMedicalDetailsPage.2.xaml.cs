@@ -1,0 +1,16 @@
+using ValdaDor.Mobile.Platform.Base.View;
+using ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails;
+using Xamarin.Forms.Xaml;
+
+namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EmergencyAndMedicalDetailsPage : ValdaDorPageBase<EmergencyAndMedicalDetailsViewModel>
+    {
+        public EmergencyAndMedicalDetailsPage()
+        {
+            // Builds the controls declared in the XAML; named elements stay null until this runs.
+            InitializeComponent();
+        }
+    }
+}

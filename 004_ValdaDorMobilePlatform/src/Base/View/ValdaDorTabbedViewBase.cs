@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+
+namespace ValdaDor.Mobile.Platform.Base.View
+{
+    /// <summary>
+    /// Non-generic root of ValdaDorTabbedViewBase&lt;TViewModel&gt;; XAML can reference it without
+    /// type arguments.
+    /// </summary>
+    public class ValdaDorTabbedViewBase : TabbedPage
+    {
+        public ValdaDorTabbedViewBase()
+        {
+
+        }
+     
+    }
+}

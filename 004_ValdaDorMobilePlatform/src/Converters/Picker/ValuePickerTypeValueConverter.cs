@@ -1,0 +1,32 @@
+using System;
+using System.Globalization;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker;
+using Xamarin.Forms;
+
+namespace ValdaDor.Mobile.Platform.Converters.Picker
+{
+    /// <summary>
+    /// True only for SearchWithDetails and BottomSheetWithSearch. Plain Search, other modes and
+    /// non-mode input give false.
+    /// </summary>
+    public class ValuePickerTypeValueConverter : IValueConverter
+    {
+        /// <inheritdoc />
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is PickerSearchType pickerSearchType)
+            {
+                if (pickerSearchType == PickerSearchType.SearchWithDetails) return true;
+                if (pickerSearchType == PickerSearchType.BottomSheetWithSearch) return true;
+            }
+
+            return false;
+        }
+
+        /// <inheritdoc />
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using Prism.Mvvm;
+
+namespace ValdaDor.Mobile.Platform.Models.DataModels.Travel.Cart.Air
+{
+    /// <summary>
+    /// Allowance figures are whole numbers, all zero by default, and this class fixes no unit for
+    /// the weights. A zero value cannot be told apart from an allowance that was never filled in.
+    /// </summary>
+    public class Bag : BindableBase
+    {
+
+        #region Private Members
+
+        private int _checkedInCount = 0;
+        private int _checkedInWeight = 0;
+        private int _handBaggageCount = 0;
+        private int _handBaggageWeight = 0;
+        private int _sportingEquipmentCount = 0;
+        private int _sportingEquipmentWeight = 0;
+
+        #endregion
+
+        #region Public Accessors
+
+        public int CheckedInCount
+        {
+            get => _checkedInCount;
+            set => SetProperty(ref _checkedInCount, value);
+        }
+        public int CheckedInWeight
+        {
+            get => _checkedInWeight;
+            set => SetProperty(ref _checkedInWeight, value);
+        }
+        public int HandBaggageCount
+        {
+            get => _handBaggageCount;
+            set => SetProperty(ref _handBaggageCount, value);
+        }
+        public int HandBaggageWeight
+        {
+            get => _handBaggageWeight;
+            set => SetProperty(ref _handBaggageWeight, value);
+        }
+        public int SportingEquipmentCount
+        {
+            get => _sportingEquipmentCount;
+            set => SetProperty(ref _sportingEquipmentCount, value);
+        }
+        public int SportingEquipmentWeight
+        {
+            get => _sportingEquipmentWeight;
+            set => SetProperty(ref _sportingEquipmentWeight, value);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,121 @@
+namespace ValdaDor.Mobile.Platform.Models.Enums.Comments
+{
+    /// <summary>
+    /// Backed by byte, so values must stay within 0 to 255. Unknown is zero and is what an unset
+    /// value reads as.
+    /// </summary>
+    public enum CommentType : byte
+    {
+        Unknown = 0,
+        Requestor = 1,
+        Approver = 2,
+        Vendor = 3,
+        Customer = 4,
+        ReasonForTravel = 5,
+        MotivateReasonsForTravel = 6,
+        HotelVendorComments = 7,
+        CarVendorComments = 8,
+        TransferVendorComments = 9,
+        ReasonForPolicyBreach = 10,
+        InternationalTripsVisitedCompanyNames = 11,
+        InternationalTripsVisitedCompanyAddresses = 12,
+        ReasonForChange = 13,
+        ProjectCode = 14,
+        Billable = 15,
+        CurrencyPreference = 16,
+        MissedSavingsReason = 17,
+        HotelReason = 18,
+        /// <summary>
+        /// AdditionalComment01 to 20 map to n + 18, e.g. 01 is 19 and 20 is 38.
+        /// </summary>
+        AdditionalComment01 = 19,
+        AdditionalComment02 = 20,
+        AdditionalComment03 = 21,
+        AdditionalComment04 = 22,
+        AdditionalComment05 = 23,
+        AdditionalComment06 = 24,
+        AdditionalComment07 = 25,
+        AdditionalComment08 = 26,
+        AdditionalComment09 = 27,
+        AdditionalComment10 = 28,
+        AdditionalComment11 = 29,
+        AdditionalComment12 = 30,
+        AdditionalComment13 = 31,
+        AdditionalComment14 = 32,
+        AdditionalComment15 = 33,
+        AdditionalComment16 = 34,
+        AdditionalComment17 = 35,
+        AdditionalComment18 = 36,
+        AdditionalComment19 = 37,
+        AdditionalComment20 = 38,
+        /// <summary>
+        /// 39 is unused.
+        /// </summary>
+        ReasonForConsultantHubBooking = 40,
+        CancelBookingReason = 41,
+        ApprovalRejectReason = 42,
+        /// <summary>
+        /// AdditionalComment21 to 50 map to n + 22, e.g. 21 is 43 and 50 is 72.
+        /// </summary>
+        AdditionalComment21 = 43,
+        AdditionalComment22 = 44,
+        AdditionalComment23 = 45,
+        AdditionalComment24 = 46,
+        AdditionalComment25 = 47,
+        AdditionalComment26 = 48,
+        AdditionalComment27 = 49,
+        AdditionalComment28 = 50,
+        AdditionalComment29 = 51,
+        AdditionalComment30 = 52,
+        AdditionalComment31 = 53,
+        AdditionalComment32 = 54,
+        AdditionalComment33 = 55,
+        AdditionalComment34 = 56,
+        AdditionalComment35 = 57,
+        AdditionalComment36 = 58,
+        AdditionalComment37 = 59,
+        AdditionalComment38 = 60,
+        AdditionalComment39 = 61,
+        AdditionalComment40 = 62,
+        AdditionalComment41 = 63,
+        AdditionalComment42 = 64,
+        AdditionalComment43 = 65,
+        AdditionalComment44 = 66,
+        AdditionalComment45 = 67,
+        AdditionalComment46 = 68,
+        AdditionalComment47 = 69,
+        AdditionalComment48 = 70,
+        AdditionalComment49 = 71,
+        AdditionalComment50 = 72,
+        AdvanceBookingDaysReason = 73,
+        UserSearchApproval = 74,
+        ConsultantComment = 75,
+        TripComment = 76,
+        OnlineBookingAssistanceRequest = 77,
+        CloseVoucherComment = 78,
+        OnlineTravelQuote = 79,
+        ExtendVoucherComment = 80,
+        ErrorComment = 81,
+        SystemNote = 82,
+        EccBookingUsername = 83,
+        EccBookingReason = 84,
+        SuperApproveReason = 85,
+        UserSelectApproval = 86,
+        AuditChange = 87,
+        /// <summary>
+        /// UserSearchApproval2 to 5 take 88 to 91, well apart from UserSearchApproval at 74.
+        /// </summary>
+        UserSearchApproval2 = 88,
+        UserSearchApproval3 = 89,
+        UserSearchApproval4 = 90,
+        UserSearchApproval5 = 91,
+        BillBackComments = 92,
+        ManualBookingReason = 93,
+        ManualBookingAdditionalReason = 94,
+        ForexExpenseType = 95,
+        NotesToApprover = 96,
+        VendorOrderComments = 97,
+        FreeTextOrderReason = 98,
+        AcceptVisaAndCovidRequirements = 99
+    }
+}

@@ -1,0 +1,15 @@
+namespace ValdaDor.Mobile.Platform.Models.Enums
+{
+    public enum TransferUpdateType
+    {
+        Create = 1,
+        PickupTimeChanged = 2,
+        PickupDropOffLocationChanged = 3,
+        DriverNameChanged = 4,
+        DriverEtaChanged = 5,
+        DriverLocationChanged = 6,
+        Cancelled = 7,
+        Driver5MinuteArrivalAlarm = 8,
+        TripEndEtaChanged = 9
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValdaDor.Mobile.Platform.Models.Enums
+{
+    public enum UserStatus : short
+    {
+        None = 0,
+        ForcePasswordReset = 5
+    }
+}

@@ -1,0 +1,12 @@
+namespace ValdaDor.Mobile.Platform.Models.Enums
+{
+    public enum UserTypes
+    {
+        None = 0,
+        Booker = 5,
+        Approver = 7,
+        Vip = 8,
+        EnquiryOnly = 9,
+        Ebs = 21,
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using ValdaDor.Mobile.Platform.Abstractions.Validation;
+
+namespace ValdaDor.Mobile.Platform.Models.Validation.Rules
+{
+    public class IsValidGuidRule : IValidationRule
+    {
+        public string ValidationMessage { get; set; } = "";
+
+        public bool Check(object value)
+        {
+            if (value == null)
+            {
+                return false;
+            }
+
+            // A non-string value throws InvalidCastException here rather than returning false.
+            if (!Guid.TryParse((string) value, out Guid guidValue))
+            {
+                return false;
+            }
+
+            // The all-zero Guid fails even though it parses.
+            return guidValue != Guid.Empty;
+        }
+    }
+}

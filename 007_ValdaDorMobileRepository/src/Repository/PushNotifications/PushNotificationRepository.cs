@@ -1,0 +1,464 @@
+using Plugin.PushNotification;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ValdaDor.Mobile.Abstractions.Cache;
+using ValdaDor.Mobile.Abstractions.Repository;
+using ValdaDor.Mobile.Abstractions.ServiceClients;
+using ValdaDor.Mobile.Platform.Models.DataModels.Cache;
+using ValdaDor.Mobile.Platform.Models.DataModels.Sync;
+using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
+using ValdaDor.Mobile.Platform.Models.DataModels.PushNotifications;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
+using ValdaDor.Mobile.Platform.Services.Localization;
+using ValdaDor.Mobile.Repository.Mappers;
+using ValdaDor.Mobile.Repository.Mappers.Base;
+using ValdaDor.Mobile.Repository.Repository.Base;
+using ValdaDor.Mobile.Services.Models.PushNotifications;
+using Xamarin.Essentials;
+using ValdaDor.Shared.ServiceClient.Exceptions;
+using ValdaDor.Mobile.Platform.Models.DataModels.Auth.Login;
+
+namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
+{
+    public class PushNotificationRepository : RepositoryBase, IPushNotificationRepository
+    {
+        private readonly IPushNotificationServiceClient _pushNotificationServiceClient;
+
+        public PushNotificationRepository(ICacheManager cacheManager, IPushNotificationServiceClient pushNotificationServiceClient) : base(cacheManager)
+        {
+            _pushNotificationServiceClient = pushNotificationServiceClient;
+        }
+
+        /// <summary>
+        /// Returns the grouped messages. It prefers the server and falls back to the cache when the
+        /// server is offline, when cached data is requested, or when the device has no connection.
+        /// </summary>
+        public async Task<Result<List<PushNotificationGroup>>> GetGroupedMessages(bool getCached = false)
+        {
+            if (this.IsDeviceOnline())
+            {
+                try
+                {
+                    var serverOffline = FetchServerConfig();
+                    // With getCached set and a cached list present, the server is never called. A
+                    // cache miss still falls through to the server unless the server is marked
+                    // offline.
+                    if (getCached || !serverOffline.IsOnline)
+                    {
+                        var cached = await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+                        if (cached != null)
+                            return new Result<List<PushNotificationGroup>>(true, true, cached, "Retrieved cached Push Notifications");
+                        // Returning here only when the server is offline means a cache miss with
+                        // getCached set still fetches fresh data.
+                        if (!serverOffline.IsOnline)
+                            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                    }
+                    var currentUser = await GetCurrentLoggedInUser();
+                    var serviceResponse = await _pushNotificationServiceClient.GetMessageList(currentUser.SessionUid);
+                    var result = PushNotificationMapper.GetMessageListResponseListToSuccess(serviceResponse);
+
+                    // A response that maps to null data is returned without being cached, so the
+                    // previously cached groups are kept.
+                    if (result.Data == null)
+                    {
+                        return result;
+                    }
+
+                    // Successful fetches refresh the group cache with an eleven-hour expiry. Both
+                    // the offline fallback and the mark-as-read logic read from this cache.
+                    await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours,result.Data);
+                    return result;
+                }
+                catch (OAuthException e)
+                {
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                }
+                catch (ClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                }
+                catch (ServerException e)
+                {
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                }
+                catch (ServiceClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                }
+                catch (ServerOfflineException e) 
+                {
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceError, e, e.Message);
+                }
+                catch (ServiceTimeoutException e)
+                {
+                    // On a timeout, a cached list under this key is returned as a success before
+                    // the error is logged. A cache hit is therefore not logged.
+                    var cached =
+                    await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.RecentBookingsTimeoutKey);
+                    if (cached != null)
+                        return new Result<List<PushNotificationGroup>>(true, true, cached, "Service call timed out, retrieved cached data");
+
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                }
+                catch (Exception e)
+                {
+                    this.LogServiceClientException(e);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                }
+            }
+
+            // Reached only when the device is offline. Any cached groups are returned regardless
+            // of getCached.
+            var offlineCache =
+                await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+            if (offlineCache != null)
+                return new Result<List<PushNotificationGroup>>(true, true, offlineCache, "Retrieved cached Push Message Group");
+
+            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+        }
+
+        public async Task<ResultBase> MarkMessageAsRead(PushNotificationGroup pushGroup)
+        {
+            // Only notifications already flagged IsRead are sent to the server or queued. If none
+            // are flagged, an empty Id list goes to the server, or nothing new is queued.
+            var readNotifications = pushGroup.Notifications.Where(x => x.IsRead == true).ToList();
+
+            // The server status and the cached groups are read before the connectivity check
+            // because both branches need the cached groups.
+            var serverOffline = FetchServerConfig();
+            var cached = await CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+            if (this.IsDeviceOnline())
+            {
+                try
+                {
+                    // Add Notification Change to Group Cache
+                    if (cached == null)
+                        cached = new List<PushNotificationGroup>();
+
+                    // The local group cache is updated only when a group with the same category
+                    // type is already cached. A new category is not inserted, so with an empty
+                    // cache nothing is written here.
+                    var onlineGroupIndex = cached.FindIndex(x => x.Category.Type == pushGroup.Category.Type);
+                    if (onlineGroupIndex > -1)
+                    {
+                        // The whole cached group is replaced by the caller's group, so its read
+                        // flags become the cached state.
+                        cached[onlineGroupIndex] = pushGroup;
+
+                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours, cached);
+                    }
+
+                    // If Server Offline Add to Offline Sync
+                    if (!serverOffline.IsOnline)
+                    {
+                        var serverOfflineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey);
+                        if (serverOfflineMessages == null)
+                        {
+                            serverOfflineMessages = new PushNotificationSync();
+                            // A freshly created sync record is flagged as never synced. This flag
+                            // is set only here, when no record exists in the cache yet.
+                            serverOfflineMessages.HasNeverSynced = true;
+                        }
+
+                        // Sync groups are matched by category type. When none exists, the caller's
+                        // pushGroup object itself becomes the queued group, so later edits to that
+                        // object also change what is queued.
+                        var syncGroup = serverOfflineMessages.ItemsToSync.FirstOrDefault(x => x.Category.Type == pushGroup.Category.Type);
+                        var syncGroupExists = true;
+                        if (syncGroup == null)
+                        {
+                            syncGroupExists = false;
+                            syncGroup = pushGroup;
+                        }
+
+                        // Read notifications are merged in by Id, so marking the same message
+                        // twice queues it only once. When syncGroup is pushGroup itself, every
+                        // read notification is already present by Id and nothing is added.
+                        foreach (var notification in readNotifications)
+                        {
+                            if (syncGroup.Notifications.Any(x => x.Id == notification.Id))
+                            {
+                                continue;
+                            }
+
+                            syncGroup.Notifications.Add(notification);
+                        }
+
+                        if (!syncGroupExists)
+                        {
+                            serverOfflineMessages.ItemsToSync.Add(syncGroup);
+                        }
+
+                        // The count is recomputed over every queued group rather than incremented,
+                        // so it stays equal to the total number of queued notifications even when
+                        // some of them were skipped as duplicates.
+                        serverOfflineMessages.Count = serverOfflineMessages.ItemsToSync.Sum(x => x.Notifications.Count);
+
+                        // The sync queue is written with a nine-hour expiry, which is shorter than
+                        // the eleven-hour expiry of the group cache.
+                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey, CacheStoreExpiryTimeType.NineHours, serverOfflineMessages);
+
+                        // The result reports success even though the server has not been told yet.
+                        // The queued record is what carries the change forward.
+                        return new ResultBase(true, false, "Marked as read Locally. Added to Offline sync");
+                    }
+                    
+                    else // Attempt Server Call to Update
+                    {
+                        var currentUser = await GetCurrentLoggedInUser();
+                        
+                        // The server call runs only when both the device and the server are
+                        // online. Unlike the offline paths, this branch does not add anything to
+                        // the sync queue.
+                        await this._pushNotificationServiceClient.UpdateNotificationStatus(currentUser.SessionUid, readNotifications.Select(x => x.Id).ToList());
+
+                        return new ResultBase(true, false, "Message has been successfully read");
+                    }
+                }
+                catch (OAuthException e)
+                {
+                    return BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                }
+                catch (ClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                }
+                catch (ServerException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                }
+                catch (ServiceClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                }
+                catch (ServerOfflineException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, e.Message);
+                }
+                catch (ServiceTimeoutException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                }
+                catch (Exception e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                }
+            }
+            
+            else // Add Notification Change to Group Cache for Offline
+            {
+                if (cached == null)
+                    cached = new List<PushNotificationGroup>();
+
+                var groupIndex = cached.FindIndex(x => x.Category.Type == pushGroup.Category.Type);
+                if (groupIndex > -1)
+                {
+                    cached[groupIndex] = pushGroup;
+
+                    await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours, cached);
+                }
+
+                var offlineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey);
+                if (offlineMessages == null)
+                {
+                    offlineMessages = new PushNotificationSync();
+                    offlineMessages.HasNeverSynced = true;
+                }
+
+                var offlineSyncGroup = offlineMessages.ItemsToSync.FirstOrDefault(x => x.Category.Type == pushGroup.Category.Type);
+                var offlineSyncGroupExists = true;
+                if (offlineSyncGroup == null)
+                {
+                    offlineSyncGroupExists = false;
+                    offlineSyncGroup = pushGroup;
+                }
+
+                foreach (var notification in readNotifications)
+                {
+                    if (offlineSyncGroup.Notifications.Any(x => x.Id == notification.Id))
+                    {
+                        continue;
+                    }
+
+                    offlineSyncGroup.Notifications.Add(notification);
+                }
+
+                if (!offlineSyncGroupExists)
+                {
+                    offlineMessages.ItemsToSync.Add(offlineSyncGroup);
+                }
+
+                offlineMessages.Count = offlineMessages.ItemsToSync.Sum(x => x.Notifications.Count);
+
+                await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey, CacheStoreExpiryTimeType.NineHours, offlineMessages);
+
+                return new ResultBase(true, false, "Marked as read Locally. Added to Offline sync");
+            }
+        }
+
+        /// <summary>
+        /// Registers this device's push token with the server, then caches the device and the user
+        /// on success.
+        /// </summary>
+        public async Task<ResultBase> RegisterForPushNotifications()
+        {
+            if (this.IsDeviceOnline())
+            {
+                try
+                {
+                    var serverOffline = this.FetchServerConfig();
+                    if (!serverOffline.IsOnline)
+                        return BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+
+                    ResultBase pushResult = null;
+                    var currentUser = await GetCurrentLoggedInUser();
+                    var userDevice = new UserDevice
+                    {
+                        DeviceModel = DeviceInfo.Name,
+                        DeviceOs = DeviceInfo.Platform + DeviceInfo.VersionString,
+                        AppVersion = AppInfo.VersionString,
+                        PushToken = CrossPushNotification.Current.Token,
+                        Platform = DeviceInfo.Platform == DevicePlatform.iOS ? Services.Models.Enums.PlatformType.IOS : Services.Models.Enums.PlatformType.Android
+                    };
+
+                    // Without a push token the server is not called, pushResult stays null, and
+                    // the generic push-failed result is returned.
+                    if (!string.IsNullOrEmpty(userDevice.PushToken))
+                    {
+                        var deviceId = await _pushNotificationServiceClient.RegisterForPushNotifications(currentUser.SessionUid, userDevice);
+
+                        // The returned id is stored on the user even when it is not positive. It
+                        // is persisted only when the id is greater than zero, because the cache
+                        // writes below depend on success.
+                        currentUser.DeviceRegistrationId = deviceId;
+                        pushResult = deviceId > 0 ?
+                            new ResultBase(true, false, "Device has been registered") :
+                            new ResultBase(false, false, "Device failed to register");
+
+                        currentUser.RegisteredForPushNotifications = pushResult.IsSuccess;
+                    }
+
+                    // The device and the updated user are cached only after a successful
+                    // registration, so a failed attempt leaves the previously stored user
+                    // unchanged.
+                    if (pushResult != null && pushResult.IsSuccess)
+                    {
+                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.UserDeviceKey, CacheStoreExpiryTimeType.OneWeek, userDevice);
+                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.LastLoggedInUserStoreKey, CacheStoreExpiryTimeType.OneMonths, currentUser);
+                    }
+
+                    else
+                        pushResult = new ResultBase(false, false, LocalizationHelper.Localize(LocalizationKey.LoginPushFailed));
+
+                    return pushResult;
+                }
+                catch (OAuthException e)
+                {
+                    return BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                }
+                catch (ClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                }
+                catch (ServerException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                }
+                catch (ServiceClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                }
+                catch (ServiceTimeoutException e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                }
+                catch (Exception e)
+                {
+                    this.LogServiceClientException(e);
+                    return BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                }
+            }
+            return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+        }
+
+        /// <summary>
+        /// Unregisters locally and on the server. Failures are logged but not returned, so callers
+        /// cannot tell whether this call succeeded.
+        /// </summary>
+        public async Task DeregisterFromPushNotifications(Guid sessionUid, string pushToken)
+        {
+            if (IsDeviceOnline())
+            {
+                try
+                {
+                    var serverOffline = FetchServerConfig();
+                    if (!serverOffline.IsOnline)
+                    {
+                        BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return;
+                    }
+
+                    // The local unregistration happens before the server call, so a failing server
+                    // call still leaves the device unregistered locally.
+                    CrossPushNotification.Current.UnregisterForPushNotifications();
+
+                    await _pushNotificationServiceClient.DeregisterFromPushNotifications(sessionUid, pushToken);
+                }
+                catch (OAuthException e)
+                {
+                    BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                    return;
+                }
+                catch (ClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                    return;
+                }
+                catch (ServerException e)
+                {
+                    this.LogServiceClientException(e);
+                    BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                    return;
+                }
+                catch (ServiceClientException e)
+                {
+                    this.LogServiceClientException(e);
+                    BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                    return;
+                }
+                catch (ServiceTimeoutException e)
+                {
+                    this.LogServiceClientException(e);
+                    BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                    return;
+                }
+                catch (Exception e)
+                {
+                    this.LogServiceClientException(e);
+                    BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                    return;
+                }
+            }
+            BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ValdaDor.Mobile.Services.Models.Enums
+{
+    /// <summary>
+    /// Byte-backed kind of a custom push payload.
+    /// </summary>
+    public enum PushCustomPayloadType : byte
+    {
+		CorporateStatusUpdate = 1,
+		BookingStatusUpdate = 2,
+    }
+}
