@@ -7,5 +7,8 @@ namespace ValdaDor.Mobile.Services.Models.Enums
     {
 		CorporateStatusUpdate = 1,
 		BookingStatusUpdate = 2,
+		// The push handler names the two kinds by these shorter names.
+		CorporateUpdate = CorporateStatusUpdate,
+		BookingUpdate = BookingStatusUpdate,
     }
 }

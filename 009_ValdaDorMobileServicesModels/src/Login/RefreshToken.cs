@@ -1,3 +1,5 @@
+using ValdaDor.Mobile.Services.Models.Auth;
+
 namespace ValdaDor.Mobile.Services.Models.Login
 {
     public class MobileAppVersion

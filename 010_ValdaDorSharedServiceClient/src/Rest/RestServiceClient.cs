@@ -179,7 +179,15 @@ namespace ValdaDor.Shared.ServiceClient.Rest
             POST,
             GET,
             DELETE,
-            PATCH
+            PATCH,
+            // Sends a DELETE that carries a payload (the payload is sent with any method).
+            DeleteWithBody,
+            // The service clients name the methods in both spellings.
+            Put = PUT,
+            Post = POST,
+            Get = GET,
+            Delete = DELETE,
+            Patch = PATCH
         }
 
         public sealed class QueryStringParam
@@ -393,9 +401,9 @@ namespace ValdaDor.Shared.ServiceClient.Rest
             return sendRequestAsync(baseUrl, requestPath, method, payload, messageHeaders, parameters, cancellationToken);
         }
 
-        public Task<string> SendRequestAsync(string requestPath, RequestMethod method, Payload payload = null, Header[] messageHeaders = null, QueryStringParam[] parameters = null, CancellationToken cancellationToken = new CancellationToken())
+        public Task<string> SendRequestAsync(string endpoint, RequestMethod method = RequestMethod.GET, Payload payload = null, Header[] messageHeaders = null, QueryStringParam[] parameters = null, CancellationToken cancellationToken = new CancellationToken())
         {
-            return sendRequestAsync(_baseUrl, requestPath, method, payload, messageHeaders, parameters, cancellationToken);
+            return sendRequestAsync(_baseUrl, endpoint, method, payload, messageHeaders, parameters, cancellationToken);
         }
 
         private Task<string> sendRequestAsync(string baseUrl, string requestPath, RequestMethod method, Payload payload = null, Header[] messageHeaders = null, QueryStringParam[] parameters = null, CancellationToken cancellationToken = new CancellationToken())
@@ -494,9 +502,10 @@ namespace ValdaDor.Shared.ServiceClient.Rest
                 case RequestMethod.GET:
                     return HttpMethod.Get;
                 case RequestMethod.DELETE:
+                case RequestMethod.DeleteWithBody:
                     return HttpMethod.Delete;
                 case RequestMethod.PATCH:
-                    return HttpMethod.Patch;
+                    return new HttpMethod("PATCH");
             }
 
             throw new ArgumentOutOfRangeException(nameof(method));

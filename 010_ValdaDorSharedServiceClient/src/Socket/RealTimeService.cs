@@ -26,7 +26,16 @@ namespace ValdaDor.Shared.ServiceClient.Socket
             _activateMethods = new ConcurrentDictionary<string, IDisposable>();
         }
 
-        public void Setup(string domain, string hubPathExclDomain, Guid sessionUid, bool enableLogging, bool allowSelfSignedSsl)
+        /// <summary>
+        /// The form the hub services call: autoReconnect false leaves a dropped connection closed until
+        /// Connect is called again; secured false accepts self-signed certificates.
+        /// </summary>
+        public void Setup(string domain, string hubPath, Guid arguments, bool autoReconnect, bool secured = false)
+        {
+            Setup(domain, hubPath, arguments, false, !secured, autoReconnect);
+        }
+
+        public void Setup(string domain, string hubPathExclDomain, Guid sessionUid, bool enableLogging, bool allowSelfSignedSsl, bool autoReconnect = true)
         {
             if (Connection == null || Connection.State != HubConnectionState.Connected)
             {
@@ -61,7 +70,12 @@ namespace ValdaDor.Shared.ServiceClient.Socket
                 {
                     options.PayloadSerializerSettings.ContractResolver = new DefaultContractResolver();
                     options.PayloadSerializerSettings.Converters.Add(new StringEnumConverter());
-                }).WithAutomaticReconnect();
+                });
+
+                if (autoReconnect)
+                {
+                    connectionBuilder = connectionBuilder.WithAutomaticReconnect();
+                }
 
                 if (enableLogging)
                 {

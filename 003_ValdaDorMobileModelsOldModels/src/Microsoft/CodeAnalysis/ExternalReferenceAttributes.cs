@@ -26,6 +26,8 @@ namespace System.Runtime.CompilerServices
       Inherited = false)]
     internal sealed partial class NullableAttribute : Attribute
     {
+        public readonly byte[] NullableFlags;
+
         /// <summary>
         /// A single flag applies to the whole annotated type.
         /// </summary>
@@ -56,6 +58,8 @@ namespace System.Runtime.CompilerServices
       Inherited = false)]
     internal sealed partial class NullableContextAttribute : Attribute
     {
+        public readonly byte Flag;
+
         public NullableContextAttribute(byte a)
         {
             Flag = a;

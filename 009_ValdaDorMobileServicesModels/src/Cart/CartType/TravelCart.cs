@@ -56,7 +56,7 @@ namespace ValdaDor.Mobile.Services.Models.Cart.CartType
             ReasonForTravel = new Comment();
             PaymentDetails = new PaymentDetails();
             Permissions = new TravelPermissions();
-            Tmc = new Company();
+            Tmc = new Shared.Company();
             Pcc = string.Empty;
             IataNumber = string.Empty;
             // Defaults to the current local time, not to the trip dates.
@@ -71,7 +71,7 @@ namespace ValdaDor.Mobile.Services.Models.Cart.CartType
         public Comment ReasonForTravel { get; set; }
         public PaymentDetails PaymentDetails { get; set; }
         public TravelPermissions Permissions { get; set; }
-        public Company Tmc { get; set; }
+        public Shared.Company Tmc { get; set; }
         public string Pcc { get; set; }
         public string IataNumber { get; set; }
         public DateTime? LastTravelDate { get; set; }

@@ -1,0 +1,16 @@
+using ValdaDor.Mobile.Services.Models.Travel.Shared;
+
+namespace ValdaDor.Mobile.Services.Models.Travel.Cart.Car
+{
+    public class CarExtra
+    {
+        public int Id { get; set; }
+        public int ItemNumber { get; set; }
+        public string Description { get; set; }
+        public Total Total { get; set; }
+        public bool PerDay { get; set; }
+        public string PartNumber { get; set; }
+        public string SystemCode { get; set; }
+        public int Quantity { get; set; }
+    }
+}

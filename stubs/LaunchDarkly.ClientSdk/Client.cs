@@ -1,0 +1,102 @@
+// Stands in for LdClient, IFlagTracker and FlagValueChangeEvent of the feature flag client SDK
+// (LaunchDarkly.Sdk.Client namespaces). No flag service is reached: the client works as an
+// offline client does. It finishes initialising at once with no flag values, so every variation
+// call answers with the default that its caller passes, and no flag value ever changes.
+using System;
+using System.Threading.Tasks;
+using LaunchDarkly.Sdk.Client.Interfaces;
+
+namespace LaunchDarkly.Sdk.Client.Interfaces
+{
+    public sealed class FlagValueChangeEvent
+    {
+        public FlagValueChangeEvent(string key, LdValue oldValue, LdValue newValue)
+        {
+            Key = key;
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public string Key { get; }
+
+        public LdValue OldValue { get; }
+
+        public LdValue NewValue { get; }
+    }
+
+    public interface IFlagTracker
+    {
+        event EventHandler<FlagValueChangeEvent> FlagValueChanged;
+    }
+}
+
+namespace LaunchDarkly.Sdk.Client
+{
+    public sealed class LdClient
+    {
+        private static readonly object Gate = new object();
+        private static LdClient _instance;
+
+        private LdClient(User user)
+        {
+            User = user;
+        }
+
+        /// <summary>The client made by the last InitAsync.</summary>
+        public static LdClient Instance
+        {
+            get { lock (Gate) return _instance; }
+        }
+
+        public bool Initialized { get; private set; }
+
+        /// <summary>True while the app asks for the client to stay offline; it never reaches a service either way.</summary>
+        public bool Offline { get; private set; }
+
+        /// <summary>The user flags are evaluated for.</summary>
+        public User User { get; private set; }
+
+        public IFlagTracker FlagTracker { get; } = new Tracker();
+
+        public static Task<LdClient> InitAsync(string mobileKey, User user)
+        {
+            if (user == null)
+            {
+                throw new ArgumentNullException(nameof(user));
+            }
+
+            var client = new LdClient(user) { Initialized = true };
+            lock (Gate)
+            {
+                _instance = client;
+            }
+
+            return Task.FromResult(client);
+        }
+
+        public Task<bool> IdentifyAsync(User user)
+        {
+            User = user ?? throw new ArgumentNullException(nameof(user));
+            return Task.FromResult(true);
+        }
+
+        public Task SetOfflineAsync(bool value)
+        {
+            Offline = value;
+            return Task.CompletedTask;
+        }
+
+        public bool BoolVariation(string key, bool defaultValue = false) => defaultValue;
+
+        public string StringVariation(string key, string defaultValue) => defaultValue;
+
+        public int IntVariation(string key, int defaultValue = 0) => defaultValue;
+
+        public LdValue JsonVariation(string key, LdValue defaultValue) => defaultValue;
+
+        private sealed class Tracker : IFlagTracker
+        {
+            public event EventHandler<FlagValueChangeEvent> FlagValueChanged;
+        }
+    }
+}
