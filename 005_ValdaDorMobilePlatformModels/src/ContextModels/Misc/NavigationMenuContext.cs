@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using ValdaDor.Mobile.Platform.Abstractions.Navigation;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Navigation;
 

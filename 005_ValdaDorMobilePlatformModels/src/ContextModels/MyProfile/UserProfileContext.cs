@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ValdaDor.Mobile.Extensions.GeneralExtensions;
 
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Profile;

@@ -3,7 +3,6 @@ using Prism.Navigation;
 using System.Collections.ObjectModel;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Approvals;
-using ValdaDor.Mobile.Platform.Models.DataModels.Notifications;
 using ValdaDor.Mobile.Platform.Models.DataModels.PushNotifications;
 using ValdaDor.Mobile.Platform.Models.Validation;
 

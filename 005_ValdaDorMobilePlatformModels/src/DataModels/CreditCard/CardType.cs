@@ -42,7 +42,7 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.CreditCard
             { "AX", new CardType("AX", "American Express") },
             { "DC", new CardType("DC", "Diners Club") },
             { "CA", new CardType("CA", "MasterCard") },
-            { "SF", new CardType("AP", "StanFleet") },
+            { "SF", new CardType("SF", "StanFleet") },
             { "VI", new CardType("VI", "Visa") },
         };
 

@@ -24,6 +24,10 @@ namespace ValdaDor.Mobile.Platform.Models.Enums.StatusTypes
         Verified = 135,
         Current = 136,
         PaymentPending = 139,
+        /// <summary>
+        /// An approved claim; shares 157 with StatusType.ClaimItemApproved.
+        /// </summary>
+        Approved = 157,
         Reimbursed = 170
     }
 }

@@ -588,7 +588,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims
                     },
                     Status = new Status<CartStatusType>
                     {
-                        Type = Enum.Parse<CartStatusType>(Cart.Status?.Type.ToString()),
+                        Type = (CartStatusType)Enum.Parse(typeof(CartStatusType), Cart.Status?.Type.ToString()),
                         Description = Cart.Status?.Description ?? "",
                         Colour = Cart.Status?.Colour ?? ""
                     },
@@ -647,7 +647,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims
             };
             ecItem.Status = new Status<CartItemStatusType>
             {
-                Type = Enum.Parse<CartItemStatusType>(Status?.Type.ToString()),
+                Type = (CartItemStatusType)Enum.Parse(typeof(CartItemStatusType), Status?.Type.ToString()),
                 Description = Status?.Description ?? "",
                 Colour = Status?.Colour ?? ""
             };
@@ -741,7 +741,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims
                     {
                         Id = a.Id,
                         Placeholder = a.Placeholder,
-                        Type = Enum.Parse<InputFieldType>(a.Type.ToString()),
+                        Type = (InputFieldType)Enum.Parse(typeof(InputFieldType), a.Type.ToString()),
                         Value = a.Value,
                         Code = a.Code,
                         DateValue = a.DateValue,

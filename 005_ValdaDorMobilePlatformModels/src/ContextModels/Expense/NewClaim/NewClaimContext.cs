@@ -6,7 +6,6 @@ using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.DataModels.Shared;
 using ValdaDor.Mobile.Platform.Models.Enums;
-using ValdaDor.Mobile.Platform.Models.Extensions;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Models.Validation.Rules;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Prism.Commands;
-using ValdaDor.Mobile.Platform.Models.Extensions;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Category;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Receipt;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cart;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary;
-using ValdaDor.Mobile.Platform.Models.Wrappers;
 using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Summary

@@ -13,7 +13,7 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.Travel.Interfaces
     {
         TicketOption SelectedTicket { get; set; }
         
-        MissedSavings MissedSavingsOptions { get; set; }
+        MissedSavings.MissedSavings MissedSavingsOptions { get; set; }
         
         ValidatableObject<bool> BaggageAccepted { get; set; }
         bool HasBaggage { get; set; }

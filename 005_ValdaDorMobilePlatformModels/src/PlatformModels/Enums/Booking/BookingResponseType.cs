@@ -5,6 +5,7 @@ namespace ValdaDor.Mobile.Platform.Models.PlatformModels.Enums.Booking
     /// </summary>
     public enum BookingResponseType : short
     {
+        Undefined = 0,
         BookingPending = 1,
         BookingCancelled = 2,
         TicketingSuccess = 4,

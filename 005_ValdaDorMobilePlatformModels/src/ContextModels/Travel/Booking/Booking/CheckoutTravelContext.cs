@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Prism.Commands;
 using Prism.Navigation;
-using ValdaDor.Mobile.Platform.Abstractions.Enums;
 using ValdaDor.Mobile.Platform.Abstractions.Validation;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Base;
 using ValdaDor.Mobile.Platform.Models.DataModels.Approvals.Flow;

@@ -5,6 +5,7 @@ using ValdaDor.Mobile.Extensions;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Air.Search;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Availability.Air;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Cart.Air;
+using Cabin = ValdaDor.Mobile.Platform.Models.DataModels.Travel.Cart.Air.Cabin;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Interfaces;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.MissedSavings;
 using ValdaDor.Mobile.Platform.Models.DataModels.Search;

@@ -1,0 +1,28 @@
+using Prism.Mvvm;
+using ValdaDor.Mobile.Platform.Abstractions.Picker;
+
+namespace ValdaDor.Mobile.Platform.Models.PlatformModels.PickerValue
+{
+    /// <summary>
+    /// Picker value for a seat preference. Value is the one-character code the service stores,
+    /// null until chosen.
+    /// </summary>
+    public class Seat : BindableBase, IPickerValue
+    {
+        private string _displayValue = "";
+
+        private int _id = -1;
+
+        private char? _value = null;
+
+        private string _icon = "";
+
+        public char? Value { get => _value; set => SetProperty(ref _value, value); }
+
+        public int Id { get => _id; set => SetProperty(ref _id, value); }
+
+        public string DisplayValue { get => _displayValue; set => SetProperty(ref _displayValue, value); }
+
+        public string Icon { get => _icon; set => SetProperty(ref _icon, value); }
+    }
+}
