@@ -525,7 +525,7 @@ namespace BackendServer
             FirstName = user.Profile.Firstname,
             Surname = user.Profile.Surname,
             DateOfBirth = user.Profile.DateOfBirth,
-            SaCitizen = user.Profile.IsSaCitizen,
+            SaCitizen = user.Profile.IsSaCitizen ?? false,
             IdNumber = user.Profile.IdNumber,
             Email = user.Profile.Email,
             MobileNo = user.Profile.MobileNo,

@@ -12,6 +12,9 @@ namespace ValdaDor.Mobile.Platform.Models.Enums
         Dropdown = 8,
         Checkbox = 16,
         Approver = 32,
-        Attachment = 64
+        Attachment = 64,
+        CurrencyValue = 128,
+        Email = 256,
+        Phone = 512
     }
 }

@@ -9,6 +9,7 @@ namespace ValdaDor.Mobile.Platform.Models.Enums
         City = 1,
         Location = 2,
         PointOfInterest = 3,
-        PrimaryCity = 4
+        PrimaryCity = 4,
+        Country = 5
     }
 }

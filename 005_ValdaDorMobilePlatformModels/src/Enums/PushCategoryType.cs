@@ -18,6 +18,12 @@ namespace ValdaDor.Mobile.Platform.Models.Enums
         Marketing = 10,
         News = 11,
         Feedback = 12,
-        General = 13
+        General = 13,
+        NewChat = 14,
+        UserInterest = 15,
+        TripCancelled = 16,
+        CustomContent = 17,
+        AirTicket = 18,
+        MfaVerification = 19
     }
 }

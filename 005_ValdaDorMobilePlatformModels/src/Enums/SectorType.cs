@@ -75,6 +75,17 @@ namespace ValdaDor.Mobile.Platform.Models.Enums
         /// SchoolOfRail is negative but, unlike All and Other, has a Description.
         /// </summary>
         [Description("SchoolOfRail")]
-        SchoolOfRail= -50
+        SchoolOfRail= -50,
+        /// <summary>
+        /// App-side only: the service sends none of the sectors below.
+        /// </summary>
+        [Description("Alternative Flight")]
+        AlternativeFlight = 30,
+        [Description("Incoming")]
+        Incoming = 31,
+        [Description("Recovery")]
+        Recovery = 32,
+        [Description("Outgoing")]
+        Outgoing = 33
     }
 }

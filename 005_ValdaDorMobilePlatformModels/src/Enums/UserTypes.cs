@@ -8,5 +8,11 @@ namespace ValdaDor.Mobile.Platform.Models.Enums
         Vip = 8,
         EnquiryOnly = 9,
         Ebs = 21,
+        /// <summary>
+        /// Employee and External are combined as flags (Employee | External), so they take bits
+        /// above every other value.
+        /// </summary>
+        Employee = 32,
+        External = 64,
     }
 }

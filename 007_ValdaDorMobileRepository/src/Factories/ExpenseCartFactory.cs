@@ -50,7 +50,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 Id = -1,
                 Guid = Guid.Empty,
                 Currency = "ZAR",
-                Locality = TravelEnumConversion.LocalityToService(Locality.Domestic),
+                Locality = TravelEnumConversion.LocalityToService(Platform.Models.Enums.Locality.Local),
                 Name = newClaimContext.Name.Value,
                 Reference = "",
                 User = new UserExtraDetail
@@ -136,7 +136,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 },
                 Status = new Status<CartStatusType>
                 {
-                    Type = Enum.Parse<CartStatusType>(claimContext.Cart.Status?.Type.ToString()),
+                    Type = (CartStatusType)Enum.Parse(typeof(CartStatusType), claimContext.Cart.Status?.Type.ToString()),
                     Description = claimContext.Cart.Status?.Description,
                     Colour = claimContext.Cart.Status?.Colour,
                 },
@@ -206,7 +206,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 },
                 Status = new Status<CartStatusType>
                 {
-                    Type = Enum.Parse<CartStatusType>(claimContext.Cart.Status?.Type.ToString()),
+                    Type = (CartStatusType)Enum.Parse(typeof(CartStatusType), claimContext.Cart.Status?.Type.ToString()),
                     Description = claimContext.Cart.Status?.Description,
                     Colour = claimContext.Cart.Status?.Colour,
                 },
@@ -270,7 +270,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 },
                 Status = new Status<CartItemStatusType>
                 {
-                    Type = Enum.Parse<CartItemStatusType>(x.Status?.Type.ToString()),
+                    Type = (CartItemStatusType)Enum.Parse(typeof(CartItemStatusType), x.Status?.Type.ToString()),
                     Description = x.Status?.Description,
                     Colour = x.Status?.Colour,
                 },
@@ -288,7 +288,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 SupplierName = x.SupplierName.Value,
                 AppliedExchangeRate = x.Currency.Value?.Rate ?? 1.00M,
                 ForeignCurrencyCode = x.Currency.Value?.CurrencyCode ?? "ZAR",
-                FormOfPayment = new FormOfPayment
+                FormOfPayment = new Services.Models.Payment.FormOfPayment
                 {
                     Description = x.FormOfPayment.Value?.Description,
                     Guid = x.FormOfPayment.Value?.Guid ?? Guid.NewGuid(),
@@ -318,7 +318,7 @@ namespace ValdaDor.Mobile.Repository.Factories
 
             // Attachments whose FileType is Unknown are dropped before any file is read, so they
             // never reach the cart even when they have a local path.
-            foreach (var x in attachments.Where(x => x.FileType != AttachmentFileType.Unknown))
+            foreach (var x in attachments.Where(x => x.FileType != AttachmentFileType.NotAttachment))
             {
                 // An attachment without a local path is skipped silently rather than sent without
                 // bytes, so the cart can hold fewer attachments than the filtered input.
@@ -340,7 +340,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         MimeType = x.MimeType,
                         TypeId = x.TypeId,
                         Reason = "Pending",
-                        Status = OcrStatusType.PassedManually,
+                        Status = Services.Models.Enums.OcrStatusType.Successful,
                     };
 
                     returnAttachments.Add(tempAttachment);
@@ -402,7 +402,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 {
                     Id = a.Id,
                     Placeholder = a.Placeholder,
-                    Type = Enum.Parse<Services.Models.Enums.InputFieldType>(a.Type.ToString()),
+                    Type = (Services.Models.Enums.InputFieldType)Enum.Parse(typeof(Services.Models.Enums.InputFieldType), a.Type.ToString()),
                     Value = a.Value,
                     Code = a.Code,
                     DateValue = a.DateValue,

@@ -36,7 +36,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                     Card = new CardPayment
                     {
                         Amount = TotalCost,
-                        CardGuid = ((FormOfPayment)context.SettlementCard.Value!)?.Guid,
+                        CardGuid = ((Platform.Models.DataModels.Payment.FormOfPayment)context.SettlementCard.Value!)?.Guid,
                         CardNumber = context.SettlementCard.Value?.CardNumber,
                         ExpiryMonth = context.SettlementCard.Value?.ExpiryMonth,
                         ExpiryYear = context.SettlementCard.Value?.ExpiryYear,

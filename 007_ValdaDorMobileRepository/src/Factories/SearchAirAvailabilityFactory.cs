@@ -48,7 +48,7 @@ namespace ValdaDor.Mobile.Repository.Factories
             // flightType only selects this group of branches. Which trip shape is built depends on
             // the first context's FlightTypeSelector and TicketOption. If that selector is null,
             // or it disagrees with flightType, no branch matches and Trips stays empty.
-            if (flightType == FlightType.TwoWay || flightType == FlightType.OneWay)
+            if (flightType == FlightType.Return || flightType == FlightType.OneWay)
             {
                 var firstContext = contexts.First();
 
@@ -59,7 +59,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 // A return trip on one combined ticket becomes one trip with two legs, outbound
                 // then return. The return leg swaps the start and end locations and uses
                 // ReturnDate.
-                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.TwoWay && firstContext.TicketOption.Value?.Type == TicketType.Combined)
+                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.Return && firstContext.TicketOption.Value?.Type == TicketType.Return)
                 {
                     var trip = mapTrip(firstContext, preferredVendor, firstContext.SegmentGuid, firstContext.SectorGuid);
 
@@ -111,7 +111,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 // A return trip on two split tickets becomes two separate trips of one leg each.
                 // The second trip uses the context's additional segment and sector guids, so the
                 // two tickets can be told apart.
-                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.TwoWay && firstContext.TicketOption.Value?.Type == TicketType.Split)
+                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.Return && firstContext.TicketOption.Value?.Type == TicketType.OneWay)
                 {
                     var trip = mapTrip(firstContext, preferredVendor, firstContext.SegmentGuid, firstContext.SectorGuid);
 
@@ -276,12 +276,12 @@ namespace ValdaDor.Mobile.Repository.Factories
         {
             List<ITravelSearchOption> searchOptions = new List<ITravelSearchOption>();
 
-            if (flightType == FlightType.TwoWay || flightType == FlightType.OneWay)
+            if (flightType == FlightType.Return || flightType == FlightType.OneWay)
             {
                 var firstContext = contexts.First();
                 // These branches use the same selector and ticket option tests as CreateAirSearch,
                 // so they yield one option per trip built there.
-                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.TwoWay && firstContext.TicketOption.Value?.Type == TicketType.Combined)
+                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.Return && firstContext.TicketOption.Value?.Type == TicketType.Return)
                 {
                     // The combined option keeps ReturnDate and shows a round-trip route. For
                     // example, start AAA and end BBB give "AAA-BBB-AAA".
@@ -294,7 +294,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ReturnDate = firstContext.ReturnDate.Value,
                         StartingDestination = firstContext.StartingDestination.Value ?? new MasterLocation(),
                         EndingDestination = firstContext.EndingDestination.Value ?? new MasterLocation(),
-                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.NonStop,
+                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.Direct,
                         TicketGroup = new TicketGroup
                         {
                             Id = 1,
@@ -307,7 +307,7 @@ namespace ValdaDor.Mobile.Repository.Factories
 
                 // A split return yields two options, "Flight 1" out and "Flight 2" back, each with
                 // a null ReturnDate and a one-way route.
-                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.TwoWay && firstContext.TicketOption.Value?.Type == TicketType.Split)
+                if (firstContext.FlightTypeSelector.Value?.Type == FlightType.Return && firstContext.TicketOption.Value?.Type == TicketType.OneWay)
                 {
                     searchOptions.Add(new AirTicketSearchOption
                     {
@@ -318,7 +318,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ReturnDate = null,
                         StartingDestination = firstContext.StartingDestination.Value ?? new MasterLocation(),
                         EndingDestination = firstContext.EndingDestination.Value ?? new MasterLocation(),
-                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.NonStop,
+                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.Direct,
                         TicketGroup = new TicketGroup
                         {
                             Id = 1,
@@ -339,7 +339,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ReturnDate = null,
                         StartingDestination = firstContext.EndingDestination.Value ?? new MasterLocation(),
                         EndingDestination = firstContext.StartingDestination.Value ?? new MasterLocation(),
-                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.NonStop,
+                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.Direct,
                         TicketGroup = new TicketGroup
                         {
                             Id = 2,
@@ -352,7 +352,7 @@ namespace ValdaDor.Mobile.Repository.Factories
 
                 if (firstContext.FlightTypeSelector.Value?.Type == FlightType.OneWay)
                 {
-                    // A one-way option is always marked TicketType.Split, whatever ticket option
+                    // A one-way option is always marked TicketType.OneWay, whatever ticket option
                     // the context holds.
                     searchOptions.Add(new AirTicketSearchOption
                     {
@@ -363,13 +363,13 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ReturnDate = firstContext.ReturnDate.Value,
                         StartingDestination = firstContext.StartingDestination.Value ?? new MasterLocation(),
                         EndingDestination = firstContext.EndingDestination.Value ?? new MasterLocation(),
-                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.NonStop,
+                        FlightConnection = firstContext.FlightConnection.Value?.Type ?? FlightConnectionType.Direct,
                         TicketGroup = new TicketGroup
                         {
                             Id = 1,
                             DisplayValue = "Flight 1"
                         },
-                        TicketType = TicketType.Split,
+                        TicketType = TicketType.OneWay,
                         Route = $"{firstContext.StartingDestination.Value?.Code}-{firstContext.EndingDestination.Value?.Code}"
                     });
                 }
@@ -413,9 +413,9 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ReturnDate = null,
                         StartingDestination = context.StartingDestination.Value ?? new MasterLocation(),
                         EndingDestination = context.EndingDestination.Value ?? new MasterLocation(),
-                        FlightConnection = context.FlightConnection.Value?.Type ?? FlightConnectionType.NonStop,
+                        FlightConnection = context.FlightConnection.Value?.Type ?? FlightConnectionType.Direct,
                         TicketGroup = context.TicketGroup.Value ?? new TicketGroup(),
-                        TicketType = context.TicketOption.Value?.Type ?? TicketType.Split,
+                        TicketType = context.TicketOption.Value?.Type ?? TicketType.OneWay,
                         Route = $"{context.StartingDestination.Value?.Code}-{context.EndingDestination.Value?.Code}",
                         IsLastSearch = false
                     });

@@ -38,6 +38,7 @@ using SettlementCard = ValdaDor.Mobile.Services.Models.Payment.SettlementCard;
 using TDM = ValdaDor.Mobile.Platform.Models.DataModels.Payment;
 using Travel = ValdaDor.Mobile.Services.Models.Travel;
 using TravellerFare = ValdaDor.Mobile.Services.Models.Travel.Cart.Air.TravellerFare;
+using FlowType = ValdaDor.Mobile.Services.Models.Approval.Flow.FlowType;
 
 namespace ValdaDor.Mobile.Repository.Factories
 {
@@ -82,7 +83,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 Currency = context.TravelSession?.CurrencyCode,
                 //Set to Air as default, as it won't matter..?,
                 Locality = (Locality)TravelEnumConversion.LocalityToService(
-                    Platform.Models.Enums.Locality.Air),
+                    Platform.Models.Enums.Locality.Local),
                 Name = context.TripName.Value,
                 Reference = "",
                 ReasonForTravel = mapComment(context.ReasonForTravel),
@@ -480,9 +481,9 @@ namespace ValdaDor.Mobile.Repository.Factories
         private List<FileTravelAttachmentDetail> mapAttachments(ObservableCollection<AttachmentTravel> attachments)
         {
             var list = new List<FileTravelAttachmentDetail>();
-            // Attachments of FileType.Local are left out; the rest are read from LocalPath and
+            // Attachments of AttachmentFileType.NotAttachment are left out; the rest are read from LocalPath and
             // their full bytes embedded. A null path is passed on as an empty string.
-            foreach (var attachment in attachments.Where(x => x.FileType != FileType.Local))
+            foreach (var attachment in attachments.Where(x => x.FileType != Platform.Models.Enums.AttachmentFileType.NotAttachment))
             {
                 // The stream is not disposed here; its lifetime depends on IFileManager.
                 var fileStream = _fileManager.ReadFileFromPath(attachment.LocalPath ?? "");

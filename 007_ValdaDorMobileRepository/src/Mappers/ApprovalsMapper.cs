@@ -32,10 +32,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<ApprovalGroups>(
-                    isSuccessful: false,
-                    isNotSuspended: false,
+                    isSuccess: false,
+                    hasCachedData: false,
                     data: null,
-                    message: "Response was empty"
+                    userMessage: "Response was empty"
                 );
             }
 
@@ -101,10 +101,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<ApprovalGroups>(
-                isSuccessful: true,
-                isNotSuspended: true,
+                isSuccess: true,
+                hasCachedData: true,
                 data: output,
-                message: LocalizationHelper.Localize(LocalizationKey.Generic_Successful)
+                userMessage: LocalizationHelper.Localize(LocalizationKey.Success)
             );
         }
 
@@ -115,10 +115,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<ApprovalGroups> ApprovalListResponseModelListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
             return new Result<ApprovalGroups>(
-                isSuccessful: false,
-                isNotSuspended: false,
+                isSuccess: false,
+                hasCachedData: false,
                 data: null,
-                message: userMessage,
+                userMessage: userMessage,
                 failureType: failureType,
                 exception: exception
             );
@@ -133,10 +133,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<List<ApprovalFlow>>(
-                    isSuccessful: false,
-                    isNotSuspended: false,
+                    isSuccess: false,
+                    hasCachedData: false,
                     data: null,
-                    message: "Response was empty"
+                    userMessage: "Response was empty"
                 );
             }
 
@@ -167,20 +167,20 @@ namespace ValdaDor.Mobile.Repository.Mappers
             }
 
             return new Result<List<ApprovalFlow>>(
-                isSuccessful: true,
-                isNotSuspended: true,
+                isSuccess: true,
+                hasCachedData: true,
                 data: result,
-                message: LocalizationHelper.Localize(LocalizationKey.Generic_Successful)
+                userMessage: LocalizationHelper.Localize(LocalizationKey.Success)
             );
         }
 
         public static Result<List<ApprovalFlow>> FlowTypeCompanyUserToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
             return new Result<List<ApprovalFlow>>(
-                isSuccessful: false,
-                isNotSuspended: false,
+                isSuccess: false,
+                hasCachedData: false,
                 data: null,
-                message: userMessage,
+                userMessage: userMessage,
                 failureType: failureType,
                 exception: exception
             );
@@ -195,10 +195,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<List<Approver>>(
-                    isSuccessful: false,
-                    isNotSuspended: false,
+                    isSuccess: false,
+                    hasCachedData: false,
                     data: null,
-                    message: "Response was empty"
+                    userMessage: "Response was empty"
                 );
             }
 
@@ -220,20 +220,20 @@ namespace ValdaDor.Mobile.Repository.Mappers
             }
 
             return new Result<List<Approver>>(
-                isSuccessful: true,
-                isNotSuspended: true,
+                isSuccess: true,
+                hasCachedData: true,
                 data: result,
-                message: "Successfully mapped approvers"
+                userMessage: "Successfully mapped approvers"
             );
         }
 
         public static Result<List<Approver>> ApproverSearchToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
             return new Result<List<Approver>>(
-                isSuccessful: false,
-                isNotSuspended: false,
+                isSuccess: false,
+                hasCachedData: false,
                 data: null,
-                message: userMessage,
+                userMessage: userMessage,
                 failureType: failureType,
                 exception: exception
             );

@@ -22,10 +22,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response is null)
             {
                 return new Result<Attachment>(
-                    isSuccessful: false,
-                    isNotSuspended: false,
+                    isSuccess: false,
+                    hasCachedData: false,
                     data: null,
-                    message: "Response was empty"
+                    userMessage: "Response was empty"
                 );
             }
 
@@ -34,25 +34,26 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 guid: guid,
                 type: typeId,
                 fileName: response.FileName,
-                sizeInBytes: response.FileBytes?.LongLength,
-                localFilePath: localFilePath
+                fileSize: response.FileBytes?.LongLength,
+                localPath: localFilePath,
+                thumbnailPath: null
             );
 
             return new Result<Attachment>(
-                isSuccessful: true,
-                isNotSuspended: true,
+                isSuccess: true,
+                hasCachedData: true,
                 data: output,
-                message: "Successfully mapped attachment"
+                userMessage: "Successfully mapped attachment"
             );
         }
 
         public static Result<Attachment> AttachmentContentResponseModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
             return new Result<Attachment>(
-                isSuccessful: false,
-                isNotSuspended: false,
+                isSuccess: false,
+                hasCachedData: false,
                 data: null,
-                message: userMessage,
+                userMessage: userMessage,
                 failureType: failureType,
                 exception: exception
             );
@@ -67,10 +68,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response is null)
             {
                 return new Result<Attachment>(
-                    isSuccessful: false,
-                    isNotSuspended: false,
+                    isSuccess: false,
+                    hasCachedData: false,
                     data: null,
-                    message: "Response was empty"
+                    userMessage: "Response was empty"
                 );
             }
 
@@ -94,20 +95,20 @@ namespace ValdaDor.Mobile.Repository.Mappers
             }
 
             return new Result<Attachment>(
-                isSuccessful: true,
-                isNotSuspended: true,
+                isSuccess: true,
+                hasCachedData: true,
                 data: attachment,
-                message: "Successfully mapped attachment"
+                userMessage: "Successfully mapped attachment"
             );
         }
 
         public static Result<Attachment> AttachmentInsertResponseToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
             return new Result<Attachment>(
-                isSuccessful: false,
-                isNotSuspended: false,
+                isSuccess: false,
+                hasCachedData: false,
                 data: null,
-                message: userMessage,
+                userMessage: userMessage,
                 failureType: failureType,
                 exception: exception
             );

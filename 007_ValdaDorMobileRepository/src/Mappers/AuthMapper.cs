@@ -5,7 +5,6 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Auth.Version;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Services.Localization;
-using ValdaDor.Mobile.Platform.Services.Services.Auth;
 using ValdaDor.Mobile.Repository.Mappers.Base;
 using ValdaDor.Mobile.Services.Models.Auth;
 using ValdaDor.Mobile.Services.Models.Login;
@@ -17,6 +16,8 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Auth.Login;
 using PasswordRequirements = ValdaDor.Mobile.Platform.Models.DataModels.Auth.Password.PasswordRequirements;
 using SsoSettings = ValdaDor.Mobile.Platform.Models.DataModels.Auth.Login.SsoSettings;
 using User = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.User;
+using CurrentLoggedInUser = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.CurrentLoggedInUser;
+using Company = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.Company;
 using UserLoginResponseModelBood = ValdaDor.Mobile.Models.Old.Models.Inbound.Login.UserLoginResponseModel;
 
 namespace ValdaDor.Mobile.Repository.Mappers
@@ -37,16 +38,16 @@ namespace ValdaDor.Mobile.Repository.Mappers
         /// <returns></returns>
         public static Result<AppVersion> RefreshTokenAndAppVersionToSuccess(RefreshToken? response)
         {
-            // A null reply is returned as unsuccessful with FailureType.None, so callers cannot
+            // A null reply is returned as unsuccessful with FailureType.Default, so callers cannot
             // use the failure type alone to tell an empty reply from a successful call.
             if (response == null)
             {
                 return new Result<AppVersion>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
             }
 
 
@@ -58,7 +59,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 string.IsNullOrEmpty(response.MobileAppVersion?.CurrentAndroid) ||
                 string.IsNullOrEmpty(response.MobileAppVersion?.CurrentIos))
             {
-                return new Result<AppVersion>(false, false, null, LocalizationHelper.Localize(LocalizationKey.Default_No_Config), FailureType.None);
+                return new Result<AppVersion>(false, false, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured), FailureType.Default);
             }
 
 
@@ -74,11 +75,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<AppVersion>(
-                success: true,
-                wasSuccessful: true,
-                result: refreshToken,
+                isSuccess: true,
+                hasCachedData: true,
+                data: refreshToken,
                 userMessage: $"Successfully mapped mobile version",
-                failureType: FailureType.None);
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -94,9 +95,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<AppVersion>(
-                success: false, 
-                wasSuccessful: false, 
-                result: null, 
+                isSuccess: false, 
+                hasCachedData: false, 
+                data: null, 
                 userMessage: userMessage, 
                 failureType: failureType, 
                 exception: exception);
@@ -114,11 +115,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<AppVersion>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
             }
 
                 // Any one empty version string rejects the whole reply. A partial AppVersion is
@@ -128,7 +129,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     string.IsNullOrEmpty(response.CurrentAndroid) ||
                     string.IsNullOrEmpty(response.CurrentIos))
             {
-                return new Result<AppVersion>(false, false, null, LocalizationHelper.Localize(LocalizationKey.Default_No_Config), FailureType.None);
+                return new Result<AppVersion>(false, false, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured), FailureType.Default);
             }
 
             var refreshToken = new AppVersion()
@@ -140,11 +141,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<AppVersion>(
-                success: true,
-                wasSuccessful: true,
-                result: refreshToken,
+                isSuccess: true,
+                hasCachedData: true,
+                data: refreshToken,
                 userMessage: $"Successfully mapped mobile version",
-                failureType: FailureType.None);
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -160,9 +161,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<AppVersion>(
-                success: false, 
-                wasSuccessful: false, 
-                result: null, 
+                isSuccess: false, 
+                hasCachedData: false, 
+                data: null, 
                 userMessage: userMessage, 
                 failureType: failureType, 
                 exception: exception);
@@ -187,7 +188,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     false,
                     null,
                     "Response was empty",
-                    FailureType.None);
+                    FailureType.Default);
             }
 
             // Map String values to respective types
@@ -278,7 +279,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 true,
                 result,
                 $"User successfully mapped",
-                FailureType.None);
+                FailureType.Default);
         }
 
         /// <summary>
@@ -349,17 +350,17 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // both fall through to the same failure result.
             if (!string.IsNullOrEmpty(response?.EmailAddress))
                 return new ResultString(
-                    success: true,
-                    wasSuccessful: true,
-                    result: response.EmailAddress,
+                    isSuccess: true,
+                    hasCachedData: true,
+                    data: response.EmailAddress,
                     userMessage: $"Successfully mapped requested OTP");
 
             return new ResultString(
-                success: false,
-                wasSuccessful: false,
-                result: "",
+                isSuccess: false,
+                hasCachedData: false,
+                data: "",
                 userMessage: "Response was empty or failed",
-                failureType: FailureType.None); ;
+                failureType: FailureType.Default); ;
         }
 
         /// <summary>
@@ -377,9 +378,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // Unlike the empty-reply case above, which returns "", the result here is the literal
             // four-character text "null" and not a null reference.
             return new ResultString(
-                success: false,
-                wasSuccessful: false,
-                result: "null",
+                isSuccess: false,
+                hasCachedData: false,
+                data: "null",
                 userMessage: userMessage,
                 failureType: failureType,
                 exception: exception);
@@ -397,11 +398,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<PasswordRequirements>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
             }
 
             // The fully qualified name is needed because both the service model and the data model
@@ -416,11 +417,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<ValdaDor.Mobile.Platform.Models.DataModels.Auth.Password.PasswordRequirements>(
-                success: true,
-                wasSuccessful: true,
-                result: passwordReq,
+                isSuccess: true,
+                hasCachedData: true,
+                data: passwordReq,
                 userMessage: $"Successfully mapped password requirements",
-                failureType: FailureType.None);
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -436,9 +437,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<PasswordRequirements>(
-                success: false,
-                wasSuccessful: false,
-                result: null,
+                isSuccess: false,
+                hasCachedData: false,
+                data: null,
                 userMessage: userMessage,
                 failureType: failureType,
                 exception: exception);
@@ -460,11 +461,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new Result<SsoSettings>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
             }
 
             // UseSso, ForceSso and Url are copied unchecked, so a reply that forces SSO with an
@@ -477,11 +478,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<SsoSettings>(
-                success: true,
-                wasSuccessful: true,
-                result: refreshToken,
+                isSuccess: true,
+                hasCachedData: true,
+                data: refreshToken,
                 userMessage: $"Successfully mapped sso settings",
-                failureType: FailureType.None);
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -497,9 +498,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<SsoSettings>(
-                success: false,
-                wasSuccessful: false,
-                result: null,
+                isSuccess: false,
+                hasCachedData: false,
+                data: null,
                 userMessage: userMessage,
                 failureType: failureType,
                 exception: exception);

@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
 using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.Card;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CreditCard;
 using ValdaDor.Mobile.Platform.Models.DataModels.Comments;
 using ValdaDor.Mobile.Platform.Models.DataModels.Company;
-using ValdaDor.Mobile.Platform.Models.DataModels.Payments;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Repository.Mappers.Base;
-using ValdaDor.Mobile.Services.Models.Cart.Requests;
 using ValdaDor.Mobile.Services.Models.Shared;
-using Station = ValdaDor.Mobile.Services.Models.Station;
 
 namespace ValdaDor.Mobile.Repository.Mappers
 {
@@ -96,22 +91,22 @@ namespace ValdaDor.Mobile.Repository.Mappers
         {
             if (response == null)
                 return new Result<List<CommentRule>>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
 
             // Any outcome other than Success is reported as missing config, whatever the server
             // returned as the reason.
-            if (response.Type != RequestOutcomeType.Success)
+            if (response.Type != Services.Models.Enums.OutcomeType.Success)
             {
                 return new Result<List<CommentRule>>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
-                    userMessage: LocalizationHelper.Localize(LocalizationKey.Default_No_Config),
-                    failureType: FailureType.None);
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
+                    userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured),
+                    failureType: FailureType.Default);
             }
 
 
@@ -128,11 +123,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // The success result reuses the missing-config localized message as its user message,
             // so callers should not show it on success.
             return new Result<List<CommentRule>>(
-                success: true,
-                wasSuccessful: true,
-                result: comments,
-                userMessage: LocalizationHelper.Localize(LocalizationKey.Default_No_Config),
-                failureType: FailureType.None);
+                isSuccess: true,
+                hasCachedData: true,
+                data: comments,
+                userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured),
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -148,9 +143,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<List<CommentRule>>(
-                success: false,
-                wasSuccessful: false,
-                result: null,
+                isSuccess: false,
+                hasCachedData: false,
+                data: null,
                 userMessage: userMessage,
                 failureType: failureType,
                 exception: exception);
@@ -165,20 +160,20 @@ namespace ValdaDor.Mobile.Repository.Mappers
         {
             if (response == null)
                 return new Result<CompanyRules>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
 
-            if (response.Type != RequestOutcomeType.Success)
+            if (response.Type != Services.Models.Enums.OutcomeType.Success)
             {
                 return new Result<CompanyRules>(
-                    success: false,
-                    wasSuccessful: false,
-                    result: null,
-                    userMessage: LocalizationHelper.Localize(LocalizationKey.Default_No_Config),
-                    failureType: FailureType.None);
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: null,
+                    userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured),
+                    failureType: FailureType.Default);
             }
 
             // This assumes Data is non-null when the outcome is Success. A null Data throws here
@@ -193,11 +188,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             return new Result<CompanyRules>(
-                success: true,
-                wasSuccessful: true,
-                result: companyRules,
-                userMessage: LocalizationHelper.Localize(LocalizationKey.Default_No_Config),
-                failureType: FailureType.None);
+                isSuccess: true,
+                hasCachedData: true,
+                data: companyRules,
+                userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured),
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -213,9 +208,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             string userMessage = "")
         {
             return new Result<CompanyRules>(
-                success: false,
-                wasSuccessful: false,
-                result: null,
+                isSuccess: false,
+                hasCachedData: false,
+                data: null,
                 userMessage: userMessage,
                 failureType: failureType,
                 exception: exception);

@@ -1,16 +1,10 @@
 using System;
 using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.Card;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CreditCard;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.PaymentTypes;
-using ValdaDor.Mobile.Platform.Models.DataModels.Cart.Response;
-using ValdaDor.Mobile.Platform.Models.DataModels.Payments;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Repository.Mappers.Base;
-using ValdaDor.Mobile.Services.Models.Cart.Requests;
 using ValdaDor.Mobile.Services.Models.Cart.Response;
 using ResultPrimitive = ValdaDor.Mobile.Platform.Models.PlatformModels.Results.ResultPrimitive<int>;
 
@@ -35,21 +29,21 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (response == null)
             {
                 return new ResultPrimitive(
-                    success: false,
-                    wasSuccessful: false,
-                    result: -1,
+                    isSuccess: false,
+                    hasCachedData: false,
+                    data: -1,
                     userMessage: "Response was empty",
-                    failureType: FailureType.None);
+                    failureType: FailureType.Default);
             }
 
             // The server's message is passed through to the user as is, defaulting to "". The id
             // is not checked, so a reply with id 0 still counts as success.
             return new ResultPrimitive(
-                success: true,
-                wasSuccessful: true,
-                result: response.Id,
+                isSuccess: true,
+                hasCachedData: true,
+                data: response.Id,
                 userMessage: response.Message ?? "",
-                failureType: FailureType.None);
+                failureType: FailureType.Default);
         }
 
         /// <summary>
@@ -67,9 +61,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // The same -1 sentinel as the empty-reply case keeps every failed cart post on one "no
             // id" value.
             return new ResultPrimitive(
-                success: false, 
-                wasSuccessful: false, 
-                result: -1,
+                isSuccess: false, 
+                hasCachedData: false, 
+                data: -1,
                 userMessage: userMessage, 
                 failureType: failureType, 
                 exception: exception);

@@ -49,38 +49,38 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<ExpenseSummaryOverview> ExpenseSummaryOverviewModelToSuccess(Services.Models.Expense.Summary.ExpenseSummaryOverview response)
         {
             if (response?.Summary == null)
-                return new Result<ExpenseSummaryOverview>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<ExpenseSummaryOverview>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var expenseSummaryOverview = new ExpenseSummaryOverview();
 
             if (response.Summary.OpenExpenseQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.Open, description: "Open Expenses/Allowance", quantity: response.Summary.OpenExpenseQuantity, total: response.Summary.OpenExpenseTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.OpenExpenseAllowance, name: "Open Expenses/Allowance", quantity: response.Summary.OpenExpenseQuantity, total: response.Summary.OpenExpenseTotal));
             }
 
             if (response.Summary.OpenForexQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.OpenForex, description: "Open Forex/Advances", quantity: response.Summary.OpenForexQuantity, total: response.Summary.OpenForexTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.OpenForexAdvance, name: "Open Forex/Advances", quantity: response.Summary.OpenForexQuantity, total: response.Summary.OpenForexTotal));
             }
 
             if (response.Summary.ApprovalQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.Approval, description: "Waiting Approval", quantity: response.Summary.ApprovalQuantity, total: response.Summary.ApprovalTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.Approval, name: "Waiting Approval", quantity: response.Summary.ApprovalQuantity, total: response.Summary.ApprovalTotal));
             }
 
             if (response.Summary.RejectedQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.Rejected, description: "Rejected", quantity: response.Summary.RejectedQuantity, total: response.Summary.RejectedTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.Rejected, name: "Rejected", quantity: response.Summary.RejectedQuantity, total: response.Summary.RejectedTotal));
             }
 
             if (response.Summary.FinanceQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.Finance, description: "Waiting Finance", quantity: response.Summary.FinanceQuantity, total: response.Summary.FinanceTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.Finance, name: "Waiting Finance", quantity: response.Summary.FinanceQuantity, total: response.Summary.FinanceTotal));
             }
 
             if (response.Summary.ReimbursedQuantity > 0)
             {
-                expenseSummaryOverview.Summary.Add(new SummaryItem(summaryItemType: SummaryItemType.Reimbursed, description: "Reimbursed", quantity: response.Summary.ReimbursedQuantity, total: response.Summary.ReimbursedTotal));
+                expenseSummaryOverview.Summary.Add(new SummaryItem(type: SummaryItemType.Reimbursed, name: "Reimbursed", quantity: response.Summary.ReimbursedQuantity, total: response.Summary.ReimbursedTotal));
             }
 
             // Total
@@ -96,7 +96,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 quantity += item.Quantity;
             }
 
-            expenseSummaryOverview.Total = new SummaryItem(summaryItemType: SummaryItemType.Total, description: "Claim Summary Overview", quantity, total);
+            expenseSummaryOverview.Total = new SummaryItem(type: SummaryItemType.All, name: "Claim Summary Overview", quantity, total);
 
             // Claims
             foreach (var claimSummary in response.ExpenseClaims ?? new List<Services.Models.Expense.Summary.ExpenseClaimSummary>())
@@ -172,12 +172,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 }
             }
 
-            return new Result<ExpenseSummaryOverview>(isSuccessful: true, hasData: true, data: expenseSummaryOverview, message: "Successfully mapped expense summary");
+            return new Result<ExpenseSummaryOverview>(isSuccess: true, hasCachedData: true, data: expenseSummaryOverview, userMessage: "Successfully mapped expense summary");
         }
 
         public static Result<ExpenseSummaryOverview> ExpenseSummaryOverviewModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<ExpenseSummaryOverview>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<ExpenseSummaryOverview>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         #endregion
@@ -191,7 +191,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static async Task<Result<ExpenseCart>> ExpenseCartModelToSuccess(Services.Models.Cart.CartType.ExpenseCart response, IAttachmentRepository attachmentRepository)
         {
             if (response == null)
-                return new Result<ExpenseCart>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<ExpenseCart>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var claimCart = new ExpenseCart
             {
@@ -254,7 +254,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 Total = mapTotal(response)
             };
 
-            return new Result<ExpenseCart>(isSuccessful: true, hasData: true, data: claimCart, message: "Successfully mapped claims details");
+            return new Result<ExpenseCart>(isSuccess: true, hasCachedData: true, data: claimCart, userMessage: "Successfully mapped claims details");
         }
         
         /// <summary>
@@ -291,7 +291,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
 
         public static Result<ExpenseCart> ExpenseCartModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<ExpenseCart>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<ExpenseCart>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
         
 
@@ -427,7 +427,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         // The download is awaited with ConfigureAwait(false), so the rest of the
                         // mapping may run off the calling context; the collections built here
                         // should not be bound to UI until the task returns.
-                        var attachmentResult =  await attachmentRepository.DownloadAndSaveAttachmentLocally(attachmentDetail.Guid, attachmentDetail.Id, attachmentDetail.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None, true).ConfigureAwait(false);
+                        var attachmentResult =  await attachmentRepository.DownloadAndSaveAttachmentLocally(attachmentDetail.Guid, attachmentDetail.Id, attachmentDetail.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown, true).ConfigureAwait(false);
                         // The failure's own exception is rethrown when it has one; otherwise a
                         // bare Exception is thrown so the failure is never silently skipped.
                         if (attachmentResult.HasFailed)
@@ -456,7 +456,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<ExpenseCategoryRules>> ExpenseCategoriesModelToSuccess(List<Services.Models.Category.ExpenseCategoryRules> response)
         {
             if (response == null)
-                return new Result<List<ExpenseCategoryRules>>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<List<ExpenseCategoryRules>>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var categories = new List<ExpenseCategoryRules>();
             foreach (var category in response)
@@ -493,12 +493,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<ExpenseCategoryRules>>(isSuccessful: true, hasData: true, data: categories, message: "Successfully mapped categories");
+            return new Result<List<ExpenseCategoryRules>>(isSuccess: true, hasCachedData: true, data: categories, userMessage: "Successfully mapped categories");
         }
 
         public static Result<List<ExpenseCategoryRules>> ExpenseCategoriesModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<List<ExpenseCategoryRules>>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<List<ExpenseCategoryRules>>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         #endregion
@@ -511,7 +511,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<FormOfPayment>> FormOfPaymentModelToSuccess(List<Services.Models.Payment.FormOfPayment> response)
         {
             if (response == null)
-                return new Result<List<FormOfPayment>>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<List<FormOfPayment>>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var forms = new List<FormOfPayment>();
             // Every form of payment gets Id 1, because the counter is never increased inside the
@@ -528,12 +528,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     DisplayValue = formOfPayment.Description ?? ""
                 });
 
-            return new Result<List<FormOfPayment>>(isSuccessful: true, hasData: true, data: forms, message: "Successfully mapped forms of payment");
+            return new Result<List<FormOfPayment>>(isSuccess: true, hasCachedData: true, data: forms, userMessage: "Successfully mapped forms of payment");
         }
 
         public static Result<List<FormOfPayment>> FormOfPaymentModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<List<FormOfPayment>>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<List<FormOfPayment>>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         #endregion
@@ -546,7 +546,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<ExpenseLinkedTrip>> TripModelToSuccess(List<Services.Models.Expense.Trip.ExpenseLinkedTrip> response)
         {
             if (response == null)
-                return new Result<List<ExpenseLinkedTrip>>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<List<ExpenseLinkedTrip>>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var trips = new List<ExpenseLinkedTrip>();
             // Ids are the zero-based position in the server list, so they are only stable while
@@ -565,12 +565,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 id++;
             }
 
-            return new Result<List<ExpenseLinkedTrip>>(isSuccessful: true, hasData: true, data: trips, message: "Successfully mapped trip references");
+            return new Result<List<ExpenseLinkedTrip>>(isSuccess: true, hasCachedData: true, data: trips, userMessage: "Successfully mapped trip references");
         }
 
         public static Result<List<ExpenseLinkedTrip>> TripModelToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<List<ExpenseLinkedTrip>>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<List<ExpenseLinkedTrip>>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         #endregion
@@ -580,7 +580,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<ExpensePermissions> ExpensePermissionsToSuccess(Services.Models.Permissions.ExpensePermissions response)
         {
             if (response == null)
-                return new Result<ExpensePermissions>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<ExpensePermissions>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var permissions = new ExpensePermissions
             {
@@ -591,12 +591,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 LateClaimAmountOfDaysAllowed = response.LateClaimAmountOfDaysAllowed
             };
 
-            return new Result<ExpensePermissions>(isSuccessful: true, hasData: true, data: permissions, message: "Successfully mapped expense permissions");
+            return new Result<ExpensePermissions>(isSuccess: true, hasCachedData: true, data: permissions, userMessage: "Successfully mapped expense permissions");
         }
 
         public static Result<ExpensePermissions> ExpensePermissionsToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<ExpensePermissions>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<ExpensePermissions>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         #endregion
@@ -606,7 +606,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<ReceiptAttachment>> ReceiptAttachmentListToSuccess(List<Services.Models.Expense.Receipt.ReceiptAttachment> response)
         {
             if (response == null)
-                return new Result<List<ReceiptAttachment>>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<List<ReceiptAttachment>>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var receiptList = new List<ReceiptAttachment>();
             foreach (var receipt in response)
@@ -622,10 +622,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Name = receipt.FileName ?? "",
                     Latitude = receipt.Latitude,
                     Longitude = receipt.Longitude,
-                    Type = receipt.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None,
+                    Type = receipt.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown,
                     CreatedDate = receipt.CreatedDate,
                     LastModified = receipt.LastModified,
-                    SyncStatus = SyncStatusType.None,
+                    SyncStatus = SyncStatusType.Successful,
                     OfflineSyncGuid = receipt.OfflineSyncGuid
                 };
 
@@ -692,12 +692,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
             }
 
             // This message wording is shared with the permissions mapping.
-            return new Result<List<ReceiptAttachment>>(isSuccessful: true, hasData: true, data: receiptList, message: "Successfully mapped expense permissions");
+            return new Result<List<ReceiptAttachment>>(isSuccess: true, hasCachedData: true, data: receiptList, userMessage: "Successfully mapped expense permissions");
         }
 
         public static Result<List<ReceiptAttachment>> ReceiptAttachmentListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<List<ReceiptAttachment>>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<List<ReceiptAttachment>>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
         /// <summary>
@@ -706,7 +706,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<ReceiptAttachment> ReceiptByIdListToSuccess(Services.Models.Expense.Receipt.ReceiptAttachment response)
         {
             if (response == null)
-                return new Result<ReceiptAttachment>(isSuccessful: false, hasData: false, data: null, message: "Response was empty");
+                return new Result<ReceiptAttachment>(isSuccess: false, hasCachedData: false, data: null, userMessage: "Response was empty");
 
             var receipt = new ReceiptAttachment(response.Id, response.Guid, response.TypeId, response.FileName ?? "", response.FileBytes?.Length ?? 0, "", "",
                 response.StatusId.ToEnum<OcrStatusType>(), response.Reason ?? "", response.Supplier ?? "", response.Amount, response.InvoiceNo ?? "",
@@ -719,10 +719,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 Name = response.FileName ?? "",
                 Latitude = response.Latitude,
                 Longitude = response.Longitude,
-                Type = response.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None,
+                Type = response.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown,
                 CreatedDate = response.CreatedDate,
                 LastModified = response.LastModified,
-                SyncStatus = SyncStatusType.None,
+                SyncStatus = SyncStatusType.Successful,
                 OfflineSyncGuid = response.OfflineSyncGuid
             };
 
@@ -785,12 +785,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     DisplayValue = response.FormOfPayment.Description ?? ""
                 };
             
-            return new Result<ReceiptAttachment>(isSuccessful: true, hasData: true, data: receipt, message: "Successfully mapped expense permissions");
+            return new Result<ReceiptAttachment>(isSuccess: true, hasCachedData: true, data: receipt, userMessage: "Successfully mapped expense permissions");
         }
 
         public static Result<ReceiptAttachment> ReceiptByIdListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
         {
-            return new Result<ReceiptAttachment>(isSuccessful: false, hasData: false, data: null, message: userMessage, failureType: failureType, exception: exception);
+            return new Result<ReceiptAttachment>(isSuccess: false, hasCachedData: false, data: null, userMessage: userMessage, failureType: failureType, exception: exception);
         }
         
         #endregion
@@ -819,7 +819,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     ShowField = field.ShowField
                 };
 
-                if (additionalField.Type == InputFieldType.DateTime)
+                if (additionalField.Type == InputFieldType.Date)
                     additionalField.DateValue = field.DateValue;
 
                 additionalFields.Add(additionalField);
@@ -849,7 +849,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     ShowField = field.ShowField
                 };
 
-                if (additionalField.Type == Enums.InputFieldType.DateTime)
+                if (additionalField.Type == Enums.InputFieldType.Date)
                     additionalField.DateValue = field.DateValue;
                 
                 additionalFields.Add(additionalField);
@@ -918,7 +918,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Latitude = receipt.Latitude ?? 0,
                     Longitude = receipt.Longitude ?? 0,
                     Supplier = receipt.SupplierName,
-                    TypeId = (short)AttachmentType.ReceiptImage,
+                    TypeId = (short)AttachmentType.Image,
                     CreatedDate = receipt.CreatedDate,
                     LastModified = receipt.LastModified,
                     InvoiceNo = receipt.InvoiceNo,

@@ -16,7 +16,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<FeedbackRequestDetail> GetFeedbackSelectResponseModelToSuccess(FeedbackSelectResponseModel response)
         {
             if (response == null)
-                return new Result<FeedbackRequestDetail>(false, userMessage: "Response was empty");
+                return new Result<FeedbackRequestDetail>(false, false, null, userMessage: "Response was empty");
 
             // Missing ids become -1 so they can't be mistaken for a real id, while item number and
             // rating fall back to 0. Missing dates take the current local time, and a missing uid
@@ -50,7 +50,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<FeedbackRequestDetail> GetFeedbackSelectResponseModelToFailure(FailureType failureType,
             Exception exception = null, string userMessage = "")
         {
-            return new Result<FeedbackRequestDetail>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<FeedbackRequestDetail>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
     }

@@ -21,7 +21,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         {
             if (response == null ||
                 response.Result == null)
-                return new Result<GoogleAddressDetailResult>(false, userMessage: "Response was empty");
+                return new Result<GoogleAddressDetailResult>(false, false, null, userMessage: "Response was empty");
 
             var addressDetailsResult =
                 new GoogleAddressDetailResult
@@ -77,13 +77,13 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     }
             }
 
-            return new Result<GoogleAddressDetailResult>(true, true, addressDetailsResult);
+            return new Result<GoogleAddressDetailResult>(true, true, addressDetailsResult, "");
         }
 
         public static Result<GoogleAddressDetailResult> GoogleAddressDetailResultToFailure(FailureType failureType,
             Exception exception = null, string userMessage = "")
         {
-            return new Result<GoogleAddressDetailResult>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<GoogleAddressDetailResult>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
 
@@ -94,7 +94,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<GoogleSearchResult>> GoogleSearchResultToSuccess(GooglePlaceSearchResult response)
         {
             if (response == null)
-                return new Result<List<GoogleSearchResult>>(false, userMessage: "Response was empty");
+                return new Result<List<GoogleSearchResult>>(false, false, null, userMessage: "Response was empty");
 
             var searchResultResult = new List<GoogleSearchResult>();
             var counter = 0;
@@ -114,13 +114,13 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     searchResultResult.Add(id);
                 }
 
-            return new Result<List<GoogleSearchResult>>(true, true, searchResultResult);
+            return new Result<List<GoogleSearchResult>>(true, true, searchResultResult, "");
         }
 
         public static Result<List<GoogleSearchResult>> GoogleSearchResultToFailure(FailureType failureType,
             Exception exception = null, string userMessage = "")
         {
-            return new Result<List<GoogleSearchResult>>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<List<GoogleSearchResult>>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
 
@@ -131,7 +131,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<GoogleGeocodeResult>> GoogleGeocodeResultToSuccess(GeocodeModels.GoogleGeocodeResult response)
         {
             if (response == null)
-                return new Result<List<GoogleGeocodeResult>>(false, userMessage: "Response was empty");
+                return new Result<List<GoogleGeocodeResult>>(false, false, null, userMessage: "Response was empty");
 
             var geocodeResults = new List<GoogleGeocodeResult>();
 
@@ -149,13 +149,13 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     geocodeResults.Add(googleGeocodeResult);
                 }
 
-            return new Result<List<GoogleGeocodeResult>>(true, true, geocodeResults);
+            return new Result<List<GoogleGeocodeResult>>(true, true, geocodeResults, "");
         }
 
         public static Result<List<GoogleGeocodeResult>> GoogleGeocodeResultToFailure(FailureType failureType,
             Exception exception = null, string userMessage = "")
         {
-            return new Result<List<GoogleGeocodeResult>>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<List<GoogleGeocodeResult>>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
     }

@@ -16,7 +16,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<DashboardDetails> GetDashboardStatisticsResponseModelToSuccess(ModelOld.Inbound.Login.DashboardStatisticsResponseModel response)
         {
             if (response == null)
-                return new Result<DashboardDetails>(false, userMessage: "Response was empty");
+                return new Result<DashboardDetails>(false, false, null, userMessage: "Response was empty");
 
             // My trips, receipts, notifications and expense claims always start at 0 here,
             // whatever the response holds. The other counts come from the response, with 0 or
@@ -41,7 +41,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 PopiLinkUrl =  response.PopiLinkURL ?? "",
                 PopiLinkWording = response.PopiLinkWording ?? "", 
                 PopiMobileMessage = response.PopiMobileMessage ?? "", 
-                UserBehaviorAverage = response.UserBehaviorAverage ?? false,
+                UserBehaviorAverage = response.UserBehaviorAverage ?? 0,
                 UserBehaviorHappyFace = response.UserBehaviorHappyFace ?? false,
                 UserBehaviorShow = response.UserBehaviorShow ?? false, 
                 VaccinationCount = response.VaccinationCount ?? 0,
@@ -55,14 +55,14 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<DashboardDetails> GetDashboardStatisticsResponseModelToFailure(FailureType failureType,
             System.Exception exception = null, string userMessage = "")
         {
-            return new Result<DashboardDetails>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<DashboardDetails>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
 
         public static Result<List<TravelCart>> GetTripItemsFailure(FailureType failureType,
             System.Exception exception = null, string userMessage = "")
         {
-            return new Result<List<TravelCart>>(false, userMessage: userMessage, failureType: failureType,
+            return new Result<List<TravelCart>>(false, false, null, userMessage: userMessage, failureType: failureType,
                 exception: exception);
         }
         
@@ -71,7 +71,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         /// </summary>
         public static ResultBase CheckSyncToFailure(FailureType failureType, System.Exception exception = null, string userMessage = "")
         {
-            return new ResultBase(false, userMessage: userMessage, failureType: failureType, exception: exception);
+            return new ResultBase(false, false, userMessage: userMessage, failureType: failureType, exception: exception);
         }
 
     }

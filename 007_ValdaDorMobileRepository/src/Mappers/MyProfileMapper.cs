@@ -37,7 +37,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 Firstname = response.Firstname ?? "",
                 Surname = response.Surname ?? "",
                 NickName = response.NickName ?? "",
-                Gender = response.Gender ?? 0,
+                Gender = response.Gender ?? default,
                 IdNumber = response.IdNumber ?? "",
                 DateOfBirth = response.DateOfBirth,
                 Email = response.Email ?? "",
@@ -62,7 +62,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 PolicyGroupName = response.PolicyGroupName ?? "",
                 Code = response.Code ?? ""
             };
-            return new Result<UserProfile>(true, true, userProfile);
+            return new Result<UserProfile>(true, true, userProfile, "");
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 VipComments = response.VipComments ?? "",
                 DepartureAirport = response.DepartureAirport ?? ""
             };
-            return new Result<UserProfileAdditional>(true, true, userProfileAdditional);
+            return new Result<UserProfileAdditional>(true, true, userProfileAdditional, "");
         }
 
         public static Result<UserProfileAdditional> UserProfileAdditionalToFailure(FailureType failureType,
@@ -141,7 +141,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 TravelType = response.UserCompany?.TravelType ?? "",
                 UserCompanyId = response.UserCompany?.UserCompanyId ?? 0
             };
-            return new Result<UserProfileCompany>(true, true, userProfileCompany);
+            return new Result<UserProfileCompany>(true, true, userProfileCompany, "");
         }
 
         public static Result<UserProfileCompany> UserCompanyProfileToFailure(FailureType failureType,
@@ -175,7 +175,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     RegistrationNo = item.RegistrationNo ?? ""
                 });
 
-            return new Result<List<UserCar>>(true, true, items);
+            return new Result<List<UserCar>>(true, true, items, "");
         }
 
         public static Result<List<UserCar>> UserCarListToFailure(FailureType failureType,
@@ -218,7 +218,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     DateAdministered = item.DateAdministered
                 });
 
-            return new Result<List<UserDocument>>(true, true, items);
+            return new Result<List<UserDocument>>(true, true, items, "");
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     userDocument.Expiry.Value >= DateTime.Now)
                 {
                     //get attachments
-                    var docAttachment = await attachmentRepository.DownloadAndSaveAttachmentLocally(userDocument.Attachment.Guid);
+                    var docAttachment = await attachmentRepository.DownloadAndSaveAttachmentLocally(userDocument.Attachment.Guid, userDocument.Attachment.Id, userDocument.Attachment.Type);
                     // If the download fails, the document keeps the Guid-only attachment built
                     // above rather than being dropped from the list. A successful download with no
                     // data is replaced by an empty Attachment, so the property is never null.
@@ -274,7 +274,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 items.Add(userDocument);
             }
 
-            return new Result<List<UserDocument>>(true, true, items);
+            return new Result<List<UserDocument>>(true, true, items, "");
         }
 
         public static Result<List<UserDocument>> UserDocumentListToFailure(FailureType failureType,
@@ -315,7 +315,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     }
                 });
 
-            return new Result<List<UserLoyalty>>(true, true, items);
+            return new Result<List<UserLoyalty>>(true, true, items, "");
         }
 
         public static Result<List<UserLoyalty>> UserLoyaltyListToFailure(FailureType failureType,
@@ -383,7 +383,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<UserAddress>>(true, true, items);
+            return new Result<List<UserAddress>>(true, true, items, "");
         }
 
         public static Result<List<UserAddress>> UserAddressListToFailure(FailureType failureType,
@@ -415,11 +415,11 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // The signature image is always requested, with no check on the Guid first. When the
             // download does not succeed, Attachment stays at whatever UserSignature sets by
             // default, and the result is still reported as a success.
-            var docAttachment = await attachmentRepository.DownloadAndSaveAttachmentLocally(response.SignatureImageGuid, attachmentType: AttachmentType.Signature);
+            var docAttachment = await attachmentRepository.DownloadAndSaveAttachmentLocally(response.SignatureImageGuid, 0, AttachmentType.UserSignature);
             if (docAttachment.IsSuccess)
                 userSignature.Attachment = docAttachment.Data ?? new Attachment();
 
-            return new Result<UserSignature>(true, true, userSignature);
+            return new Result<UserSignature>(true, true, userSignature, "");
         }
 
         public static Result<UserSignature> UserSignatureDetailToFailure(FailureType failureType,

@@ -21,7 +21,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         {
             if (response == null)
             {
-                return new Result<Platform.Models.DataModels.Payment.SettlementCard>(true, true, null, null, FailureType.ValidationFailure, null);
+                return new Result<Platform.Models.DataModels.Payment.SettlementCard>(true, true, null, null, FailureType.Default, null);
             }
 
 
@@ -53,7 +53,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
 
             };
 
-            return new Result<Platform.Models.DataModels.Payment.SettlementCard>(true, true, result, null, FailureType.ValidationFailure, null);
+            return new Result<Platform.Models.DataModels.Payment.SettlementCard>(true, true, result, null, FailureType.Default, null);
 
 
         }
@@ -115,7 +115,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             }
 
 
-            return new Result<List<SettlementCard>>(true, true, resultList, null, FailureType.ValidationFailure, null);
+            return new Result<List<SettlementCard>>(true, true, resultList, null, FailureType.Default, null);
         }
 
         public static Result<List<SettlementCard>> SettlementCardListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")

@@ -42,7 +42,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<CompanySearchDetail>>(true, true, result, null, FailureType.ValidationFailure, null);
+            return new Result<List<CompanySearchDetail>>(true, true, result, null, FailureType.Default, null);
 
         }
 
@@ -78,7 +78,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<BusinessUnit>>(true, true, result, null, FailureType.ValidationFailure, null);
+            return new Result<List<BusinessUnit>>(true, true, result, null, FailureType.Default, null);
 
         }
 
@@ -115,7 +115,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<CostCenter>>(true, true, result, null, FailureType.ValidationFailure, null);
+            return new Result<List<CostCenter>>(true, true, result, null, FailureType.Default, null);
 
         }
 
@@ -157,7 +157,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<CostCenterAllocation>>(true, true, result, null, FailureType.ValidationFailure, null);
+            return new Result<List<CostCenterAllocation>>(true, true, result, null, FailureType.Default, null);
 
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ValdaDor.Mobile.Models;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Currency;
-using ValdaDor.Mobile.Platform.Models.DataModels.Hotel;
 using ValdaDor.Mobile.Platform.Models.DataModels.Search;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
@@ -10,22 +9,8 @@ using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Repository.Mappers.Base;
 using ValdaDor.Mobile.Services.Models.Enums;
 using ValdaDor.Mobile.Services.Models.Generic;
-using ValdaDor.Mobile.Services.Models.Hotel.ExpenseCodes;
-using ValdaDor.Mobile.Services.Models.Search;
-using ValdaDor.Mobile.Services.Models.Search.Hotels;
-using ValdaDor.Mobile.Services.Models.Transport.Flight;
-using ValdaDor.Mobile.Services.Models.Transport.Flight.CheapestFlight;
-using ValdaDor.Mobile.Services.Models.Transport.PlaneFinder;
-using ValdaDor.Mobile.Services.Models.Transport.Rail;
-using ValdaDor.Mobile.Services.Models.Transport.Taxi;
 using ValdaDor.Mobile.Services.Models.User;
-using ValdaDor.Mobile.Shared.ServiceClient.RateLimiting;
-using AmenityDisplay = ValdaDor.Mobile.Platform.Models.DataModels.Hotel.AmenityDisplay;
-using Country = ValdaDor.Mobile.Platform.Models.DataModels.Search.Country;
-using Providers = ValdaDor.Mobile.Platform.Models.Helpers.Providers;
 using ValdaDor.Mobile.Platform.Models.Helpers;
-using ValdaDor.Mobile.Services.Models.Master.Preferences;
-using ValdaDor.Mobile.Services.Models.Transport.Flight.SeatMapping;
 
 namespace ValdaDor.Mobile.Repository.Mappers
 {
@@ -385,9 +370,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
             {
                 LocationType.Airport => "\uE22C",
                 LocationType.City => "\uF64F",
-                LocationType.BusStation => "\uF041",
-                LocationType.Railway => "\uF5A0",
-                LocationType.Car => "\uE587",
+                LocationType.Location => "\uF041",
+                LocationType.PointOfInterest => "\uF5A0",
+                LocationType.PrimaryCity => "\uE587",
                 _ => "\uF5B0"
             };
         }

@@ -27,7 +27,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 return new Result<List<Platform.Models.DataModels.Search.UserSearch>>(false,
                     false,
                     null,
-                    "Response was empty", FailureType.None, null);
+                    "Response was empty", FailureType.Default, null);
 
             var userSearchList = new List<Platform.Models.DataModels.Search.UserSearch>();
 
@@ -36,7 +36,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 // Value is expected as "name,email,phone". RemoveEmptyEntries drops only
                 // zero-length segments, so "Ann,,012" gives two parts but "Ann, ,012" gives three.
                 // A null Value becomes an empty array instead of throwing.
-                var nameArray = i.Value?.Split(',', StringSplitOptions.RemoveEmptyEntries) ??
+                var nameArray = i.Value?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) ??
                                 Array.Empty<string>();
 
                 // Entries without exactly three parts are skipped without notice, so the list can
@@ -63,7 +63,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             return new Result<List<Platform.Models.DataModels.Search.UserSearch>>(true,
                 true,
                 userSearchList,
-                null, FailureType.None, null);
+                null, FailureType.Default, null);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 return new Result<List<Platform.Models.DataModels.Search.UserSearch>>(false,
                     false,
                     null,
-                    "Response was empty", FailureType.None, null);
+                    "Response was empty", FailureType.Default, null);
 
             var userSearchList = new List<Platform.Models.DataModels.Search.UserSearch>();
 
@@ -85,7 +85,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             {
                 // Same "name,email,phone" parsing as GetUserByTypeListToSuccess, but it reads
                 // SearchValue and takes the Id from UserId.
-                var nameArray = i.SearchValue?.Split(',', StringSplitOptions.RemoveEmptyEntries) ??
+                var nameArray = i.SearchValue?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries) ??
                                 Array.Empty<string>();
 
                 if (nameArray.Length == 3)
@@ -107,7 +107,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             return new Result<List<Platform.Models.DataModels.Search.UserSearch>>(true,
                 true,
                 userSearchList,
-                null, FailureType.None, null);
+                null, FailureType.Default, null);
         }
 
         /// <summary>

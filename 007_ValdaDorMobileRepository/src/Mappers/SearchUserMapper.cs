@@ -25,7 +25,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 return new Result<List<UserSearchView>>(false,
                     false,
                     null,
-                    "Response was empty", FailureType.None, null);
+                    "Response was empty", FailureType.Default, null);
 
             var userSearchViewList = new List<UserSearchView>();
 
@@ -54,7 +54,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             return new Result<List<UserSearchView>>(true,
                 true,
                 userSearchViewList,
-                null, FailureType.None, null);
+                null, FailureType.Default, null);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             if (string.IsNullOrEmpty(detail))
                 return new Result<UserBasicDetail>(false,
                     false,
-                    null, "No user found", FailureType.None, null);
+                    null, "No user found", FailureType.Default, null);
 
             var nameArr = detail.Split(',');
             if (nameArr.Length == 3)
@@ -98,13 +98,13 @@ namespace ValdaDor.Mobile.Repository.Mappers
                      Name = nameArr[0],
                      Email = nameArr[1],
                      PhoneNumber = nameArr[2]
-                 }, "Response was empty", FailureType.None, null);
+                 }, "Response was empty", FailureType.Default, null);
 
             // Any other part count, such as a name containing a comma, falls through to "No user
             // found".
             return new Result<UserBasicDetail>(false,
                     false,
-                    null, "No user found", FailureType.None, null);
+                    null, "No user found", FailureType.Default, null);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 return new Result<List<SiteMessage>>(false,
                     false,
                     null,
-                    "Response was empty", FailureType.None, null);
+                    "Response was empty", FailureType.Default, null);
 
             var siteMessageList = new List<SiteMessage>();
 
@@ -46,7 +46,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             return new Result<List<SiteMessage>>(true,
                 true,
                 siteMessageList,
-                "Site Messages Successfully mapped", FailureType.None, null);
+                "Site Messages Successfully mapped", FailureType.Default, null);
         }
 
         /// <summary>

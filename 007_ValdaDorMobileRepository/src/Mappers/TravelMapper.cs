@@ -40,7 +40,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<Cabin>> CabinListToSuccess(List<CabinResponse> response)
         {
             if (response == null)
-                return CabinListToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return CabinListToFailure(FailureType.Default, null, "Response was empty");
 
             var cabins = new List<Cabin>();
 
@@ -54,7 +54,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<Cabin>>(true, true, cabins);
+            return new Result<List<Cabin>>(true, true, cabins, "");
         }
 
         public static Result<List<Cabin>> CabinListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -73,7 +73,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<Traveller>> TravellerListToSuccess(List<TravelerResponse> response)
         {
             if (response == null)
-                return TravellerListToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return TravellerListToFailure(FailureType.Default, null, "Response was empty");
 
             var travellers = new List<Traveller>();
 
@@ -97,7 +97,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 });
             }
 
-            return new Result<List<Traveller>>(true, true, travellers);
+            return new Result<List<Traveller>>(true, true, travellers, "");
         }
 
         public static Result<List<Traveller>> TravellerListToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -115,13 +115,13 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<TravelSession> TravelSessionToSuccess(RequestOutcome<TravelSessionResponse> response)
         {
             if (response == null)
-                return TravelSessionToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return TravelSessionToFailure(FailureType.Default, null, "Response was empty");
 
             // Any non-success outcome is reported to the user as the localized generic error; the
             // outcome's own details are not passed on. Data is read only after this check, but it
             // is not checked for null itself.
-            if (response.Type != RequestOutcomeType.Success)
-                return TravelSessionToFailure(FailureType.NoResultInteractive, null, LocalizationHelper.Localize(LocalizationKey.GenericUnexpectedError));
+            if (response.Type != Services.Models.Enums.OutcomeType.Success)
+                return TravelSessionToFailure(FailureType.Default, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 
             // Strings default to empty so the session never holds null text. Numeric, id and flag
             // fields are copied as received.
@@ -153,7 +153,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 BankServCurrencyCode = response.Data.BankServCurrencyCode ?? ""
             };
 
-            return new Result<TravelSession>(true, true, data);
+            return new Result<TravelSession>(true, true, data, "");
         }
 
         public static Result<TravelSession> TravelSessionToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -168,12 +168,12 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<PolicyGroup> PolicyGroupToSuccess(RequestOutcome<PolicyGroupResponse> response)
         {
             if (response == null)
-                return PolicyGroupToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return PolicyGroupToFailure(FailureType.Default, null, "Response was empty");
 
             // As with the travel session, any non-success outcome becomes the localized generic
             // error, and Data is then used without a null check.
-            if (response.Type != RequestOutcomeType.Success)
-                return PolicyGroupToFailure(FailureType.NoResultInteractive, null, LocalizationHelper.Localize(LocalizationKey.GenericUnexpectedError));
+            if (response.Type != Services.Models.Enums.OutcomeType.Success)
+                return PolicyGroupToFailure(FailureType.Default, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 
             var data = new PolicyGroup
             {
@@ -187,7 +187,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 IsDefault = response.Data.IsDefault
             };
 
-            return new Result<PolicyGroup>(true, true, data);
+            return new Result<PolicyGroup>(true, true, data, "");
         }
 
         public static Result<PolicyGroup> PolicyGroupToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -239,9 +239,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
         public static Result<List<ITravelSearchOption>> AirTicketsToSuccess(List<ITravelSearchOption> response)
         {
             if (response == null)
-                return AirTicketsToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return AirTicketsToFailure(FailureType.Default, null, "Response was empty");
 
-            return new Result<List<ITravelSearchOption>>(true, true, response);
+            return new Result<List<ITravelSearchOption>>(true, true, response, "");
         }
 
         public static Result<List<ITravelSearchOption>> AirTicketsToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -261,7 +261,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // This checks Data, not Type. A reply with data is mapped even when its outcome type
             // is not Success, unlike the session and policy group mappers.
             if (response?.Data == null)
-                return AirMissedSavingsToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+                return AirMissedSavingsToFailure(FailureType.Default, null, "Response was empty");
 
             var data = new MissedSavings
             {
@@ -288,7 +288,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         .ToList())
             };
 
-            return new Result<MissedSavings>(true, true, data);
+            return new Result<MissedSavings>(true, true, data, "");
         }
 
         public static Result<MissedSavings> AirMissedSavingsToFailure(FailureType failureType, Exception exception = null, string userMessage = "")
@@ -305,9 +305,9 @@ namespace ValdaDor.Mobile.Repository.Mappers
 					// Only a null reply fails. Any RequestOutcome, whatever its type, is reported
 					// as a successful submission.
 					if (response == null)
-						return SubmitBookingToFailure(FailureType.NoResultInteractive, null, "Response was empty");
+						return SubmitBookingToFailure(FailureType.Default, null, "Response was empty");
 
-					return new ResultBase(true, true);
+					return new ResultBase(true, true, "");
 				}
 
 				public static ResultBase SubmitBookingToFailure(FailureType failureType, Exception exception = null, string userMessage = "")

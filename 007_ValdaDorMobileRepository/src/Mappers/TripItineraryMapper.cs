@@ -196,7 +196,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         Guid = cart.ReasonForTravel?.Attachment?.Guid ?? Guid.NewGuid(),
                         TypeId = cart.ReasonForTravel?.Attachment?.TypeId ?? 0,
                         Type = cart.ReasonForTravel?.Attachment?.TypeId?.ToEnum<AttachmentType>() ??
-                               AttachmentType.None,
+                               AttachmentType.Unknown,
                         Name = cart.ReasonForTravel?.Attachment?.FileName ?? "",
                         Extension = cart.ReasonForTravel?.Attachment?.FileExt ?? "",
                         MimeType = cart.ReasonForTravel?.Attachment?.MimeType ?? "",
@@ -281,7 +281,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Id = cart.Tmc?.Id ?? -1,
                     Name = cart.Tmc?.Name ?? "",
                     Guid = cart.Tmc?.Guid ?? Guid.NewGuid(),
-                    Type = cart.Tmc?.Type.TravelCompanyTypeFromService() ?? CompanyType.TMC
+                    Type = cart.Tmc?.Type.TravelCompanyTypeFromService() ?? CompanyType.Tmc
                 };
                 newCart.Pcc = cart.Pcc;
                 newCart.IataNumber = cart.IataNumber;
@@ -362,7 +362,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 // A missing sector maps to SectorType.All with id -1.
                 tripItinerary.Sector = new Sector
                 {
-                    Type = trip.Sector?.Type.SectorTypeFromService() ?? SectorType.All,
+                    Type = trip.Sector?.Type.SectorTypeToService() ?? SectorType.All,
                     Id = trip.Sector?.Id ?? -1,
                     Name = trip.Sector?.Description ?? ""
                 };
@@ -543,7 +543,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 // in response order.
                 var attachmentResult =
                     await attachmentRepository.DownloadAndSaveAttachmentLocally(attachment.Guid, attachment.Id,
-                        attachment.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None, false);
+                        attachment.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown, false);
                 // The first failed download throws out of the loop. Files saved for earlier
                 // documents stay on disk, and no partial list is returned. A failure that carries
                 // no exception is still raised, as a plain Exception.
@@ -559,7 +559,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Id = attachmentResult.Data?.Id ?? -1,
                     Guid = attachmentResult.Data?.Guid ?? Guid.NewGuid(),
                     TypeId = attachmentResult.Data?.TypeId ?? 0,
-                    Type = attachmentResult.Data?.Type ?? AttachmentType.None,
+                    Type = attachmentResult.Data?.Type ?? AttachmentType.Unknown,
                     Name = attachmentResult.Data?.Name ?? "",
                     CleanName = attachmentResult.Data?.CleanName ?? "",
                     Extension = attachmentResult.Data?.Extension ?? "",
@@ -567,14 +567,14 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     IsLoading = attachmentResult.Data?.IsLoading ?? false,
                     LocalPath = attachmentResult.Data?.LocalPath,
                     ThumbnailPath = attachmentResult.Data?.ThumbnailPath ?? "",
-                    FileType = attachmentResult.Data?.FileType ?? AttachmentFileType.Unknown,
+                    FileType = attachmentResult.Data?.FileType ?? AttachmentFileType.NotAttachment,
                     Size = attachmentResult.Data?.Size ?? 0,
                     FileSize = attachmentResult.Data?.FileSize ?? "",
-                    SyncStatus = attachmentResult.Data?.SyncStatus ?? SyncStatusType.Synced,
+                    SyncStatus = attachmentResult.Data?.SyncStatus ?? SyncStatusType.Successful,
                     ItemNumber = attachment.ItemNumber,
                     Sector = new Sector
                     {
-                        Type = attachment.Sector?.Type.SectorTypeFromService() ?? SectorType.All,
+                        Type = attachment.Sector?.Type.SectorTypeToService() ?? SectorType.All,
                         Id = attachment.Sector?.Id ?? -1,
                         Name = attachment.Sector?.Description ?? ""
                     },
@@ -587,7 +587,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             // The success message is localized; the other mappers use fixed English text.
             return new Result<List<AttachmentTravel>>(true,
                 true,
-                mappedData, LocalizationHelper.Localize(LocalizationKey.SuccessfullyAdded));
+                mappedData, LocalizationHelper.Localize(LocalizationKey.Success));
         }
 
         public static Result<List<AttachmentTravel>>
@@ -636,7 +636,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             return new
                 Result<List<Platform.Models.DataModels.Travel.Transfer.TransferUpdate>>(true,
                     true,
-                    mappedData, LocalizationHelper.Localize(LocalizationKey.SuccessfullyAdded));
+                    mappedData, LocalizationHelper.Localize(LocalizationKey.Success));
         }
 
         public static
@@ -725,7 +725,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             newItem.SegmentGuid = originalItem.SegmentGuid;
             newItem.Sector = new Sector
             {
-                Type = originalItem.Sector?.Type.SectorTypeFromService() ?? SectorType.All,
+                Type = originalItem.Sector?.Type.SectorTypeToService() ?? SectorType.All,
                 Id = originalItem.Sector?.Id ?? -1,
                 Name = originalItem.Sector?.Description ?? ""
             };
@@ -758,7 +758,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             newItem.MissedSavingsReason = new Comment
             {
                 Name = originalItem.MissedSavingsReason?.Name ?? "",
-                Type = originalItem.MissedSavingsReason?.Type.CommentTypeFromService() ?? CommentType.General,
+                Type = originalItem.MissedSavingsReason?.Type.CommentTypeFromService() ?? CommentType.Unknown,
                 Code = originalItem.MissedSavingsReason?.Code ?? "",
                 CodeId = originalItem.MissedSavingsReason?.CodeId ?? -1,
                 Value = originalItem.MissedSavingsReason?.Value ?? "",
@@ -768,7 +768,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Guid = originalItem.MissedSavingsReason?.Attachment?.Guid ?? Guid.NewGuid(),
                     TypeId = originalItem.MissedSavingsReason?.Attachment?.TypeId ?? 0,
                     Type = originalItem.MissedSavingsReason?.Attachment?.TypeId?.ToEnum<AttachmentType>() ??
-                           AttachmentType.None,
+                           AttachmentType.Unknown,
                     Name = originalItem.MissedSavingsReason?.Attachment?.FileName ?? "",
                     Extension = originalItem.MissedSavingsReason?.Attachment?.FileExt ?? "",
                     MimeType = originalItem.MissedSavingsReason?.Attachment?.MimeType ?? "",
@@ -778,7 +778,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
             newItem.PolicyBreachReason = new Comment
             {
                 Name = originalItem.PolicyBreachReason?.Name ?? "",
-                Type = originalItem.PolicyBreachReason?.Type.CommentTypeFromService() ?? CommentType.General,
+                Type = originalItem.PolicyBreachReason?.Type.CommentTypeFromService() ?? CommentType.Unknown,
                 Code = originalItem.PolicyBreachReason?.Code ?? "",
                 CodeId = originalItem.PolicyBreachReason?.CodeId ?? -1,
                 Value = originalItem.PolicyBreachReason?.Value ?? "",
@@ -788,7 +788,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                     Guid = originalItem.PolicyBreachReason?.Attachment?.Guid ?? Guid.NewGuid(),
                     TypeId = originalItem.PolicyBreachReason?.Attachment?.TypeId ?? 0,
                     Type = originalItem.PolicyBreachReason?.Attachment?.TypeId?.ToEnum<AttachmentType>() ??
-                           AttachmentType.None,
+                           AttachmentType.Unknown,
                     Name = originalItem.PolicyBreachReason?.Attachment?.FileName ?? "",
                     Extension = originalItem.PolicyBreachReason?.Attachment?.FileExt ?? "",
                     MimeType = originalItem.PolicyBreachReason?.Attachment?.MimeType ?? "",
@@ -854,8 +854,8 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         CountryCode = item.Flight?.StartLocation?.CountryCode ?? "",
                         Country = item.Flight?.StartLocation?.Country ?? "",
                         City = item.Flight?.StartLocation?.City ?? "",
-                        Locality = item.Flight?.StartLocation?.Locality.LocalityToData() ?? Locality.Unknown,
-                        Type = item.Flight?.StartLocation?.Type.LocationTypeToData() ?? LocationType.Unknown,
+                        Locality = item.Flight?.StartLocation?.Locality.LocalityToData() ?? Locality.Local,
+                        Type = item.Flight?.StartLocation?.Type.LocationTypeToData() ?? LocationType.Location,
                         Longitude = item.Flight?.StartLocation?.Longitude,
                         Latitude = item.Flight?.StartLocation?.Latitude
                     },
@@ -867,8 +867,8 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         CountryCode = item.Flight?.EndLocation?.CountryCode ?? "",
                         Country = item.Flight?.EndLocation?.Country ?? "",
                         City = item.Flight?.EndLocation?.City ?? "",
-                        Locality = item.Flight?.EndLocation?.Locality.LocalityToData() ?? Locality.Unknown,
-                        Type = item.Flight?.EndLocation?.Type.LocationTypeToData() ?? LocationType.Unknown,
+                        Locality = item.Flight?.EndLocation?.Locality.LocalityToData() ?? Locality.Local,
+                        Type = item.Flight?.EndLocation?.Type.LocationTypeToData() ?? LocationType.Location,
                         Longitude = item.Flight?.EndLocation?.Longitude,
                         Latitude = item.Flight?.EndLocation?.Latitude
                     },
@@ -1070,8 +1070,8 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         CountryCode = connectingFlight.StartLocation?.CountryCode ?? "",
                         Country = connectingFlight.StartLocation?.Country ?? "",
                         City = connectingFlight.StartLocation?.City ?? "",
-                        Locality = connectingFlight.StartLocation?.Locality.LocalityToData() ?? Locality.Unknown,
-                        Type = connectingFlight.StartLocation?.Type.LocationTypeToData() ?? LocationType.Unknown,
+                        Locality = connectingFlight.StartLocation?.Locality.LocalityToData() ?? Locality.Local,
+                        Type = connectingFlight.StartLocation?.Type.LocationTypeToData() ?? LocationType.Location,
                         Longitude = connectingFlight.StartLocation?.Longitude,
                         Latitude = connectingFlight.StartLocation?.Latitude
                     },
@@ -1083,8 +1083,8 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         CountryCode = connectingFlight.EndLocation?.CountryCode ?? "",
                         Country = connectingFlight.EndLocation?.Country ?? "",
                         City = connectingFlight.EndLocation?.City ?? "",
-                        Locality = connectingFlight.EndLocation?.Locality.LocalityToData() ?? Locality.Unknown,
-                        Type = connectingFlight.EndLocation?.Type.LocationTypeToData() ?? LocationType.Unknown,
+                        Locality = connectingFlight.EndLocation?.Locality.LocalityToData() ?? Locality.Local,
+                        Type = connectingFlight.EndLocation?.Type.LocationTypeToData() ?? LocationType.Location,
                         Longitude = connectingFlight.EndLocation?.Longitude,
                         Latitude = connectingFlight.EndLocation?.Latitude
                     },
@@ -1593,7 +1593,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 Id = attachment.Id,
                 Guid = attachment.Guid,
                 TypeId = attachment.TypeId ?? 0,
-                Type = attachment.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None,
+                Type = attachment.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown,
                 Name = attachment.FileName ?? "",
                 Extension = attachment.FileExt ?? "",
                 MimeType = attachment.MimeType ?? "",
@@ -1601,7 +1601,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 ItemNumber = attachment.ItemNumber,
                 Sector = new Sector
                 {
-                    Type = attachment.Sector?.Type.SectorTypeFromService() ?? SectorType.All,
+                    Type = attachment.Sector?.Type.SectorTypeToService() ?? SectorType.All,
                     Id = attachment.Sector?.Id ?? -1,
                     Name = attachment.Sector?.Description ?? ""
                 },
@@ -1635,7 +1635,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                         Id = comment.Attachment?.Id ?? -1,
                         Guid = comment.Attachment?.Guid ?? Guid.NewGuid(),
                         TypeId = comment.Attachment?.TypeId ?? 0,
-                        Type = comment.Attachment?.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.None,
+                        Type = comment.Attachment?.TypeId?.ToEnum<AttachmentType>() ?? AttachmentType.Unknown,
                         Name = comment.Attachment?.FileName ?? "",
                         Extension = comment.Attachment?.FileExt ?? "",
                         MimeType = comment.Attachment?.MimeType ?? "",

@@ -24,8 +24,8 @@ namespace ValdaDor.Mobile.Services.Models.User
         public string WorkDialCode { get; set; }
         public string WorkTel { get; set; }
         public string WorkNo { get; set; }
-        public bool SendSms { get; set; }
-        public bool IsSaCitizen { get; set; }
+        public bool? SendSms { get; set; }
+        public bool? IsSaCitizen { get; set; }
         public bool IsActive { get; set; }
         public bool IsVerified { get; set; }
         public decimal? ApprovalLimit { get; set; }

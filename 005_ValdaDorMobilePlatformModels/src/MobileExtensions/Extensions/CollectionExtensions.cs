@@ -1,5 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
 
 namespace ValdaDor.Mobile.Extensions.Extensions
 {
@@ -25,6 +27,15 @@ namespace ValdaDor.Mobile.Extensions.Extensions
             }
 
             return removed;
+        }
+
+        /// <summary>
+        /// True when the collection holds the key, as a query string parsed into it does for each
+        /// of its names; the collection's own key comparison applies.
+        /// </summary>
+        public static bool ContainsKey(this NameValueCollection collection, string key)
+        {
+            return collection.Get(key) != null || collection.AllKeys.Contains(key);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace ValdaDor.Mobile.Repository.Mappers.Base
         // New, preferred way to return generic successful results  
         public static ResultBase GenericResultToSuccess(string userMessage = "")
         {
-            var toReturn = new ResultBase(true, userMessage: userMessage);
+            var toReturn = new ResultBase(true, false, userMessage: userMessage);
             return toReturn;
         }
 
@@ -31,7 +31,7 @@ namespace ValdaDor.Mobile.Repository.Mappers.Base
         // New, preferred way to return generic primitive int results  
         public static ResultPrimitive<int> GenericIntResultToSuccess(int id, string userMessage = "")
         {
-            var toReturn = new ResultPrimitive<int>(successful: true, value: id, userMessage: userMessage);
+            var toReturn = new ResultPrimitive<int>(isSuccess: true, hasCachedData: false, data: id, userMessage: userMessage);
             return toReturn;
         }
 
@@ -48,7 +48,7 @@ namespace ValdaDor.Mobile.Repository.Mappers.Base
         // New, preferred way to return primitive string results  
         public static ResultString GenericStringResultToSuccess(string value, string userMessage = "")
         {
-            ResultString toReturn = new ResultString(true, userMessage: userMessage, value: value);
+            ResultString toReturn = new ResultString(true, false, userMessage: userMessage, data: value);
             return toReturn;
         }
 

@@ -17,6 +17,7 @@ using ValdaDor.Mobile.Repository.Repository.Base;
 using ValdaDor.Mobile.Services.Models.Approval;
 using ValdaDor.Mobile.Services.Models.Approval.Flow;
 using ValdaDor.Shared.ServiceClient.Exceptions;
+using FlowType = ValdaDor.Mobile.Services.Models.Approval.Flow.FlowType;
 
 namespace ValdaDor.Mobile.Repository.Repository.Approvals
 {
@@ -45,7 +46,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                     // own message.
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.MaintenanceError, null, serverOffline.Message);
+                        return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
                     // Every required flow is sent. Optional flows are sent only when IsShowing is
@@ -70,43 +71,43 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                 }
                 catch (OAuthException o)
                 {
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Internal, o, LocalizationHelper.Localize(LocalizationKey.General_LoginErrorMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, o, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException c)
                 {
                     LogServiceClientException(c);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.MalformedResponse, c, LocalizationHelper.Localize(LocalizationKey.General_MalformedResponse));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, c, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException s)
                 {
                     LogServiceClientException(s);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerError, s, LocalizationHelper.Localize(LocalizationKey.General_ServerExceptionMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, s, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException se)
                 {
                     LogServiceClientException(se);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, se, LocalizationHelper.Localize(LocalizationKey.General_ServiceExceptionMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, se, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException so)
                 {
                     LogServiceClientException(so);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, so, so.Message);
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, so, so.Message);
                 }
                 catch (ServiceTimeoutException to)
                 {
                     LogServiceClientException(to);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Timeout, to, LocalizationHelper.Localize(LocalizationKey.General_TimeoutMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, to, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnkownError, ex, LocalizationHelper.Localize(LocalizationKey.General_UnknownErrorMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // This is reached only when the device has no network. No cache is consulted for
             // submissions.
-            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.General_NoNetwork));
+            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         public async Task<Result<List<ApprovalFlow>>> GetExpenseFlowsByCompanyAndBusinessUnit(int companyId, int businessUnit)
@@ -118,7 +119,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.MaintenanceError, null, serverOffline.Message);
+                            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
                     // A company id of zero or less means "not chosen" and falls back to the
@@ -137,41 +138,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                 }
                 catch (OAuthException o)
                 {
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Internal, o, LocalizationHelper.Localize(LocalizationKey.General_LoginErrorMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, o, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException c)
                 {
                     LogServiceClientException(c);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.MalformedResponse, c, LocalizationHelper.Localize(LocalizationKey.General_MalformedResponse));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, c, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException s)
                 {
                     LogServiceClientException(s);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerError, s, LocalizationHelper.Localize(LocalizationKey.General_ServerExceptionMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, s, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException se)
                 {
                     LogServiceClientException(se);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, se, LocalizationHelper.Localize(LocalizationKey.General_ServiceExceptionMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, se, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException so)
                 {
                     LogServiceClientException(so);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, so, so.Message);
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, so, so.Message);
                 }
                 catch (ServiceTimeoutException to)
                 {
                     LogServiceClientException(to);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Timeout, to, LocalizationHelper.Localize(LocalizationKey.General_TimeoutMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, to, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnkownError, ex, LocalizationHelper.Localize(LocalizationKey.General_UnknownErrorMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.General_NoNetwork));
+            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         public async Task<Result<List<ApprovalFlow>>> GetTravelFlowsByCompanyAndBusinessUnit(int companyId, int businessUnit)
@@ -183,7 +184,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.MaintenanceError, null, serverOffline.Message);
+                            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
                     // A company id of zero or less falls back to the logged-in user's company, the
@@ -201,41 +202,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                 }
                 catch (OAuthException o)
                 {
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Internal, o, LocalizationHelper.Localize(LocalizationKey.General_LoginErrorMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, o, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException c)
                 {
                     LogServiceClientException(c);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.MalformedResponse, c, LocalizationHelper.Localize(LocalizationKey.General_MalformedResponse));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, c, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException s)
                 {
                     LogServiceClientException(s);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerError, s, LocalizationHelper.Localize(LocalizationKey.General_ServerExceptionMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, s, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException se)
                 {
                     LogServiceClientException(se);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, se, LocalizationHelper.Localize(LocalizationKey.General_ServiceExceptionMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, se, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException so)
                 {
                     LogServiceClientException(so);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, so, so.Message);
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, so, so.Message);
                 }
                 catch (ServiceTimeoutException to)
                 {
                     LogServiceClientException(to);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Timeout, to, LocalizationHelper.Localize(LocalizationKey.General_TimeoutMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, to, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnkownError, ex, LocalizationHelper.Localize(LocalizationKey.General_UnknownErrorMessage));
+                    return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.General_NoNetwork));
+            return ApprovalsMapper.FlowTypeCompanyUserToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -251,7 +252,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.MaintenanceError, null, serverOffline.Message);
+                            return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
                     List<Services.Models.Approval.Search.Approver> serviceResponse;
@@ -281,41 +282,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                 }
                 catch (OAuthException o)
                 {
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.Internal, o, LocalizationHelper.Localize(LocalizationKey.General_LoginErrorMessage));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, o, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException c)
                 {
                     LogServiceClientException(c);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.MalformedResponse, c, LocalizationHelper.Localize(LocalizationKey.General_MalformedResponse));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, c, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException s)
                 {
                     LogServiceClientException(s);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerError, s, LocalizationHelper.Localize(LocalizationKey.General_ServerExceptionMessage));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, s, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException se)
                 {
                     LogServiceClientException(se);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, se, LocalizationHelper.Localize(LocalizationKey.General_ServiceExceptionMessage));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, se, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException so)
                 {
                     LogServiceClientException(so);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, so, so.Message);
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, so, so.Message);
                 }
                 catch (ServiceTimeoutException to)
                 {
                     LogServiceClientException(to);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.Timeout, to, LocalizationHelper.Localize(LocalizationKey.General_TimeoutMessage));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, to, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnkownError, ex, LocalizationHelper.Localize(LocalizationKey.General_UnknownErrorMessage));
+                    return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.General_NoNetwork));
+            return ApprovalsMapper.ApproverSearchToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -335,11 +336,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                         // online. With getCached true and an empty cache while the server is
                         // online, execution falls through to a live fetch. With no cache while the
                         // server is offline, it returns a maintenance failure.
-                        var cached = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.RemoteOffline, Platform.Models.DataModels.Cache.CacheStorageKeyType.Approvals);
+                        var cached = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.ApprovalList);
                         if (cached != null)
                             return new Result<ApprovalGroups>(true, true, cached, "Retrieved cached Trip Approvals list");
                         else if (!serverOffline.IsOnline)
-                            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.MaintenanceError, null, serverOffline.Message);
+                            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     }
 
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -360,60 +361,60 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                     // Each successful fetch replaces the stored list and resets its one-month
                     // expiry. The offline, maintenance and timeout fallbacks read this same
                     // storage type and key, so they must stay in step.
-                    await CacheManager.InsertObject(Platform.Models.DataModels.Cache.CacheStorageType.RemoteOffline, Platform.Models.DataModels.Cache.CacheStorageKeyType.Approvals, Platform.Models.DataModels.Cache.CacheStoreExpiryTimeType.OneMonth, result.Data);
+                    await CacheManager.InsertObject(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.ApprovalList, Platform.Models.DataModels.Cache.CacheStoreExpiryTimeType.OneMonth, result.Data);
                     return result;
                 }
                 catch (OAuthException o)
                 {
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Internal, o, LocalizationHelper.Localize(LocalizationKey.General_LoginErrorMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, o, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException c)
                 {
                     LogServiceClientException(c);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.MalformedResponse, c, LocalizationHelper.Localize(LocalizationKey.General_MalformedResponse));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, c, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException s)
                 {
                     LogServiceClientException(s);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerError, s, LocalizationHelper.Localize(LocalizationKey.General_ServerExceptionMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, s, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException se)
                 {
                     LogServiceClientException(se);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, se, LocalizationHelper.Localize(LocalizationKey.General_ServiceExceptionMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, se, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException so)
                 {
                     LogServiceClientException(so);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceError, so, so.Message);
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, so, so.Message);
                 }
                 catch (ServiceTimeoutException to)
                 {
                     // A timeout falls back to the last stored list. Only when no list is stored is
                     // the timeout logged and reported, so a cached result hides the timeout from
                     // the caller.
-                    var timeoutCache = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.RemoteOffline, Platform.Models.DataModels.Cache.CacheStorageKeyType.Approvals);
+                    var timeoutCache = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.ApprovalList);
                     if (timeoutCache != null)
                         return new Result<ApprovalGroups>(true, true, timeoutCache, "Retrieved cached Trip Approvals list");
                     LogServiceClientException(to);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Timeout, to, LocalizationHelper.Localize(LocalizationKey.General_TimeoutMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, to, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnkownError, ex, LocalizationHelper.Localize(LocalizationKey.General_UnknownErrorMessage));
+                    return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // With no network the method never touches the server. It serves the stored list
                 // if one exists, otherwise it drops through to the no-network failure below.
-                var offlineCache = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.RemoteOffline, Platform.Models.DataModels.Cache.CacheStorageKeyType.Approvals);
+                var offlineCache = await CacheManager.GetStoredObject<ApprovalGroups>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.ApprovalList);
                 if (offlineCache != null)
                     return new Result<ApprovalGroups>(true, true, offlineCache, "Retrieved cached Trip Approvals list");
             }
 
-            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.General_NoNetwork));
+            return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

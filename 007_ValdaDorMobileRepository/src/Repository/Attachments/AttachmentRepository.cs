@@ -49,15 +49,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                 {
                     if (getCached)
                     {
-                        var cached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Download,
-                            CacheStorageKeyType.AttachmentContentFile, guid.ToString());
+                        var cached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Local,
+                            CacheStorageKeyType.DownloadedAttachmentGuidKey, guid.ToString());
 
                         // The cache entry can outlive its file if the file was deleted, so the
                         // file is checked as well. Otherwise a path to a missing file would be
                         // returned as a success.
                         var exists = cached?.LocalPath != null && _fileManager.CheckIfFileExists(cached.LocalPath);
                         if (cached != null && exists)
-                            return new Result<Attachment>(true, true, cached, "Successfully returned cached attachment", FailureType.None, null);
+                            return new Result<Attachment>(true, true, cached, "Successfully returned cached attachment", FailureType.Default, null);
                     }
 
                     var serviceResponse = await _attachmentServiceClient.DownloadAttachmentDetails(guid);
@@ -67,9 +67,9 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                     if (serviceResponse?.FileBytes == null)
                     {
                         return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                            FailureType.LocalisedMessage,
+                            FailureType.CustomMessageException,
                             null,
-                            LocalizationHelper.Localize(LocalizationKey.RepositoryDownloadAttachmentNoDataToSaveMessage));
+                            LocalizationHelper.Localize(LocalizationKey.DocumentsUnableToDownload));
                     }
 
                     // The Guid is passed as the file name, so downloading the same attachment
@@ -89,41 +89,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
 
                         // The cache is written after the file is saved, so the entry only ever
                         // points at a file that was written.
-                        await CacheManager.InsertObject(CacheStorageType.Download, CacheStorageKeyType.AttachmentContentFile,
-                            CacheStoreExpiryTimeType.Synced, result.Data, guid.ToString());
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.DownloadedAttachmentGuidKey,
+                            CacheStoreExpiryTimeType.Default, result.Data, guid.ToString());
 
                         return result;
                     }
 
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.LocalisedMessage,
+                        FailureType.CustomMessageException,
                         null,
-                        LocalizationHelper.Localize(LocalizationKey.RepositoryDownloadAttachmentNoDataToSaveMessage));
+                        LocalizationHelper.Localize(LocalizationKey.DocumentsUnableToDownload));
 
                 }
                 catch (OAuthException exception)
                 {
                     // An OAuth failure is not logged, unlike the other service errors below.
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.OAuthException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthMessage));
+                        FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientExceptionMessage));
+                        FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerExceptionMessage));
+                        FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientExceptionMessage));
+                        FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
@@ -133,38 +133,38 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                 }
                 catch (ServiceTimeoutException exception)
                 {
-                    var timeoutCached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Download,
-                        CacheStorageKeyType.AttachmentContentFile, guid.ToString());
+                    var timeoutCached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Local,
+                        CacheStorageKeyType.DownloadedAttachmentGuidKey, guid.ToString());
 
                     var exists = timeoutCached?.LocalPath != null && _fileManager.CheckIfFileExists(timeoutCached.LocalPath);
                     if (timeoutCached != null && exists)
-                        return new Result<Attachment>(true, true, timeoutCached, "Successfully returned cached attachment", FailureType.None, null);
+                        return new Result<Attachment>(true, true, timeoutCached, "Successfully returned cached attachment", FailureType.Default, null);
 
 
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryTimeOutOfflineMessage));
+                        FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.LocalisedMessage, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryDownloadAttachmentNoDataToSaveMessage));
+                        FailureType.CustomMessageException, exception, LocalizationHelper.Localize(LocalizationKey.DocumentsUnableToDownload));
                 }
             }
 
             // Reached only when the device is offline, because every online path above returns.
-            var offlineCached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Download,
-                CacheStorageKeyType.AttachmentContentFile, guid.ToString());
+            var offlineCached = await CacheManager.GetStoredObject<Attachment>(CacheStorageType.Local,
+                CacheStorageKeyType.DownloadedAttachmentGuidKey, guid.ToString());
 
             var offlineExists = offlineCached?.LocalPath != null && _fileManager.CheckIfFileExists(offlineCached.LocalPath);
             if (offlineCached != null && offlineExists)
-                return new Result<Attachment>(true, true, offlineCached, "Successfully returned cached attachment", FailureType.None, null);
+                return new Result<Attachment>(true, true, offlineCached, "Successfully returned cached attachment", FailureType.Default, null);
 
             return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                FailureType.RefreshRequired,
+                FailureType.CustomMessageException,
                 null,
-                LocalizationHelper.Localize(LocalizationKey.RepositoryAttachmentRefreshRequired));
+                LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired));
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                     // This check runs before the logged-in user is fetched and before any upload
                     // traffic.
                     if (!serverStatus.IsOnline)
-                        return AttachmentMapper.AttachmentInsertResponseToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return AttachmentMapper.AttachmentInsertResponseToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     // The session uid of the current user is the upload credential passed to the
                     // service client.
@@ -202,33 +202,33 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.Download, CacheStorageKeyType.AttachmentContentFile,
-                        CacheStoreExpiryTimeType.Synced, result.Data, result.Data.Guid.ToString());
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.DownloadedAttachmentGuidKey,
+                        CacheStoreExpiryTimeType.Default, result.Data, result.Data.Guid.ToString());
 
                     return result;
                 }
                 catch (OAuthException exception)
                 {
                     return AttachmentMapper.AttachmentInsertResponseToFailure(
-                        FailureType.OAuthException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthMessage));
+                        FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentInsertResponseToFailure(
-                        FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientExceptionMessage));
+                        FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentInsertResponseToFailure(
-                        FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerExceptionMessage));
+                        FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentInsertResponseToFailure(
-                        FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientExceptionMessage));
+                        FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
@@ -240,20 +240,20 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryTimeOutOfflineMessage));
+                        FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
                     return AttachmentMapper.AttachmentContentResponseModelToFailure(
-                        FailureType.LocalisedMessage, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryDownloadAttachmentNoDataToSaveMessage));
+                        FailureType.CustomMessageException, exception, LocalizationHelper.Localize(LocalizationKey.DocumentsUnableToDownload));
                 }
             }
 
             return AttachmentMapper.AttachmentInsertResponseToFailure(
-                FailureType.RefreshRequired,
+                FailureType.CustomMessageException,
                 null,
-                LocalizationHelper.Localize(LocalizationKey.RepositoryAttachmentRefreshRequired));
+                LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired));
         }
     }
 }

@@ -23,6 +23,7 @@ using ValdaDor.Shared.ServiceClient.Exceptions;
 using Xamarin.Essentials;
 using Register = ValdaDor.Mobile.Services.Models.Auth.Register;
 using UpdatePassword = ValdaDor.Mobile.Services.Models.Auth.UpdatePassword;
+using CurrentLoggedInUser = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.CurrentLoggedInUser;
 
 namespace ValdaDor.Mobile.Repository.Repository.Auth
 {
@@ -52,7 +53,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.LoginErrorToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.LoginErrorToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     // The request always uses the password grant type, even for SSO and OTP
                     // logins. Those modes are marked only by the two flags.
@@ -87,7 +88,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     }
 
                     if (loggedInUser.HasFailed)
-                        return AuthMapper.LoginErrorToFailure(FailureType.UnknownError, message: LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                        return AuthMapper.LoginErrorToFailure(FailureType.Exception, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 
                     // Remote config and logging are keyed to the new user only after the failure
                     // check, so a failed login does not replace the current context.
@@ -97,14 +98,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     // A different, or first, user on this device wipes the whole cache so no data
                     // carries over between accounts. The new email is then kept as the last login
                     // name.
-                    var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Secured, CacheStorageKeyType.LastLoginUserName);
+                    var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Local, CacheStorageKeyType.LastLoggedInUser);
                     if (lastLoginEmailAddress == null || !lastLoginEmailAddress.Equals(userDetails.EmailAddress.Value))
                     {
                         // ClearAll runs before the LoggedInUser entry is written further down, so
                         // the new session is not wiped with the old data.
                         await CacheManager.ClearAll();
                         if (userDetails.EmailAddress.Value != null)
-                            await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LastLoginUserName, CacheStoreExpiryTimeType.Defined_ExtremelyLong, userDetails.EmailAddress.Value);
+                            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.LastLoggedInUser, CacheStoreExpiryTimeType.Permanent, userDetails.EmailAddress.Value);
                     }
 
                     // SSO logins have no local password to keep. For other logins the password is
@@ -117,7 +118,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
 
                     // The session is stored with a short expiry, while the last login name uses an
                     // extremely long one. This lets the name outlive the session.
-                    await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser, CacheStoreExpiryTimeType.Defined_Short, loggedInUser.CurrentLoggedInUser);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Default, loggedInUser.CurrentLoggedInUser);
 
                     return loggedInUser;
 
@@ -126,41 +127,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 {
                     LogServiceClientException(e);
                     // OAuth errors are not logged here, unlike the other login failures.
-                    return AuthMapper.LoginErrorToFailure(FailureType.OAuth, e, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.LoginErrorToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     LogServiceClientException(e);
-                    return AuthMapper.LoginErrorToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.LoginErrorToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     LogServiceClientException(e);
-                    return AuthMapper.LoginErrorToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.LoginErrorToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     LogServiceClientException(e);
-                    return AuthMapper.LoginErrorToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.LoginErrorToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException e)
                 {
                     // On a timeout an earlier cached session still counts as a successful login.
                     // It carries the cached-data message, and the exception is logged only when
                     // there is no cached user.
-                    var currentUser = await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser);
+                    var currentUser = await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser);
                     if (currentUser != null)
-                        return new LoginResult(true, currentUser, LocalizationHelper.Localize(LocalizationKey.ErrorLoginCachedData), FailureType.None);
+                        return new LoginResult(true, currentUser, LocalizationHelper.Localize(LocalizationKey.LoginOfflineModeSuccess), FailureType.Default);
 
                     LogServiceClientException(e);
                     // The timeout message uses the push-connection text, the same as in the other
                     // methods.
-                    return AuthMapper.LoginErrorToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.LoginErrorToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     LogServiceClientException(e);
-                    return AuthMapper.LoginErrorToFailure(FailureType.UnknownError, e, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.LoginErrorToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
@@ -170,14 +171,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     // Offline there is no server check, so the cached user is the only source. An
                     // OAuthException from this call means no cached user is available.
                     var currentUser = await GetCurrentLoggedInUser(false);
-                    return new LoginResult(true, currentUser, LocalizationHelper.Localize(LocalizationKey.ErrorLoginCachedData), FailureType.None)
+                    return new LoginResult(true, currentUser, LocalizationHelper.Localize(LocalizationKey.LoginOfflineModeSuccess), FailureType.Default)
                     {
                         HasCachedData = true
                     };
                 }
                 catch (OAuthException e)
                 {
-                    return AuthMapper.LoginErrorToFailure(FailureType.OAuth, e, LocalizationHelper.Localize(LocalizationKey.ErrorUserCredentials));
+                    return AuthMapper.LoginErrorToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
             }
         }
@@ -187,12 +188,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
         /// </summary>
         public async Task<string> GetLastLoggedInUserName()
         {
-            var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Secured, CacheStorageKeyType.LastLoginUserName);
+            var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Local, CacheStorageKeyType.LastLoggedInUser);
             return lastLoginEmailAddress;
         }
 
         /// <summary>
-        /// "No user logged in" is a failure with FailureType.None. Callers tell it apart from
+        /// "No user logged in" is a failure with FailureType.Default. Callers tell it apart from
         /// errors by HasFailed alone.
         /// </summary>
         public async Task<LoginResult> GetLoggedInUser()
@@ -203,11 +204,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 // differ between online and offline.
                 CurrentLoggedInUser user = await GetCurrentLoggedInUser(IsDeviceOnline());
 
-                return new LoginResult(true, user, "Successfully retrieved logged in user", FailureType.None);
+                return new LoginResult(true, user, "Successfully retrieved logged in user", FailureType.Default);
             }
             catch (OAuthException)
             {
-                return new LoginResult(false, null, "No user logged in", FailureType.None);
+                return new LoginResult(false, null, "No user logged in", FailureType.Default);
             }
         }
 
@@ -225,8 +226,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
             {
                 SecureStorage.Remove(currentUser.CurrentLoggedInUser?.User.EmailAddress);
             }
-            await CacheManager.RemoveObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser);
-            await CacheManager.RemoveObject(CacheStorageType.Secured, CacheStorageKeyType.PushRegistrationDetails);
+            await CacheManager.RemoveObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser);
+            await CacheManager.RemoveObject(CacheStorageType.Local, CacheStorageKeyType.CurrentPushNotificationDetails);
         }
 
         /// <summary>
@@ -244,25 +245,25 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 
                 try
                 {
-                    var currentUser = await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser);
-                    var pushDetails = await CacheManager.GetStoredObject<ValdaDor.Mobile.Services.Models.PushNotifications.UserDevice>(CacheStorageType.Secured, CacheStorageKeyType.PushRegistrationDetails);
+                    var currentUser = await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser);
+                    var pushDetails = await CacheManager.GetStoredObject<ValdaDor.Mobile.Services.Models.PushNotifications.UserDevice>(CacheStorageType.Local, CacheStorageKeyType.CurrentPushNotificationDetails);
                     
                     // With no cached user there is nothing to clear locally or end on the server,
                     // so this counts as a successful logout.
                     if (currentUser == null)
-                        return new ResultBase(true, false, "Successfully logged out", FailureType.None, null);
+                        return new ResultBase(true, false, "Successfully logged out", FailureType.Default, null);
                     
                     SecureStorage.Remove(currentUser.User.EmailAddress);
-                    await CacheManager.RemoveObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser);
+                    await CacheManager.RemoveObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser);
                     
                     // ClearAll would also erase the last login name. It is read first and written
                     // back so the sign-in screen can still offer it. A missing value is stored as
                     // an empty string.
                     if (clearUserData)
                     {
-                        var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Secured, CacheStorageKeyType.LastLoginUserName);
+                        var lastLoginEmailAddress = await CacheManager.GetStoredObject<string>(CacheStorageType.Local, CacheStorageKeyType.LastLoggedInUser);
                         await CacheManager.ClearAll();
-                        await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LastLoginUserName, CacheStoreExpiryTimeType.Defined_ExtremelyLong, lastLoginEmailAddress ?? "");
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.LastLoggedInUser, CacheStoreExpiryTimeType.Permanent, lastLoginEmailAddress ?? "");
                     }
 
                     // Push deregistration uses the session id, so it must run before the server
@@ -276,42 +277,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     // Flush persists the removals above before success is reported.
                     await CacheManager.Flush();
 
-                    return new ResultBase(true, false, "Successfully logged out", FailureType.None, null);
+                    return new ResultBase(true, false, "Successfully logged out", FailureType.Default, null);
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Offline, nothing is removed, so the user stays signed in locally.
-                return BaseMapper.GenericResultToFailure(FailureType.OfflineFunction, null, LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -327,47 +328,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     var response = await _authServiceClient.ForgotPassword(emailAddress);
 
                     // The server's own message is passed to the user, and it is null when the
                     // response is null.
-                    return new ResultBase(true, false, response?.Message, FailureType.None, null);
+                    return new ResultBase(true, false, response?.Message, FailureType.Default, null);
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
         }
@@ -385,7 +386,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.SendOtpResponseModelToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.SendOtpResponseModelToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     var response = await _authServiceClient.Register(new Register
                     {
@@ -401,37 +402,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 }
                 catch (OAuthException ex)
                 {
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.SendOtpResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.SendOtpResponseModelToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.SendOtpResponseModelToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
         }
@@ -446,7 +447,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     // Password rules are tied to the session, so a signed-in user is required.
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -458,37 +459,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 }
                 catch (OAuthException ex)
                 {
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -505,7 +506,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     // GetCurrentLoggedInUser(true) throws OAuthException when no session exists.
                     // That maps to an authentication failure below.
@@ -519,43 +520,43 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     // The forced-reset flag is cleared only after the server accepted the change,
                     // and the cache is updated so the flag persists.
                     currentUser.ForcePasswordReset = false;
-                    await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser, CacheStoreExpiryTimeType.Defined_Short, currentUser);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Default, currentUser);
 
-                    return new ResultBase(true, false, "Password successfully reset", FailureType.None, null);
+                    return new ResultBase(true, false, "Password successfully reset", FailureType.Default, null);
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.ResetPasswordResponseModelToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
         }
@@ -573,14 +574,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     var loginResult = await GetLoggedInUser();
 
                     // No signed-in user gives a failure with an empty message and
-                    // FailureType.None, so callers can treat it quietly rather than as an error.
+                    // FailureType.Default, so callers can treat it quietly rather than as an error.
                     if (loginResult.HasFailed)
-                        return new Result<AppVersion>(false, false, default, string.Empty, FailureType.None, null);
+                        return new Result<AppVersion>(false, false, default, string.Empty, FailureType.Default, null);
 
                     // A missing session id is sent as Guid.Empty instead of stopping here.
                     var response = await _authServiceClient.RefreshSession(loginResult.CurrentLoggedInUser?.SessionUid ?? Guid.Empty);
@@ -600,7 +601,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
 
                     // The cached user is overwritten only after every session field has been
                     // updated, so the cache never holds a partly refreshed session.
-                    await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser, CacheStoreExpiryTimeType.Defined_Short, loginResult.CurrentLoggedInUser);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Default, loginResult.CurrentLoggedInUser);
 
                     var result = AuthMapper.RefreshTokenAndAppVersionToSuccess(response);
 
@@ -608,37 +609,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 }
                 catch (OAuthException ex)
                 {
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.RefreshTokenAndAppVersionToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -655,12 +656,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.MobileAppVersionToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.MobileAppVersionToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     var loginResult = await GetLoggedInUser();
 
                     if (loginResult.HasFailed)
-                        return new Result<AppVersion>(false, false, default, string.Empty, FailureType.None, null);
+                        return new Result<AppVersion>(false, false, default, string.Empty, FailureType.Default, null);
 
                     var response = await _authServiceClient.GetMobileAppVersions();
 
@@ -670,37 +671,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 }
                 catch (OAuthException ex)
                 {
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.MobileAppVersionToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.MobileAppVersionToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.MobileAppVersionToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.MobileAppVersionToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -716,7 +717,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return AuthMapper.SsoSettingsToFailure(FailureType.Offline, message: serverOffline.Message);
+                        return AuthMapper.SsoSettingsToFailure(FailureType.Offline, userMessage: serverOffline.Message);
 
                     var response = await _authServiceClient.GetSsoSettings(emailAddress, false, true);
 
@@ -726,37 +727,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
                 }
                 catch (OAuthException ex)
                 {
-                    return AuthMapper.SsoSettingsToFailure(FailureType.OAuth, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthentication));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SsoSettingsToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorClientConnection));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SsoSettingsToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerConnection));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SsoSettingsToFailure(FailureType.ServiceError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceClient));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SsoSettingsToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPushConnection));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return AuthMapper.SsoSettingsToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAccount));
+                    return AuthMapper.SsoSettingsToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return AuthMapper.SsoSettingsToFailure(FailureType.OfflineFunction, message: LocalizationHelper.Localize(LocalizationKey.ErrorConnection));
+                return AuthMapper.SsoSettingsToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -769,16 +770,16 @@ namespace ValdaDor.Mobile.Repository.Repository.Auth
             var loginResult = await GetLoggedInUser();
 
             // The failure value is a Result<AppVersion> returned as ResultBase, with an empty
-            // message and FailureType.None.
+            // message and FailureType.Default.
             if (loginResult.HasFailed)
-                return new Result<AppVersion>(false, false, default, string.Empty, FailureType.None, null);
+                return new Result<AppVersion>(false, false, default, string.Empty, FailureType.Default, null);
 
             loginResult.CurrentLoggedInUser.SessionUid = sessionGuid;
             loginResult.CurrentLoggedInUser.Company.Id = companyId;
             loginResult.CurrentLoggedInUser.Company.Uid = companyGuid;
             loginResult.CurrentLoggedInUser.Company.Name = companyName;
 
-            await CacheManager.InsertObject(CacheStorageType.Secured, CacheStorageKeyType.LoggedInUser, CacheStoreExpiryTimeType.Defined_Short, loginResult.CurrentLoggedInUser);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Default, loginResult.CurrentLoggedInUser);
 
             ResultBase result = BaseMapper.GenericResultToSuccess("");
             return result;

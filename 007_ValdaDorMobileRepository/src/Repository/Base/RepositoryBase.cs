@@ -31,19 +31,19 @@ namespace ValdaDor.Mobile.Repository.Repository.Base
         public async Task<CurrentLoggedInUser> GetCurrentLoggedInUser(bool isOnline = true)
         {
             var cachedUser =
-                await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Memory,
-                    CacheStorageKeyType.LoggedInUser);
+                await CacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local,
+                    CacheStorageKeyType.CurrentLoggedInUser);
 
             if (cachedUser == null)
             {
                 if(isOnline)
-                    throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.SessionExpired));
-                throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.PleaseLogin));
+                    throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
+                throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
             }
 
             if(isOnline)
                 if (cachedUser.AccessToken.ExpiryDate.AddMinutes(15) < DateTimeOffset.UtcNow)
-                    throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.SessionTimeout));
+                    throw new OAuthException(LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 
             return cachedUser;
         }

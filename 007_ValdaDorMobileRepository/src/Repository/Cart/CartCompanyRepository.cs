@@ -5,8 +5,6 @@ using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Abstractions.ServiceClients;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.DataModels.Comments;
-using ValdaDor.Mobile.Platform.Models.Dependencies.Logger.Models;
-using ValdaDor.Mobile.Platform.Models.Dependencies.Logger.Models.Enums;
 using ValdaDor.Mobile.Platform.Models.Enums.Comments;
 using ValdaDor.Mobile.Platform.Models.Helpers;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
@@ -25,6 +23,7 @@ using ValdaDor.Shared.ServiceClient.Exceptions;
 using ValdaDor.Mobile.Services.Models.Company;
 using CommentRule = ValdaDor.Mobile.Platform.Models.DataModels.Comments.CommentRule;
 using CompanyRules = ValdaDor.Mobile.Platform.Models.DataModels.Company.CompanyRules;
+using CommentRequiredType = ValdaDor.Mobile.Platform.Models.Enums.Comments.CommentRequiredType;
 
 namespace ValdaDor.Mobile.Repository.Repository.Cart
 {
@@ -71,7 +70,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     // is returned as it stands.
                     ServerStatusConfig isOnline = FetchServerConfig();
                     if (!isOnline.IsOnline)
-                        return CartCompanyMapper.CommentListToFailure(FailureType.ServerOffline, null, isOnline.Message);
+                        return CartCompanyMapper.CommentListToFailure(FailureType.ServerOfflineException, null, isOnline.Message);
 
                     // The session UId of this user authenticates the comment request below.
                     CurrentLoggedInUser currentUser = await base.GetCurrentLoggedInUser(true);
@@ -122,7 +121,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
 
                     // Whatever outcome the client returns goes to the success mapper; only thrown
                     // exceptions produce the failure results below.
-                    RequestOutcome<List<Services.Models.Comments.CommentRule>> response = await _cartCompanyServiceClient.GetComments(sessionUId: currentUser.SessionUid, searchOptions: searchOptions);
+                    RequestOutcome<List<Services.Models.Comments.CommentRule>> response = await _cartCompanyServiceClient.GetComments(sessionUid: currentUser.SessionUid, searchOptions: searchOptions);
                     var result = CartCompanyMapper.CommentListToSuccess(response);
                     return result;
                 }
@@ -130,7 +129,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 {
                     // An expired or rejected session is mapped to InvalidSessionUId without being
                     // logged, unlike every other failure below.
-                    return CartCompanyMapper.CommentListToFailure(FailureType.InvalidSessionUId, ex, LocalizationHelper.Localize(LocalizationKey.UserSessionExpired));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
@@ -138,17 +137,17 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     // failure, so the caller gets a result and never an exception from inside this
                     // try block.
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.CommentListToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.ClientExceptionMessage));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.CommentListToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ServerExceptionMessage));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.CommentListToFailure(FailureType.DependencyFailure, ex, LocalizationHelper.Localize(LocalizationKey.GenericServiceClientErrorMessage));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -156,22 +155,22 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     // Here the exception's own message is passed through instead of a localized
                     // key, and the failure type is the same DependencyFailure used for other
                     // service client errors.
-                    return CartCompanyMapper.CommentListToFailure(FailureType.DependencyFailure, ex, ex.Message);
+                    return CartCompanyMapper.CommentListToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.CommentListToFailure(FailureType.RequestTimedout, ex, LocalizationHelper.Localize(LocalizationKey.ServiceTimeout));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (System.Exception ex)
                 {
                     LogServiceClientException(ex);
                     // Anything not matched above ends up here as UnknownException, including
                     // faults in building the sectors, such as a leg with no destination.
-                    return CartCompanyMapper.CommentListToFailure(FailureType.UnknownException, ex, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionMessage));
+                    return CartCompanyMapper.CommentListToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            else return CartCompanyMapper.CommentListToFailure(FailureType.NoInternetConnection, null, LocalizationHelper.Localize(LocalizationKey.NoInternetConnection));
+            else return CartCompanyMapper.CommentListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
         /// <inheritdoc cref="ICartCompanyRepository"/>
         public async Task<Result<CompanyRules>> GetBookingRules()
@@ -186,12 +185,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     // server short-circuits with its config message.
                     ServerStatusConfig isOnline = FetchServerConfig();
                     if (!isOnline.IsOnline)
-                        return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServerOffline, null, isOnline.Message);
+                        return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServerOfflineException, null, isOnline.Message);
 
                     CurrentLoggedInUser currentUser = await GetCurrentLoggedInUser(true);
                     // Company rules need only the session UId. Unlike comments, no search options
                     // or sectors are sent.
-                    RequestOutcome<Services.Models.Company.CompanyRules> response = await _cartCompanyServiceClient.GetAppliedCompanyRules(sessionUId: currentUser.SessionUid);
+                    RequestOutcome<Services.Models.Company.CompanyRules> response = await _cartCompanyServiceClient.GetAppliedCompanyRules(sessionUid: currentUser.SessionUid);
                     var result = CartCompanyMapper.BookingCompanyRulesToSuccess(response);
                     return result;
                 }
@@ -199,42 +198,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 {
                     // A session failure is returned as InvalidSessionUId and, as in GetComments,
                     // is not logged.
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.InvalidSessionUId, ex, LocalizationHelper.Localize(LocalizationKey.UserSessionExpired));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.ClientExceptionMessage));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ServerExceptionMessage));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.DependencyFailure, ex, LocalizationHelper.Localize(LocalizationKey.GenericServiceClientErrorMessage));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
                     // The raw exception message is used here, not a localized string, which
                     // matches the comments path.
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.DependencyFailure, ex, ex.Message);
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.RequestTimedout, ex, LocalizationHelper.Localize(LocalizationKey.ServiceTimeout));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (System.Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.UnknownException, ex, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionMessage));
+                    return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            else return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.NoInternetConnection, null, LocalizationHelper.Localize(LocalizationKey.NoInternetConnection));
+            else return CartCompanyMapper.BookingCompanyRulesToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

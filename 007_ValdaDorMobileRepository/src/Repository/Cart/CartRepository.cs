@@ -73,7 +73,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     // outage returns its own message without touching files or the network.
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     TServiceCartType cart = null;
 
@@ -99,14 +99,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 }
                 catch (OAuthException ex)
                 {
-                    return CartMapper.CartResponseModelToFailure(FailureType.AccessTokenFailure, ex,
-                        LocalizationHelper.Localize(LocalizationKey.SessionExpired));
+                    return CartMapper.CartResponseModelToFailure(FailureType.OAuthAuthorizationException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
                     return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OfflineMessage));
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
@@ -117,33 +117,33 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     serviceResponse = JsonConvert.DeserializeObject<CartResponse>(ex.RequestPayload);
 
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServerIssue, ex,
-                        LocalizationHelper.Localize(LocalizationKey.ServerUnavailable));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServerException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
-                        LocalizationHelper.Localize(LocalizationKey.PoorNetwork));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
                         ex.Message);
                 }
 
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeout, ex,
-                        LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeoutException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Unknown, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OtherServerErrorMessage));
+                    return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -153,15 +153,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     if (serviceResponse != null)
                     {
                         currentUser.SessionUid = serviceResponse.SessionGuid;
-                        await CacheManager.InsertObject(CacheStorageType.Memory, CacheStorageKeyType.LoggedInUser,
-                            CacheStoreExpiryTimeType.Short, currentUser);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser,
+                            CacheStoreExpiryTimeType.Default, currentUser);
                     }
                 }
             }
 
             // Reached only when the device has no internet access; the server is never contacted.
             return CartMapper.CartResponseModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     TServiceCartType cart = null;
 
@@ -204,45 +204,45 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 }
                 catch (OAuthException ex)
                 {
-                    return CartMapper.CartResponseModelToFailure(FailureType.AccessTokenFailure, ex,
-                        LocalizationHelper.Localize(LocalizationKey.SessionExpired));
+                    return CartMapper.CartResponseModelToFailure(FailureType.OAuthAuthorizationException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
                     return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OfflineMessage));
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServerIssue, ex,
-                        LocalizationHelper.Localize(LocalizationKey.ServerUnavailable));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServerException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
-                        LocalizationHelper.Localize(LocalizationKey.PoorNetwork));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
                         ex.Message);
                 }
 
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeout, ex,
-                        LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeoutException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Unknown, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OtherServerErrorMessage));
+                    return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -251,14 +251,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     if (serviceResponse != null)
                     {
                         currentUser.SessionUid = serviceResponse.SessionGuid;
-                        await CacheManager.InsertObject(CacheStorageType.Memory, CacheStorageKeyType.LoggedInUser,
-                            CacheStoreExpiryTimeType.Short, currentUser);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser,
+                            CacheStoreExpiryTimeType.Default, currentUser);
                     }
                 }
             }
 
             return CartMapper.CartResponseModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -275,7 +275,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return CartMapper.CartResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     TServiceCartType cart = null;
 
@@ -299,45 +299,45 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 }
                 catch (OAuthException ex)
                 {
-                    return CartMapper.CartResponseModelToFailure(FailureType.AccessTokenFailure, ex,
-                        LocalizationHelper.Localize(LocalizationKey.SessionExpired));
+                    return CartMapper.CartResponseModelToFailure(FailureType.OAuthAuthorizationException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
                     return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OfflineMessage));
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServerIssue, ex,
-                        LocalizationHelper.Localize(LocalizationKey.ServerUnavailable));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServerException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
-                        LocalizationHelper.Localize(LocalizationKey.PoorNetwork));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Network, ex,
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceClientException, ex,
                         ex.Message);
                 }
 
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeout, ex,
-                        LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+                    return CartMapper.CartResponseModelToFailure(FailureType.ServiceTimeoutException, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return CartMapper.CartResponseModelToFailure(FailureType.Unknown, ex,
-                        LocalizationHelper.Localize(LocalizationKey.OtherServerErrorMessage));
+                    return CartMapper.CartResponseModelToFailure(FailureType.Exception, ex,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -345,14 +345,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                     if (serviceResponse != null)
                     {
                         currentUser.SessionUid = serviceResponse.SessionGuid;
-                        await CacheManager.InsertObject(CacheStorageType.Memory, CacheStorageKeyType.LoggedInUser,
-                            CacheStoreExpiryTimeType.Short, currentUser);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser,
+                            CacheStoreExpiryTimeType.Default, currentUser);
                     }
                 }
             }
 
             return CartMapper.CartResponseModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -6,7 +6,6 @@ using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Abstractions.ServiceClients;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.DataModels.CreditCard;
-using ValdaDor.Mobile.Platform.Models.DataModels.Refunds;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.RemoteConfiguration;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
@@ -47,7 +46,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     if (!serverConfig.IsOnline)
                     {
                         List<Platform.Models.DataModels.CreditCard.CreditCard> cachedCards =
-                            await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.UserAccount, Platform.Models.DataModels.Cache.CacheStorageKeyType.CreditCardList, null);
+                            await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.UserCreditCards, null);
 
                         if (cachedCards != null)
                         {
@@ -57,7 +56,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                         }
 
                         if (!serverConfig.IsOnline)
-                            return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The session id of the logged-in user authorises each service call; it is
@@ -75,7 +74,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                         // The cached list is stored under one key per user account, with no
                         // distinction by activeOnly. A later cache read may return a list fetched
                         // with the other filter.
-                        await CacheManager.InsertObject(Platform.Models.DataModels.Cache.CacheStorageType.UserAccount, Platform.Models.DataModels.Cache.CacheStorageKeyType.CreditCardList, Platform.Models.DataModels.Cache.CacheStoreExpiryTimeType.OneMonth, repositoryResult.Data, null);
+                        await CacheManager.InsertObject(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.UserCreditCards, Platform.Models.DataModels.Cache.CacheStoreExpiryTimeType.OneMonth, repositoryResult.Data, null);
 
                         #endregion
                     }
@@ -86,22 +85,22 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                 {
                     // OAuth failures are not logged, unlike the other service failures, and the
                     // user is asked to try again.
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.OAuthError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPleaseTryAgain));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorInvalidCredentials));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerException));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.GeneralServerOfflineText));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -115,7 +114,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     // A timeout falls back to the saved list just like the offline paths. It logs
                     // and fails only when nothing is cached.
                     List<Platform.Models.DataModels.CreditCard.CreditCard> cachedCards =
-                        await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.UserAccount, Platform.Models.DataModels.Cache.CacheStorageKeyType.CreditCardList, null);
+                        await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.UserCreditCards, null);
 
                     if (cachedCards != null)
                     {
@@ -123,14 +122,14 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     }
 
                     LogServiceClientException(ex);
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceTimeout));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
                     // Any unexpected exception still becomes a typed ApplicationError result, so
                     // this method does not throw to its callers.
-                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.ApplicationError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorApplicationError));
+                    return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
@@ -138,7 +137,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                 // Without a device connection, no server status or session is needed; only the
                 // saved list can answer.
                 List<Platform.Models.DataModels.CreditCard.CreditCard> cachedCards =
-                    await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.UserAccount, Platform.Models.DataModels.Cache.CacheStorageKeyType.CreditCardList, null);
+                    await CacheManager.GetStoredObject<List<Platform.Models.DataModels.CreditCard.CreditCard>>(Platform.Models.DataModels.Cache.CacheStorageType.Local, Platform.Models.DataModels.Cache.CacheStorageKeyType.UserCreditCards, null);
 
                 if (cachedCards != null)
                 {
@@ -147,7 +146,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
 
                 // An empty cache while offline yields a NoDeviceConnection failure with the
                 // localized no-internet message.
-                return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.NoDeviceConnection, null, LocalizationHelper.Localize(LocalizationKey.ErrorNoInternet));
+                return CreditCardMapper.CreditCardListResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -167,7 +166,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     // A server marked offline stops the add before any session lookup or service
                     // call, and returns the configured message.
                     if (!serverConfig.IsOnline)
-                        return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                        return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
 
                     CurrentLoggedInUser currentUser = await GetCurrentLoggedInUser(true);
                     // Expiry month and year are both parsed from the single combined expiry field;
@@ -195,22 +194,22 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                 }
                 catch (OAuthException ex)
                 {
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.OAuthError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPleaseTryAgain));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorInvalidCredentials));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerException));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.GeneralServerOfflineText));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -222,17 +221,17 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     LogServiceClientException(ex);
                     // A timed-out add has no cache to fall back on, so it always fails with the
                     // timeout message.
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceTimeout));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.ApplicationError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorApplicationError));
+                    return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.NoDeviceConnection, null, LocalizationHelper.Localize(LocalizationKey.ErrorNoInternet));
+                return CreditCardMapper.AddCreditCardResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -249,7 +248,7 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                     ServerStatusConfig serverConfig = FetchServerConfig();
 
                     if (!serverConfig.IsOnline)
-                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
 
                     CurrentLoggedInUser currentUser = await GetCurrentLoggedInUser(true);
                     int serviceResponse = await _creditCardServiceClient.SetCardStatus(currentUser.SessionUid, cardId, status);
@@ -260,22 +259,22 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorPleaseTryAgain));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorInvalidCredentials));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerException));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.GeneralServerOfflineText));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -285,18 +284,18 @@ namespace ValdaDor.Mobile.Repository.Repository.CreditCard
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceTimeout));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ApplicationError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorApplicationError));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Offline status changes fail at once; nothing is queued to send later.
-                return BaseMapper.GenericIntResultToFailure(FailureType.NoDeviceConnection, null, LocalizationHelper.Localize(LocalizationKey.ErrorNoInternet));
+                return BaseMapper.GenericIntResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
     }

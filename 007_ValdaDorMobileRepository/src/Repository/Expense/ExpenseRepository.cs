@@ -14,7 +14,6 @@ using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.RemoteConfiguration;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Services.Localization;
-using ValdaDor.Mobile.Repository.Extensions;
 using ValdaDor.Mobile.Repository.Mappers;
 using ValdaDor.Mobile.Repository.Mappers.Base;
 using ValdaDor.Mobile.Repository.Repository.Base;
@@ -76,15 +75,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         var cached =
                             await CacheManager.GetStoredObject<
                                 ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary.ExpenseSummaryOverview>(
-                                CacheStorageType.InMem, CacheStorageKeyType.ExpenseSummary, null);
+                                CacheStorageType.Local, CacheStorageKeyType.ExpenseSummary, null);
                         if (cached != null)
                             return new Result(true, true, cached,
-                                "Retrieved cached Claim Summary", FailureType.None, null);
+                                "Retrieved cached Claim Summary", FailureType.Default, null);
 
                         // Reached only on a cache miss. With the server online the code goes on to
                         // the service call even though getCached was requested.
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -101,39 +100,39 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.ExpenseSummary,
-                        CacheStoreExpiryTimeType.Short, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExpenseSummary,
+                        CacheStoreExpiryTimeType.Default, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
-                    // ServerOfflineException is reported as FailureType.ServiceClient with the
+                    // ServerOfflineException is reported as FailureType.ServiceClientException with the
                     // exception's own message, not ServerOffline.
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
@@ -143,31 +142,31 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var timeoutCache =
                         await CacheManager.GetStoredObject<
                             ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary.ExpenseSummaryOverview>(
-                            CacheStorageType.InMem, CacheStorageKeyType.ExpenseSummary, null);
+                            CacheStorageType.Local, CacheStorageKeyType.ExpenseSummary, null);
                     if (timeoutCache != null)
                         return new Result(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<
                     ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary.ExpenseSummaryOverview>(
-                    CacheStorageType.InMem, CacheStorageKeyType.ExpenseSummary, null);
+                    CacheStorageType.Local, CacheStorageKeyType.ExpenseSummary, null);
             if (offlineCache != null)
                 return new Result(true, true, offlineCache,
-                    "Retrieved cached Expense Summary", FailureType.None, null);
+                    "Retrieved cached Expense Summary", FailureType.Default, null);
 
             return ExpenseMapper.ExpenseSummaryOverviewModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -185,13 +184,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         var cached =
                             await CacheManager.GetStoredObject<
                                 ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartType.ExpenseCart>(
-                                CacheStorageType.InMem, CacheStorageKeyType.ExpenseDetails, cartId.ToString());
+                                CacheStorageType.Local, CacheStorageKeyType.ExpenseDetail, cartId.ToString());
                         if (cached != null)
                             return new CartResult(true, true, cached,
-                                "Retrieved cached Claim Detail", FailureType.None, null);
+                                "Retrieved cached Claim Detail", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -208,37 +207,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.ExpenseDetails,
-                        CacheStoreExpiryTimeType.Short, result.Data, cartId.ToString());
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExpenseDetail,
+                        CacheStoreExpiryTimeType.Default, result.Data, cartId.ToString());
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
@@ -246,31 +245,31 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var timeoutCache =
                         await CacheManager.GetStoredObject<
                             ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartType.ExpenseCart>(
-                            CacheStorageType.InMem, CacheStorageKeyType.ExpenseDetails, cartId.ToString());
+                            CacheStorageType.Local, CacheStorageKeyType.ExpenseDetail, cartId.ToString());
                     if (timeoutCache != null)
                         return new CartResult(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<
                     ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartType.ExpenseCart>(
-                    CacheStorageType.InMem, CacheStorageKeyType.ExpenseDetails, cartId.ToString());
+                    CacheStorageType.Local, CacheStorageKeyType.ExpenseDetail, cartId.ToString());
             if (offlineCache != null)
                 return new CartResult(true, true, offlineCache,
-                    "Retrieved cached Expense Detail", FailureType.None, null);
+                    "Retrieved cached Expense Detail", FailureType.Default, null);
 
             return ExpenseMapper.ExpenseCartModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -285,7 +284,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOffline, null,
+                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOfflineException, null,
                             serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -313,48 +312,48 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             return BaseMapper.GenericIntResultToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         public async Task<Result<List<FormOfPayment>>> GetFormOfPayment(bool getCached = false)
@@ -367,13 +366,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<FormOfPayment>>(
-                                CacheStorageType.InMem, CacheStorageKeyType.FormOfPayment, null);
+                                CacheStorageType.Local, CacheStorageKeyType.FormOfPaymentList, null);
                         if (cached != null)
                             return new Result<List<FormOfPayment>>(true, true, cached,
-                                "Retrieved cached Form of payment List", FailureType.None, null);
+                                "Retrieved cached Form of payment List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -388,66 +387,66 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.FormOfPayment,
-                        CacheStoreExpiryTimeType.Medium, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.FormOfPaymentList,
+                        CacheStoreExpiryTimeType.OneHour, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<List<FormOfPayment>>(
-                            CacheStorageType.InMem, CacheStorageKeyType.FormOfPayment, null);
+                            CacheStorageType.Local, CacheStorageKeyType.FormOfPaymentList, null);
                     if (timeoutCache != null)
                         return new Result<List<FormOfPayment>>(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<List<FormOfPayment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.FormOfPayment, null);
+                    CacheStorageType.Local, CacheStorageKeyType.FormOfPaymentList, null);
             if (offlineCache != null)
                 return new Result<List<FormOfPayment>>(true, true, offlineCache,
-                    "Retrieved cached form of payment", FailureType.None, null);
+                    "Retrieved cached form of payment", FailureType.Default, null);
             return ExpenseMapper.FormOfPaymentModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -466,13 +465,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                                CacheStorageType.InMem, CacheStorageKeyType.ExpenseCategoryRules, null);
+                                CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
                         if (cached != null)
                             return new ExpenseCategoryResult(true, true, cached,
-                                "Retrieved cached Expense categories rules List", FailureType.None, null);
+                                "Retrieved cached Expense categories rules List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -489,66 +488,66 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.ExpenseCategoryRules,
-                        CacheStoreExpiryTimeType.Medium, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList,
+                        CacheStoreExpiryTimeType.OneHour, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                            CacheStorageType.InMem, CacheStorageKeyType.ExpenseCategoryRules, null);
+                            CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
                     if (timeoutCache != null)
                         return new ExpenseCategoryResult(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.ExpenseCategoryRules, null);
+                    CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
             if (offlineCache != null)
                 return new ExpenseCategoryResult(true, true, offlineCache,
-                    "Retrieved cached form of payment", FailureType.None, null);
+                    "Retrieved cached form of payment", FailureType.Default, null);
             return ExpenseMapper.ExpenseCategoriesModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -563,7 +562,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     // The inner test repeats the outer one, so the pair acts as one condition.
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.TripModelToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.TripModelToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -579,48 +578,48 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.TripModelToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.TripModelToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.TripModelToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.TripModelToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.TripModelToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.TripModelToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.TripModelToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.TripModelToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.TripModelToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             return ExpenseMapper.TripModelToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -637,13 +636,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<ExpensePermissions>(
-                                CacheStorageType.InMem, CacheStorageKeyType.ExpensePermissions, null);
+                                CacheStorageType.Local, CacheStorageKeyType.ExpensePermissions, null);
                         if (cached != null)
                             return new ExpensePermissionsResult(true, true, cached,
-                                "Retrieved cached Form of payment List", FailureType.None, null);
+                                "Retrieved cached Form of payment List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -658,66 +657,66 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.ExpensePermissions,
-                        CacheStoreExpiryTimeType.Large, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExpensePermissions,
+                        CacheStoreExpiryTimeType.OneDay, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<ExpensePermissions>(
-                            CacheStorageType.InMem, CacheStorageKeyType.ExpensePermissions, null);
+                            CacheStorageType.Local, CacheStorageKeyType.ExpensePermissions, null);
                     if (timeoutCache != null)
                         return new ExpensePermissionsResult(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<ExpensePermissions>(
-                    CacheStorageType.InMem, CacheStorageKeyType.ExpensePermissions, null);
+                    CacheStorageType.Local, CacheStorageKeyType.ExpensePermissions, null);
             if (offlineCache != null)
                 return new ExpensePermissionsResult(true, true, offlineCache,
-                    "Retrieved cached form of payment", FailureType.None, null);
+                    "Retrieved cached form of payment", FailureType.Default, null);
             return ExpenseMapper.ExpensePermissionsToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -735,13 +734,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                                CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                                CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                         if (cached != null)
                             return new Result<List<ReceiptAttachment>>(true, true, cached,
-                                "Retrieved cached List", FailureType.None, null);
+                                "Retrieved cached List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -754,8 +753,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     // list.
                     result.Data = await getOfflineReceipts(result.Data);
 
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.Receipt,
-                        CacheStoreExpiryTimeType.Large, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
+                        CacheStoreExpiryTimeType.OneDay, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
@@ -764,32 +763,32 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.OAuth),
-                        FailureType.OAuth, ex);
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException),
+                        FailureType.OAuthAuthorizationException, ex);
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.Client),
-                        FailureType.Client, ex);
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException),
+                        FailureType.ClientException, ex);
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.Server),
-                        FailureType.Server, ex);
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException),
+                        FailureType.ServerException, ex);
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.ServiceClient),
-                        FailureType.ServiceClient, ex);
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException),
+                        FailureType.ServiceClientException, ex);
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -797,22 +796,22 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
                         ex.Message,
-                        FailureType.ServiceClient, ex);
+                        FailureType.ServiceClientException, ex);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.Timeout),
-                        FailureType.Timeout, ex);
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException),
+                        FailureType.ServiceTimeoutException, ex);
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
                     var receipts = await getOfflineReceipts();
                     return new Result<List<ReceiptAttachment>>(false, true, receipts,
-                        LocalizationHelper.Localize(LocalizationKey.Unknown), FailureType.Unknown,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured), FailureType.Exception,
                         ex);
                 }
 
@@ -820,10 +819,10 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
             var offlineReceipts = await getOfflineReceipts();
             if (offlineReceipts.Count > 0)
                 return new Result<List<ReceiptAttachment>>(true, true, offlineReceipts,
-                    "Retrieved offline cached list", FailureType.None, null);
+                    "Retrieved offline cached list", FailureType.Default, null);
 
             return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -840,14 +839,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                                CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                                CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                         var receipt = cached?.FirstOrDefault(x => x.Id == receiptId);
                         if (receipt != null)
                             return new Result<ReceiptAttachment>(true, true, receipt,
-                                "Retrieved cached Form of payment List", FailureType.None, null);
+                                "Retrieved cached Form of payment List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -865,68 +864,68 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     // A single receipt is written under the same Receipt key that the list methods
                     // read as List<ReceiptAttachment>. The list lookups above depend on that key
                     // holding a list.
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.Receipt,
-                        CacheStoreExpiryTimeType.Large, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
+                        CacheStoreExpiryTimeType.OneDay, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                            CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                            CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                     var timeoutReceipt = timeoutCache?.FirstOrDefault(x => x.Id == receiptId);
                     if (timeoutReceipt != null)
                         return new Result<ReceiptAttachment>(true, true, timeoutReceipt,
-                            "Retrieved cached Receipt", FailureType.None, null);
+                            "Retrieved cached Receipt", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                    CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
             var offlineReceipt = offlineCache?.FirstOrDefault(x => x.Id == receiptId);
             if (offlineReceipt != null)
                 return new Result<ReceiptAttachment>(true, true, offlineReceipt,
-                    "Retrieved cached Receipt", FailureType.None, null);
+                    "Retrieved cached Receipt", FailureType.Default, null);
             return ExpenseMapper.ReceiptByIdListToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -946,7 +945,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOffline, null,
+                        return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -970,50 +969,50 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 catch (OAuthException ex)
                 {
                     didFail = true;
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     didFail = true;
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -1027,7 +1026,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
             // the caller.
             await saveOfflineReceipts(receipts);
             return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1046,13 +1045,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                                CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                                CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                         if (cached != null)
                             return new Result<List<ReceiptAttachment>>(true, true, cached,
-                                "Retrieved cached List", FailureType.None, null);
+                                "Retrieved cached List", FailureType.Default, null);
 
                         if (!serverOffline.IsOnline)
-                            return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOffline, null,
+                            return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
 
@@ -1060,67 +1059,67 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var serviceResponse = await _expenseServiceClient.SyncReceiptsFromLastDate(currentUser.SessionUid, lastSyncDate);
                     var result = ExpenseMapper.ReceiptAttachmentListToSuccess(serviceResponse);
                     result.Data = await getOfflineReceipts(result.Data);
-                    await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.Receipt,
-                        CacheStoreExpiryTimeType.Large, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
+                        CacheStoreExpiryTimeType.OneDay, result.Data);
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClient,
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                            CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                            CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                     if (timeoutCache != null)
                         return new Result<List<ReceiptAttachment>>(true, true, timeoutCache,
-                            "Service call timed out, retrieved cached data", FailureType.None, null);
+                            "Service call timed out, retrieved cached data", FailureType.Default, null);
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             var offlineCache =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                    CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
             if (offlineCache != null)
                 return new Result<List<ReceiptAttachment>>(true, true, offlineCache,
-                    "Retrieved cached form of payment", FailureType.None, null);
+                    "Retrieved cached form of payment", FailureType.Default, null);
 
             return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1134,7 +1133,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOffline, null,
+                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOfflineException, null,
                             serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -1153,48 +1152,48 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             return BaseMapper.GenericIntResultToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1215,7 +1214,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOffline, null,
+                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOfflineException, null,
                             serverOffline.Message);
 
                     // This repeats the check above. Past the early return it cannot be true, so
@@ -1239,48 +1238,48 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             return BaseMapper.GenericIntResultToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1294,7 +1293,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOffline, null,
+                        return BaseMapper.GenericIntResultToFailure(FailureType.ServerOfflineException, null,
                             serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
@@ -1306,48 +1305,48 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuth,
-                        ex, LocalizationHelper.Localize(LocalizationKey.OAuth));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.OAuthAuthorizationException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Client,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Client));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Server,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Server));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServerException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
-                        ex, LocalizationHelper.Localize(LocalizationKey.ServiceClient));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClient,
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceClientException,
                         ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Timeout,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Timeout));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.ServiceTimeoutException,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(FailureType.Unknown,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Unknown));
+                    return BaseMapper.GenericIntResultToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
 
             return BaseMapper.GenericIntResultToFailure(FailureType.Offline, null,
-                LocalizationHelper.Localize(LocalizationKey.Offline));
+                LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
         /// <summary>
         /// Removes one receipt, matched by OfflineSyncGuid, from both the OfflineReceipt and
@@ -1357,30 +1356,30 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
         public async Task<ResultBase> RemoveOfflineReceipt(Guid localReceiptGuid)
         {
             if (localReceiptGuid == Guid.Empty)
-                return BaseMapper.GenericResultToFailure(FailureType.Unknown, null,
+                return BaseMapper.GenericResultToFailure(FailureType.Exception, null,
                     "Guid is empty");
 
             // A missing cache entry is treated as an empty list. The filtered result is then
             // written back, so an empty list is stored even if nothing was cached.
             var cached =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt, null) ?? new List<ReceiptAttachment>();
+                    CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts, null) ?? new List<ReceiptAttachment>();
 
             cached = cached.Where(x => x.OfflineSyncGuid != localReceiptGuid).ToList();
-            await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt,
-                CacheStoreExpiryTimeType.Short, cached);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts,
+                CacheStoreExpiryTimeType.Default, cached);
 
 
             var online =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.Receipt, null) ?? new List<ReceiptAttachment>();
+                    CacheStorageType.Local, CacheStorageKeyType.Receipts, null) ?? new List<ReceiptAttachment>();
 
             online = online.Where(x => x.OfflineSyncGuid != localReceiptGuid)
                 .ToList();
             // The Receipt list is rewritten with Short expiry here, while the fetch paths store it
             // as Large. After a removal the list expires sooner.
-            await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.Receipt,
-                CacheStoreExpiryTimeType.Short, online);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
+                CacheStoreExpiryTimeType.Default, online);
 
             return BaseMapper.GenericResultToSuccess("Removed receipt from slips");
         }
@@ -1396,13 +1395,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
             {
                 var receiptCached =
                     await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                        CacheStorageType.InMem, CacheStorageKeyType.Receipt, null);
+                        CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
                 serviceList = receiptCached ?? new List<ReceiptAttachment>();
             }
 
             var offlineCached =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt, null) ??
+                    CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts, null) ??
                 new List<ReceiptAttachment>();
             // The three early returns give back one of the input lists itself, not a copy. Callers
             // that change the result change the cached list object too.
@@ -1443,7 +1442,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         // even if the server copy wins on LastModified. The newer of the two
                         // copies is added, with the later timestamp winning. On equal timestamps
                         // the server copy is taken.
-                        cRec.SyncStatus = SyncStatusType.Awaiting;
+                        cRec.SyncStatus = SyncStatusType.RequiresSync;
                         returnList.Add(cRec.LastModified > sRec.LastModified ? cRec : sRec);
                     }
                 }
@@ -1467,7 +1466,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
         {
             var cached =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt, null) ?? new List<ReceiptAttachment>();
+                    CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts, null) ?? new List<ReceiptAttachment>();
 
             foreach (var receipt in receipts)
             {
@@ -1475,7 +1474,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     receipt.OfflineSyncGuid = Guid.NewGuid();
 
                 receipt.UpdatedOffline = true;
-                receipt.SyncStatus = SyncStatusType.Awaiting;
+                receipt.SyncStatus = SyncStatusType.RequiresSync;
 
                 // Matching is by OfflineSyncGuid only, so a later save of the same receipt
                 // replaces the earlier entry rather than duplicating it.
@@ -1486,8 +1485,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
 
             // The whole offline list is rewritten with Short expiry. Pending receipts exist only
             // in the in-memory cache and live only as long as that entry.
-            await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt,
-                CacheStoreExpiryTimeType.Short, cached);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts,
+                CacheStoreExpiryTimeType.Default, cached);
         }
 
         /// <summary>
@@ -1499,15 +1498,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
         {
             var cached =
                 await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
-                    CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt,
+                    CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts,
                     null) ?? new List<ReceiptAttachment>();
 
             // This keeps x only when no receipt in the argument shares its guid. The cost is
             // O(cached × receipts).
             cached = cached.Where(x => receipts.All(y => y.OfflineSyncGuid != x.OfflineSyncGuid)).ToList();
 
-            await CacheManager.InsertObject(CacheStorageType.InMem, CacheStorageKeyType.OfflineReceipt,
-                CacheStoreExpiryTimeType.Short, cached);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts,
+                CacheStoreExpiryTimeType.Default, cached);
         }
     }
 }

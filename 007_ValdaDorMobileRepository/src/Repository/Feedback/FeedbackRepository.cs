@@ -40,7 +40,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
             // The connectivity check runs outside the try block, before any server config is read.
             // It passes a null exception because nothing was thrown.
             if (!IsDeviceOnline())
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.InternetConnectivity, null, LocalizationHelper.Localize(LocalizationKey.ErrorInternetConnectivity));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 
             try
             {
@@ -50,7 +50,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
                 if (!serverConfig.IsOnline)
                 {
                     if (!serverConfig.IsOnline)
-                        return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                        return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                 }
 
                 // The access token and session id both come from this user and are sent with every
@@ -74,37 +74,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
             {
                 // Authorization failures are the only branch here that skips
                 // LogServiceClientException.
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.Authorization, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthorizationFailed));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
             }
             catch (ClientException ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerRespondedWithAnErrorStatus));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
             }
             catch (ServerException ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerSideProcessingFailed));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
             }
             catch (ServiceClientException ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.GenericResult, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceRespondedWithA3XxStatus));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
             }
             catch (ServerOfflineException ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.GenericResult, ex, ex.Message);
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServiceClientException, ex, ex.Message);
             }
             catch (ServiceTimeoutException ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorSlowOrDroppedInternetConnection));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
             }
             catch (Exception ex)
             {
                 LogServiceClientException(ex);
-                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.ErrorUnknownError));
+                return FeedbackMapper.GetFeedbackSelectResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
             }
         }
 
@@ -112,7 +112,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
         public async Task<ResultBase> SubmitNewUserFeedback(int rating, string details)
         {
             if (!IsDeviceOnline())
-                return BaseMapper.GenericResultToFailure(FailureType.InternetConnectivity, null, LocalizationHelper.Localize(LocalizationKey.ErrorInternetConnectivity));
+                return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 
             try
             {
@@ -120,7 +120,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
                 if (!serverConfig.IsOnline)
                 {
                     if (!serverConfig.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                 }
 
                 var currentUser = await GetCurrentLoggedInUser(true);
@@ -137,41 +137,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
                     });
 
                 // This point is reached only if the service call completed without throwing.
-                return new ResultBase(true);
+                return new ResultBase(true, false, "");
             }
             catch (OAuthException ex)
             {
-                return BaseMapper.GenericResultToFailure(FailureType.Authorization, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthorizationFailed));
+                return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
             }
             catch (ClientException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerRespondedWithAnErrorStatus));
+                return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
             }
             catch (ServerException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerSideProcessingFailed));
+                return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
             }
             catch (ServiceClientException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.GenericResult, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceRespondedWithA3XxStatus));
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
             }
             catch (ServerOfflineException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.GenericResult, ex, ex.Message);
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, ex.Message);
             }
             catch (ServiceTimeoutException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorSlowOrDroppedInternetConnection));
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
             }
             catch (Exception ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.ErrorUnknownError));
+                return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
             }
         }
 
@@ -179,7 +179,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
         public async Task<ResultBase> CompleteFeedbackRequest(Guid feedbackUid, int rating, string details)
         {
             if (!IsDeviceOnline())
-                return BaseMapper.GenericResultToFailure(FailureType.InternetConnectivity, null, LocalizationHelper.Localize(LocalizationKey.ErrorInternetConnectivity));
+                return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 
             try
             {
@@ -187,7 +187,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
                 if (!serverConfig.IsOnline)
                 {
                     if (!serverConfig.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                 }
 
                 var currentUser = await GetCurrentLoggedInUser(true);
@@ -204,41 +204,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Feedback
                         FeedbackGuid = feedbackUid,
                     });
 
-                return new ResultBase(true);
+                return new ResultBase(true, false, "");
             }
             catch (OAuthException ex)
             {
-                return BaseMapper.GenericResultToFailure(FailureType.Authorization, ex, LocalizationHelper.Localize(LocalizationKey.ErrorAuthorizationFailed));
+                return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
             }
             catch (ClientException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerRespondedWithAnErrorStatus));
+                return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
             }
             catch (ServerException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServerSideProcessingFailed));
+                return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
             }
             catch (ServiceClientException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.GenericResult, ex, LocalizationHelper.Localize(LocalizationKey.ErrorServiceRespondedWithA3XxStatus));
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
             }
             catch (ServerOfflineException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.GenericResult, ex, ex.Message);
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, ex.Message);
             }
             catch (ServiceTimeoutException ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, ex, LocalizationHelper.Localize(LocalizationKey.ErrorSlowOrDroppedInternetConnection));
+                return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
             }
             catch (Exception ex)
             {
                 LogServiceClientException(ex);
-                return BaseMapper.GenericResultToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.ErrorUnknownError));
+                return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
             }
         }
     }

@@ -58,22 +58,22 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 }
                 catch (OAuthException e)
                 {
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.OAuthException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryAuthError));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientError));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerError));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceError));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e)
                 {
@@ -83,19 +83,19 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 catch (ServiceTimeoutException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ServiceTimeoutErrorMessage));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.UnexpectedException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedError));
+                    return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             #endregion
 
             // This offline result carries no exception, only the localized offline message.
-            return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.DeviceNotOnline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceNotOnline));
+            return GoogleMapper.GoogleAddressDetailResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -124,22 +124,22 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 }
                 catch (OAuthException e)
                 {
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.OAuthException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryAuthError));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientError));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerError));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceError));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e)
                 {
@@ -151,14 +151,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 catch (ServiceTimeoutException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ServiceTimeoutErrorMessage));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     // This catch-all is the final guard. It must stay after every specific catch
                     // or those handlers become unreachable.
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.UnexpectedException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedError));
+                    return GoogleMapper.GoogleSearchResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
@@ -166,7 +166,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
 
             // Callers can tell this case from a service failure because the exception argument is
             // null.
-            return GoogleMapper.GoogleSearchResultToFailure(FailureType.DeviceNotOnline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceNotOnline));
+            return GoogleMapper.GoogleSearchResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -197,22 +197,22 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 }
                 catch (OAuthException e)
                 {
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.OAuthException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryAuthError));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientError));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerError));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceError));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e)
                 {
@@ -224,14 +224,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
                 catch (ServiceTimeoutException e)
                 {
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ServiceTimeoutErrorMessage));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     // Anything else is logged and returned as an UnexpectedException failure with
                     // the localized generic message.
                     LogServiceClientException(e);
-                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.UnexpectedException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedError));
+                    return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
@@ -239,7 +239,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Google
 
             // When the device is offline, this method returns a DeviceNotOnline failure with no
             // exception attached.
-            return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.DeviceNotOnline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceNotOnline));
+            return GoogleMapper.GoogleGeocodeResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -49,7 +49,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
             if (!IsDeviceOnline())
             {
                 //Can not sync if not online
-                return HomeMapper.CheckSyncToFailure(FailureType.DeviceNotOnline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceNotOnline));
+                return HomeMapper.CheckSyncToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
             #endregion
@@ -62,7 +62,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
                 var serverOffline = FetchServerConfig();
 
                 if (!serverOffline.IsOnline)
-                    if (!serverOffline.IsOnline) return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
 
                 // The true argument is passed before the passport and visa sync so the current
@@ -72,7 +72,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
 
                 // The last successful sync times are read from local storage. The method does not
                 // use this value afterwards.
-                var lastSyncDetails = await CacheManager.GetStoredObject<LastSyncDetails>(CacheStorageType.LocalStorage, CacheStorageKeyType.LastSuccessfulSyncTimes);
+                var lastSyncDetails = await CacheManager.GetStoredObject<LastSyncDetails>(CacheStorageType.Local, CacheStorageKeyType.LastSyncDetails);
 
                 // Passport and visa sync is delegated to the profile repository. Any of the
                 // service exceptions it throws ends up in the catch blocks below.
@@ -82,24 +82,24 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
             {
                 // Authentication failures are returned without logging, unlike the other service
                 // failures.
-                return HomeMapper.CheckSyncToFailure(FailureType.OAuthException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryAuthError));
+                return HomeMapper.CheckSyncToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
             }
             catch (ClientException e)
             {
                 // A catch for a more specific exception type must stay above any catch for its
                 // base type, or the specific handler is never reached.
                 LogServiceClientException(e);
-                return HomeMapper.CheckSyncToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientError));
+                return HomeMapper.CheckSyncToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
             }
             catch (ServerException e)
             {
                 LogServiceClientException(e);
-                return HomeMapper.CheckSyncToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerError));
+                return HomeMapper.CheckSyncToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
             }
             catch (ServiceClientException e)
             {
                 LogServiceClientException(e);
-                return HomeMapper.CheckSyncToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceError));
+                return HomeMapper.CheckSyncToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
             }
             catch (ServerOfflineException e)
             {
@@ -112,12 +112,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
             {
                 LogServiceClientException(e);
                 // Sync has no cached fallback, so a timeout is always reported as a failure.
-                return HomeMapper.CheckSyncToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ServiceTimeoutErrorMessage));
+                return HomeMapper.CheckSyncToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
             }
 
             // This is reached only when every step finishes without an exception. The values
             // passed are false and false.
-            return new ResultBase(false, false);
+            return new ResultBase(false, false, "");
         }
 
         /// <summary>
@@ -144,14 +144,14 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
                         // The cache is read when the caller asks for cached data or when the
                         // server reports offline. A cache hit returns at once without contacting
                         // the service.
-                        var cached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.LocalStorage, CacheStorageKeyType.DashboardDetails);
+                        var cached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.Local, CacheStorageKeyType.DashboardStatistics);
 
                         if (cached != null) return new Result<DashboardDetails>(true, true, cached, "Retrieved cached dashboard");
 
                         // When getCached is true and the cache is empty but the server is online,
                         // execution falls through to a live fetch. When the server is offline with
                         // nothing cached, the call fails with the server's message.
-                        if (!serverOffline.IsOnline) return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        if (!serverOffline.IsOnline) return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                     }
 
                     // The true argument is passed here as in SyncApp. The token, company and user
@@ -177,28 +177,28 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
 
                     // Only non-null data is cached, under the week expiry type. That cached copy
                     // serves the getCached, offline and timeout paths.
-                    await CacheManager.InsertObject(CacheStorageType.LocalStorage, CacheStorageKeyType.DashboardDetails, CacheStoreExpiryTimeType.Week, mappedServiceResponse.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.DashboardStatistics, CacheStoreExpiryTimeType.OneWeek, mappedServiceResponse.Data);
 
                     return mappedServiceResponse;
                 }
                 catch (OAuthException e)
                 {
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.OAuthException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryAuthError));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     LogServiceClientException(e);
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientError));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     LogServiceClientException(e);
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerError));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     LogServiceClientException(e);
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceError));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e)
                 {
@@ -210,19 +210,19 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
                     // On a timeout the cached dashboard is returned as a success if one exists,
                     // and nothing is logged in that case. Only a timeout with an empty cache is
                     // logged and reported as a failure.
-                    var serviceTimeoutCached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.LocalStorage, CacheStorageKeyType.DashboardDetails);
+                    var serviceTimeoutCached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.Local, CacheStorageKeyType.DashboardStatistics);
 
                     if (serviceTimeoutCached != null) return new Result<DashboardDetails>(true, true, serviceTimeoutCached, "Service call timed out, retrieved cached data");
 
                     LogServiceClientException(e);
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.ServiceTimeoutErrorMessage));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     // This catch-all must stay last. It turns any other exception into an
                     // UnexpectedException failure instead of letting it reach the caller.
                     LogServiceClientException(e);
-                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.UnexpectedException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedError));
+                    return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
@@ -230,13 +230,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Home
 
             // The device is offline, so the last cached dashboard is returned if one exists,
             // whatever its age within the cache's expiry.
-            var offlineCached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.LocalStorage, CacheStorageKeyType.DashboardDetails);
+            var offlineCached = await CacheManager.GetStoredObject<DashboardDetails>(CacheStorageType.Local, CacheStorageKeyType.DashboardStatistics);
 
             if (offlineCached != null) return new Result<DashboardDetails>(true, true, offlineCached, "Device offline, Retrieved cached data");
 
             // When the device is offline and nothing is cached, the result is a DeviceNotOnline
             // failure.
-            return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.DeviceNotOnline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceNotOnline));
+            return HomeMapper.GetDashboardStatisticsResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

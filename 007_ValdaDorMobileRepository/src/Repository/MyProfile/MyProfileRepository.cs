@@ -16,8 +16,6 @@ using ValdaDor.Mobile.Platform.Models.Constants;
 using System;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cache;
 using ValdaDor.Mobile.Platform.Services.Localization;
-using ValdaDor.Mobile.Platform.Services.Config;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Keys;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.RemoteConfiguration;
 
 namespace ValdaDor.Mobile.Repository.Repository.MyProfile
@@ -60,12 +58,12 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     // apart.
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfile);
+                        var cached = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Local, CacheStorageKeyType.UserProfile);
                         if (cached != null) { return new Result<UserProfile>(true, true, cached, "Retrieved server offline cache"); }
                         // Only a server-down flag ends the call here. When getCached was the only
                         // reason for entering the block and the cache is empty, execution
                         // continues to the live fetch below.
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserProfile(currentUser.SessionUid);
@@ -75,58 +73,58 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     if (response.Data == null) { return response; }
                     // ExpireOnAnyAppRun ties this entry's lifetime to app runs rather than to a
                     // fixed clock time.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserProfile, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserProfile, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
                     // OAuth failures are returned as UnAuthorized without being logged, unlike
                     // every other failure branch.
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // On a timeout the stored copy takes priority over an error. The exception is
                     // logged only when no cached profile exists.
-                    var timeoutCache = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfile);
+                    var timeoutCache = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Local, CacheStorageKeyType.UserProfile);
                     if (timeoutCache != null) { return new Result<UserProfile>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // This is reached only when the device itself is offline. The last stored profile is
             // returned in the same cached-result form used above, and an Offline failure is
             // returned only when nothing is stored.
-            var offlineCache = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfile);
+            var offlineCache = await CacheManager.GetStoredObject<UserProfile>(CacheStorageType.Local, CacheStorageKeyType.UserProfile);
             if (offlineCache != null) { return new Result<UserProfile>(true, true, offlineCache, "Retrieved cached"); }
 
-            return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -142,7 +140,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     // A server-down flag returns the message from remote configuration instead of
                     // a localized text.
-                    if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var userProfile = new Services.Models.User.UserProfile
                     {
@@ -181,45 +179,45 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     // The cache is written only after the service call returned without throwing.
                     // A failed save therefore leaves the previous cached profile in place. The
                     // object stored is the request model built above, not a server response.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserProfile, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, userProfile);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserProfile, CacheStoreExpiryTimeType.Default, userProfile);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -237,9 +235,9 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfileAdditional);
+                        var cached = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Local, CacheStorageKeyType.UserProfileAdditional);
                         if (cached != null) { return new Result<UserProfileAdditional>(true, true, cached, "Retrieved cached UserProfileAdditional"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserProfileAdditional(currentUser.SessionUid);
@@ -247,53 +245,53 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     if (response.Data == null) { return response; }
                     // Caching here mirrors GetUserProfile: only a non-null payload replaces the
                     // stored UserProfileAdditional entry.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserProfileAdditional, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserProfileAdditional, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // A timeout falls back to the stored copy and logs only when that copy is
                     // missing.
-                    var timeoutCache = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfileAdditional);
+                    var timeoutCache = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Local, CacheStorageKeyType.UserProfileAdditional);
                     if (timeoutCache != null) { return new Result<UserProfileAdditional>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Persistent, CacheStorageKeyType.UserProfileAdditional);
+            var offlineCache = await CacheManager.GetStoredObject<UserProfileAdditional>(CacheStorageType.Local, CacheStorageKeyType.UserProfileAdditional);
             if (offlineCache != null) { return new Result<UserProfileAdditional>(true, true, offlineCache, "Retrieved cached UserProfileAdditional"); }
 
-            return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserProfileAdditionalToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -308,7 +306,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var userProfileAdditional = new Services.Models.User.UserProfileAdditional
                     {
@@ -335,45 +333,45 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var response = BaseMapper.GenericIntResultToSuccess(serviceResponse);
                     // The cache is refreshed only after the service call succeeded, so any
                     // exception above leaves the earlier entry untouched.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserProfileAdditional, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, userProfileAdditional);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserProfileAdditional, CacheStoreExpiryTimeType.Default, userProfileAdditional);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -389,61 +387,61 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Persistent, CacheStorageKeyType.UserCompanyProfile);
+                        var cached = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Local, CacheStorageKeyType.UserCompanyProfile);
                         if (cached != null) { return new Result<UserProfileCompany>(true, true, cached, "Retrieved server offline cache"); }
                         // Only a server-down flag stops here. A request made with getCached and an
                         // empty cache still goes on to the live fetch.
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserCompanyProfile(currentUser.SessionUid);
                     var response = MyProfileMapper.UserCompanyProfileToSuccess(serviceResponse);
                     if (response.Data == null) { return response; }
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserCompanyProfile, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserCompanyProfile, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Persistent, CacheStorageKeyType.UserCompanyProfile);
+                    var timeoutCache = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Local, CacheStorageKeyType.UserCompanyProfile);
                     if (timeoutCache != null) { return new Result<UserProfileCompany>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Persistent, CacheStorageKeyType.UserCompanyProfile);
+            var offlineCache = await CacheManager.GetStoredObject<UserProfileCompany>(CacheStorageType.Local, CacheStorageKeyType.UserCompanyProfile);
             if (offlineCache != null) { return new Result<UserProfileCompany>(true, true, offlineCache, "Retrieved cached"); }
 
-            return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserCompanyProfileToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -458,7 +456,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserCompanyProfile(currentUser.SessionUid, new Services.Models.User.UserProfileCompany 
                     {
@@ -511,45 +509,45 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     };
                     // Written only after a successful save. A thrown service error skips this, and
                     // the prior cached company profile stays.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserCompanyProfile, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, userProfile);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserCompanyProfile, CacheStoreExpiryTimeType.Default, userProfile);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -565,9 +563,9 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Persistent, CacheStorageKeyType.UserCars);
+                        var cached = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Local, CacheStorageKeyType.UserCarList);
                         if (cached != null) { return new Result<List<UserCar>>(true, true, cached, "Retrieved cached UserCar List"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserCars(currentUser.SessionUid);
@@ -575,51 +573,51 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     // A null list is not cached. An empty list is non-null, so it does overwrite
                     // the stored list.
                     if (response.Data == null) { return response; }
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserCars, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserCarList, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Persistent, CacheStorageKeyType.UserCars);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Local, CacheStorageKeyType.UserCarList);
                     if (timeoutCache != null) { return new Result<List<UserCar>>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Persistent, CacheStorageKeyType.UserCars);
+            var offlineCache = await CacheManager.GetStoredObject<List<UserCar>>(CacheStorageType.Local, CacheStorageKeyType.UserCarList);
             if (offlineCache != null) { return new Result<List<UserCar>>(true, true, offlineCache, "Retrieved cached UserCar List"); }
 
-            return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserCarListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -633,7 +631,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserCar(currentUser.SessionUid, new Services.Models.User.UserCar
                     {
@@ -647,40 +645,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -693,7 +691,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.DeleteUserCar(currentUser.SessionUid, carId);
                     var response = BaseMapper.GenericIntResultToSuccess(serviceResponse);
@@ -701,40 +699,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -749,7 +747,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserDocuments(currentUser.SessionUid);
                     // This mapper is awaited and receives the attachment repository, so the
@@ -760,40 +758,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -810,60 +808,60 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Persistent, CacheStorageKeyType.UserDocuments);
+                        var cached = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Local, CacheStorageKeyType.UserDocumentList);
                         if (cached != null) { return new Result<List<UserDocument>>(true, true, cached, "Retrieved cached UserDocument List"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserDocuments(currentUser.SessionUid);
                     var response = MyProfileMapper.UserDocumentListToSuccess(serviceResponse);
                     // Only a non-null mapped list replaces the cached documents.
                     if (response.Data == null) { return response; }
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserDocuments, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserDocumentList, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Persistent, CacheStorageKeyType.UserDocuments);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Local, CacheStorageKeyType.UserDocumentList);
                     if (timeoutCache != null) { return new Result<List<UserDocument>>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Persistent, CacheStorageKeyType.UserDocuments);
+            var offlineCache = await CacheManager.GetStoredObject<List<UserDocument>>(CacheStorageType.Local, CacheStorageKeyType.UserDocumentList);
             if (offlineCache != null) { return new Result<List<UserDocument>>(true, true, offlineCache, "Retrieved cached UserProfileAdditional"); }
 
-            return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserDocumentListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -878,7 +876,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserDocument(currentUser.SessionUid, new Services.Models.User.UserDocument
                     {
@@ -899,40 +897,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -945,7 +943,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.DeleteUserDocument(currentUser.SessionUid, documentId);
                     var response = BaseMapper.GenericIntResultToSuccess(serviceResponse);
@@ -953,40 +951,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1002,60 +1000,60 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Persistent, CacheStorageKeyType.UserLoyalties);
+                        var cached = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Local, CacheStorageKeyType.UserLoyaltyList);
                         if (cached != null) { return new Result<List<UserLoyalty>>(true, true, cached, "Retrieved cached UserDocument List"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserLoyalties(currentUser.SessionUid);
                     var response = MyProfileMapper.UserLoyaltyListToSuccess(serviceResponse);
                     // A null payload keeps the previously cached loyalty list.
                     if (response.Data == null) { return response; }
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserLoyalties, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserLoyaltyList, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Persistent, CacheStorageKeyType.UserLoyalties);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Local, CacheStorageKeyType.UserLoyaltyList);
                     if (timeoutCache != null) { return new Result<List<UserLoyalty>>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Persistent, CacheStorageKeyType.UserLoyalties);
+            var offlineCache = await CacheManager.GetStoredObject<List<UserLoyalty>>(CacheStorageType.Local, CacheStorageKeyType.UserLoyaltyList);
             if (offlineCache != null) { return new Result<List<UserLoyalty>>(true, true, offlineCache, "Retrieved cached UserProfileAdditional"); }
 
-            return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserLoyaltyListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1069,7 +1067,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserLoyalty(currentUser.SessionUid, new Services.Models.User.UserLoyalty 
                     {
@@ -1088,40 +1086,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
         
         /// <summary>
@@ -1134,7 +1132,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.DeleteUserLoyalty(currentUser.SessionUid, loyaltyId);
                     var response = BaseMapper.GenericIntResultToSuccess(serviceResponse);
@@ -1142,40 +1140,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1191,60 +1189,60 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        var cached = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Persistent, CacheStorageKeyType.UserAddresses);
+                        var cached = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Local, CacheStorageKeyType.UserAddressList);
                         if (cached != null) { return new Result<List<UserAddress>>(true, true, cached, "Retrieved cached"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.GetUserAddresses(currentUser.SessionUid);
                     var response = MyProfileMapper.UserAddressListToSuccess(serviceResponse);
                     // A null payload keeps the previously cached address list.
                     if (response.Data == null) { return response; }
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.UserAddresses, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserAddressList, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Persistent, CacheStorageKeyType.UserAddresses);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Local, CacheStorageKeyType.UserAddressList);
                     if (timeoutCache != null) { return new Result<List<UserAddress>>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Persistent, CacheStorageKeyType.UserAddresses);
+            var offlineCache = await CacheManager.GetStoredObject<List<UserAddress>>(CacheStorageType.Local, CacheStorageKeyType.UserAddressList);
             if (offlineCache != null) { return new Result<List<UserAddress>>(true, true, offlineCache, "Retrieved cached"); }
 
-            return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserAddressListToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1257,7 +1255,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserAddress(currentUser.SessionUid, new Services.Models.User.UserAddress
                     {
@@ -1283,40 +1281,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1329,7 +1327,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.DeleteUserAddress(currentUser.SessionUid, addressId);
                     var response = BaseMapper.GenericIntResultToSuccess(serviceResponse);
@@ -1337,40 +1335,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
 
@@ -1387,9 +1385,9 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline) 
                     {
-                        UserSignature cached = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Persistent, CacheStorageKeyType.OfflineUserSignature);
+                        UserSignature cached = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Local, CacheStorageKeyType.UserSignature);
                         if (cached != null) { return new Result<UserSignature>(true, true, cached, "Retrieved server offline cache"); }
-                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message); }
+                        if (!serverOffline.IsOnline) { return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message); }
 
                     }
                     var currentUser = await GetCurrentLoggedInUser();
@@ -1401,51 +1399,51 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
 
                     // Only a non-null mapped signature is cached. A missing signature on the
                     // server leaves any earlier cached one in place.
-                    await CacheManager.InsertObject(CacheStorageType.Persistent, CacheStorageKeyType.OfflineUserSignature, CacheStoreExpiryTimeType.ExpireOnAnyAppRun, response.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.UserSignature, CacheStoreExpiryTimeType.Default, response.Data);
                     return response;
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Persistent, CacheStorageKeyType.OfflineUserSignature);
+                    var timeoutCache = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Local, CacheStorageKeyType.UserSignature);
                     if (timeoutCache != null) { return new Result<UserSignature>(true, true, timeoutCache, "Service call timed out, retrieved cached data"); }
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            var offlineCache = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Persistent, CacheStorageKeyType.OfflineUserSignature);
+            var offlineCache = await CacheManager.GetStoredObject<UserSignature>(CacheStorageType.Local, CacheStorageKeyType.UserSignature);
             if (offlineCache != null) { return new Result<UserSignature>(true, true, offlineCache, "Retrieved cached"); }
 
-            return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return MyProfileMapper.UserSignatureDetailToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1460,7 +1458,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 try
                 {
                     var serverOffline = FetchServerConfig();
-                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerDown, null, serverOffline.Message);
+                    if (!serverOffline.IsOnline) if (!serverOffline.IsOnline) return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
                     var currentUser = await GetCurrentLoggedInUser();
                     // On success the service result is wrapped as an int result. Its meaning comes
                     // from the service, not from this class.
@@ -1470,40 +1468,40 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                 }
                 catch (Shared.ServiceClient.Exceptions.OAuthException ex)
                 {
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.UnAuthorized, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_OAuth_Failed));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientRequest, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Request_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Server, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Server_Failure));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_ServerOffline));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (Shared.ServiceClient.Exceptions.ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClient, ex, ex.Message);
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ConnectionTimeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Timeout));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.General, ex, LocalizationHelper.Localize(LocalizationKey.Error_Message_Unknown));
+                    return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Error_Message_Offline));
+            return BaseMapper.GenericIntResultToFailure(Platform.Models.PlatformModels.Enums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

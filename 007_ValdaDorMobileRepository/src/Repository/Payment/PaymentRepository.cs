@@ -44,7 +44,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Payment
                     var serverOffline = FetchServerConfig();
 
                     if (!serverOffline.IsOnline)
-                        return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
 
@@ -58,47 +58,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Payment
                 {
                     // A session failure returns the login-required message without logging, unlike
                     // the other failures.
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.SessionExpired, exc, LocalizationHelper.Localize(LocalizationKey.LoginRequiredMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.OAuthAuthorizationException, exc, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ClientApiError, exc, LocalizationHelper.Localize(LocalizationKey.ClientErrorMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ClientException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServerApiError, exc, LocalizationHelper.Localize(LocalizationKey.ServerErrorMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServerException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServiceApiError, exc, LocalizationHelper.Localize(LocalizationKey.ServiceErrorMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServiceClientException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServiceApiError, exc, exc.Message);
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServiceClientException, exc, exc.Message);
                 }
                 catch (ServiceTimeoutException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ApiTimeout, exc, LocalizationHelper.Localize(LocalizationKey.TimeoutErrorMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.ServiceTimeoutException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.Unhandled, exc, LocalizationHelper.Localize(LocalizationKey.UnknownErrorMessage));
+                    return PaymentMapper.DefaultSettlementCardToFailure(FailureType.Exception, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
-                return PaymentMapper.DefaultSettlementCardToFailure(FailureType.NoNetwork, null, LocalizationHelper.Localize(LocalizationKey.NetworkErrorMessage));
+                return PaymentMapper.DefaultSettlementCardToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Payment
                 {
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return PaymentMapper.SettlementCardListToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return PaymentMapper.SettlementCardListToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
 
@@ -134,37 +134,37 @@ namespace ValdaDor.Mobile.Repository.Repository.Payment
                 }
                 catch (OAuthException exc)
                 {
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.SessionExpired, exc, LocalizationHelper.Localize(LocalizationKey.LoginRequiredMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.OAuthAuthorizationException, exc, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.ClientApiError, exc, LocalizationHelper.Localize(LocalizationKey.ClientErrorMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.ClientException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServerApiError, exc, LocalizationHelper.Localize(LocalizationKey.ServerErrorMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServerException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServiceApiError, exc, LocalizationHelper.Localize(LocalizationKey.ServiceErrorMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServiceClientException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServiceApiError, exc, exc.Message);
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServiceClientException, exc, exc.Message);
                 }
                 catch (ServiceTimeoutException exc)
                 {
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.ApiTimeout, exc, LocalizationHelper.Localize(LocalizationKey.TimeoutErrorMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.ServiceTimeoutException, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exc)
                 {
@@ -172,11 +172,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Payment
                     // including one from building the request.
                     LogServiceClientException(exc);
 
-                    return PaymentMapper.SettlementCardListToFailure(FailureType.Unhandled, exc, LocalizationHelper.Localize(LocalizationKey.UnknownErrorMessage));
+                    return PaymentMapper.SettlementCardListToFailure(FailureType.Exception, exc, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
-                return PaymentMapper.SettlementCardListToFailure(FailureType.NoNetwork, null, LocalizationHelper.Localize(LocalizationKey.NetworkErrorMessage));
+                return PaymentMapper.SettlementCardListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -48,13 +48,13 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                     // offline.
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        var cached = await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+                        var cached = await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList);
                         if (cached != null)
                             return new Result<List<PushNotificationGroup>>(true, true, cached, "Retrieved cached Push Notifications");
                         // Returning here only when the server is offline means a cache miss with
                         // getCached set still fetches fresh data.
                         if (!serverOffline.IsOnline)
-                            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                     }
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _pushNotificationServiceClient.GetMessageList(currentUser.SessionUid);
@@ -69,60 +69,60 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
 
                     // Successful fetches refresh the group cache with an eleven-hour expiry. Both
                     // the offline fallback and the mark-as-read logic read from this cache.
-                    await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours,result.Data);
+                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList, CacheStoreExpiryTimeType.TwelveHours,result.Data);
                     return result;
                 }
                 catch (OAuthException e)
                 {
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e) 
                 {
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceError, e, e.Message);
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceClientException, e, e.Message);
                 }
                 catch (ServiceTimeoutException e)
                 {
                     // On a timeout, a cached list under this key is returned as a success before
                     // the error is logged. A cache hit is therefore not logged.
                     var cached =
-                    await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.RecentBookingsTimeoutKey);
+                    await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList);
                     if (cached != null)
                         return new Result<List<PushNotificationGroup>>(true, true, cached, "Service call timed out, retrieved cached data");
 
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     this.LogServiceClientException(e);
-                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                    return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Reached only when the device is offline. Any cached groups are returned regardless
             // of getCached.
             var offlineCache =
-                await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+                await this.CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList);
             if (offlineCache != null)
                 return new Result<List<PushNotificationGroup>>(true, true, offlineCache, "Retrieved cached Push Message Group");
 
-            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+            return PushNotificationMapper.GetMessageListResponseListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         public async Task<ResultBase> MarkMessageAsRead(PushNotificationGroup pushGroup)
@@ -134,7 +134,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
             // The server status and the cached groups are read before the connectivity check
             // because both branches need the cached groups.
             var serverOffline = FetchServerConfig();
-            var cached = await CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey);
+            var cached = await CacheManager.GetStoredObject<List<PushNotificationGroup>>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList);
             if (this.IsDeviceOnline())
             {
                 try
@@ -153,13 +153,13 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                         // flags become the cached state.
                         cached[onlineGroupIndex] = pushGroup;
 
-                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours, cached);
+                        await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList, CacheStoreExpiryTimeType.TwelveHours, cached);
                     }
 
                     // If Server Offline Add to Offline Sync
                     if (!serverOffline.IsOnline)
                     {
-                        var serverOfflineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey);
+                        var serverOfflineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList);
                         if (serverOfflineMessages == null)
                         {
                             serverOfflineMessages = new PushNotificationSync();
@@ -204,7 +204,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
 
                         // The sync queue is written with a nine-hour expiry, which is shorter than
                         // the eleven-hour expiry of the group cache.
-                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey, CacheStoreExpiryTimeType.NineHours, serverOfflineMessages);
+                        await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList, CacheStoreExpiryTimeType.TwelveHours, serverOfflineMessages);
 
                         // The result reports success even though the server has not been told yet.
                         // The queued record is what carries the change forward.
@@ -225,37 +225,37 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                 }
                 catch (OAuthException e)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, e.Message);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, e, e.Message);
                 }
                 catch (ServiceTimeoutException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             
@@ -269,10 +269,10 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                 {
                     cached[groupIndex] = pushGroup;
 
-                    await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushGroupNotificationsStoreKey, CacheStoreExpiryTimeType.ElevenHours, cached);
+                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationMessageList, CacheStoreExpiryTimeType.TwelveHours, cached);
                 }
 
-                var offlineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey);
+                var offlineMessages = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList);
                 if (offlineMessages == null)
                 {
                     offlineMessages = new PushNotificationSync();
@@ -304,7 +304,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
 
                 offlineMessages.Count = offlineMessages.ItemsToSync.Sum(x => x.Notifications.Count);
 
-                await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.PushNotificationReadSyncStoreKey, CacheStoreExpiryTimeType.NineHours, offlineMessages);
+                await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList, CacheStoreExpiryTimeType.TwelveHours, offlineMessages);
 
                 return new ResultBase(true, false, "Marked as read Locally. Added to Offline sync");
             }
@@ -322,7 +322,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                 {
                     var serverOffline = this.FetchServerConfig();
                     if (!serverOffline.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     ResultBase pushResult = null;
                     var currentUser = await GetCurrentLoggedInUser();
@@ -332,7 +332,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                         DeviceOs = DeviceInfo.Platform + DeviceInfo.VersionString,
                         AppVersion = AppInfo.VersionString,
                         PushToken = CrossPushNotification.Current.Token,
-                        Platform = DeviceInfo.Platform == DevicePlatform.iOS ? Services.Models.Enums.PlatformType.IOS : Services.Models.Enums.PlatformType.Android
+                        Platform = DeviceInfo.Platform == DevicePlatform.iOS ? Services.Models.Enums.PlatformType.iOS : Services.Models.Enums.PlatformType.Android
                     };
 
                     // Without a push token the server is not called, pushResult stays null, and
@@ -357,46 +357,46 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                     // unchanged.
                     if (pushResult != null && pushResult.IsSuccess)
                     {
-                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.UserDeviceKey, CacheStoreExpiryTimeType.OneWeek, userDevice);
-                        await this.CacheManager.InsertObject(CacheStorageType.Common, CacheStorageKeyType.LastLoggedInUserStoreKey, CacheStoreExpiryTimeType.OneMonths, currentUser);
+                        await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentPushNotificationDetails, CacheStoreExpiryTimeType.OneWeek, userDevice);
+                        await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.OneMonth, currentUser);
                     }
 
                     else
-                        pushResult = new ResultBase(false, false, LocalizationHelper.Localize(LocalizationKey.LoginPushFailed));
+                        pushResult = new ResultBase(false, false, LocalizationHelper.Localize(LocalizationKey.RepositoryPushNotificationFailureMessage));
 
                     return pushResult;
                 }
                 catch (OAuthException e)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception e)
                 {
                     this.LogServiceClientException(e);
-                    return BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
-            return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+            return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -412,7 +412,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
-                        BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverOffline.Message);
+                        BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         return;
                     }
 
@@ -424,41 +424,41 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                 }
                 catch (OAuthException e)
                 {
-                    BaseMapper.GenericResultToFailure(FailureType.AuthorizationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorUnauthorized));
+                    BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                     return;
                 }
                 catch (ClientException e)
                 {
                     this.LogServiceClientException(e);
-                    BaseMapper.GenericResultToFailure(FailureType.ClientError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorClient));
+                    BaseMapper.GenericResultToFailure(FailureType.ClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                     return;
                 }
                 catch (ServerException e)
                 {
                     this.LogServiceClientException(e);
-                    BaseMapper.GenericResultToFailure(FailureType.ServerError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorService));
+                    BaseMapper.GenericResultToFailure(FailureType.ServerException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                     return;
                 }
                 catch (ServiceClientException e)
                 {
                     this.LogServiceClientException(e);
-                    BaseMapper.GenericResultToFailure(FailureType.ServiceError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorWithdrawBooking));
+                    BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                     return;
                 }
                 catch (ServiceTimeoutException e)
                 {
                     this.LogServiceClientException(e);
-                    BaseMapper.GenericResultToFailure(FailureType.ServiceTimeout, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorServiceTimeout));
+                    BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, e, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                     return;
                 }
                 catch (Exception e)
                 {
                     this.LogServiceClientException(e);
-                    BaseMapper.GenericResultToFailure(FailureType.ApplicationError, e, LocalizationHelper.Localize(LocalizationKey.RecentTripsErrorApplication));
+                    BaseMapper.GenericResultToFailure(FailureType.Exception, e, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                     return;
                 }
             }
-            BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.OfflineConnectivityError));
+            BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -45,7 +45,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					// Every service call is scoped to the session of the signed-in user. A failure
 					// while getting the user falls into the catch blocks below like any service
@@ -57,42 +57,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 				}
 				catch (OAuthException exception)
 				{
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					var currentUser = await GetCurrentLoggedInUser();
 					var serviceResponse = await _searchCompanyServiceClient.GetCompanyDetailsByName(currentUser.SessionUid, companyName);
@@ -117,42 +117,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 				}
 				catch (OAuthException exception)
 				{
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return SearchCompanyMapper.CompanyNameSearchListToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 
@@ -168,7 +168,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					var currentUser = await GetCurrentLoggedInUser();
 					var serviceResponse = await _searchCompanyServiceClient.GetCompanyNameById(currentUser.SessionUid, companyId);
@@ -177,7 +177,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					// no localized text in this case.
 					if (serviceResponse == null)
 					{
-						return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, null, string.Empty);
+						return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceClientException, null, string.Empty);
 					}
 					// On success the message is always the empty string.
 					var result = BaseMapper.GenericStringResultToSuccess(serviceResponse, string.Empty);
@@ -186,42 +186,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 				}
 				catch (OAuthException exception)
 				{
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return BaseMapper.GenericStringResultToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 
@@ -238,7 +238,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					var currentUser = await GetCurrentLoggedInUser();
 					// A companyId of 0 stands for "no company chosen" and falls back to the
@@ -265,42 +265,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 				}
 				catch (OAuthException exception)
 				{
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return SearchCompanyMapper.BusinessUnitListToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 
@@ -317,56 +317,56 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					var currentUser = await GetCurrentLoggedInUser();
 					// A companyId of 0 falls back to the user's company, as in
 					// SearchBusinessUnits, and a null name throws here.
 					var serviceResponse = await _searchCompanyServiceClient.SearchCostCenters(currentUser.SessionUid, companyId == default ? currentUser.Company.Id : companyId, businessUnitId, name.TrimEnd(),
 						(Enum.TryParse(activeType.ToString(), out ValdaDor.Mobile.Services.Models.Enums.ActiveType tplActiveType) ? tplActiveType : ValdaDor.Mobile.Services.Models.Enums.ActiveType.Active),
-						(Enum.TryParse(rowLimit.ToString(), out ValdaDor.Mobile.Services.Models.Enums.RowLimitType tplRowLimit) ? tplRowLimit : ValdaDor.Mobile.Services.Models.Enums.RowLimitType.Top10));
+						(Enum.TryParse(rowLimit.ToString(), out ValdaDor.Mobile.Services.Models.Enums.RowLimitType tplRowLimit) ? tplRowLimit : ValdaDor.Mobile.Services.Models.Enums.RowLimitType.RowLimit10));
 
 					var result = SearchCompanyMapper.CostCenterListToSuccess(serviceResponse);
 					return result;
 				}
 				catch (OAuthException exception)
 				{
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return SearchCompanyMapper.CostCenterListToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 					var serverOffline = FetchServerConfig();
 					if (!serverOffline.IsOnline)
 						if (!serverOffline.IsOnline)
-							return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServerOffline, null, serverOffline.Message);
+							return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
 					var currentUser = await GetCurrentLoggedInUser();
 					// A businessUnitId of 0 is replaced by the user's company id, not by a
@@ -393,42 +393,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 				}
 				catch (OAuthException exception)
 				{
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.Unauthorized, exception, LocalizationHelper.Localize(LocalizationKey.YourSessionHasExpired));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
 				}
 				catch (ClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.System, exception, LocalizationHelper.Localize(LocalizationKey.SystemError));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
 				}
 				catch (ServerException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.Connectivity, exception, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToServer));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
 				}
 				catch (ServiceClientException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, LocalizationHelper.Localize(LocalizationKey.ErrorObtainingDataFromServer));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
 				}
 				catch (ServerOfflineException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceResponseUnsuccessful, exception, exception.Message);
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceClientException, exception, exception.Message);
 				}
 				catch (ServiceTimeoutException exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceTimeout, exception, LocalizationHelper.Localize(LocalizationKey.RequestTimedOut));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
 				}
 				catch (Exception exception)
 				{
 					LogServiceClientException(exception);
-					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.Unknown, exception, LocalizationHelper.Localize(LocalizationKey.UnknownExceptionOccurred));
+					return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
 				}
 			}
 			else
 			{
-				return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.NoInternet, null, LocalizationHelper.Localize(LocalizationKey.UnableToConnectToTheServerPleaseCheckYourInternetConnection));
+				return SearchCompanyMapper.CartCostCenterListToFailure(DataModelsEnums.FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
 			}
 		}
 	}

@@ -62,7 +62,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache is tried first and the network call is skipped if the cache answers.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Disk, CacheStorageKeyType.Countries);
+                        var cache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Local, CacheStorageKeyType.MasterCountryCodeList);
 
                         if (cache != null)
                             return new Result<List<MasterCountry>>(true, true, cache,
@@ -73,7 +73,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // through unlocalized. With getCached set and the server online, execution
                         // falls through to the network call.
                         if (!serverConfig.IsOnline)
-                            return GetMasterCountryToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterCountryToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // Unlike the other lists, countries are fetched without a session id, so no
@@ -92,7 +92,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // Reference lists are kept for two weeks. Any later offline, server-offline or
                     // timeout request is answered from this copy until it expires.
                     await CacheManager.InsertObject(
-                        CacheStorageType.Disk, CacheStorageKeyType.Countries, CacheStoreExpiryTimeType.TwoWeeks,
+                        CacheStorageType.Local, CacheStorageKeyType.MasterCountryCodeList, CacheStoreExpiryTimeType.TwoWeeks,
                         result.Data);
                     
                     return result;
@@ -102,44 +102,44 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // Authentication failures are not passed to LogServiceClientException, unlike
                     // every other failure here.
                     return  GetMasterCountryToFailure(
-                        FailureType.InvalidClientOAuth,
-                        openAuthEx, LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                        FailureType.OAuthAuthorizationException,
+                        openAuthEx, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
                     return GetMasterCountryToFailure(
-                        FailureType.ClientError,
-                        clientEx, LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                        FailureType.ClientException,
+                        clientEx, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
                     return GetMasterCountryToFailure(
-                        FailureType.ServerError,
-                        serverEx, LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                        FailureType.ServerException,
+                        serverEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
                     return GetMasterCountryToFailure(
-                        FailureType.ConnectionException,
-                        serviceClientEx, LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                        FailureType.ServiceClientException,
+                        serviceClientEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
                     return GetMasterCountryToFailure(
-                        FailureType.ConnectionException,
+                        FailureType.ServiceClientException,
                         serverOfflineEx, serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Disk, CacheStorageKeyType.Countries);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Local, CacheStorageKeyType.MasterCountryCodeList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterCountry>>(true, true, timeoutCache,
@@ -147,21 +147,21 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterCountryToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterCountryToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterCountryToFailure(FailureType.UnexpectedException,
-                        ex, LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterCountryToFailure(FailureType.Exception,
+                        ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // This is reached only when the device is offline. A cached copy of any age still
             // within its expiry is returned as a normal result.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Disk, CacheStorageKeyType.Countries);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterCountry>>(CacheStorageType.Local, CacheStorageKeyType.MasterCountryCodeList);
 
             if (offlineCache != null)
                 return new Result<List<MasterCountry>>(true, true, offlineCache,
@@ -169,7 +169,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
             // An offline device with no cached copy is the one case reported as
             // FailureType.Offline.
-            return GetMasterCountryToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterCountryToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -188,8 +188,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // reports offline. The network is used only if this block does not return.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Disk,
-                                                                                                CacheStorageKeyType.CompanyTypes);
+                        var cache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Local,
+                                                                                                CacheStorageKeyType.MasterCompanyTypesList);
 
                         if (cache != null)
                             return new Result<List<MasterCompanyType>>(true, true, cache,
@@ -198,7 +198,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // The server is offline and the cache is empty, so the server's message is
                         // returned unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterCompanyTypeToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterCompanyTypeToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user lookup happens after the cache checks, so a cache hit never needs a
@@ -213,7 +213,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         return result;
                     }
                     // Kept on disk for two weeks, the same as the other static lists.
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.CompanyTypes,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterCompanyTypesList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -221,41 +221,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterCompanyTypeToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterCompanyTypeToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterCompanyTypeToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterCompanyTypeToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterCompanyTypeToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterCompanyTypeToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Disk,
-                                                                                                   CacheStorageKeyType.CompanyTypes);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Local,
+                                                                                                   CacheStorageKeyType.MasterCompanyTypesList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterCompanyType>>(true, true, timeoutCache,
@@ -263,27 +263,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterCompanyTypeToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterCompanyTypeToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterCompanyTypeToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Disk,
-                                                                                           CacheStorageKeyType.CompanyTypes);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterCompanyType>>(CacheStorageType.Local,
+                                                                                           CacheStorageKeyType.MasterCompanyTypesList);
 
             if (offlineCache != null)
                 return new Result<List<MasterCompanyType>>(true, true, offlineCache,
                                                            "Retrieved cached Master Country Codes");
 
-            return GetMasterCompanyTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterCompanyTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -302,8 +302,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache before anything else.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Disk,
-                                                                                         CacheStorageKeyType.Banks);
+                        var cache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Local,
+                                                                                         CacheStorageKeyType.MasterBanksTypesList);
 
                         if (cache != null)
                             return new Result<List<MasterBank>>(true, true, cache,
@@ -312,7 +312,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterBankTypeToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterBankTypeToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user is looked up only after the cache checks have failed to return.
@@ -325,7 +325,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     {
                         return result;
                     }
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.Banks,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterBanksTypesList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -333,41 +333,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterBankTypeToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterBankTypeToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterBankTypeToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterBankTypeToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterBankTypeToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterBankTypeToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterBankTypeToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterBankTypeToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterBankTypeToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterBankTypeToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Disk,
-                                                                                            CacheStorageKeyType.Banks);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Local,
+                                                                                            CacheStorageKeyType.MasterBanksTypesList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterBank>>(true, true, timeoutCache,
@@ -375,27 +375,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterBankTypeToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterBankTypeToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterBankTypeToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterBankTypeToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Disk,
-                                                                                    CacheStorageKeyType.Banks);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterBank>>(CacheStorageType.Local,
+                                                                                    CacheStorageKeyType.MasterBanksTypesList);
 
             if (offlineCache != null)
                 return new Result<List<MasterBank>>(true, true, offlineCache,
                                                     "Retrieved cached Master Country Codes");
 
-            return GetMasterBankTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterBankTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -414,7 +414,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // rates before the network.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Disk, CacheStorageKeyType.ExchangeRates);
+                        var cache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Local, CacheStorageKeyType.MasterExchangeRates);
 
                         if (cache != null)
                             return new Result<List<MasterExchangeRate>>(true, true, cache,
@@ -423,7 +423,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterExchangeRateToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterExchangeRateToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The session id of the current user is required by the rates service.
@@ -438,7 +438,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     }
                     // Rates are cached for one hour rather than two weeks. For example, rates
                     // stored at 10:00 can answer offline requests until 11:00.
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.ExchangeRates,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterExchangeRates,
                                                     CacheStoreExpiryTimeType.OneHour, result.Data);
 
 
@@ -446,62 +446,62 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterExchangeRateToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterExchangeRateToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterExchangeRateToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterExchangeRateToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterExchangeRateToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterExchangeRateToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterExchangeRateToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterExchangeRateToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterExchangeRateToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterExchangeRateToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterExchangeRateToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterExchangeRateToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterExchangeRateToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterExchangeRateToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only cached rates can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Disk,
-                                                                                    CacheStorageKeyType.ExchangeRates);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Local,
+                                                                                    CacheStorageKeyType.MasterExchangeRates);
 
             if (offlineCache != null)
                 return new Result<List<MasterExchangeRate>>(true, true, offlineCache,
                                                     "Retrieved cached Master Exchange Rates");
 
-            return GetMasterExchangeRateToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterExchangeRateToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cached rate if it exists.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Disk, CacheStorageKeyType.ExchangeRate);
+                        var cache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate);
 
                         if (cache != null)
                             return new Result<ExchangeRate>(true, true, cache, "Retrieved cached values");
@@ -530,7 +530,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetExchangeRateToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetExchangeRateToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The session id of the current user is required by the rate service.
@@ -546,68 +546,68 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     }
                     // A single rate is kept for only five minutes. For example, a rate stored at
                     // 10:00 stops answering from the cache after 10:05.
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.ExchangeRate, 
-                                                    CacheStoreExpiryTimeType.FiveMins, result.Data);
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate, 
+                                                    CacheStoreExpiryTimeType.FiveMinutes, result.Data);
 
 
                     return result;
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetExchangeRateToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetExchangeRateToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetExchangeRateToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetExchangeRateToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetExchangeRateToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetExchangeRateToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetExchangeRateToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetExchangeRateToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetExchangeRateToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetExchangeRateToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetExchangeRateToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetExchangeRateToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetExchangeRateToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetExchangeRateToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: the one cached rate is returned if it has not expired.
-            var offlineCache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Disk, CacheStorageKeyType.ExchangeRate);
+            var offlineCache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate);
 
             if (offlineCache != null)
                 return new Result<ExchangeRate>(true, true, offlineCache, "Retrieved cached exchange rate");
 
-            return GetExchangeRateToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetExchangeRateToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -625,8 +625,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache first.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Disk,
-                                                                                         CacheStorageKeyType.CardTypes);
+                        var cache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Local,
+                                                                                         CacheStorageKeyType.MasterCardTypesList);
 
                         if (cache != null)
                             return new Result<List<MasterCardType>>(true, true, cache,
@@ -635,7 +635,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterCardTypeToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterCardTypeToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user is looked up only after the cache checks have failed to return.
@@ -648,7 +648,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     {
                         return result;
                     }
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.CardTypes,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterCardTypesList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -656,41 +656,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterCardTypeToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterCardTypeToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterCardTypeToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterCardTypeToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterCardTypeToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterCardTypeToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterCardTypeToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterCardTypeToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterCardTypeToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterCardTypeToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Disk,
-                                                                                         CacheStorageKeyType.CardTypes);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Local,
+                                                                                         CacheStorageKeyType.MasterCardTypesList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterCardType>>(true, true, timeoutCache,
@@ -698,27 +698,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterCardTypeToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterCardTypeToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterCardTypeToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterCardTypeToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Disk,
-                                                                                    CacheStorageKeyType.CardTypes);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterCardType>>(CacheStorageType.Local,
+                                                                                    CacheStorageKeyType.MasterCardTypesList);
 
             if (offlineCache != null)
                 return new Result<List<MasterCardType>>(true, true, offlineCache,
                                                     "Retrieved cached Master Country Codes");
 
-            return GetMasterCardTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterCardTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -737,8 +737,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache first.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Disk,
-                                                                                                CacheStorageKeyType.LoyaltyProgrammeTypes);
+                        var cache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Local,
+                                                                                                CacheStorageKeyType.MasterLoyaltyProgrammesList);
 
                         if (cache != null)
                             return new Result<List<MasterLoyaltyType>>(true, true, cache,
@@ -747,7 +747,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterLoyaltyTypeToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterLoyaltyTypeToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user is looked up only after the cache checks have failed to return.
@@ -760,7 +760,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     {
                         return result;
                     }
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.LoyaltyProgrammeTypes,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterLoyaltyProgrammesList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -768,41 +768,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterLoyaltyTypeToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterLoyaltyTypeToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Disk,
-                                                                                                   CacheStorageKeyType.LoyaltyProgrammeTypes);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Local,
+                                                                                                   CacheStorageKeyType.MasterLoyaltyProgrammesList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterLoyaltyType>>(true, true, timeoutCache,
@@ -810,27 +810,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterLoyaltyTypeToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterLoyaltyTypeToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Disk,
-                                                                                           CacheStorageKeyType.LoyaltyProgrammeTypes);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterLoyaltyType>>(CacheStorageType.Local,
+                                                                                           CacheStorageKeyType.MasterLoyaltyProgrammesList);
 
             if (offlineCache != null)
                 return new Result<List<MasterLoyaltyType>>(true, true, offlineCache,
                                                            "Retrieved cached Master Loyalty Programmes");
 
-            return GetMasterLoyaltyTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterLoyaltyTypeToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
         
         /// <summary>
@@ -849,8 +849,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache first.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Disk,
-                                                                                         CacheStorageKeyType.MealTypes);
+                        var cache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Local,
+                                                                                         CacheStorageKeyType.MasterMealTypesList);
 
                         if (cache != null)
                             return new Result<List<MasterMeal>>(true, true, cache,
@@ -859,7 +859,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterMealToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterMealToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user is looked up only after the cache checks have failed to return.
@@ -872,7 +872,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     {
                         return result;
                     }
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.MealTypes,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterMealTypesList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -880,41 +880,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterMealToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterMealToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterMealToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterMealToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterMealToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterMealToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterMealToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterMealToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterMealToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterMealToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Disk,
-                                                                                            CacheStorageKeyType.MealTypes);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Local,
+                                                                                            CacheStorageKeyType.MasterMealTypesList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterMeal>>(true, true, timeoutCache,
@@ -922,27 +922,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterMealToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterMealToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterMealToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterMealToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Disk,
-                                                                                    CacheStorageKeyType.MealTypes);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterMeal>>(CacheStorageType.Local,
+                                                                                    CacheStorageKeyType.MasterMealTypesList);
 
             if (offlineCache != null)
                 return new Result<List<MasterMeal>>(true, true, offlineCache,
                                                     "Retrieved cached Master Meal Types");
 
-            return GetMasterMealToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterMealToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
         
         /// <summary>
@@ -961,8 +961,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // cache first.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Disk,
-                                                                                         CacheStorageKeyType.Provinces);
+                        var cache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Local,
+                                                                                         CacheStorageKeyType.MasterProvinceList);
 
                         if (cache != null)
                             return new Result<List<MasterProvince>>(true, true, cache,
@@ -971,7 +971,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                         // No cache and an offline server: the server's message is returned
                         // unlocalized.
                         if (!serverConfig.IsOnline)
-                            return GetMasterProvinceToFailure(FailureType.ServerOffline, null, serverConfig.Message);
+                            return GetMasterProvinceToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
                     }
 
                     // The user is looked up only after the cache checks have failed to return.
@@ -984,7 +984,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     {
                         return result;
                     }
-                    await CacheManager.InsertObject(CacheStorageType.Disk, CacheStorageKeyType.Provinces,
+                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterProvinceList,
                                                     CacheStoreExpiryTimeType.TwoWeeks, result.Data);
 
 
@@ -992,41 +992,41 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException openAuthEx)
                 {
-                    return GetMasterProvinceToFailure(FailureType.InvalidClientOAuth, openAuthEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_OAuthException));
+                    return GetMasterProvinceToFailure(FailureType.OAuthAuthorizationException, openAuthEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientEx)
                 {
                     LogServiceClientException(clientEx);
 
-                    return GetMasterProvinceToFailure(FailureType.ClientError, clientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralClientException));
+                    return GetMasterProvinceToFailure(FailureType.ClientException, clientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverEx)
                 {
                     LogServiceClientException(serverEx);
 
-                    return GetMasterProvinceToFailure(FailureType.ServerError, serverEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServerException));
+                    return GetMasterProvinceToFailure(FailureType.ServerException, serverEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientEx)
                 {
                     LogServiceClientException(serviceClientEx);
 
-                    return GetMasterProvinceToFailure(FailureType.ConnectionException, serviceClientEx,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_GeneralServiceClientException));
+                    return GetMasterProvinceToFailure(FailureType.ServiceClientException, serviceClientEx,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineEx)
                 {
                     LogServiceClientException(serverOfflineEx);
 
-                    return GetMasterProvinceToFailure(FailureType.ConnectionException, serverOfflineEx,
+                    return GetMasterProvinceToFailure(FailureType.ServiceClientException, serverOfflineEx,
                                                       serverOfflineEx.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutEx)
                 {
-                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Disk,
-                                                                                                CacheStorageKeyType.Provinces);
+                    var timeoutCache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Local,
+                                                                                                CacheStorageKeyType.MasterProvinceList);
 
                     if (timeoutCache != null)
                         return new Result<List<MasterProvince>>(true, true, timeoutCache,
@@ -1034,27 +1034,27 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
                     LogServiceClientException(serviceTimeoutEx);
 
-                    return GetMasterProvinceToFailure(FailureType.Timeout, serviceTimeoutEx,
-                        LocalizationHelper.Localize(LocalizationKey.Exceptions_ServiceTimeoutExpection));
+                    return GetMasterProvinceToFailure(FailureType.ServiceTimeoutException, serviceTimeoutEx,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
 
-                    return GetMasterProvinceToFailure(FailureType.UnexpectedException, ex,
-                                                      LocalizationHelper.Localize(LocalizationKey.Exceptions_UnexpectedException));
+                    return GetMasterProvinceToFailure(FailureType.Exception, ex,
+                                                      LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Offline path: only the disk cache can answer.
-            var offlineCache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Disk,
-                                                                                        CacheStorageKeyType.Provinces);
+            var offlineCache = await CacheManager.GetStoredObject<List<MasterProvince>>(CacheStorageType.Local,
+                                                                                        CacheStorageKeyType.MasterProvinceList);
 
             if (offlineCache != null)
                 return new Result<List<MasterProvince>>(true, true, offlineCache,
                                                         "Retrieved cached Master Loyalty Programmes");
 
-            return GetMasterProvinceToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.Exceptions_OfflineNoCachedDataException));
+            return GetMasterProvinceToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

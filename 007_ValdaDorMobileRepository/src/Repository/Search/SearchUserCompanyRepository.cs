@@ -46,7 +46,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // as ServerDown and no remote call is made.
                     var serverConfig = FetchServerConfig();
                     if (!serverConfig.IsOnline)
-                        return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerDown, null, serverConfig.Message);
+                        return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
 
                     CurrentLoggedInUser currentLoggedInUser = await GetCurrentLoggedInUser(true);
 
@@ -60,7 +60,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 catch (OAuthException oauthException)
                 {
                     // OAuth failures are the only caught failures that are not logged.
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.OAuthFailure, oauthException, LocalizationHelper.Localize(LocalizationKey.OAuthFailure));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.OAuthAuthorizationException, oauthException, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientException)
                 {
@@ -69,34 +69,34 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // ServiceClientException and Exception.
                     LogServiceClientException(clientException);
                     return SearchUserCompanyMapper.UserSearchByTypeListToFailure(
-                        FailureType.ClientRequestInvalid, clientException,
-                        LocalizationHelper.Localize(LocalizationKey.ClientRequestInvalid));
+                        FailureType.ClientException, clientException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverException)
                 {
                     LogServiceClientException(serverException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerProcessingError, serverException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedServerResponse));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerException, serverException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientException)
                 {
                     LogServiceClientException(serviceClientException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientError, serviceClientException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedServiceClientError));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientException, serviceClientException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineException)
                 {
                     // The exception's own message is passed through instead of a localized text.
                     // The failure is still reported as ServiceClientError.
                     LogServiceClientException(serverOfflineException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientError, serverOfflineException,
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientException, serverOfflineException,
                         serverOfflineException.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutException)
                 {
                     LogServiceClientException(serviceTimeoutException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceTimeOut,
-                        serviceTimeoutException, LocalizationHelper.Localize(LocalizationKey.ServiceTimeOut));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceTimeoutException,
+                        serviceTimeoutException, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (System.Exception genericException)
                 {
@@ -104,16 +104,16 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // callers never see a fault from this method.
                     LogServiceClientException(genericException);
                     return SearchUserCompanyMapper.UserSearchByTypeListToFailure(
-                        FailureType.UnhandledException,
+                        FailureType.Exception,
                         genericException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedProcessingError));
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 //internet check failure
-                return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ConnectivityError, null, LocalizationHelper
-                    .Localize(LocalizationKey.ConnectivityError));
+                return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.Offline, null, LocalizationHelper
+                    .Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -131,7 +131,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // returns ServerDown with the server's message and makes no remote call.
                     var serverConfig = FetchServerConfig();
                     if (!serverConfig.IsOnline)
-                        return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerDown, null, serverConfig.Message);
+                        return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerOfflineException, null, serverConfig.Message);
 
                     CurrentLoggedInUser currentLoggedInUser = await GetCurrentLoggedInUser(true);
 
@@ -143,40 +143,40 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 catch (OAuthException oauthException)
                 {
                     // OAuth failures are returned without logging, unlike every other caught type.
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.OAuthFailure, oauthException, LocalizationHelper.Localize(LocalizationKey.OAuthFailure));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.OAuthAuthorizationException, oauthException, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException clientException)
                 {
                     LogServiceClientException(clientException);
                     return SearchUserCompanyMapper.UserSearchByTypeListToFailure(
-                        FailureType.ClientRequestInvalid, clientException,
-                        LocalizationHelper.Localize(LocalizationKey.ClientRequestInvalid));
+                        FailureType.ClientException, clientException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException serverException)
                 {
                     LogServiceClientException(serverException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerProcessingError, serverException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedServerResponse));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServerException, serverException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException serviceClientException)
                 {
                     LogServiceClientException(serviceClientException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientError, serviceClientException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedServiceClientError));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientException, serviceClientException,
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException serverOfflineException)
                 {
                     LogServiceClientException(serverOfflineException);
                     // The server's offline message is returned as-is and reported as
                     // ServiceClientError.
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientError, serverOfflineException,
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceClientException, serverOfflineException,
                         serverOfflineException.Message);
                 }
                 catch (ServiceTimeoutException serviceTimeoutException)
                 {
                     LogServiceClientException(serviceTimeoutException);
-                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceTimeOut,
-                        serviceTimeoutException, LocalizationHelper.Localize(LocalizationKey.ServiceTimeOut));
+                    return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ServiceTimeoutException,
+                        serviceTimeoutException, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (System.Exception genericException)
                 {
@@ -184,16 +184,16 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // UnhandledException result.
                     LogServiceClientException(genericException);
                     return SearchUserCompanyMapper.UserSearchByTypeListToFailure(
-                        FailureType.UnhandledException,
+                        FailureType.Exception,
                         genericException,
-                        LocalizationHelper.Localize(LocalizationKey.UnexpectedProcessingError));
+                        LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 //internet check failure
-                return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.ConnectivityError, null, LocalizationHelper
-                    .Localize(LocalizationKey.ConnectivityError));
+                return SearchUserCompanyMapper.UserSearchByTypeListToFailure(FailureType.Offline, null, LocalizationHelper
+                    .Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ValdaDor.Mobile.Abstractions.Cache;
-using ValdaDor.Mobile.Abstractions.Configurations;
 using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Abstractions.ServiceClients;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
@@ -46,7 +45,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return SearchUserMapper.UserNameToFailure(FailureType.ServerOffline, message: serverOffline.Message);
+                            return SearchUserMapper.UserNameToFailure(FailureType.ServerOfflineException, userMessage: serverOffline.Message);
 
                     // The session UID of the logged-in user is sent with every search. If the user
                     // cannot be fetched, the exception goes to the handlers below.
@@ -58,7 +57,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // by ID; the list searches pass the response to the mapper unchecked.
                     if (serviceResponse is null)
                     {
-                        return SearchUserMapper.UserNameToFailure(FailureType.DataFailure);
+                        return SearchUserMapper.UserNameToFailure(FailureType.ServiceClientException);
                     }
 
                     // The requested userId is passed to the mapper along with the response.
@@ -71,7 +70,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // No LogServiceClientException here, unlike every other handler, so expired
                     // sessions are reported to the caller with a localized message but never
                     // logged.
-                    return SearchUserMapper.UserNameToFailure(FailureType.SessionExpired, ex, LocalizationHelper.Localize(LocalizationKey.GeneralSessionExpiredValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
@@ -79,19 +78,19 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // ClientException is reported as Unauthorised with its own localized message.
                     // If it derives from ServiceClientException, this catch must stay above that
                     // one or it becomes unreachable.
-                    return SearchUserMapper.UserNameToFailure(FailureType.Unauthorised, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnauthorisedValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserNameToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.GeneralBadRequestValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
                     // Service-client errors that matched none of the more specific handlers above
                     // land here as DataFailure.
-                    return SearchUserMapper.UserNameToFailure(FailureType.DataFailure, ex, LocalizationHelper.Localize(LocalizationKey.GeneralDataFailureValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
@@ -99,12 +98,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // ServerOfflineException raised during the call is returned as DataFailure
                     // carrying the exception's own message, not as ServerOffline like the config
                     // check above. Callers testing for ServerOffline only see the pre-call case.
-                    return SearchUserMapper.UserNameToFailure(FailureType.DataFailure, ex, ex.Message);
+                    return SearchUserMapper.UserNameToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserNameToFailure(FailureType.Timeout, ex, LocalizationHelper.Localize(LocalizationKey.GeneralTimeoutFailureValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
@@ -112,13 +111,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // Catch-all: anything not matched above, including failures while reading the
                     // server config or the current user, becomes Unknown with a generic localized
                     // message.
-                    return SearchUserMapper.UserNameToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnknownExceptionValidationMessage));
+                    return SearchUserMapper.UserNameToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Reached only when the device reports no connectivity; the server and session are
             // never touched.
-            return SearchUserMapper.UserNameToFailure(FailureType.NoNetwork, message: LocalizationHelper.Localize(LocalizationKey.GeneralOfflineValidationMessage));
+            return SearchUserMapper.UserNameToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -135,7 +134,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerOffline, message: serverOffline.Message);
+                            return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerOfflineException, userMessage: serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
 
@@ -165,42 +164,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException ex)
                 {
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.SessionExpired, ex, LocalizationHelper.Localize(LocalizationKey.GeneralSessionExpiredValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Unauthorised, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnauthorisedValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.GeneralBadRequestValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.DataFailure, ex, LocalizationHelper.Localize(LocalizationKey.GeneralDataFailureValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.DataFailure, ex, ex.Message);
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Timeout, ex, LocalizationHelper.Localize(LocalizationKey.GeneralTimeoutFailureValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnknownExceptionValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Same offline result as the other methods, typed for a list.
-            return SearchUserMapper.UserSearchViewListToFailure(FailureType.NoNetwork, message: LocalizationHelper.Localize(LocalizationKey.GeneralOfflineValidationMessage));
+            return SearchUserMapper.UserSearchViewListToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -216,7 +215,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                         if (!serverOffline.IsOnline)
-                            return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerOffline, message: serverOffline.Message);
+                            return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerOfflineException, userMessage: serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
 
@@ -230,42 +229,42 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
                 catch (OAuthException ex)
                 {
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.SessionExpired, ex, LocalizationHelper.Localize(LocalizationKey.GeneralSessionExpiredValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired));
                 }
                 catch (ClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Unauthorised, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnauthorisedValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.BadRequest, ex, LocalizationHelper.Localize(LocalizationKey.GeneralBadRequestValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.DataFailure, ex, LocalizationHelper.Localize(LocalizationKey.GeneralDataFailureValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.DataFailure, ex, ex.Message);
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Timeout, ex, LocalizationHelper.Localize(LocalizationKey.GeneralTimeoutFailureValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     LogServiceClientException(ex);
-                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.GeneralUnknownExceptionValidationMessage));
+                    return SearchUserMapper.UserSearchViewListToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Same offline result as the other methods, typed for a list.
-            return SearchUserMapper.UserSearchViewListToFailure(FailureType.NoNetwork, message: LocalizationHelper.Localize(LocalizationKey.GeneralOfflineValidationMessage));
+            return SearchUserMapper.UserSearchViewListToFailure(FailureType.Offline, userMessage: LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace ValdaDor.Mobile.Repository.Repository.SiteMessage
         }
 
         /// <summary>
-        /// Returns a failure with FailureType.NoNetwork when the device is offline and
+        /// Returns a failure with FailureType.Offline when the device is offline and
         /// ServerOffline when the server config reports it offline; no request is sent in either
         /// case.
         /// </summary>
@@ -42,7 +42,7 @@ namespace ValdaDor.Mobile.Repository.Repository.SiteMessage
                     if (!serverStatus.IsOnline)
                     {
                         if (!serverStatus.IsOnline)
-                            return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOffline, null, serverStatus.Message);
+                            return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverStatus.Message);
                     }
 
                     // The session uid of the signed-in user identifies whose messages are fetched.
@@ -57,42 +57,42 @@ namespace ValdaDor.Mobile.Repository.Repository.SiteMessage
                 {
                     // Login rejections are not passed to LogServiceClientException, unlike the
                     // other service errors.
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.LoginRejected, oEx, LocalizationHelper.Localize(LocalizationKey.Login_IssueWithLogin));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.OAuthAuthorizationException, oEx, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException cEx)
                 {
                     LogServiceClientException(cEx);
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.TravelPartnerServer, cEx, LocalizationHelper.Localize(LocalizationKey.MobileIssue_RequestError));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.ClientException, cEx, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException sEx)
                 {
                     LogServiceClientException(sEx);
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.TravelPartnerServerResponse, sEx, LocalizationHelper.Localize(LocalizationKey.TravelPartner_ServerIssue));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.ServerException, sEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException sEx)
                 {
                     LogServiceClientException(sEx);
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.TravelPartnerServerUnknown, sEx, LocalizationHelper.Localize(LocalizationKey.MobileIssue_UnknownRequestError));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.ServiceClientException, sEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException soEx)
                 {
                     LogServiceClientException(soEx);
                     // The exception's own message is shown here in place of a localized text.
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.TravelPartnerServerUnknown, soEx, soEx.Message);
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.ServiceClientException, soEx, soEx.Message);
                 }
                 catch (ServiceTimeoutException toEx)
                 {
                     LogServiceClientException(toEx);
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.TravelPartnerServerResponseTimeOut, toEx, LocalizationHelper.Localize(LocalizationKey.Global_ServerTimeOut));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.ServiceTimeoutException, toEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)//Exception needs to be last!
                 {
                     LogServiceClientException(ex);
-                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.MobileIssue_UnknownError));
+                    return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.NoNetwork, null, LocalizationHelper.Localize(LocalizationKey.MobileIssue_NetworkEssential));
+            return SiteMessageMapper.GetSiteMessageResponseModelListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace ValdaDor.Mobile.Repository.Repository.SiteMessage
                 {
                     var serverStatus = FetchServerConfig();
                     if (!serverStatus.IsOnline)
-                        return BaseMapper.GenericResultToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
                     await _siteMessageServiceClient.MarkSiteMessageAsRead(currentUser.SessionUid, messageId, markAsRead);
@@ -116,37 +116,37 @@ namespace ValdaDor.Mobile.Repository.Repository.SiteMessage
                 }
                 catch (OAuthException oEx)//Specific exceptions first!
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.LoginRejected, oEx, LocalizationHelper.Localize(LocalizationKey.Login_IssueWithLogin));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, oEx, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException cEx)
                 {
                     LogServiceClientException(cEx);
-                    return BaseMapper.GenericResultToFailure(FailureType.TravelPartnerServer, cEx, LocalizationHelper.Localize(LocalizationKey.MobileIssue_RequestError));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, cEx, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException sEx)
                 {
                     LogServiceClientException(sEx);
-                    return BaseMapper.GenericResultToFailure(FailureType.TravelPartnerServerResponse, sEx, LocalizationHelper.Localize(LocalizationKey.TravelPartner_ServerIssue));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, sEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException sEx)
                 {
                     LogServiceClientException(sEx);
-                    return BaseMapper.GenericResultToFailure(FailureType.TravelPartnerServerUnknown, sEx, LocalizationHelper.Localize(LocalizationKey.MobileIssue_UnknownRequestError));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, sEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServiceTimeoutException toEx)
                 {
                     LogServiceClientException(toEx);
-                    return BaseMapper.GenericResultToFailure(FailureType.TravelPartnerServerResponseTimeOut, toEx, LocalizationHelper.Localize(LocalizationKey.Global_ServerTimeOut));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, toEx, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)//Exception needs to be last!
                 {
                     LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.Unknown, ex, LocalizationHelper.Localize(LocalizationKey.MobileIssue_UnknownError));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
             // Reached only when the device is offline; no server status check or request is made.
-            return BaseMapper.GenericResultToFailure(FailureType.NoNetwork, null, LocalizationHelper.Localize(LocalizationKey.MobileIssue_NetworkEssential));
+            return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

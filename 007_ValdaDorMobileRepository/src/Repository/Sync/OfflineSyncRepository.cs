@@ -24,28 +24,28 @@ namespace ValdaDor.Mobile.Repository.Repository.Sync
         }
 
         /// <summary>
-        /// Every path returns FailureType.BeenHandled; success is carried only by the first
+        /// Every path returns FailureType.CustomMessageException; success is carried only by the first
         /// ResultBase flag.
         /// </summary>
         public async Task<ResultBase> SyncOfflineNotifications()
         {
             if (!IsDeviceOnline())
             {
-                return new ResultBase(false, false, LocalizationHelper.Localize(LocalizationKey.MobileIssue_NetworkEssential), FailureType.BeenHandled);
+                return new ResultBase(false, false, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline), FailureType.CustomMessageException);
             }
 
             var serverStatus = FetchServerConfig();
             if (!serverStatus.IsOnline)
             {
-                return new ResultBase(false, false, serverStatus.Message, FailureType.BeenHandled);
+                return new ResultBase(false, false, serverStatus.Message, FailureType.CustomMessageException);
             }
 
             // A null entry means nothing was stored offline, so the result counts as success with
             // nothing synced.
-            var notificationSyncList = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.ChannelApp, CacheStorageKeyType.OfflinePushNotifications);
+            var notificationSyncList = await CacheManager.GetStoredObject<PushNotificationSync>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList);
             if (notificationSyncList == null)
             {
-                return new ResultBase(true, false, LocalizationHelper.Localize(LocalizationKey.Global_NoChannelAppValuesSynced), FailureType.BeenHandled);
+                return new ResultBase(true, false, LocalizationHelper.Localize(LocalizationKey.RepositorySyncUpToDate), FailureType.CustomMessageException);
             }
 
             var notSynced = new System.Collections.Generic.List<Platform.Models.DataModels.PushNotifications.PushNotificationGroup>();
@@ -74,15 +74,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Sync
             // which later reads as "nothing to sync".
             if (notSynced.Count < 1)
             {
-                await CacheManager.RemoveObject(CacheStorageType.ChannelApp, CacheStorageKeyType.OfflinePushNotifications);
-                return new ResultBase(true, false, $"All messages {LocalizationHelper.Localize(LocalizationKey.Sync_HasBeenSynced)}", FailureType.BeenHandled);
+                await CacheManager.RemoveObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList);
+                return new ResultBase(true, false, $"All messages {LocalizationHelper.Localize(LocalizationKey.RepositorySyncCompletedSuccessfully)}", FailureType.CustomMessageException);
             }
 
             // The remaining groups are stored with no expiry so they survive until a sync
             // succeeds.
-            await CacheManager.InsertObject(CacheStorageType.ChannelApp, CacheStorageKeyType.OfflinePushNotifications, CacheStoreExpiryTimeType.NoExpiry, notificationSyncList);
+            await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList, CacheStoreExpiryTimeType.Permanent, notificationSyncList);
             // The reported number is failed groups, not the notification Count stored above.
-            return new ResultBase(false, false, $"{notSynced.Count} message(s) {LocalizationHelper.Localize(LocalizationKey.Sync_HasFailed)}", FailureType.BeenHandled);
+            return new ResultBase(false, false, $"{notSynced.Count} message(s) {LocalizationHelper.Localize(LocalizationKey.RepositorySyncPartialSync)}", FailureType.CustomMessageException);
         }
     }
 }

@@ -24,9 +24,6 @@ using ValdaDor.Mobile.Platform.Models.Enums.Flight;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Results.Base;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Results.Flags;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Results.Values.Air;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.StateManagers;
 using ValdaDor.Mobile.Repository.Factories;
@@ -40,6 +37,9 @@ using ValdaDor.Mobile.Services.Models.Travel.Booking.Leisure;
 using ValdaDor.Mobile.Services.Models.Travel.Search.Air;
 using ValdaDor.Shared.ServiceClient.Exceptions;
 using Traveller = ValdaDor.Mobile.Services.Models.Shared.Traveller;
+using FlightType = ValdaDor.Mobile.Platform.Models.Enums.Flight.FlightType;
+using Cabin = ValdaDor.Mobile.Platform.Models.DataModels.Travel.Cart.Air.Cabin;
+using Class = ValdaDor.Mobile.Services.Models.Travel.Availability.MissedSavings.Request.Class;
 
 namespace ValdaDor.Mobile.Repository.Repository.Travel
 {
@@ -85,7 +85,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // A server-offline result passes on the server's own message, which is not run
                     // through localization.
                     if (!serverStatus.IsOnline)
-                        return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -107,47 +107,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.AirAvailabilityConnectFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.AirAvailabilityConnectFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.AirAvailabilityConnectFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     var serverStatus = FetchServerConfig();
 
                     if (!serverStatus.IsOnline)
-                        return TravelMapper.CartBookingConnectFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.CartBookingConnectFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -173,47 +173,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.CartBookingConnectFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.CartBookingConnectFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CartBookingConnectFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.CartBookingConnectFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.CartBookingConnectFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.CartBookingConnectFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     var serverStatus = FetchServerConfig();
 
                     if (!serverStatus.IsOnline)
-                        return TravelMapper.AirTicketsToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.AirTicketsToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -272,7 +272,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // The server's text replaces the general error only when it is non-empty and
                     // the code is one of the listed cases. Any other code shows the localized
                     // general error.
-                    var message = LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp);
+                    var message = LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured);
 
                     if (!string.IsNullOrEmpty(response.Message))
                     {
@@ -289,51 +289,51 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                                 break;
                         }
                     }
-                    return TravelMapper.AirTicketsToFailure(FailureType.RequestFailure, null, message);
+                    return TravelMapper.AirTicketsToFailure(FailureType.ServerException, null, message);
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.AirTicketsToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.AirTicketsToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.AirTicketsToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.AirTicketsToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.AirTicketsToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.AirTicketsToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.AirTicketsToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirTicketsToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.AirTicketsToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.AirTicketsToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.AirTicketsToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     var serverStatus = FetchServerConfig();
 
                     if (!serverStatus.IsOnline)
-                        return TravelMapper.AirMissedSavingsToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.AirMissedSavingsToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
                     
@@ -392,7 +392,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     // Same rule as in RequestFlights: the server's text is shown only when
                     // non-empty and for the listed codes, with its own set of codes.
-                    var message = LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp);
+                    var message = LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured);
 
                     if (!string.IsNullOrEmpty(response.Message))
                     {
@@ -409,51 +409,51 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                                 break;
                         }
                     }
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.RequestFailure, null, message);
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServerException, null, message);
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.AirMissedSavingsToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.AirMissedSavingsToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.AirMissedSavingsToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.AirMissedSavingsToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -470,7 +470,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return TravelMapper.CabinListToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return TravelMapper.CabinListToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -482,47 +482,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.CabinListToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.CabinListToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.CabinListToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.CabinListToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.CabinListToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.CabinListToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.CabinListToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.CabinListToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.CabinListToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.CabinListToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.CabinListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -538,7 +538,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return TravelMapper.TravellerListToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return TravelMapper.TravellerListToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -550,47 +550,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.TravellerListToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.TravellerListToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.TravellerListToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.TravellerListToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.TravellerListToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.TravellerListToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.TravellerListToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravellerListToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.TravellerListToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.TravellerListToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.TravellerListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -607,11 +607,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     // The cache is read only after the device and server checks pass. An offline
                     // device gets no airports, even when a cached list exists.
-                    var cachedLocations = await CacheManager.GetStoredObject<List<MasterLocation>>(CacheStorageType.RealmDatabase, CacheStorageKeyType.GetAllAirports);
+                    var cachedLocations = await CacheManager.GetStoredObject<List<MasterLocation>>(CacheStorageType.Local, CacheStorageKeyType.AllAirports);
 
                     // An empty cached list counts as a miss, so the server is asked again. A
                     // cached empty response therefore never short-circuits the fetch.
@@ -619,7 +619,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     {
                         // A cache hit skips the session lookup entirely, so no logged-in user is
                         // needed on this path.
-                        return new Result<List<MasterLocation>>(true, true, cachedLocations);
+                        return new Result<List<MasterLocation>>(true, true, cachedLocations, "");
                     }
 
                     var currentUser = await GetCurrentLoggedInUser();
@@ -632,54 +632,54 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // leaves the cache unchanged.
                     if (response.Data != null)
                     {
-                        await CacheManager.InsertObject(CacheStorageType.RealmDatabase, CacheStorageKeyType.GetAllAirports, CacheStoreExpiryTimeType.FourWeeks, response.Data);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.AllAirports, CacheStoreExpiryTimeType.OneMonth, response.Data);
                     }
 
                     return response;
                 }
                 catch (OAuthException exception)
                 {
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return SearchMasterMapper.MasterLocationToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return SearchMasterMapper.MasterLocationToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -695,13 +695,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
-                    var cachedLocations = await CacheManager.GetStoredObject<List<MasterLocation>>(CacheStorageType.RealmDatabase, CacheStorageKeyType.GetDefaultAirports);
+                    var cachedLocations = await CacheManager.GetStoredObject<List<MasterLocation>>(CacheStorageType.Local, CacheStorageKeyType.DefaultLocations);
 
                     if (cachedLocations != null && cachedLocations.Count > 0)
                     {
-                        return new Result<List<MasterLocation>>(true, true, cachedLocations);
+                        return new Result<List<MasterLocation>>(true, true, cachedLocations, "");
                     }
 
                     var currentUser = await GetCurrentLoggedInUser();
@@ -712,53 +712,53 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (response.Data != null)
                     {
-                        await CacheManager.InsertObject(CacheStorageType.RealmDatabase, CacheStorageKeyType.GetDefaultAirports, CacheStoreExpiryTimeType.FourWeeks, response.Data);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.DefaultLocations, CacheStoreExpiryTimeType.OneMonth, response.Data);
                     }
                     return response;
                 }
                 catch (OAuthException exception)
                 {
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return SearchMasterMapper.MasterLocationToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return SearchMasterMapper.MasterLocationToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -775,7 +775,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -787,47 +787,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return SearchMasterMapper.MasterLocationToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return SearchMasterMapper.MasterLocationToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return SearchMasterMapper.MasterLocationToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return SearchMasterMapper.MasterLocationToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -843,7 +843,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return TravelMapper.TravelSessionToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return TravelMapper.TravelSessionToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -855,47 +855,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.TravelSessionToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.TravelSessionToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.TravelSessionToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.TravelSessionToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.TravelSessionToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.TravelSessionToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.TravelSessionToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.TravelSessionToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.TravelSessionToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.TravelSessionToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.TravelSessionToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -912,7 +912,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                         if (!serverStatus.IsOnline)
-                            return TravelMapper.PolicyGroupToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                            return TravelMapper.PolicyGroupToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
 
                     var currentUser = await GetCurrentLoggedInUser();
 
@@ -936,47 +936,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.PolicyGroupToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.PolicyGroupToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.PolicyGroupToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.PolicyGroupToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
 
-            return TravelMapper.PolicyGroupToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.PolicyGroupToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1001,7 +1001,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                     {
-                        return TravelMapper.SubmitBookingToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.SubmitBookingToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
                     }
 
                     // Ensures the booking hub is connected with the session that is current before
@@ -1019,7 +1019,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // message.
                     if (serviceResponse.Type != OutcomeType.Success)
                     {
-                        return TravelMapper.SubmitBookingToFailure(FailureType.RequestFailure, null, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                        return TravelMapper.SubmitBookingToFailure(FailureType.ServerException, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                     }
 
                     //Subscribe the response handler to the booking complete stream.
@@ -1033,43 +1033,43 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.SubmitBookingToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -1081,12 +1081,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         currentUser.SessionUid = serviceResponse.Data.SessionGuid;
                         // The user is re-cached with no expiry, so later calls through
                         // GetCurrentLoggedInUser pick up the new session.
-                        await CacheManager.InsertObject(CacheStorageType.RealmDatabase, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Never, currentUser);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Permanent, currentUser);
                     }
                 }
             }
 
-            return TravelMapper.SubmitBookingToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.SubmitBookingToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
 
         /// <summary>
@@ -1107,7 +1107,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     if (!serverStatus.IsOnline)
                     {
-                        return TravelMapper.SubmitBookingToFailure(FailureType.ServerOffline, null, serverStatus.Message);
+                        return TravelMapper.SubmitBookingToFailure(FailureType.ServerOfflineException, null, serverStatus.Message);
                     }
 
                     await _cartBookingService.Connect(currentUser.SessionUid);
@@ -1127,47 +1127,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         return TravelMapper.SubmitBookingToSuccess(serviceResponse);
                     }
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.RequestFailure, null, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServerException, null, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 catch (OAuthException exception)
                 {
-                    return TravelMapper.SubmitBookingToFailure(FailureType.AuthenticationFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtLoginFailed));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.OAuthAuthorizationException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.InvalidRequest, exception, LocalizationHelper.Localize(LocalizationKey.txtInvalidRequestApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.RequestFailure, exception, LocalizationHelper.Localize(LocalizationKey.txtServerErrorApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServerException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceOffline, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceOfflineApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceClientException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceOffline, exception, exception.Message);
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceClientException, exception, exception.Message);
                 }
                 catch (ServiceTimeoutException exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.Timeout, exception, LocalizationHelper.Localize(LocalizationKey.txtServiceTimeoutApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.ServiceTimeoutException, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception exception)
                 {
                     LogServiceClientException(exception);
 
-                    return TravelMapper.SubmitBookingToFailure(FailureType.GeneralException, exception, LocalizationHelper.Localize(LocalizationKey.txtGeneralErrorApp));
+                    return TravelMapper.SubmitBookingToFailure(FailureType.Exception, exception, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
                 finally
                 {
@@ -1176,12 +1176,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     if (serviceResponse != null && serviceResponse.Data.SessionGuid != Guid.Empty)
                     {
                         currentUser.SessionUid = serviceResponse.Data.SessionGuid;
-                        await CacheManager.InsertObject(CacheStorageType.RealmDatabase, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Never, currentUser);
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Permanent, currentUser);
                     }
                 }
             }
 
-            return TravelMapper.SubmitBookingToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.txtNoInternet));
+            return TravelMapper.SubmitBookingToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
         }
     }
 }

@@ -71,10 +71,10 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // falls through to the live call only when the server is online.
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                        List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                         if (cachedResult != null)
                         {
-                            return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.None, null);
+                            return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.Default, null);
                         }
 
                         // Reached only on a cache miss. If the server is offline there is nothing
@@ -82,7 +82,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         // text instead of a localized one.
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.TripListResponseModelToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -97,60 +97,60 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException ex)
                 {
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
-                    List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                    List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                     if (cachedResult != null)
                     {
                         // Returns directly instead of assigning to the result, so cached data wins
                         // over any value set earlier in the try block.
-                        return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.None, null);
+                        return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.Default, null);
                     }
 
                     this.LogServiceClientException(ex);
                     // A timeout with no cache uses the same localized network-offline text as the
                     // device-offline case.
-                    return TripItineraryMapper.TripListResponseModelToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.TripListResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Device offline: the cache is the only source. A null from the cache manager
                 // means nothing is stored and leads to a DeviceOffline failure.
-                List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                List<TravelCartOverview> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartOverview>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                 if (cachedResult != null)
                 {
-                    return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.None, null);
+                    return new Result<List<TravelCartOverview>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.Default, null);
                 }
 
-                result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                result = TripItineraryMapper.TripListResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
             // Only the catch blocks that assign to the result end up here. Every cache and offline
@@ -181,15 +181,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         // GetFutureTripDetails, but asks for a List of TravelCart. What comes back
                         // therefore depends on which type the cache manager can produce from the
                         // entry stored under that key.
-                        List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                        List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                         if (cachedResult != null)
                         {
-                            return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.None, null);
+                            return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.Default, null);
                         }
 
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -203,57 +203,57 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException ex)
                 {
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // Same timeout rule as the trip list: the cache is tried first, and the
                     // timeout is logged only when the cache is empty.
-                    List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                    List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                     if (cachedResult != null)
                     {
-                        return new Result<List<TravelCart>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.None, null);
+                        return new Result<List<TravelCart>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.Default, null);
                     }
 
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Offline path with no service call. A cache miss yields DeviceOffline.
-                List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                 if (cachedResult != null)
                 {
-                    return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.None, null);
+                    return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.Default, null);
                 }
 
-                result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                result = TripItineraryMapper.TripListDetailsResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
             return result;
@@ -277,15 +277,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         // Reads the shared trip itinerary cache key as a List of
                         // TravelCartSummary, the third element type used with that key in this
                         // class.
-                        List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                        List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                         if (cachedResult != null)
                         {
-                            return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.None, null);
+                            return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.Default, null);
                         }
 
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -298,55 +298,55 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException ex)
                 {
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // A timeout falls back to the cache. Logging happens only on a cache miss.
-                    List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                    List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                     if (cachedResult != null)
                     {
-                        return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.None, null);
+                        return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.Default, null);
                     }
 
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
-                List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Database, CacheStorageKeyType.TripItineraries);
+                List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                 if (cachedResult != null)
                 {
-                    return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.None, null);
+                    return new Result<List<TravelCartSummary>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.Default, null);
                 }
 
-                result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                result = TripItineraryMapper.FutureTripDetailsResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
 
             return result;
@@ -373,15 +373,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     {
                         // The key suffix is cartGuid.ToString(), so each cart has its own entry
                         // under DocumentsForCartGuid.
-                        List<AttachmentTravel> cachedResult = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Database, CacheStorageKeyType.DocumentsForCartGuid, cartGuid.ToString());
+                        List<AttachmentTravel> cachedResult = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString());
                         if (cachedResult != null)
                         {
-                            return new Result<List<AttachmentTravel>>(true, true, cachedResult, "Retrieved cached Trip documents list", FailureType.None, null);
+                            return new Result<List<AttachmentTravel>>(true, true, cachedResult, "Retrieved cached Trip documents list", FailureType.Default, null);
                         }
 
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -404,55 +404,55 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
                     // Written with a weekly expiry. The key holds only the cart guid, so fetching
                     // another itemNumber of the same cart replaces the stored list.
-                    await this.CacheManager.InsertObject(CacheStorageType.Database, CacheStorageKeyType.DocumentsForCartGuid, CacheStoreExpiryTimeType.WeeklyExpiry, result.Data, cartGuid.ToString());
+                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, CacheStoreExpiryTimeType.OneWeek, result.Data, cartGuid.ToString());
 
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Offline reads use the same cart-guid key that the online path writes.
-                List<AttachmentTravel> offlineCache = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Database, CacheStorageKeyType.DocumentsForCartGuid, cartGuid.ToString());
+                List<AttachmentTravel> offlineCache = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString());
                 if (offlineCache != null)
                 {
-                    return new Result<List<AttachmentTravel>>(true, true, offlineCache, "Retrieved cached Trip document list", FailureType.None, null);
+                    return new Result<List<AttachmentTravel>>(true, true, offlineCache, "Retrieved cached Trip document list", FailureType.Default, null);
                 }
 
-                return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                return TripItineraryMapper.TripDocumentResponseToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -479,7 +479,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     {
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -498,45 +498,45 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 }
                 catch (OAuthException ex)
                 {
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // A timeout is logged and reported directly. There is no cached result to fall
                     // back on for a write.
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Device offline: the upload is refused rather than queued.
-                return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                return TripItineraryMapper.AddAttachmentResponseModelToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -561,7 +561,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     {
                         if (!serverOffline.IsOnline)
                         {
-                            return BaseMapper.GenericResultToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return BaseMapper.GenericResultToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -577,47 +577,47 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // The cached document list for this cart is not touched, so a later getCached
                     // read can still include the deleted document until the entry is replaced or
                     // expires.
-                    return new ResultBase(true, false, "Successfully deleted document", FailureType.None, null);
+                    return new ResultBase(true, false, "Successfully deleted document", FailureType.Default, null);
                 }
                 catch (OAuthException ex)
                 {
-                    return BaseMapper.GenericResultToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    return BaseMapper.GenericResultToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    return BaseMapper.GenericResultToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return BaseMapper.GenericResultToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    return BaseMapper.GenericResultToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return BaseMapper.GenericResultToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Device offline: the delete is refused, not deferred.
-                return BaseMapper.GenericResultToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                return BaseMapper.GenericResultToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
 
@@ -640,15 +640,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                         // of a cart, that gives the guid's default text followed by "-3". The
                         // write below and the offline read use the same format, so the three must
                         // stay in step.
-                        List<TransferUpdate> cachedResult = await this.CacheManager.GetStoredObject<List<TransferUpdate>>(CacheStorageType.Database, CacheStorageKeyType.TripTransferUpdates, string.Format("{0}-{1}", cartGuid, itemNumber));
+                        List<TransferUpdate> cachedResult = await this.CacheManager.GetStoredObject<List<TransferUpdate>>(CacheStorageType.Local, CacheStorageKeyType.TransferUpdates, string.Format("{0}-{1}", cartGuid, itemNumber));
                         if (cachedResult != null)
                         {
-                            return new Result<List<TransferUpdate>>(true, true, cachedResult, "Retrieved cached transfer updates", FailureType.None, null);
+                            return new Result<List<TransferUpdate>>(true, true, cachedResult, "Retrieved cached transfer updates", FailureType.Default, null);
                         }
 
                         if (!serverOffline.IsOnline)
                         {
-                            return TripItineraryMapper.TransferUpdateListToFailure(FailureType.Server_Offline, null, serverOffline.Message);
+                            return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServerOfflineException, null, serverOffline.Message);
                         }
                     }
 
@@ -666,58 +666,58 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     }
                     // Stored with a weekly expiry under the same guid-and-item key that is read
                     // above.
-                    await this.CacheManager.InsertObject(CacheStorageType.Database, CacheStorageKeyType.TripTransferUpdates, CacheStoreExpiryTimeType.WeeklyExpiry, result.Data, string.Format("{0}-{1}", cartGuid, itemNumber));
+                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.TransferUpdates, CacheStoreExpiryTimeType.OneWeek, result.Data, string.Format("{0}-{1}", cartGuid, itemNumber));
 
                     return result;
                 }
                 catch (OAuthException ex)
                 {
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.AuthenticationError, ex, LocalizationHelper.Localize(LocalizationKey.Error_AuthenticationFailed));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.OAuthAuthorizationException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryOAuthException));
                 }
                 catch (ClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestClientFailure));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryClientException));
                 }
                 catch (ServerException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServerError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestFailed));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServerException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServerException));
                 }
                 catch (ServiceClientException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServiceClientError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServiceClientException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceClientException));
                 }
                 catch (ServerOfflineException ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServiceClientError, ex, ex.Message);
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServiceClientException, ex, ex.Message);
                 }
                 catch (ServiceTimeoutException ex)
                 {
                     // As with documents, a timeout does not consult the cache. It is logged and
                     // returned as Server_Timeout.
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.Server_Timeout, ex, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.ServiceTimeoutException, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryServiceTimeoutException));
                 }
                 catch (Exception ex)
                 {
                     this.LogServiceClientException(ex);
-                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.UnknownError, ex, LocalizationHelper.Localize(LocalizationKey.Error_ServerRequestUnknownFailure));
+                    return TripItineraryMapper.TransferUpdateListToFailure(FailureType.Exception, ex, LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured));
                 }
             }
             else
             {
                 // Offline read with the same key format as the online write. A miss leads to
                 // DeviceOffline.
-                List<TransferUpdate> offlineCache = await this.CacheManager.GetStoredObject<List<TransferUpdate>>(CacheStorageType.Database, CacheStorageKeyType.TripTransferUpdates, string.Format("{0}-{1}", cartGuid, itemNumber));
+                List<TransferUpdate> offlineCache = await this.CacheManager.GetStoredObject<List<TransferUpdate>>(CacheStorageType.Local, CacheStorageKeyType.TransferUpdates, string.Format("{0}-{1}", cartGuid, itemNumber));
                 if (offlineCache != null)
                 {
-                    return new Result<List<TransferUpdate>>(true, true, offlineCache, "Retrieved cached Transfer Update List", FailureType.None, null);
+                    return new Result<List<TransferUpdate>>(true, true, offlineCache, "Retrieved cached Transfer Update List", FailureType.Default, null);
                 }
 
-                return TripItineraryMapper.TransferUpdateListToFailure(FailureType.DeviceOffline, null, LocalizationHelper.Localize(LocalizationKey.Error_NetworkOffline));
+                return TripItineraryMapper.TransferUpdateListToFailure(FailureType.Offline, null, LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline));
             }
         }
     }

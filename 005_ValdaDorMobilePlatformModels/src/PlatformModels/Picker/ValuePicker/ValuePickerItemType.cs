@@ -54,9 +54,10 @@ namespace ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker
         Airports = 142,
         SettlementCards = 143,
         PolicyBreachReasons = 144,
+        Comments = 145,
         /// <summary>
-        /// Comments at 145 is the highest value in use.
+        /// CompanyCardMessage at 146 is the highest value in use.
         /// </summary>
-        Comments = 145
+        CompanyCardMessage = 146
     }
 }
