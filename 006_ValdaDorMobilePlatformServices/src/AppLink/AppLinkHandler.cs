@@ -28,7 +28,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Notifications/View", new AppLinkDetails
 				{
-					Type = AppLinkType.Notifications,
+					Type = AppLinkType.ViewNotifications,
 					NavigationPath = "NotificationGroupPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -39,7 +39,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Profile", new AppLinkDetails
 				{
-					Type = AppLinkType.ProfileDetails,
+					Type = AppLinkType.MyProfile,
 					NavigationPath = "PersonalDetailsPage"
 				}
 			},
@@ -53,28 +53,28 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Company", new AppLinkDetails
 				{
-					Type = AppLinkType.CompanyDetails,
+					Type = AppLinkType.CompanyProfile,
 					NavigationPath = "CompanyProfileDetailsPage"
 				}
 			},
 			{
 				"MyProfile/Contact", new AppLinkDetails
 				{
-					Type = AppLinkType.ContactDetails,
+					Type = AppLinkType.MyProfileContact,
 					NavigationPath = "ContactDetailsPage"
 				}
 			},
 			{
 				"MyProfile/Signature", new AppLinkDetails
 				{
-					Type = AppLinkType.ViewSignature,
+					Type = AppLinkType.MyProfileSignature,
 					NavigationPath = "ViewSignaturePage"
 				}
 			},
 			{
 				"MyProfile/Address", new AppLinkDetails
 				{
-					Type = AppLinkType.AddressDetails,
+					Type = AppLinkType.MyProfileAddress,
 					NavigationPath = "AddressDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -85,7 +85,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Cards", new AppLinkDetails
 				{
-					Type = AppLinkType.CreditCardDetails,
+					Type = AppLinkType.MyProfileCards,
 					NavigationPath = "CreditCardListPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -96,14 +96,14 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Travel/Preferences", new AppLinkDetails
 				{
-					Type = AppLinkType.TravelPreferences,
+					Type = AppLinkType.MyProfileTravelPreferences,
 					NavigationPath = "TravelPreferencesPage"
 				}
 			},
 			{
 				"MyProfile/Loyalties", new AppLinkDetails
 				{
-					Type = AppLinkType.LoyaltiesDetails,
+					Type = AppLinkType.MyProfileLoyalties,
 					NavigationPath = "LoyaltyDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -114,7 +114,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Cars", new AppLinkDetails
 				{
-					Type = AppLinkType.CarDetails,
+					Type = AppLinkType.MyProfileCars,
 					NavigationPath = "CarDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -125,7 +125,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Documents", new AppLinkDetails
 				{
-					Type = AppLinkType.DocumentsDetails,
+					Type = AppLinkType.MyProfileDocuments,
 					NavigationPath = "DocumentDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -136,7 +136,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Visa", new AppLinkDetails
 				{
-					Type = AppLinkType.VisaDetails,
+					Type = AppLinkType.MyProfileVisa,
 					NavigationPath = "DocumentDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -147,7 +147,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Passport", new AppLinkDetails
 				{
-					Type = AppLinkType.PassportDetails,
+					Type = AppLinkType.MyProfilePassport,
 					NavigationPath = "DocumentDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -158,7 +158,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Licenses", new AppLinkDetails
 				{
-					Type = AppLinkType.DriversLicenseDetails,
+					Type = AppLinkType.MyProfileLicenses,
 					NavigationPath = "DocumentDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -169,7 +169,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"MyProfile/Vaccinations", new AppLinkDetails
 				{
-					Type = AppLinkType.VaccinationCertificateDetails,
+					Type = AppLinkType.MyProfileVaccinations,
 					NavigationPath = "DocumentDetailPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -180,7 +180,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Approval/View", new AppLinkDetails
 				{
-					Type = AppLinkType.ViewApproval,
+					Type = AppLinkType.ApprovalView,
 					NavigationPath = "ApprovalWebPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -191,7 +191,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Travel/Itinerary", new AppLinkDetails
 				{
-					Type = AppLinkType.TripItinerary,
+					Type = AppLinkType.ValdaDorinerary,
 					NavigationPath = "TripItineraryPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -202,7 +202,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Travel/Itinerary/Transfer/Update", new AppLinkDetails
 				{
-					Type = AppLinkType.TransferUpdate,
+					Type = AppLinkType.ValdaDorineraryTransferUpdate,
 					NavigationPath = "TripItineraryPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -213,14 +213,14 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Travel/Booking/New", new AppLinkDetails
 				{
-					Type = AppLinkType.NewBooking,
+					Type = AppLinkType.TravelBookingNew,
 					NavigationPath = "NewBookingPage"
 				}
 			},
 			{
 				"Travel/Booking/Complete", new AppLinkDetails
 				{
-					Type = AppLinkType.BookingSuccess,
+					Type = AppLinkType.TravelBookingComplete,
 					NavigationPath = "BookingSuccessDialog",
 					IsDialog = true,
 					Properties = new List<AppLinkProperty>()
@@ -232,21 +232,21 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Expense/Receipts", new AppLinkDetails
 				{
-					Type = AppLinkType.MyReceiptsList,
+					Type = AppLinkType.ExpenseReceipts,
 					NavigationPath = "MyReceiptsListPage"
 				}
 			},
 			{
 				"Expense/Receipts/Add", new AppLinkDetails
 				{
-					Type = AppLinkType.NewReceipt,
+					Type = AppLinkType.ExpenseReceiptsAdd,
 					NavigationPath = "MyReceiptsListPage"
 				}
 			},
 			{
 				"Expense/Claim/View", new AppLinkDetails
 				{
-					Type = AppLinkType.ExpenseView,
+					Type = AppLinkType.ExpenseClaimView,
 					NavigationPath = "ClaimDetailOverviewPage/ExpenseClaimPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -258,7 +258,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Expense/Claim/Item/View", new AppLinkDetails
 				{
-					Type = AppLinkType.ExpenseItemView,
+					Type = AppLinkType.ExpenseClaimItemView,
 					NavigationPath = "ClaimDetailOverviewPage/ExpenseClaimPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -270,21 +270,21 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				"Expense/Claim/Add", new AppLinkDetails
 				{
-					Type = AppLinkType.NewExpenseClaim,
+					Type = AppLinkType.ExpenseClaimAdd,
 					NavigationPath = "NewExpenseClaimPage"
 				}
 			},
 			{
 				"General/Contact", new AppLinkDetails
 				{
-					Type = AppLinkType.ContactUs,
+					Type = AppLinkType.GeneralContact,
 					NavigationPath = "ContactUsPage"
 				}
 			},
 			{
 				"General/Feedback", new AppLinkDetails
 				{
-					Type = AppLinkType.Feedback,
+					Type = AppLinkType.GeneralFeedback,
 					NavigationPath = "UserFeedbackPage",
 					Properties = new List<AppLinkProperty>()
 					{
@@ -294,14 +294,14 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			},
 		};
 
-		private Queue<AppLinkNavigation> _pendingNavigations = new Queue<AppLinkNavigation>();
+		private System.Collections.Concurrent.ConcurrentQueue<AppLinkNavigation> _pendingNavigations = new System.Collections.Concurrent.ConcurrentQueue<AppLinkNavigation>();
 
 		private List<string> _previousUrls = new List<string>();
 
 		private AppLinkNavigation createGeneralWebNavigation(Uri path)
 		{
 			var details = new AppLinkDetails();
-			details.Type = AppLinkType.WebAddress;
+			details.Type = AppLinkType.WebUrl;
 			details.NavigationPath = "WebPageManager";
 
 			var parameters = new NavigationParameters();
@@ -432,13 +432,13 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 		private AppLinkNavigation getNavigationParameters(AppLinkDetails appLink, PushDataPayload pushDataPayload = null)
 		{
 			//General - Login/Main Tab
-			if (appLink.Type == AppLinkType.None)
+			if (appLink.Type == AppLinkType.Unknown)
 			{
 				return null;
 			}
 
 			//Notifications - PushId: Group / Single Notification Page
-			if (appLink.Type == AppLinkType.Notifications)
+			if (appLink.Type == AppLinkType.ViewNotifications)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.PushId : pushDataPayload?.Properties?.PushId);
@@ -449,7 +449,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Main - Sections
-			if (appLink.Type == AppLinkType.ProfileDetails)
+			if (appLink.Type == AppLinkType.MyProfile)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -465,7 +465,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Company Profile
-			if (appLink.Type == AppLinkType.CompanyDetails)
+			if (appLink.Type == AppLinkType.CompanyProfile)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -473,7 +473,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Contact Details
-			if (appLink.Type == AppLinkType.ContactDetails)
+			if (appLink.Type == AppLinkType.MyProfileContact)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -481,7 +481,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - View Signature
-			if (appLink.Type == AppLinkType.ViewSignature)
+			if (appLink.Type == AppLinkType.MyProfileSignature)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -489,7 +489,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Address Details
-			if (appLink.Type == AppLinkType.AddressDetails)
+			if (appLink.Type == AppLinkType.MyProfileAddress)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(DocumentIdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -500,7 +500,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Credit Card Details
-			if (appLink.Type == AppLinkType.CreditCardDetails)
+			if (appLink.Type == AppLinkType.MyProfileCards)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add("CardId", pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -511,7 +511,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Travel Preferences
-			if (appLink.Type == AppLinkType.TravelPreferences)
+			if (appLink.Type == AppLinkType.MyProfileTravelPreferences)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -519,7 +519,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Loyalty Details
-			if (appLink.Type == AppLinkType.LoyaltiesDetails)
+			if (appLink.Type == AppLinkType.MyProfileLoyalties)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -530,7 +530,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Car Details
-			if (appLink.Type == AppLinkType.CarDetails)
+			if (appLink.Type == AppLinkType.MyProfileCars)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -541,7 +541,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - General Documents
-			if (appLink.Type == AppLinkType.DocumentsDetails)
+			if (appLink.Type == AppLinkType.MyProfileDocuments)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -553,7 +553,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Visa
-			if (appLink.Type == AppLinkType.VisaDetails)
+			if (appLink.Type == AppLinkType.MyProfileVisa)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -565,7 +565,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Passport
-			if (appLink.Type == AppLinkType.PassportDetails)
+			if (appLink.Type == AppLinkType.MyProfilePassport)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -577,7 +577,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Licenses
-			if (appLink.Type == AppLinkType.DriversLicenseDetails)
+			if (appLink.Type == AppLinkType.MyProfileLicenses)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -589,7 +589,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Profile - Vaccinations
-			if (appLink.Type == AppLinkType.VaccinationCertificateDetails)
+			if (appLink.Type == AppLinkType.MyProfileVaccinations)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.DocumentId : pushDataPayload?.Properties?.DocumentId);
@@ -601,7 +601,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//View Approval
-			if (appLink.Type == AppLinkType.ViewApproval)
+			if (appLink.Type == AppLinkType.ApprovalView)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add("ApprovalGuid", pushDataPayload == null ? appLink.Payload.ApprovalGuid : pushDataPayload?.Properties?.ApprovalGuid); //Guid
@@ -612,7 +612,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//View Trip Itinerary
-			if (appLink.Type == AppLinkType.TripItinerary)
+			if (appLink.Type == AppLinkType.ValdaDorinerary)
 			{
 				var navigationParams = new NavigationParameters();
 
@@ -632,7 +632,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Travel - Transfer Update
-			if (appLink.Type == AppLinkType.TransferUpdate)
+			if (appLink.Type == AppLinkType.ValdaDorineraryTransferUpdate)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.CartId : pushDataPayload?.Properties?.CartId); //Key
@@ -655,7 +655,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Travel - Itinerary Document
-			if (appLink.Type == AppLinkType.TripItineraryDocument)
+			if (appLink.Type == AppLinkType.ValdaDorineraryDocumentView)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add(IdKey, pushDataPayload == null ? appLink.Payload.CartId : pushDataPayload?.Properties?.CartId); //Key
@@ -674,7 +674,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Travel - New Booking
-			if (appLink.Type == AppLinkType.NewBooking)
+			if (appLink.Type == AppLinkType.TravelBookingNew)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -682,7 +682,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Travel - Complete Booking
-			if (appLink.Type == AppLinkType.BookingSuccess)
+			if (appLink.Type == AppLinkType.TravelBookingComplete)
 			{
 				var dialogParams = new DialogParameters();
 				dialogParams.Add("BookingResponse", pushDataPayload?.CustomPayload);
@@ -693,7 +693,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Receipts - Details
-			if (appLink.Type == AppLinkType.MyReceiptsList)
+			if (appLink.Type == AppLinkType.ExpenseReceipts)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -701,7 +701,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Receipts - New
-			if (appLink.Type == AppLinkType.NewReceipt)
+			if (appLink.Type == AppLinkType.ExpenseReceiptsAdd)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -709,7 +709,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Claims - Claim - Details
-			if (appLink.Type == AppLinkType.ExpenseView)
+			if (appLink.Type == AppLinkType.ExpenseClaimView)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -717,7 +717,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Claims - Claim - Item Details
-			if (appLink.Type == AppLinkType.ExpenseItemView)
+			if (appLink.Type == AppLinkType.ExpenseClaimItemView)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -725,7 +725,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//Claims - Claim - New
-			if (appLink.Type == AppLinkType.NewExpenseClaim)
+			if (appLink.Type == AppLinkType.ExpenseClaimAdd)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -733,7 +733,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//General - Contact Us
-			if (appLink.Type == AppLinkType.ContactUs)
+			if (appLink.Type == AppLinkType.GeneralContact)
 			{
 				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
 
@@ -741,7 +741,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			}
 
 			//General - Feedback
-			if (appLink.Type == AppLinkType.Feedback)
+			if (appLink.Type == AppLinkType.GeneralFeedback)
 			{
 				var navigationParams = new NavigationParameters();
 				navigationParams.Add("FeedbackGuid", pushDataPayload == null ? appLink.Payload.FeedbackGuid : pushDataPayload?.Properties?.FeedbackGuid);
@@ -907,7 +907,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			{
 				var navigation = new AppLinkNavigation(new AppLinkDetails
 				{
-					Type = AppLinkType.ActionButton,
+					Type = AppLinkType.CenterActionButton,
 					TabToSelect = notification.TabToSelect,
 					NavigationPath = notification.NavigationPath,
 					IsDialog = false

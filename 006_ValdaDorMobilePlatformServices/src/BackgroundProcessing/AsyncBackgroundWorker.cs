@@ -4,7 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Joins;
 using System.Reactive.Linq;
 using System.Threading;
-using ValdaDor.Mobile.Platform.Abstractions.BackgroundProcessing;
 
 namespace ValdaDor.Mobile.Platform.Services.BackgroundProcessing
 {

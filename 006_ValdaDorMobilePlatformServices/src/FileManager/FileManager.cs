@@ -156,7 +156,7 @@ namespace ValdaDor.Mobile.Platform.Services.FileManager
             // leaves no file rather than the old one.
             try
             {
-                await File.WriteAllBytesAsync(filePathExternal, fileData);
+                await Task.Run(() => File.WriteAllBytes(filePathExternal, fileData));
                 return filePathExternal;
             }
             catch (Exception e)
@@ -181,7 +181,7 @@ namespace ValdaDor.Mobile.Platform.Services.FileManager
             string directory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
             // Accepts the extension with or without a leading dot, e.g. "pdf" or ".pdf" both give
             // "name.pdf".
-            string finalFileName = fileExtension.StartsWith('.') ? $"{fileName}{fileExtension}" : $"{fileName}.{fileExtension}";
+            string finalFileName = fileExtension.StartsWith(".") ? $"{fileName}{fileExtension}" : $"{fileName}.{fileExtension}";
             string filePathExternal = Path.Combine(directory, finalFileName);
 
             // Path to file
@@ -203,7 +203,7 @@ namespace ValdaDor.Mobile.Platform.Services.FileManager
 
             try
             {
-                await using (var fileStream = File.Create(filePathExternal))
+                using (var fileStream = File.Create(filePathExternal))
                 {
                     // Rewinds so data already read by the caller is still copied in full; this
                     // requires a seekable stream.

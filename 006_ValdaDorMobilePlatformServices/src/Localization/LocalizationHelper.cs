@@ -15,6 +15,9 @@ namespace ValdaDor.Mobile.Platform.Services.Localization
             {
                 // The enum member name is the resource key, so renaming a member breaks its
                 // lookup.
+                // Resource names that differ only in case (Ok, OK, ok) are stored once, so the
+                // lookup ignores case.
+                Localization.AppResource.ResourceManager.IgnoreCase = true;
                 var translation = Localization.AppResource.ResourceManager.GetString(key.ToString());
 
                 if (translation == null)

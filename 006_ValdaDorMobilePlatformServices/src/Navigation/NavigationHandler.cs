@@ -15,7 +15,7 @@ namespace ValdaDor.Mobile.Platform.Services.Navigation
         /// </summary>
         private static string createGoBackToPagePath(string currentPath, string pageToGoBackTo)
         {
-            var paths = currentPath.Split("/", System.StringSplitOptions.RemoveEmptyEntries).ToList();
+            var paths = currentPath.Split(new[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries).ToList();
             // If the page is absent, IndexOf returns -1 and the count equals the number of
             // segments, so it goes back past every page. For "A/B/C" and "X" that is 3 steps.
             var goBackPath = paths.Count - 1 - paths.IndexOf(pageToGoBackTo);

@@ -22,17 +22,17 @@ namespace ValdaDor.Mobile.Platform.Services.PushNotification
     {
         public void Init()
         {
-            // The token is saved in Preferences under the PushToken key name, so it survives app
-            // restarts.
+            // The token is saved in Preferences under the PushNotificationToken key name, so it
+            // survives app restarts.
             CrossPushNotification.Current.SaveToken = (token) =>
             {
-                Preferences.Set(CacheStorageKeyType.PushToken.ToString(), token);
+                Preferences.Set(CacheStorageKeyType.PushNotificationToken.ToString(), token);
             };
 
             CrossPushNotification.Current.RetrieveSavedToken = () =>
             {
                 // Before any token has been saved, this returns an empty string, not null.
-                var token = Preferences.Get(CacheStorageKeyType.PushToken.ToString(), "");
+                var token = Preferences.Get(CacheStorageKeyType.PushNotificationToken.ToString(), "");
 
                 return token;
             };

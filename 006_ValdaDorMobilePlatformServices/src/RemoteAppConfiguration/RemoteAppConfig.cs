@@ -6,6 +6,7 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.RemoteConfiguration;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using LaunchDarkly.Sdk;
+using User = LaunchDarkly.Sdk.User;
 using LaunchDarkly.Sdk.Client;
 using LaunchDarkly.Sdk.Client.Interfaces;
 using Xamarin.Essentials;

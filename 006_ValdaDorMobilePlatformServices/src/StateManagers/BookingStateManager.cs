@@ -231,7 +231,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
             {
                 Id = vendor.CompanyId,
                 Title = vendor.Name,
-                Type = AirGeneralFilterType.VENDOR
+                Type = AirGeneralFilterType.Vendor
             });
             GroupedAirFilters[segmentGuid].VendorFilterGroup.FilterOptions =
                 new ObservableCollection<FilterOption>(GroupedAirFilters[segmentGuid]
@@ -265,7 +265,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
 
             GroupedAirFilters[segmentGuid].StopsFilterGroup.FilterOptions.Add(new FilterOption
             {
-                Type = AirGeneralFilterType.STOPS,
+                Type = AirGeneralFilterType.FlightConnection,
                 Title = title,
                 Id = stops
             });
@@ -305,7 +305,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
 
             GroupedAirFilters[segmentGuid].BagsFilterGroup.FilterOptions.Add(new BagFilterOption
             {
-                Type = AirGeneralFilterType.BAGS,
+                Type = AirGeneralFilterType.Bag,
                 Title = title,
                 Count = bag.CheckedInCount,
                 Id = bag.CheckedInCount
@@ -420,11 +420,11 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
             // set the sort option last
             switch (filters.SortFilterGroup.SelectedFilterOption?.Type)
             {
-                case AirGeneralFilterType.PRICE:
+                case AirGeneralFilterType.Cheapest:
                     FilteredAvailableFlights[segmentGuid] = new List<TicketOption>(unfilteredTicketOptions
                        .OrderBy(x => x.CheapestFare.TotalIncl));
                     break;
-                case AirGeneralFilterType.CONNECTION_DURATION:
+                case AirGeneralFilterType.Fastest:
                     // This reorders legs inside the shared TicketOption objects, so the copies in
                     // AvailableFlights see the new order too. The options are then ranked by their
                     // first leg after that reorder.
@@ -434,7 +434,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
                     FilteredAvailableFlights[segmentGuid] = new List<TicketOption>(unfilteredTicketOptions
                        .OrderBy(i => i.Legs.First().Schedule.Duration));
                     break;
-                case AirGeneralFilterType.DEPARTURE_TIME:
+                case AirGeneralFilterType.DepartureTime:
                     foreach (var ticket in unfilteredTicketOptions)
                         ticket.Legs = new ObservableCollection<Leg>(ticket.Legs.OrderBy(i => i.Schedule.StartDate));
 
@@ -448,7 +448,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
                     }
 
                     break;
-                case AirGeneralFilterType.ARRIVAL_TIME:
+                case AirGeneralFilterType.ArrivalTime:
                     foreach (var ticket in unfilteredTicketOptions)
                         ticket.Legs = new ObservableCollection<Leg>(ticket.Legs.OrderBy(i => i.Schedule.EndDate));
 
@@ -493,25 +493,25 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
 
             filters.SortFilterGroup.FilterOptions.Add(new FilterOption
             {
-                Type = AirGeneralFilterType.PRICE,
+                Type = AirGeneralFilterType.Cheapest,
                 Title = "Cheapest"
             });
 
             filters.SortFilterGroup.FilterOptions.Add(new FilterOption
             {
-                Type = AirGeneralFilterType.CONNECTION_DURATION,
+                Type = AirGeneralFilterType.Fastest,
                 Title = "Fastest"
             });
 
             filters.SortFilterGroup.FilterOptions.Add(new FilterOption
             {
-                Type = AirGeneralFilterType.DEPARTURE_TIME,
+                Type = AirGeneralFilterType.DepartureTime,
                 Title = "Departure Time"
             });
 
             filters.SortFilterGroup.FilterOptions.Add(new FilterOption
             {
-                Type = AirGeneralFilterType.ARRIVAL_TIME,
+                Type = AirGeneralFilterType.ArrivalTime,
                 Title = "Arrival Time"
             });
 
@@ -699,7 +699,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
                                                                                  .SortFilterGroup.FilterOptions
                                                                                  .First(x => x.Type ==
                                                                                              AirGeneralFilterType
-                                                                                                .DEPARTURE_TIME);
+                                                                                                .DepartureTime);
             GroupedAirFilters[segmentGuid].IsFiltered = false;
         }
 

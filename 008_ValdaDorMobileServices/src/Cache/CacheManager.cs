@@ -12,7 +12,7 @@ using ValdaDor.Mobile.Platform.Services.Logging;
 namespace ValdaDor.Mobile.Services.Cache
 {
     /// <summary>
-    /// Wraps the Akavache stores. Memory, Disk and FileEncrypted map to InMemory, LocalMachine and
+    /// Wraps the Akavache stores. InMemory, Local and Secure map to InMemory, LocalMachine and
     /// Secure, and any other storage type falls back to Secure.
     /// </summary>
     public class CacheManager : ICacheManager
@@ -63,9 +63,9 @@ namespace ValdaDor.Mobile.Services.Cache
 
                 return storageType switch
                 {
-                    CacheStorageType.Disk => await BlobCache.LocalMachine.GetObject<TValue>(keyValue),
-                    CacheStorageType.Memory => await BlobCache.InMemory.GetObject<TValue>(keyValue),
-                    CacheStorageType.FileEncrypted => await BlobCache.Secure.GetObject<TValue>(keyValue),
+                    CacheStorageType.Local => await BlobCache.LocalMachine.GetObject<TValue>(keyValue),
+                    CacheStorageType.InMemory => await BlobCache.InMemory.GetObject<TValue>(keyValue),
+                    CacheStorageType.Secure => await BlobCache.Secure.GetObject<TValue>(keyValue),
                     _ => await BlobCache.Secure.GetObject<TValue>(keyValue)
                 };
             }
@@ -125,14 +125,14 @@ namespace ValdaDor.Mobile.Services.Cache
 
                 switch (storageType)
                 {
-                    case CacheStorageType.Memory:
+                    case CacheStorageType.InMemory:
                         await BlobCache.InMemory.InsertObject(keyValue, valueToStore, expiryDate);
                         break;
-                    case CacheStorageType.Disk:
+                    case CacheStorageType.Local:
                         await BlobCache.LocalMachine.InsertObject(keyValue,
                             valueToStore, expiryDate);
                         break;
-                    case CacheStorageType.FileEncrypted:
+                    case CacheStorageType.Secure:
                         await BlobCache.Secure.InsertObject(keyValue,
                             valueToStore, expiryDate);
                         break;
@@ -166,13 +166,13 @@ namespace ValdaDor.Mobile.Services.Cache
                 var keyValue = $"{key}{uniqueKey}";
                 switch (storageType)
                 {
-                    case CacheStorageType.Memory:
+                    case CacheStorageType.InMemory:
                         await BlobCache.InMemory.Invalidate(keyValue);
                         break;
-                    case CacheStorageType.Disk:
+                    case CacheStorageType.Local:
                         await BlobCache.LocalMachine.Invalidate(keyValue);
                         break;
-                    case CacheStorageType.FileEncrypted:
+                    case CacheStorageType.Secure:
                         await BlobCache.Secure.Invalidate(keyValue);
                         break;
                     default:
@@ -275,15 +275,15 @@ namespace ValdaDor.Mobile.Services.Cache
 
                 switch (storageType)
                 {
-                    case CacheStorageType.Disk:
+                    case CacheStorageType.Local:
                         await BlobCache.LocalMachine.InsertObject(keyValue, fullList,
                             dataExpiryDate ?? DateTimeOffset.Now.AddMinutes(_defaultCacheTime));
                         break;
-                    case CacheStorageType.Memory:
+                    case CacheStorageType.InMemory:
                         await BlobCache.InMemory.InsertObject(keyValue, fullList,
                             dataExpiryDate ?? DateTimeOffset.Now.AddMinutes(_defaultCacheTime));
                         break;
-                    case CacheStorageType.FileEncrypted:
+                    case CacheStorageType.Secure:
                         await BlobCache.Secure.InsertObject(keyValue, fullList,
                             dataExpiryDate ?? DateTimeOffset.Now.AddMinutes(_defaultCacheTime));
                         break;

@@ -9,12 +9,11 @@ using ValdaDor.Mobile.Services.Models.Approval.Flow;
 using ValdaDor.Mobile.Services.Models.Approval.Search;
 using ValdaDor.Mobile.Services.Models.Settings;
 using ValdaDor.Shared.ServiceClient.Base;
-using ValdaDor.Shared.ServiceClient.Erbs.Util;
 using ValdaDor.Shared.ServiceClient.Rest;
 using ValdaDor.Shared.ServiceClient.Rest.Options;
 using static ValdaDor.Mobile.Platform.Models.RestClient.RestServiceFactory;
-using static ValdaDor.Mobile.Models.Old.Models.Inbound.Approvals_Trips;
-using static ValdaDor.Mobile.Models.Old.Models.Outbound.Approvals_Trips;
+using ValdaDor.Mobile.Models.Old.Models.Inbound.Approvals_Trips;
+using ValdaDor.Mobile.Models.Old.Models.Outbound.Approvals_Trips;
 using Newtonsoft.Json;
  
 

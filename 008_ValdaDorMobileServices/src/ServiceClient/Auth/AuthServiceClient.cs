@@ -50,8 +50,8 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Auth
                         new KeyValuePair<string, string>("password",userModel.Password),
                         new KeyValuePair<string, string>("Platform",userModel.Platform),
                         new KeyValuePair<string, string>("IsOtpLogin",userModel.IsOtpLogin.ToString()),
-                        new KeyValuePair<string, string>("IsIxrotorLogin", userModel.IsIxrotorLogin.ToString()),
-                        new KeyValuePair<string, string>("IxrotorLogoutUrl",userModel.IxrotorLogoutUrl),
+                        new KeyValuePair<string, string>("IsIxrotorLogin", userModel.IsSarbLogin.ToString()),
+                        new KeyValuePair<string, string>("IxrotorLogoutUrl",userModel.SarbLogoutUrl),
                     };
                     var rawResult = await restClient.SendRequestAsync(
                         $"Login/token",
@@ -73,8 +73,8 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Auth
                     userModel.Username,
                     userModel.Platform,
                     userModel.IsOtpLogin,
-                    userModel.IsIxrotorLogin,
-                    userModel.IxrotorLogoutUrl
+                    userModel.IsSarbLogin,
+                    userModel.SarbLogoutUrl
                 };
                 throw CreateRequiredException(e, JsonConvert.SerializeObject(loginSummary));
             }

@@ -404,7 +404,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.MyProfile
                 // The stream is disposed here on every path, including failed requests and errors
                 // rethrown from the catch block, so the caller hands over ownership and must not
                 // read or dispose it again after this call.
-                await stream.DisposeAsync();
+                stream.Dispose();
             }
         }
 
@@ -510,7 +510,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.MyProfile
             {
                 // The stream always belongs to this method once passed in: it is disposed after
                 // success or failure, and the caller must not reuse it.
-                await stream.DisposeAsync();
+                stream.Dispose();
             }
         }
 
@@ -687,7 +687,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.MyProfile
             {
                 // The signature stream is disposed whatever the outcome, so callers must open a
                 // fresh stream for each attempt, including retries.
-                await stream.DisposeAsync();
+                stream.Dispose();
             }
         }
     }
