@@ -17,6 +17,12 @@ namespace BackendServer
     {
         public static void Main(string[] args)
         {
+            Build(args).Run();
+        }
+
+        /// <summary>Builds the server from the command line's arguments (e.g. --urls); tests start and stop it in-process.</summary>
+        public static WebApplication Build(string[] args)
+        {
             var builder = WebApplication.CreateBuilder(args);
             var seedPath = builder.Configuration["Seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
             builder.Services.AddSingleton(new Store(seedPath));
@@ -48,7 +54,7 @@ namespace BackendServer
             GoogleEndpoints.Map(app, store);
             app.MapHub<AirAvailabilityHub>("/Travel/Hubs/Air/Availability");
             app.MapHub<BookingHub>("/Cart/Hubs/Travel/Booking");
-            app.Run();
+            return app;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stands in for the chips of Syncfusion.Buttons.XForms: a chip is a button with a text for its
-// checked state, and a chip group lays out one chip per item of its ItemsSource in its chip
-// layout. Nothing is drawn.
+// checked state that raises Tapped when tapped or clicked, and a chip group lays out one chip per
+// item of its ItemsSource in its chip layout. Nothing is drawn.
 using System.Collections;
 using System.Collections.Specialized;
 using Xamarin.Forms;
@@ -17,6 +17,17 @@ namespace Syncfusion.XForms.Buttons
     {
         public static readonly BindableProperty CheckedTextProperty =
             BindableProperty.Create(nameof(CheckedText), typeof(string), typeof(SfChip));
+
+        public SfChip()
+        {
+            var tap = new TapGestureRecognizer { CommandParameter = this };
+            tap.Tapped += (s, e) => Tapped?.Invoke(this, (TappedEventArgs)e);
+            GestureRecognizers.Add(tap);
+            Clicked += (s, e) => Tapped?.Invoke(this, new TappedEventArgs(this));
+        }
+
+        /// <summary>Raised when the chip is tapped or clicked; the event's Parameter is the chip.</summary>
+        public event System.EventHandler<TappedEventArgs> Tapped;
 
         public string CheckedText { get => (string)GetValue(CheckedTextProperty); set => SetValue(CheckedTextProperty, value); }
     }

@@ -1,7 +1,7 @@
 // Stands in for Xamarin.Essentials AppInfo, VersionTracking, DeviceInfo and MainThread. The host
 // plays an installed Android package (versionName 1.0, versionCode 1 unless the host sets others
 // with AppInfo.SetVersion) on an Android 14 phone, and has no UI thread of its own: work for the
-// main thread runs at once on the calling thread.
+// main thread runs at once on the calling thread. Opening the app's settings page is only counted.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +16,15 @@ namespace Xamarin.Essentials
         public static string VersionString => _version;
 
         public static string BuildString => _build;
+
+        /// <summary>How many times the app asked to open its settings page.</summary>
+        public static int SettingsUIShownCount { get; private set; }
+
+        /// <summary>There is no settings page on the host: the request is counted for the host or a test to read.</summary>
+        public static void ShowSettingsUI()
+        {
+            SettingsUIShownCount++;
+        }
 
         /// <summary>Sets the version of the package the host plays.</summary>
         public static void SetVersion(string version, string build)

@@ -28,7 +28,7 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors
             // other OCR file type falls through to the checks below.
             if (item is AttachmentOcr ocr)
             {
-                if (ocr.FileType == AttachmentFileType.Add)
+                if (ocr.FileType == AttachmentFileType.NotAttachment)
                     return AddItemTemplate;
                 if (ocr.FileType == AttachmentFileType.Image)
                     return OcrImageTemplate;
@@ -38,7 +38,7 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors
 
             if (item is Attachment attachment)
             {
-                if (attachment.FileType == AttachmentFileType.Add)
+                if (attachment.FileType == AttachmentFileType.NotAttachment)
                     return AddItemTemplate;
                 if (attachment.FileType == AttachmentFileType.Image)
                     return ImageViewTemplate;

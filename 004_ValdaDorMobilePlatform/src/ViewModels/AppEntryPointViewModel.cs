@@ -71,7 +71,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels
             await RemoteConfigManager.Current.DefaultInitialise();
 
             var navParameters = new NavigationParameters();
-            var cachedUser = await _cacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Persistent, CacheStorageKeyType.LoggedInUser);            
+            var cachedUser = await _cacheManager.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser);            
             if (cachedUser == null)
             {
                 LoggingManager.Current.AddActionBreadcrumb("Login");
@@ -103,7 +103,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels
                         // A missing connection is not counted as a failure, so the user can still
                         // enter offline with the cached session; any other refresh failure logs
                         // out and returns to login.
-                        if (response.HasFailed && response.FailureType != FailureType.NoInternetConnection)
+                        if (response.HasFailed && response.FailureType != FailureType.Offline)
                         {
                             LoggingManager.Current.AddActionBreadcrumb("Login");
                             await _authRepository.Logout();
@@ -113,7 +113,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels
 
                         // response.Data is only read when the refresh reached the server; offline
                         // runs skip the version gate entirely.
-                        if (response.FailureType != FailureType.NoInternetConnection)
+                        if (response.FailureType != FailureType.Offline)
                         {
                             // Both the minimum and the current version must pass validation. Any
                             // platform other than iOS or Android is always sent to the update

@@ -1,4 +1,5 @@
 using System;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.AppLink;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Navigation;
 using ValdaDor.Mobile.Services.Models.PushNotifications;
 
@@ -13,5 +14,8 @@ namespace ValdaDor.Mobile.Abstractions.PlatformServices
         void HandlePushNotificationLink(PushDataPayload notification);
         void HandlePushNotificationLink(string incomingAppLink, ValdaDor.Mobile.Platform.Models.DataModels.PushNotifications.PushPayload notification);
         void HandleActionButtonNavigation(AppActionButtonItem notification);
+
+        /// <summary>Takes the oldest waiting navigation off the queue; null when none waits.</summary>
+        AppLinkNavigation GetNextNavigation();
     }
 }

@@ -100,7 +100,7 @@ namespace ValdaDor.Mobile.Platform.Base.ViewModel
 			return CanClose;
 		}
 
-		public void CloseDialogAction(IDialogParameters result)
+		public void CloseDialogAction(IDialogParameters result = null)
 		{
 			// Does nothing if nothing has subscribed to RequestClose yet.
 			RequestClose?.Invoke(result);

@@ -23,7 +23,6 @@ using ValdaDor.Mobile.Platform.Models.Enums.Sync;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
-using ValdaDor.Mobile.Platform.Services.Permissions;
 using ValdaDor.Mobile.Services.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -91,7 +90,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private void setupDefaultContext()
     {
-        AttachmentsList = new ObservableCollection<TAttachmentType>{new TAttachmentType{ FileType = AttachmentFileType.AddButton}};
+        AttachmentsList = new ObservableCollection<TAttachmentType>{new TAttachmentType{ FileType = AttachmentFileType.NotAttachment}};
         ShowAttachmentList = true;
         IsAttachmentsValid = true;
         AutoUpdateAttachmentList = true;
@@ -271,7 +270,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         
         if (attachment == null)
         {
-            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Failed));
+            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.OpenFileFailure));
             ChangeContentStatus(LoadingStatus.ShowContent);
             return;
         }
@@ -279,7 +278,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         var storagePermission = await CheckStoragePermissions();
         if (!storagePermission)
         {
-            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.NoPermission));
+            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
             ChangeContentStatus(LoadingStatus.ShowContent);
             return;
         }
@@ -288,7 +287,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         {
             FileManager.OpenFile(attachment.LocalPath);
             ChangeContentStatus(LoadingStatus.ShowContent);
-            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Modified));
+            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.ViewAttachment));
             return;
         }
 
@@ -300,12 +299,12 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 LocalizationHelper.Localize(LocalizationKey.FileDownloadFailure), LocalizationHelper.Localize(LocalizationKey.Ok));
             
             ChangeContentStatus(LoadingStatus.ShowContent);
-            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Failed));
+            tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.OpenFileFailure));
             return;
         }
 
         FileManager.OpenFile(attachmentResponse.Data.LocalPath);
-        tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Modified));
+        tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.ViewAttachment));
         ChangeContentStatus(LoadingStatus.ShowContent);
     }
 
@@ -396,9 +395,9 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             
         // The add-button placeholder must go before a real attachment is added, otherwise it would
         // stay in the list beside it.
-        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
         {
-            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.AddButton);
+            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.NotAttachment);
         }
 
         // Selection resets to index 0 even when the item was appended at the end.
@@ -420,9 +419,9 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             _ => attachment.ThumbnailPath
         } ?? "";
 
-        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
         {
-            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.AddButton);
+            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.NotAttachment);
         }
 
         if (InsertAtFront) AttachmentsList.Insert(0, attachment);
@@ -459,9 +458,9 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
     {
         if (attachments == null || attachments.Count == 0) return;
         
-        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+        if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
         {
-            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.AddButton);
+            AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.NotAttachment);
         }
         
         var tempAttachments = new List<TAttachmentType>();
@@ -494,10 +493,10 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
     /// </summary>
     public bool ValidateAttachments()
     {
-        if (!AttachmentRequired && AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+        if (!AttachmentRequired && AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
             return true;
 
-        if (AttachmentsList.Count == 0 || AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+        if (AttachmentsList.Count == 0 || AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
         {
             IsAttachmentsValid = false;
             ValidationMessage = "At least 1 attachment is required";
@@ -532,7 +531,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             // With only one attachment allowed, a real attachment in the list needs the user to
             // confirm before it is replaced. An add-button placeholder counts as empty, so no
             // prompt is shown.
-            if (!MultipleAttachmentsAllowed && AttachmentsList.Count >= 1 && !AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+            if (!MultipleAttachmentsAllowed && AttachmentsList.Count >= 1 && !AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
             {
                 var input = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Confirm),
                     LocalizationHelper.Localize(LocalizationKey.ReplaceExistingAttachmentPromptMessageText),
@@ -554,10 +553,10 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
             if (attachment is AttachmentOcr ocr)
             {
-                ocr.Reason = OcrStatusType.DocumentPending.ToString();
+                ocr.Reason = OcrStatusType.Pending.ToString();
             }
             
-            attachment.SyncStatus = SyncStatusType.InProgress;
+            attachment.SyncStatus = SyncStatusType.Syncing;
 
             // An attachment without a local path is marked failed and dropped. It never reaches
             // the list or the pending task.
@@ -574,9 +573,9 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 _ => attachment.ThumbnailPath
             };
 
-            if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.AddButton))
+            if (AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
             {
-                AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.AddButton);
+                AttachmentsList.RemoveAll(x => x.FileType == AttachmentFileType.NotAttachment);
             }
 
             // The menu task completes as soon as the attachment is built, before it is inserted
@@ -610,21 +609,21 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             // updates its status fields in place. On failure OnAttachmentUpdated is not called.
             if (_uploadForOcr)
             {
-                var attachmentOcrOutcome = await AttachmentRepository.UploadAttachment(attachment, FileManager.ReadFileFromPath(attachment.LocalPath));
+                var attachmentOcrOutcome = await AttachmentRepository.UploadAttachment(attachment, FileManager.ReadFileFromPath(attachment.LocalPath), _uploadForOcr);
 
                 // Only OCR attachments are marked failed here. For any other type the sync status
                 // becomes Synced even when the upload failed.
                 if (attachment is AttachmentOcr attachmentOcr && attachmentOcrOutcome.HasFailed)
                 {
                     attachment.SyncStatus = SyncStatusType.Failed;
-                    attachmentOcr.DisplayStatus = OcrDisplayStatusType.Failed;
-                    attachmentOcr.Status = OcrStatusType.Failed;
-                    attachmentOcr.Reason = OcrDisplayStatusType.Failed.ToString();
+                    attachmentOcr.DisplayStatus = OcrDisplayStatusType.Failure;
+                    attachmentOcr.Status = OcrStatusType.Failure;
+                    attachmentOcr.Reason = OcrDisplayStatusType.Failure.ToString();
                     
                     return;
                 }
                 
-                attachment.SyncStatus = SyncStatusType.Synced;
+                attachment.SyncStatus = SyncStatusType.Successful;
             }
 
             await OnAttachmentUpdated(attachment);
@@ -656,7 +655,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         // rely on it to show the "add" state.
         if (AttachmentsList.Count == 0)
         {
-            AttachmentsList.Add(new TAttachmentType { FileType = AttachmentFileType.AddButton });
+            AttachmentsList.Add(new TAttachmentType { FileType = AttachmentFileType.NotAttachment });
         }
 
         // When another attachment is still selected, the callback receives that remaining item,
@@ -709,7 +708,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             await removeAttachment(attachment);
             
             // SetResult throws if the task was already completed, for example by another handler.
-            tcs.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Removed));
+            tcs.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.RemoveAttachment));
             ChangeContentStatus(LoadingStatus.ShowContent);
         });
     }
@@ -745,7 +744,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 var storagePermission = await CheckStoragePermissions();
                 if (!storagePermission)
                 {
-                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.NoPermission));
+                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
                     return;
                 }
             }
@@ -763,7 +762,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             {
                 string path = await FileManager.SaveFileToDevice(stream, Path.GetFileNameWithoutExtension(file.FullPath), Path.GetExtension(file.FullPath));
 
-                await addNewAttachment(path, file.FileName, stream.Length, AttachmentStatusType.Added, replaceAttachment);
+                await addNewAttachment(path, file.FileName, stream.Length, AttachmentStatusType.AddDocument, replaceAttachment);
             }
             finally
             {
@@ -793,14 +792,14 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 var photoPermission = await CheckDevicePermission(new Permissions.Photos(), LocalizationKey.PhotoLibraryPermissionSettingsMessage);
                 if (!photoPermission)
                 {
-                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.NoPermission));
+                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
                     return;
                 }
 
                 var storagePermission = await CheckStoragePermissions();
                 if (!storagePermission)
                 {
-                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.NoPermission));
+                    _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
                     return;
                 }
             }
@@ -818,7 +817,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             {
                 string path = await FileManager.SaveFileToDevice(stream, Path.GetFileNameWithoutExtension(file.FileName), Path.GetExtension(file.FileName));
 
-                await addNewAttachment(path, file.FileName, stream.Length, AttachmentStatusType.PhotoAdded, replaceAttachment);
+                await addNewAttachment(path, file.FileName, stream.Length, AttachmentStatusType.SelectPhoto, replaceAttachment);
             }
             finally
             {
@@ -834,7 +833,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             var cameraPermission = await CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionSettingsMessage);
             if (!cameraPermission)
             {
-                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.NoPermission));
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
                 return;
             }
             
@@ -856,7 +855,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     LocalizationHelper.Localize(LocalizationKey.AttachmentViewerTakePhotoErrorMessageText), LocalizationHelper.Localize(LocalizationKey.Ok));
 
-                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Unsupported));
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.CameraUnsupported));
                 return;
             }
 
@@ -881,7 +880,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             try
             {
                 string path = await FileManager.SaveFileToDevice(stream, Path.GetFileNameWithoutExtension(file.Path), Path.GetExtension(file.Path));
-                await addNewAttachment(path, Path.GetFileName(file.Path), stream.Length, AttachmentStatusType.PhotoAdded, replaceAttachment);
+                await addNewAttachment(path, Path.GetFileName(file.Path), stream.Length, AttachmentStatusType.SelectPhoto, replaceAttachment);
             }
             finally
             {
@@ -916,7 +915,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             // Success.
             if (receipt == null)
             {
-                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Success));
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
             }
         });
     }
@@ -927,7 +926,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         {
             // Cancel reports Success, not a failure, so callers treat a dismissed menu as a normal
             // outcome.
-            _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Success));
+            _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
         });
     }
     

@@ -22,16 +22,16 @@ namespace ValdaDor.Mobile.Platform.Converters.Notifications
             return category switch
             {
                 PushCategoryType.NewChat => "\uE29B",
-                PushCategoryType.NewInvoice => "\uF5A0",
+                PushCategoryType.Finance => "\uF5A0",
                 PushCategoryType.UserInterest => "\uF8FA",
                 PushCategoryType.TripCancelled => "\uF336",
-                PushCategoryType.TripUpdated => "\uF543",
-                PushCategoryType.EmployeeCardUpdated => "\uF51E",
-                PushCategoryType.PaymentUpdate => "\uF09D",
-                PushCategoryType.BookingReceipt => "\uF2C2",
+                PushCategoryType.TravelUpdate => "\uF543",
+                PushCategoryType.Profile => "\uF51E",
+                PushCategoryType.Payment => "\uF09D",
+                PushCategoryType.Booking => "\uF2C2",
                 PushCategoryType.CustomContent => "\uF30D",
                 PushCategoryType.AirTicket => "\uF672",
-                PushCategoryType.AuthenticationOrPasswordCode => "\uF1EA",
+                PushCategoryType.Security => "\uF1EA",
                 PushCategoryType.MfaVerification => "\uF086",
                 PushCategoryType.General => "\uF0A1",
                 _ => throw new ArgumentOutOfRangeException()

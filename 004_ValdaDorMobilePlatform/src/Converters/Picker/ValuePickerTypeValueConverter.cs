@@ -16,8 +16,8 @@ namespace ValdaDor.Mobile.Platform.Converters.Picker
         {
             if (value is PickerSearchType pickerSearchType)
             {
-                if (pickerSearchType == PickerSearchType.SearchWithDetails) return true;
-                if (pickerSearchType == PickerSearchType.BottomSheetWithSearch) return true;
+                if (pickerSearchType == PickerSearchType.Search) return true;
+                if (pickerSearchType == PickerSearchType.Filter) return true;
             }
 
             return false;

@@ -16,7 +16,7 @@ namespace ValdaDor.Mobile.Platform.Converters.Receipts
             if (value is AttachmentFileType attachmentFileType)
             {
                 return attachmentFileType == AttachmentFileType.Image
-                       || attachmentFileType == AttachmentFileType.PdfA;
+                       || attachmentFileType == AttachmentFileType.Pdf;
             }
 
             // Null or a value of another type yields false.

@@ -22,7 +22,7 @@ namespace ValdaDor.Mobile.Platform.Converters.Steps
 
             switch (booleanValue)
             {
-                case TypeStepStatusType.CustomerLocked:
+                case TypeStepStatusType.Locked:
                     return _lockIcon;
                 case TypeStepStatusType.ComingSoon:
                     return _comingSoonIcon;

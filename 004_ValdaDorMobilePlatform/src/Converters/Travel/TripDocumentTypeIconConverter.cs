@@ -16,7 +16,7 @@ namespace ValdaDor.Mobile.Platform.Converters.Travel
             {
                 switch (attachmentFileType)
                 {
-                    case AttachmentFileType.Word:
+                    case AttachmentFileType.Document:
                         return "" + "\uE5ED";
                     case AttachmentFileType.Pdf:
                         return "" + "\uF1C5";

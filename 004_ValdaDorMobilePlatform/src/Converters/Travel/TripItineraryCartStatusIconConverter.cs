@@ -22,19 +22,19 @@ namespace ValdaDor.Mobile.Platform.Converters.Travel
             
             switch (cartStatus)
             {
-                case CartStatusType.ProcessedAfterTrip:        
+                case CartStatusType.TripReadyTravel:        
                     return _futureAndPastIcon;
                 // Every status still awaiting payment or progress shares the pending glyph.
-                case CartStatusType.PaymentNotAuthorised:
-                case CartStatusType.OnHold:
-                case CartStatusType.NotStarted:
-                case CartStatusType.Started:
-                case CartStatusType.AwaitingPaymentToken:
-                case CartStatusType.AwaitingPaymentAuthorisation:
+                case CartStatusType.PaymentPending:
+                case CartStatusType.ApprovalTravel:
+                case CartStatusType.OpenTravel:
+                case CartStatusType.Current:
+                case CartStatusType.ApprovedWaitingDocuments:
+                case CartStatusType.Approval:
                     return _pendingIcon;
                 case CartStatusType.Cancelled:
-                case CartStatusType.Closed:
-                case CartStatusType.AbandonedOrphaned:
+                case CartStatusType.Expired:
+                case CartStatusType.FailedBooking:
                     return _cancelledIcon;
                 // Any status not listed, including ones added later, shows as cancelled rather
                 // than pending.

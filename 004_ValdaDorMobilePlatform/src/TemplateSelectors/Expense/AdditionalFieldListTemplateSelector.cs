@@ -19,7 +19,7 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors.Expense
                 {
                     // Datetime is the only type that gets a date field. All other types are shown
                     // as text.
-                    case InputFieldType.Datetime:
+                    case InputFieldType.Date:
                         return DateFieldTemplate;
                     case InputFieldType.Text:
                         return TextFieldTemplate;

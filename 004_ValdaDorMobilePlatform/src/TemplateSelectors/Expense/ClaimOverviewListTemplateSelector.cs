@@ -21,11 +21,11 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors.Expense
                 // A null Sector and any unlisted sector type both fall to the expense layout.
                 switch (cartItem.Sector?.Type)
                 {
-                    case SectorType.CashAdvance:
+                    case SectorType.Advance:
                         return AdvanceTemplate;
                     case SectorType.Forex:
                         return ForexTemplate;
-                    case SectorType.Expense:
+                    case SectorType.ExpenseClaims:
                         return ExpenseTemplate;
                     case SectorType.Allowance:
                         return AllowanceTemplate;

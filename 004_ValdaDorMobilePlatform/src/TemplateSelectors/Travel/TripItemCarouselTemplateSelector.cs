@@ -24,7 +24,7 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors.Travel
             {
                 switch (cartItem.Sector?.Type)
                 {
-                    case SectorType.Flight:
+                    case SectorType.Air:
                     case SectorType.AlternativeFlight:
                         return AirCarouselItemTemplate;
                     case SectorType.Hotel:

@@ -25,7 +25,7 @@ namespace ValdaDor.Mobile.Platform.TemplateSelectors.Travel
             {
                 switch (cartItem.Sector?.Type)
                 {
-                    case SectorType.Flight:
+                    case SectorType.Air:
                     case SectorType.AlternativeFlight:
                         // Flight sectors must come as AirCartItem, or this cast throws
                         // InvalidCastException. Flight and ConnectingFlights must be non-null.

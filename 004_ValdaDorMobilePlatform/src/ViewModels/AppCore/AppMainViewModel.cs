@@ -32,7 +32,6 @@ using ValdaDor.Mobile.Platform.Services.AppSettings;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
-using ValdaDor.Mobile.Platform.Services.Permissions;
 using ValdaDor.Mobile.Platform.Services.RemoteAppConfiguration;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -71,7 +70,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             IAuthRepository authRepository)
             : base(navigationService, pageDialogService, fileManager, attachmentRepository)
         {
-            AttachmentType = AttachmentType.Receipt;
+            AttachmentType = AttachmentType.ExpenseAttachments;
             EnabledAppLinkHandling = false;
             HasBackButton = false;
             HasNavigationBar = false;
@@ -92,11 +91,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             // Setup Main Menu
             NavigationMenuItems = new ObservableCollection<MainMenuNavigationItem>
             {
-                new() {Title = "Home", Icon = "\ue00d", CellType = NavigationCellType.Menu, MenuType = MainMenuItemType.Home},
-                new() {Title = "Travel", Icon = "\ue58f", CellType = NavigationCellType.Menu, MenuType = MainMenuItemType.Travel},
-                new() {Title = "", Icon = "", CellType = NavigationCellType.Menu, MenuType = MainMenuItemType.FloatingButton},
-                new() {Title = "Approval", Icon = "\uf336", CellType = NavigationCellType.Menu, MenuType = MainMenuItemType.Approvals},
-                new() {Title = "Menu", Icon = "\uf0c9", CellType = NavigationCellType.Menu, MenuType = MainMenuItemType.Menu}
+                new() {Title = "Home", Icon = "\ue00d", CellType = NavigationCellType.Normal, MenuType = MainMenuItemType.Home},
+                new() {Title = "Travel", Icon = "\ue58f", CellType = NavigationCellType.Normal, MenuType = MainMenuItemType.Travel},
+                new() {Title = "", Icon = "", CellType = NavigationCellType.Normal, MenuType = MainMenuItemType.CenterActionButton},
+                new() {Title = "Approval", Icon = "\uf336", CellType = NavigationCellType.Normal, MenuType = MainMenuItemType.Approval},
+                new() {Title = "Menu", Icon = "\uf0c9", CellType = NavigationCellType.Normal, MenuType = MainMenuItemType.AppMenu}
             };
         }
 
@@ -139,11 +138,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
 
             // The Book Now button appears only when the flag was fetched and its variation is On.
             // A failed lookup hides it.
-            if (travelBookingConfig.IsSuccess && travelBookingConfig.Data.VariationType == VariationType.On)
+            if (travelBookingConfig.IsSuccess && travelBookingConfig.Data.VariationType == VariationType.Available)
                 leftButton = new AppActionButtonItem
                 {
                     Icon = "\uf5b0",
-                    MenuType = MainMenuItemType.FloatingButtonLeft,
+                    MenuType = MainMenuItemType.BookNowActionButton,
                     TabToSelect = "TravelMenuPage",
                     NavigationPath = "NewBookingPage"
                 };
@@ -153,7 +152,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 // Remove the Approvals menu item and add the weExpense menu item
 
                 var menuOption = NavigationMenuItems.FirstOrDefault(x =>
-                    x.MenuType == MainMenuItemType.Approvals);
+                    x.MenuType == MainMenuItemType.Approval);
 
                 if (!(menuOption is null))
                 {
@@ -168,14 +167,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "weExpense",
                     Icon = "\ue528",
                     NavigationUrl = "NavigationPage/ExpenseMenuPage",
-                    CellType = NavigationCellType.Menu,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.Expense
                 });
 
                 middleButton = new AppActionButtonItem
                 {
                     Icon = "\uf030",
-                    MenuType = MainMenuItemType.FloatingButtonMiddle,
+                    MenuType = MainMenuItemType.AddReceiptActionButton,
                     TabToSelect = "ExpenseMenuPage",
                     NavigationPath = "MyReceiptsListPage"
                 };
@@ -183,7 +182,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 rightButton = new AppActionButtonItem
                 {
                     Icon = "\uf873",
-                    MenuType = MainMenuItemType.FloatingButtonRight,
+                    MenuType = MainMenuItemType.NewClaimActionButton,
                     TabToSelect = "ExpenseMenuPage",
                     NavigationPath = "NewExpenseClaimPage"
                 };
@@ -327,7 +326,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             if (item is null) return;
 
             // For most pages that don't need a login screen
-            if (item.CellType == NavigationCellType.Menu)
+            if (item.CellType == NavigationCellType.Normal)
             {
                 // This is a temporary fix since I don't know why weExpense is showing up in a blank webview
                 if (item.Title == "weExpense")
@@ -418,7 +417,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
         {
             if (item is null) return;
             
-            if (item.MenuType == MainMenuItemType.FloatingButtonMiddle)
+            if (item.MenuType == MainMenuItemType.AddReceiptActionButton)
             {
                 // this does not have a tab, add receipt here
                 var cameraPermission =
@@ -481,7 +480,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 // The rotated stream is disposed only after the file is saved and the attachment
                 // is recorded. The confirmation dialog also runs inside this block, so the stream
                 // stays open while the user answers it.
-                await using (imageStream)
+                using (imageStream)
                 {
                     var savePath = await FileManager.SaveFileToDevice(imageStream,
                         Path.GetFileNameWithoutExtension(file.Path), Path.GetExtension(file.Path));
@@ -507,9 +506,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             // throws here, so a new button type needs its own case before it can be clicked.
             var breadcrumb = item.MenuType switch
             {
-                MainMenuItemType.FloatingButtonLeft => "Book Now Action Button",
-                MainMenuItemType.FloatingButtonMiddle => "Book Now Action Button",
-                MainMenuItemType.FloatingButtonRight => "Book Now Action Button",
+                MainMenuItemType.BookNowActionButton => "Book Now Action Button",
+                MainMenuItemType.AddReceiptActionButton => "Book Now Action Button",
+                MainMenuItemType.NewClaimActionButton => "Book Now Action Button",
                 _ => throw new ArgumentOutOfRangeException()
             };
 
@@ -528,28 +527,28 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 {
                     var attachment =
                         Attachment.CreateAttachment<ReceiptAttachment>(0, Guid.Empty, AttachmentType,
-                            Path.GetFileNameWithoutExtension(fileName), fileSize, path);
+                            Path.GetFileNameWithoutExtension(fileName), fileSize, path, string.Empty);
 
-                    attachment.Reason = OcrStatusType.PendingSubmission.ToString();
-                    attachment.SyncStatus = SyncStatusType.PendingUpload;
+                    attachment.Reason = OcrStatusType.NotSentForOcr.ToString();
+                    attachment.SyncStatus = SyncStatusType.RequiresSync;
                     // CreateAttachment is expected to copy the path into LocalPath. When it does
                     // not, the attachment is marked UploadFailed and dropped without being sent.
                     if (string.IsNullOrEmpty(attachment.LocalPath))
                     {
-                        attachment.SyncStatus = SyncStatusType.UploadFailed;
+                        attachment.SyncStatus = SyncStatusType.Failed;
                         return;
                     }
 
                     attachment.FileBytes = FileManager.ReadStreamFully(FileManager.ReadFileFromPath(attachment.LocalPath));
 
-                    attachment.SyncStatus = SyncStatusType.Success;
+                    attachment.SyncStatus = SyncStatusType.Successful;
 
                     // The OCR outcome is not inspected. SyncStatus is set to Success before and
                     // after the call whatever the result, and a thrown exception is only logged.
                     var attachmentOcrOutcome =
                         await _expenseRepository.SyncReceipts(new List<ReceiptAttachment> {attachment});
 
-                    attachment.SyncStatus = SyncStatusType.Success;
+                    attachment.SyncStatus = SyncStatusType.Successful;
                 }
             }
             catch (Exception e)

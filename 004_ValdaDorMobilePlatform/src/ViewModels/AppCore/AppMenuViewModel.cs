@@ -462,7 +462,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 return;
 
             //BEGIN: If its navigation cell type(not Logout), navigate to the note that was clicked
-            if (item.CellType == NavigationCellType.Navigation)
+            if (item.CellType == NavigationCellType.Normal)
             {
                 if (item.Title == "weExpense")
                 {
@@ -492,7 +492,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                         LocalizationHelper.Localize(LocalizationKey.AppMenuLogoutButton),
                         LocalizationHelper
                             .Localize(LocalizationKey
-                                .AppMenuPromptCancelButton)); //BEGIN: Logout prompt popup with localized texts
+                                .ButtonCancel)); //BEGIN: Logout prompt popup with localized texts
 
                     //BEGIN: Popup prompt response ( Logout = true/Cancel = false)
                     if (response)
@@ -573,7 +573,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "My Profile",
                     Icon = "\uF2C2",
                     NavigationUrl = "ProfileMenuPage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.MyProfile
                 });
             });
@@ -582,15 +582,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
         private void handleMyTripsConfig(FeatureToggleConfig config)
         {
             // Adds My Trips while its flag is On and removes it otherwise.
-            handleNavigationItem(config, MainMenuItemType.MyTrips, () =>
+            handleNavigationItem(config, MainMenuItemType.Travel, () =>
             {
                 NavigationMenuItems.Add(new MainMenuNavigationItem
                 {
                     Title = "My Trips",
                     Icon = "✈",
                     NavigationUrl = "MyTripsPage",
-                    CellType = NavigationCellType.Navigation,
-                    MenuType = MainMenuItemType.MyTrips
+                    CellType = NavigationCellType.Normal,
+                    MenuType = MainMenuItemType.Travel
                 });
             });
         }
@@ -605,7 +605,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Approval",
                     Icon = "\uF336",
                     NavigationUrl = "ApprovalTabsPage?selectedTab=TravelApprovalTabPage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.Approval
                 });
             });
@@ -627,7 +627,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                         Title = "weExpense",
                         Icon = "\uE528",
                         NavigationUrl = "ExpenseMenuPage",
-                        CellType = NavigationCellType.Navigation,
+                        CellType = NavigationCellType.Normal,
                         MenuType = MainMenuItemType.Expense
                     });
                 }
@@ -644,7 +644,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Notifications",
                     Icon = "\uF0A2",
                     NavigationUrl = "NotificationGroupPage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.Notifications
                 });
             });
@@ -660,7 +660,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Contact Us",
                     Icon = "\uF0A1",
                     NavigationUrl = "ContactUsPage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.ContactUs
                 });
             });
@@ -676,7 +676,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Out Of Office",
                     Icon = "\uE553",
                     NavigationUrl = "OutOfOfficePage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.OutOfOffice
                 });
             });
@@ -693,7 +693,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Icon = "\uF086",
                     NavigationUrl =
                         "UserFeedbackPage?user-feedback=true", //BEGIN: Passed the bool to show close button on UserFeedback Page
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.UserFeedback
                 });
             });
@@ -709,7 +709,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Login As",
                     Icon = "\uF234",
                     NavigationUrl = "LoginAsPage",
-                    CellType = NavigationCellType.Navigation,
+                    CellType = NavigationCellType.Normal,
                     MenuType = MainMenuItemType.LoginAs
                 });
             });
@@ -726,7 +726,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Logout",
                     Icon = "\uF08B",
                     NavigationUrl = "", //BEGIN: No need to navigate anywhere because its Logout
-                    CellType = NavigationCellType.NoneMenu, //BEGIN: Decides which menu its: e.g.- Logout
+                    CellType = NavigationCellType.Normal, //BEGIN: Decides which menu its: e.g.- Logout
                     MenuType = MainMenuItemType.Logout
                 });
             });
@@ -747,11 +747,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             // in the match.
             var matchedMenuItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == itemType);
 
-            if (config.VariationType != VariationType.On && matchedMenuItem != null)
+            if (config.VariationType != VariationType.Available && matchedMenuItem != null)
             {
                 NavigationMenuItems.Remove(matchedMenuItem);
             }
-            else if (config.VariationType == VariationType.On && matchedMenuItem == null)
+            else if (config.VariationType == VariationType.Available && matchedMenuItem == null)
             {
                 // The action only runs while no entry of this type exists. This stops a flag that
                 // fires On twice from adding a duplicate.

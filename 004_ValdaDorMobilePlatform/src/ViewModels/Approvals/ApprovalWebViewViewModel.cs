@@ -233,7 +233,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
         {
             ChangeContentStatus(LoadingStatus.Loading);
             var result =
-                    await _attachmentRepository.DownloadAndSaveAttachmentLocally(notify.AttachmentGuid, 0, AttachmentType.ApprovalDocument, true);
+                    await _attachmentRepository.DownloadAndSaveAttachmentLocally(notify.AttachmentGuid, 0, AttachmentType.GeneralAttachment, true);
             if (result.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),

@@ -22,7 +22,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
     using ValdaDor.Mobile.Platform.Services.Localization;
     using ValdaDor.Mobile.Platform.Services.Logging;
     using ValdaDor.Mobile.Platform.Services.Navigation;
-    using ValdaDor.Mobile.Platform.Services.Permissions;
     using ValdaDor.Mobile.Platform.Services.RemoteAppConfiguration;
     using ValdaDor.Mobile.Platform.Models.DataModels.Auth.Login;
     using Xamarin.Essentials;
@@ -406,7 +405,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
 
             // Checked before the generic failure so an inactive account gets its own message under
             // the app-name title instead of the error title.
-            if (loginResult.FailureType == Models.PlatformModels.Enums.FailureType.AccountNotActive)
+            if (loginResult.FailureType == Models.PlatformModels.Enums.FailureType.BlockedAccountException)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
 
@@ -477,7 +476,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 };
 
                 LoggingManager.Current.AddActionBreadcrumb("Reset Password");
-                await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "ResetPasswordPage", navigationParams, navigationBar: false);
+                await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "ResetPasswordPage", navigationParams);
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }

@@ -5,11 +5,9 @@ using Prism.Navigation;
 using Prism.Services;
 using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
-using ValdaDor.Mobile.Platform.Extensions;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Auth;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Services;
-using ValdaDor.Mobile.Platform.Services.Analytics;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
@@ -173,7 +171,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             LoggingManager.Current.AddActionBreadcrumb("Reset Password");
             // Making the reset page the root drops this screen and the register screen from the
             // back stack.
-            await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "ResetPasswordPage", navigationParams, animate: false, disableNavigateEntryClearing: true);
+            await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "ResetPasswordPage", navigationParams, isAnimated: false);
 
             ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
         }

@@ -6,7 +6,6 @@ using System;
 using System.Threading.Tasks;
 using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
-using ValdaDor.Mobile.Platform.Extensions;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Auth;
 using ValdaDor.Mobile.Platform.Models.DataModels.Search;
 using ValdaDor.Mobile.Platform.Models.Helpers;
@@ -15,7 +14,6 @@ using ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Services;
-using ValdaDor.Mobile.Platform.Services.Analytics;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
@@ -153,7 +151,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 {"PickerOptions", new PickerOptionBase
                 {
-                    ItemType = ValuePickerItemType.CountryCode
+                    ItemType = ValuePickerItemType.MasterCountry
                 }}
             };
             
@@ -202,7 +200,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
 
             NavigationParameters navigationParams = new NavigationParameters{{"OtpContext", _context}};
             LoggingManager.Current.AddActionBreadcrumb("Otp Screen");
-            await NavigationHandler.NavigateToPageAsync(NavigationService, "OtpScreenPage", navigationParams, animate: false, disableNavigateEntryClearing: true);
+            await NavigationHandler.NavigateToPageAsync(NavigationService, "OtpScreenPage", navigationParams, isAnimated: false);
         }
         
         private async void contactSupportAction()

@@ -4,11 +4,9 @@ using Prism.Navigation;
 using Prism.Services;
 using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
-using ValdaDor.Mobile.Platform.Extensions;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Auth;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Services;
-using ValdaDor.Mobile.Platform.Services.Analytics;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
@@ -199,8 +197,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, 
                     "SiteMessagePage", 
                     navigationParams, 
-                    animate: false, 
-                    disableNavigateEntryClearing: true);
+                    isAnimated: false);
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
             }
             else
@@ -210,7 +207,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 LoggingManager.Current.AddActionBreadcrumb("App Menu - Home Navigation");
                 // The main page is set as root without a navigation page, unlike the site message
                 // page.
-                await NavigationHandler.SetPageAsRootAsync(NavigationService, "AppMainPage", navigationParams, animate: false, disableNavigateEntryClearing: true);
+                await NavigationHandler.SetPageAsRootAsync(NavigationService, "AppMainPage", navigationParams, isAnimated: false);
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
             }
         }

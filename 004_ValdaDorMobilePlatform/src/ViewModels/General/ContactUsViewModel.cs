@@ -13,7 +13,6 @@ using ValdaDor.Mobile.Platform.Models.ContextModels.Misc;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.ContactUs;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums.ContactUs;
-using ValdaDor.Mobile.Platform.Services.Analytics;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -110,7 +109,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 {
                     // Line breaks in the name, whether CRLF, lone CR or LF, become single spaces,
                     // so the group header stays on one line. Example: "A\r\nB" becomes "A B".
-                    var tmcGroup = new ContactGroup(Regex.Replace(helpDesk.TmcName, @"\r\n?|\n", " "), ContactGroupType.TMC);
+                    var tmcGroup = new ContactGroup(Regex.Replace(helpDesk.TmcName, @"\r\n?|\n", " "), ContactGroupType.Tmc);
 
                     //Setup Telephone Number
                     if(!string.IsNullOrEmpty(helpDesk.TmcHelpdeskTelephone))
@@ -140,7 +139,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 }
                 
                 //Create EccGroup Object
-                var eccGroup = new ContactGroup("Emergency After hours Call Centre", ContactGroupType.ECC);
+                var eccGroup = new ContactGroup("Emergency After hours Call Centre", ContactGroupType.Ecc);
 
                 //Setup Telephone Number
                 if (!string.IsNullOrEmpty(helpDesk.EccHelpdeskTelephone))
@@ -184,7 +183,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 {
                     // A super-user group is created only when a name exists. It is added only if
                     // there is at least one phone or email. A name alone is never shown.
-                    var superUserGroup = new ContactGroup("Super User: " + superUser.Name, ContactGroupType.SU);
+                    var superUserGroup = new ContactGroup("Super User: " + superUser.Name, ContactGroupType.SuperUser);
 
                     //Setup Telephone Number
                     if (!string.IsNullOrEmpty(superUser.PhoneNumber))

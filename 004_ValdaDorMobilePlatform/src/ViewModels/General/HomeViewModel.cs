@@ -1,3 +1,4 @@
+using Prism.Common;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
@@ -257,7 +258,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             // Perform  the following operations before every page loaded.
             var cachedUser = await _authRepository.GetLoggedInUser();
 
-            var permissionsResult = await _expenseRepository.GetExpensePermissions(silentCall: true);
+            var permissionsResult = await _expenseRepository.GetExpensePermissions(true);
 
             // Without a cached user, the page goes to login and nothing below runs, so no menu or
             // sync is started.
@@ -421,7 +422,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 if (notifications != null && CurrentDashboard != null)
                     notifications.BadgeCount = CurrentDashboard.NotificationsCount.ToString();
 
-                var approvals = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.Approvals);
+                var approvals = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.Approval);
                 if (approvals != null && CurrentDashboard != null)
                     approvals.BadgeCount = CurrentDashboard.ApprovalsCount.ToString();
             }
@@ -579,7 +580,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
         void handleApprovalConfig(FeatureToggleConfig config)
         {
             handleNavigationItem(config,
-                HomeMenuItemType.Approvals,
+                HomeMenuItemType.Approval,
                 () =>
                 {
                     NavigationMenuItems.Add(new HomeNavigationMenuItemBase
@@ -596,7 +597,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                             LoggingManager.Current.AddActionBreadcrumb("Approval");
                             await NavigationHandler.NavigateToPageAsync(NavigationService, "ApprovalTabsPage?selectedTab=TravelApprovalTabPage", new NavigationParameters { { "FromHome", true } });
                         }),
-                        MenuType = HomeMenuItemType.Approvals
+                        MenuType = HomeMenuItemType.Approval
                     });
                 }
             );
@@ -640,8 +641,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
         {
             HomeNavigationMenuItemBase existingItem;
             var managerMenuConfig = RemoteConfigManager.Current.GetFeatureToggleConfig("manager-menu-toggle").Data;
-            var hasManagerMenu = managerMenuConfig != null && managerMenuConfig.VariationType == VariationType.On;
-            existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TripManagerMenu);
+            var hasManagerMenu = managerMenuConfig != null && managerMenuConfig.VariationType == VariationType.Available;
+            existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TravelMenu);
             if (hasManagerMenu)
             {
                 if (existingItem == null)
@@ -660,11 +661,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                             LoggingManager.Current.AddActionBreadcrumb("Travel Menu");
                             await NavigationHandler.SelectRootTabAsync(NavigationService, "TravelMenuPage");
                         }),
-                        MenuType = HomeMenuItemType.TripManagerMenu
+                        MenuType = HomeMenuItemType.TravelMenu
                     });
                 }
 
-                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.RewardsBooking);   //Rewards as manager will never appear
+                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.BookNowWeb);   //Rewards as manager will never appear
                 if (existingItem != null)
                 {
                     NavigationMenuItems.Remove(existingItem);
@@ -679,10 +680,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 var travelBookingConfig =
                     RemoteConfigManager.Current.GetFeatureToggleConfig("book-now-toggle").Data;
 
-                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TravelBooking);
+                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.BookNow);
 
                 //The book now travel button can still appear for manager menu if this is turned on
-                if (travelBookingConfig != null && travelBookingConfig.VariationType == VariationType.On)
+                if (travelBookingConfig != null && travelBookingConfig.VariationType == VariationType.Available)
                 {
                     if (existingItem == null)
                     {
@@ -719,7 +720,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                                         async () => await NavigationHandler.NavigateToPageAsync(vm.NavigationService, "NewBookingPage"));
                                 }
                             }),
-                            MenuType = HomeMenuItemType.TravelBooking
+                            MenuType = HomeMenuItemType.BookNow
                         });
                     }
                 }
@@ -737,7 +738,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                     RemoteConfigManager.Current.GetFeatureToggleConfig("old-trip-manager-toggle").Data;
 
                 existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.MyTrips);
-                if (oldTripManagerMenuConfig != null && oldTripManagerMenuConfig.VariationType == VariationType.On)
+                if (oldTripManagerMenuConfig != null && oldTripManagerMenuConfig.VariationType == VariationType.Available)
                 {
                     if (existingItem == null)
                     {
@@ -774,13 +775,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                     }
                 }
 
-                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TripManagerMenu);
+                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TravelMenu);
                 if (existingItem != null)
                 {
                     NavigationMenuItems.Remove(existingItem);
                 }
 
-                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.TravelBooking);
+                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.BookNow);
                 if (existingItem != null)
                 {
                     NavigationMenuItems.Remove(existingItem);
@@ -789,8 +790,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 var rewardsBookingConfig =
                     RemoteConfigManager.Current.GetFeatureToggleConfig("book-rewards-travel-toggle").Data;
 
-                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.RewardsBooking);
-                if (rewardsBookingConfig != null && rewardsBookingConfig.VariationType == VariationType.On)
+                existingItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == HomeMenuItemType.BookNowWeb);
+                if (rewardsBookingConfig != null && rewardsBookingConfig.VariationType == VariationType.Available)
                 {
                     if (existingItem == null)
                     {
@@ -814,7 +815,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                                         async () => await NavigationHandler.NavigateToPageAsync(vm.NavigationService, "RewardsBookNowWebPage"));
                                 }
                             }),
-                            MenuType = HomeMenuItemType.RewardsBooking
+                            MenuType = HomeMenuItemType.BookNowWeb
                         });
                     }
                 }
@@ -831,7 +832,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
         void handleExpenseConfig(FeatureToggleConfig config)
         {
             handleNavigationItem(config,
-                HomeMenuItemType.ExpenseConfigMenu,
+                HomeMenuItemType.Expense,
                 () =>
                 {
                     // When expense claims are off, nothing is added. The tile stays absent, so a
@@ -853,7 +854,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
 
                                 await NavigationHandler.SelectRootTabAsync(NavigationService, "ExpenseMenuPage");
                             }),
-                            MenuType = HomeMenuItemType.ExpenseConfigMenu
+                            MenuType = HomeMenuItemType.Expense
                         });
                     }
                 }
@@ -875,7 +876,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             }
 
             var navigationItem = NavigationMenuItems.FirstOrDefault(x => x.MenuType == itemType);
-            if (config.VariationType != VariationType.On)
+            if (config.VariationType != VariationType.Available)
             {
                 //Only remove from nav item list is this item already exists
                 if (navigationItem != null)
@@ -883,7 +884,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                     NavigationMenuItems.Remove(navigationItem);
                 }
             }
-            else if (config.VariationType == VariationType.On && navigationItem == null)
+            else if (config.VariationType == VariationType.Available && navigationItem == null)
             {
                 action.Invoke();
             }

@@ -97,7 +97,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 if (IsSsoLogout)
                 {
                     await Task.Delay(2000);
-                    await _authRepository.Logout(isExpiredSSO: true);
+                    await _authRepository.Logout(true);
                     LoggingManager.Current.AddActionBreadcrumb("Login");
                     await NavigationHandler.NavigateToLogin(NavigationService);
                     return;

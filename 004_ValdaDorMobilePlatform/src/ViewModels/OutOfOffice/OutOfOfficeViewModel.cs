@@ -129,7 +129,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
 
             // A profile with no business unit id is searched with 0.
             var costCenterResponse = await _searchCompanyRepository.SearchCostCenters(0, profile.BUnitId ?? 0,
-                profile.CostCenterName, ActiveType.Active, RowLimitType.Limited);
+                profile.CostCenterName, ActiveType.Active, RowLimitType.RowLimit50);
 
             if (costCenterResponse.HasFailed && !costCenterResponse.HasCachedData)
             {
@@ -232,7 +232,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
                 {
                     "PickerOptions", new UserInCompanyByTypeOptions
                     {
-                        ItemType = ValuePickerItemType.User,
+                        ItemType = ValuePickerItemType.AllUsers,
                         UserTypes = UserTypes.Employee | UserTypes.External
                     }
                 }

@@ -84,7 +84,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
             // Data?. makes a toggle with no data compare as null, which is never Feature, so a
             // missing or unset toggle hides the entry. The order of these blocks is the order of
             // the menu.
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("personal-details-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("personal-details-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -92,11 +92,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF2C2",
                     IsVisible = true,
                     NavigationUrl = "PersonalDetailsPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("company-profile-details-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("company-profile-details-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -104,11 +104,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF0F7",
                     IsVisible = true,
                     NavigationUrl = "CompanyProfileDetailsPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("contact-details-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("contact-details-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -116,11 +116,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF2B9",
                     IsVisible = true,
                     NavigationUrl = "ContactDetailsPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("signature-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("signature-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -128,11 +128,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF5B7",
                     IsVisible = true,
                     NavigationUrl = "ViewSignaturePage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("addresses-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("addresses-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -140,11 +140,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF5A0",
                     IsVisible = true,
                     NavigationUrl = "AddressListPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("credit-cards-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("credit-cards-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -152,11 +152,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF09D",
                     IsVisible = true,
                     NavigationUrl = "CreditCardListPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("travel-preferences-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("travel-preferences-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -164,11 +164,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uE21F",
                     IsVisible = true,
                     NavigationUrl = "TravelPreferencesPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("emergency-and-medical-details-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("emergency-and-medical-details-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -176,11 +176,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF0F8",
                     IsVisible = true,
                     NavigationUrl = "EmergencyAndMedicalDetailsPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("loyalties-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("loyalties-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -188,11 +188,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uE4DF",
                     IsVisible = true,
                     NavigationUrl = "LoyaltyListPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("cars-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("cars-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -200,11 +200,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uE343",
                     IsVisible = true,
                     NavigationUrl = "CarListPage",
-                    CellType = NavigationCellType.Arrow
+                    CellType = NavigationCellType.Normal
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("general-documents-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("general-documents-toggle").Data?.VariationType == VariationType.Available)
             {
                 // Several entries share DocumentListPage. They differ only in the
                 // DocumentTypeOptions parameter, which tells the list page which kind of document
@@ -215,7 +215,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF016",
                     IsVisible = true,
                     NavigationUrl = "DocumentListPage",
-                    CellType = NavigationCellType.Arrow,
+                    CellType = NavigationCellType.Normal,
                     NavigationParameters = new NavigationParameters
                     {
                         { "DocumentTypeOptions", DocumentTypeOptions.GetGeneralDocumentOptions() }
@@ -225,7 +225,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
 
             // Visas, passports, licenses and vaccinations reuse the document list page with their
             // own options, each behind a separate toggle.
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("visas-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("visas-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -233,7 +233,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF316",
                     IsVisible = true,
                     NavigationUrl = "DocumentListPage",
-                    CellType = NavigationCellType.Arrow,
+                    CellType = NavigationCellType.Normal,
                     NavigationParameters = new NavigationParameters
                     {
                         { "DocumentTypeOptions", DocumentTypeOptions.GetVisaOptions() }
@@ -241,7 +241,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("passports-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("passports-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -249,7 +249,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF5AB",
                     IsVisible = true,
                     NavigationUrl = "DocumentListPage",
-                    CellType = NavigationCellType.Arrow,
+                    CellType = NavigationCellType.Normal,
                     NavigationParameters = new NavigationParameters
                     {
                         { "DocumentTypeOptions", DocumentTypeOptions.GetPassportOptions() }
@@ -257,7 +257,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                 });
             }
 
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("drivers-licenses-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("drivers-licenses-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -265,14 +265,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF47F",
                     IsVisible = true,
                     NavigationUrl = "DocumentListPage",
-                    CellType = NavigationCellType.Arrow,
+                    CellType = NavigationCellType.Normal,
                     NavigationParameters = new NavigationParameters
                     {
                         { "DocumentTypeOptions", DocumentTypeOptions.GetDriversLicenseOptions() }
                     }
                 });
             }
-            if (RemoteConfigManager.Current.GetFeatureToggleConfig("vaccinations-toggle").Data?.VariationType == VariationType.Feature)
+            if (RemoteConfigManager.Current.GetFeatureToggleConfig("vaccinations-toggle").Data?.VariationType == VariationType.Available)
             {
                 navigationItems.Add(new ProfileMenuItem
                 {
@@ -280,7 +280,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                     Icon = "\uF48E",
                     IsVisible = true,
                     NavigationUrl = "DocumentListPage",
-                    CellType = NavigationCellType.Arrow,
+                    CellType = NavigationCellType.Normal,
                     NavigationParameters = new NavigationParameters
                     {
                         { "DocumentTypeOptions", DocumentTypeOptions.GetVaccinationOptions() }
@@ -400,7 +400,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
         {
             // A null item fails this check through ?., so it is ignored. Only Arrow cells
             // navigate, and every item built in viewSetup uses Arrow.
-            if (item?.CellType == NavigationCellType.Arrow)
+            if (item?.CellType == NavigationCellType.Normal)
             {
                 LoggingManager.Current.AddActionBreadcrumb($"Navigating To {item.NavigationUrl}");
                 await NavigationHandler.NavigateToPageAsync(NavigationService, item.NavigationUrl,

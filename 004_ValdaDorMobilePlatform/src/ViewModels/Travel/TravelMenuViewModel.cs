@@ -77,7 +77,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
             var travelBookingConfig = RemoteConfigManager.Current.GetFeatureToggleConfig("book-now-toggle");
             // Options start hidden and are only switched on; a failed lookup or any variation
             // other than On leaves them hidden.
-            if (travelBookingConfig.IsSuccess && travelBookingConfig.Data.VariationType == VariationType.On)
+            if (travelBookingConfig.IsSuccess && travelBookingConfig.Data.VariationType == VariationType.Available)
             {                
                 ShowBookTripOption = true;                
                 // Only a non-empty server message replaces the stored one, which starts as an
@@ -89,7 +89,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
             }
 
             var rewardsBookingConfig = RemoteConfigManager.Current.GetFeatureToggleConfig("book-rewards-travel-toggle");
-            if (rewardsBookingConfig.IsSuccess && rewardsBookingConfig.Data.VariationType == VariationType.On)
+            if (rewardsBookingConfig.IsSuccess && rewardsBookingConfig.Data.VariationType == VariationType.Available)
             {
                 ShowRewardBookTripOption = true;
             }

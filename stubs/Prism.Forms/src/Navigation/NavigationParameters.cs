@@ -60,6 +60,12 @@ namespace Prism.Navigation
     {
     }
 
+    /// <summary>Handed its page's parameters when the page is created, before the page is shown.</summary>
+    public interface IInitialize
+    {
+        void Initialize(INavigationParameters parameters);
+    }
+
     /// <summary>Told when its page leaves the navigation stack for good.</summary>
     public interface IDestructible
     {

@@ -1,6 +1,6 @@
 // Stand-in for Prism (Prism.Forms), written from this app's calls: navigation between the pages
 // registered for navigation, from the page the service is bound to (or, unbound, from the current
-// page), telling view models through INavigatedAware and IDestructible.
+// page), telling view models through IInitialize, INavigatedAware and IDestructible.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,6 +46,15 @@ namespace Prism.Navigation
 
                 // Every page is created first, so that a name that is not registered changes nothing.
                 var reached = segments.Select(segment => (Page: createPage(segment), Parameters: getSegmentParameters(segment, parameters))).ToList();
+
+                // The view models of each new page (a tabbed page's tabs too) get its parameters before it is shown.
+                var initialized = new List<object>();
+                foreach (var (page, pageParameters) in reached)
+                {
+                    var contexts = PageUtilities.GetTreeContexts(page).Except(initialized).ToList();
+                    initialized.AddRange(contexts);
+                    notify<IInitialize>(contexts, vm => vm.Initialize(pageParameters));
+                }
 
                 var from = origin;
                 var left = from == null ? new List<object>() : PageUtilities.GetShownContexts(from);

@@ -9,10 +9,9 @@ using Prism.Services;
 using System.Collections.ObjectModel;
 using Prism.Commands;
 using Prism.Services.Dialogs;
-using ValdaDor.Mobile.Platform.Abstractions.ViewModel;
 using ValdaDor.Mobile.Abstractions.Repository;
-using ValdaDor.Mobile.Platform.Annotations;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
+using Enums = ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Approvals;
 using ValdaDor.Mobile.Platform.Models.DataModels.Approvals.Flow;
 using ValdaDor.Mobile.Platform.Models.DataModels.Approvals.Navigation;
@@ -196,7 +195,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             {
                 parameters.Add("PickerOptions", new ApprovalUserListOptions()
                 {
-                    ItemType = ValuePickerItemType.ApprovalUserList,
+                    ItemType = ValuePickerItemType.PopulatedApprovalUsers,
                     DefaultList = new ObservableCollection<Abstractions.Picker.IPickerValue>(item.Users),
                     UseDefaultList = true,
                 });
@@ -228,7 +227,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             
             parameters.Add("PickerOptions", new CartApproverSearchOptions()
             {
-                ItemType = ValuePickerItemType.CartApproverSearch,
+                ItemType = ValuePickerItemType.CartApprovers,
                 CompanyId = loginResult.CurrentLoggedInUser?.Company.Id ?? 0, 
                 BusinessUnitId = Details?.BusinessUnit ?? 0, 
                 CartId = Details?.CartId ?? 0,

@@ -253,7 +253,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
                         {"WebViewTitle", $"Approval #{selectedApproval.TripReference}"}
                     };
 
-                    await NavigationHandler.NavigateToPageAsync(NavigationService, nameof(ViewNames.ApprovalWebPage), navigationParams, animated: false, useModal: true);
+                    await NavigationHandler.NavigateToPageAsync(NavigationService, NavigationConstants.ApprovalWebPage, navigationParams, useModalNavigation: true, isAnimated: false);
                 }
             }
             catch (Exception ex)

@@ -227,20 +227,20 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     case ValuePickerItemType.MasterLoyaltyType:
                     case ValuePickerItemType.MasterMeal:
                     case ValuePickerItemType.MasterProvince:
-                    case ValuePickerItemType.SettlementCurrency:
+                    case ValuePickerItemType.MasterExchangeRate:
                         _searchMasterRepository = PrismApplicationBase.Current.Container.Resolve<ISearchMasterRepository>();
                         break;
-                    case ValuePickerItemType.BusinessUnit:
-                    case ValuePickerItemType.BusinessUnitExpenseOnly:
-                    case ValuePickerItemType.BusinessUnitTravelOnly:
-                    case ValuePickerItemType.CompanyByName:
-                    case ValuePickerItemType.CompanyByType:
-                    case ValuePickerItemType.CompostCenter:
-                    case ValuePickerItemType.CartCostCenterBusinessUnit:
-                    case ValuePickerItemType.CartCostCenter:
+                    case ValuePickerItemType.BusinessUnits:
+                    case ValuePickerItemType.ExpenseBusinessUnits:
+                    case ValuePickerItemType.TravelBusinessUnits:
+                    case ValuePickerItemType.CompanyDetailsByName:
+                    case ValuePickerItemType.CompanyDetailsByTypeAndName:
+                    case ValuePickerItemType.CostCenters:
+                    case ValuePickerItemType.CartItemCostCenters:
+                    case ValuePickerItemType.CartCostCenters:
                         _searchCompanyRepository = PrismApplicationBase.Current.Container.Resolve<ISearchCompanyRepository>();
                         break;
-                    case ValuePickerItemType.User:
+                    case ValuePickerItemType.AllUsers:
                         _searchUserRepository = PrismApplicationBase.Current.Container.Resolve<ISearchUserRepository>();
                         break;
                     case ValuePickerItemType.UserByType:
@@ -249,34 +249,34 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                         break;
                     case ValuePickerItemType.AddressType:
                     case ValuePickerItemType.Gender:
-                    case ValuePickerItemType.SeatType:
+                    case ValuePickerItemType.Seat:
                     case ValuePickerItemType.TravelType:
                     case ValuePickerItemType.Title:
                     case ValuePickerItemType.ApprovalLimit:
                     case ValuePickerItemType.Time:
                         _pickerValueRepository = PrismApplicationBase.Current.Container.Resolve<IPickerValueRepository>();
                         break;
-                    case ValuePickerItemType.GoogleAddress:
+                    case ValuePickerItemType.GooglePlaceSearch:
                         _googleRepository = PrismApplicationBase.Current.Container.Resolve<IGoogleRepository>();
                         break;
                     case ValuePickerItemType.FormOfPayment:
-                    case ValuePickerItemType.ExpenseLinkedTrip:
+                    case ValuePickerItemType.TripsToLink:
                     case ValuePickerItemType.ExpenseCategory:
                         _expenseRepository = PrismApplicationBase.Current.Container.Resolve<IExpenseRepository>();
                         break;
-                    case ValuePickerItemType.CartApprover:
+                    case ValuePickerItemType.CartApprovers:
                         _approvalRepository = PrismApplicationBase.Current.Container.Resolve<IApprovalRepository>();
                         break;
-                    case ValuePickerItemType.Traveller:
-                    case ValuePickerItemType.CabinType:
-                    case ValuePickerItemType.Airport:
+                    case ValuePickerItemType.Travellers:
+                    case ValuePickerItemType.Cabins:
+                    case ValuePickerItemType.Airports:
                         _travelRepository = PrismApplicationBase.Current.Container.Resolve<ITravelRepository>();
                         break;
-                    case ValuePickerItemType.SettlementCardList:
+                    case ValuePickerItemType.SettlementCards:
                         _paymentRepository = PrismApplicationBase.Current.Container.Resolve<IPaymentRepository>();
                         break;
                     case ValuePickerItemType.CompanyCardMessage:
-                    case ValuePickerItemType.CommentOption:
+                    case ValuePickerItemType.Comments:
                         PrismApplicationBase.Current.Container.Resolve<ICartCompanyRepository>();
                         break;
                 }
@@ -313,7 +313,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
 
                 switch (SearchType)
                 {
-                    case PickerSearchType.Options:
+                    case PickerSearchType.None:
                         // Options lists have no search box above them, so they get a top gap;
                         // Filter and Search lists sit directly under the search field.
                         ListMargin = new Thickness(0, 20, 0, 0);
@@ -469,7 +469,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
         {
             try
             {
-                if (SearchType == PickerSearchType.Options)
+                if (SearchType == PickerSearchType.None)
                 {
                     if (_retrieveDefaultItemListFunction != null)
                     {
@@ -591,7 +591,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             else
             {
                 //Google Address Only
-                if (PickerOptions.ItemType == ValuePickerItemType.GoogleAddress)
+                if (PickerOptions.ItemType == ValuePickerItemType.GooglePlaceSearch)
                 {
                     //We get back the Google Search Results, which don't have the Details
                     //Make a new call to return the Details
@@ -675,7 +675,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
 
             if (type == ValuePickerItemType.AddressType)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select an Address Type");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -688,7 +688,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             }
             else if (type == ValuePickerItemType.Gender)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select a Gender");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -699,9 +699,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return Task.FromResult(output);
                 };
             }
-            else if (type == ValuePickerItemType.SeatType)
+            else if (type == ValuePickerItemType.Seat)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select a Seat Preference");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -714,7 +714,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             }
             else if (type == ValuePickerItemType.TravelType)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select a Traveler Type");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -727,7 +727,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             }
             else if (type == ValuePickerItemType.Title)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select a Title");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -740,7 +740,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             }
             else if (type == ValuePickerItemType.Time)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select a Time");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -753,7 +753,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             }
             else if (type == ValuePickerItemType.ApprovalLimit)
             {
-                SearchType = PickerSearchType.Options;
+                SearchType = PickerSearchType.None;
                 setPageTitle("Select an Approval Limit");
 
                 _retrieveDefaultItemListFunction = () =>
@@ -803,7 +803,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
 
             #region Search Term
 
-            else if (type == ValuePickerItemType.SettlementCurrency)
+            else if (type == ValuePickerItemType.MasterExchangeRate)
             {
                 _allowEmptySearch = true;
 
@@ -960,7 +960,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Province.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.BusinessUnit)
+            else if (type == ValuePickerItemType.BusinessUnits)
             {
                 _allowEmptySearch = true;
 
@@ -985,7 +985,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.BusinessUnitTravelOnly)
+            else if (type == ValuePickerItemType.TravelBusinessUnits)
             {
                 _allowEmptySearch = true;
 
@@ -1017,7 +1017,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.BusinessUnitExpenseOnly)
+            else if (type == ValuePickerItemType.ExpenseBusinessUnits)
             {
                 _allowEmptySearch = true;
 
@@ -1046,7 +1046,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.CompostCenter)
+            else if (type == ValuePickerItemType.CostCenters)
             {
                 _allowEmptySearch = true;
 
@@ -1071,8 +1071,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.CartCostCenterBusinessUnit ||
-                type == ValuePickerItemType.CartCostCenter)
+            else if (type == ValuePickerItemType.CartItemCostCenters ||
+                type == ValuePickerItemType.CartCostCenters)
             {
                 _allowEmptySearch = true;
 
@@ -1097,7 +1097,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.CompanyByType)
+            else if (type == ValuePickerItemType.CompanyDetailsByTypeAndName)
             {
                 _allowEmptySearch = true;
 
@@ -1119,7 +1119,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.CompanyByName)
+            else if (type == ValuePickerItemType.CompanyDetailsByName)
             {
                 _allowEmptySearch = true;
 
@@ -1138,7 +1138,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.User)
+            else if (type == ValuePickerItemType.AllUsers)
             {
                 // User searches require at least one character, so the server is never asked for
                 // every user.
@@ -1203,7 +1203,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.GoogleAddress)
+            else if (type == ValuePickerItemType.GooglePlaceSearch)
             {
                 _allowEmptySearch = false;
 
@@ -1288,7 +1288,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Description.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.ExpenseLinkedTrip)
+            else if (type == ValuePickerItemType.TripsToLink)
             {
                 SearchType = PickerSearchType.Filter;
                 setPageTitle("Select a Trip to Link");
@@ -1311,7 +1311,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Name.ToLower().StartsWith(query?.ToLower() ?? "") || x.TripReference.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.Approver)
+            else if (type == ValuePickerItemType.CartApprovers)
             {
                 SearchType = PickerSearchType.Filter;
                 setPageTitle("Select an Approver");
@@ -1330,7 +1330,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Name.ToLower().Contains(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.CartApprover)
+            else if (type == ValuePickerItemType.CartApprovers)
             {
                 _allowEmptySearch = false;
 
@@ -1354,7 +1354,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.Traveller)
+            else if (type == ValuePickerItemType.Travellers)
             {
                 _allowEmptySearch = true;
 
@@ -1373,7 +1373,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.CabinType)
+            else if (type == ValuePickerItemType.Cabins)
             {
                 _allowEmptySearch = true;
 
@@ -1392,7 +1392,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>();
                 };
             }
-            else if (type == ValuePickerItemType.Airport)
+            else if (type == ValuePickerItemType.Airports)
             {
                 // Airport uses Filter mode, and retrieveItemsAction reads this flag only in Search
                 // mode.
@@ -1462,7 +1462,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     }
                 };
             }
-            else if (type == ValuePickerItemType.SettlementCardList)
+            else if (type == ValuePickerItemType.SettlementCards)
             {
                 _allowEmptySearch = true;
 
@@ -1494,7 +1494,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.CardHolder.ToLower().StartsWith(query?.ToLower() ?? "") || x.CardNumber.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.CommentOption)
+            else if (type == ValuePickerItemType.Comments)
             {
                 _allowEmptySearch = true;
 

@@ -100,7 +100,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
         private void setupDefaultContext()
         {
             SetPageTitle();
-            AttachmentType = AttachmentType.ExpenseOCR;
+            AttachmentType = AttachmentType.ExpenseAttachments;
         }
 
         private async Task viewSetup()
@@ -175,7 +175,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 {
                     // Only items that are still in the cart and are not card reconciliations can
                     // be edited.
-                    IsClaimEditable = selectedItem.Status?.Type == CartItemStatusType.InCart && selectedItem.IsCardRecon == false;
+                    IsClaimEditable = selectedItem.Status?.Type == CartItemStatusType.OpenCartItem && selectedItem.IsCardRecon == false;
                     IsAttachmentsEditable = IsClaimEditable;
                     IsCategoryEditable = false;
                     IsDeleteVisible = IsClaimEditable;
@@ -215,7 +215,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
 
                         // A read-only item shows attachments only when every one has a real file
                         // type; an empty list also counts as true.
-                        HasAttachments = AttachmentsList.All(x => x.FileType != Platform.Models.Enums.AttachmentType.None);
+                        HasAttachments = AttachmentsList.All(x => x.FileType != Platform.Models.Enums.AttachmentFileType.NotAttachment);
                     }
 
                     // Card reconciliation items are locked last, so this lock wins over every
@@ -541,6 +541,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             get => _isClaimEditable;
             set => SetProperty(ref _isClaimEditable, value);
         }
+        private bool _isAttachmentDragOver;
+
+        /// <summary>
+        /// True while a file is dragged over the attachment area; the page animates its layout on
+        /// each change.
+        /// </summary>
+        public bool IsAttachmentDragOver
+        {
+            get => _isAttachmentDragOver;
+            set => SetProperty(ref _isAttachmentDragOver, value);
+        }
+
         private bool _showUnsavedWarning;
 
         public bool ShowUnsavedWarning
@@ -849,7 +861,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             DialogParameters parameters = new DialogParameters
             {
                 {"PickerOptions", new ExpenseCategoryOptions{
-                ItemType = ValuePickerItemType.ExpenseTypeCategory,
+                ItemType = ValuePickerItemType.ExpenseCategory,
                 IsGeneralExpense = true,
                 IsTripExpense = true,
                 IsAdvance = false,
@@ -901,7 +913,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             {
                 {"PickerOptions", new PickerOptionBase
                 {
-                    ItemType = ValuePickerItemType.ExchangeRateCode
+                    ItemType = ValuePickerItemType.MasterExchangeRate
                 }
             }};
 
@@ -923,7 +935,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             {
                 {"PickerOptions", new PickerOptionBase
                 {
-                    ItemType = ValuePickerItemType.TripSelection
+                    ItemType = ValuePickerItemType.TripsToLink
                 }
             }};
 
@@ -1070,7 +1082,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             {
                 {"PickerOptions", new CartCostCenterOptions
                 {
-                    ItemType = ValuePickerItemType.CostCenterSplit,
+                    ItemType = ValuePickerItemType.CartItemCostCenters,
                     IsMultiSelect = true,
                     CostCenters = CostCenterAllocations.ToList(),
                     BusinessUnitId = _context?.Cart?.BusinessUnit?.Id ?? -1
@@ -1232,7 +1244,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             {
                 {"PickerOptions", new PickerOptionBase
                 {
-                    ItemType = ValuePickerItemType.ExchangeRateCode
+                    ItemType = ValuePickerItemType.MasterExchangeRate
                 }
             }};
 

@@ -193,7 +193,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             SetPageTitle(tempRef ?? "");
             _cartId = cartId;
 
-            var result = await _expenseRepository.GetClaimDetail(_cartId);
+            var result = await _expenseRepository.GetClaimDetail(_cartId, 0);
             // A failed fetch with no cached copy leaves nothing to show. A failed fetch with a
             // cached copy shows an alert and then goes on with the cached data.
             if (result != null && result.HasFailed && !result.HasCachedData)
@@ -239,7 +239,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
 
             // Any status other than Pending or Rejected, or no status at all, disables editing and
             // hides both cost centre buttons. This overrides the split-based choice just above.
-            if (ClaimDetails?.Status != null && ClaimDetails != null && (ClaimDetails.Status.Type == CartStatusType.Pending || ClaimDetails.Status.Type == CartStatusType.Rejected))
+            if (ClaimDetails?.Status != null && ClaimDetails != null && (ClaimDetails.Status.Type == CartStatusType.Open || ClaimDetails.Status.Type == CartStatusType.Rejected))
             {
                 IsEditingEnabled = true;
                 AddButtonVisible = true;
@@ -335,7 +335,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
         /// </summary>
         private async void selectItemAction(ExpenseCartItem item)
         {
-            if (item?.Sector is { Type: SectorType.BusinessTravel } && ClaimDetails != null)
+            if (item?.Sector is { Type: SectorType.ExpenseClaims } && ClaimDetails != null)
             {
                 var navigationParams = new NavigationParameters
                 {
@@ -360,7 +360,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
         {
             ChangeContentStatus(status);
 
-            var result = await _expenseRepository.GetClaimDetail(_cartId);
+            var result = await _expenseRepository.GetClaimDetail(_cartId, 0);
             if (result != null && result.HasFailed && !result.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
@@ -399,7 +399,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             // previous load.
             if (ClaimDetails?.Status != null)
             {
-                if (ClaimDetails != null && (ClaimDetails.Status.Type == CartStatusType.Pending || ClaimDetails.Status.Type == CartStatusType.Rejected))
+                if (ClaimDetails != null && (ClaimDetails.Status.Type == CartStatusType.Open || ClaimDetails.Status.Type == CartStatusType.Rejected))
                 {
                     IsEditingEnabled = true;
                     AddButtonVisible = true;
@@ -461,7 +461,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                 {
                     { ConstantHelper.PickerOptionsKey, new CartCostCenterOptions
                         {
-                            ItemType = ValuePickerItemType.CartCostCenter,
+                            ItemType = ValuePickerItemType.CartCostCenters,
                             IsMultiSelect = true,
                             BusinessUnitId = _context.ClaimDetails?.BusinessUnit?.Id ?? -1,
                             CostCenters = ClaimDetails?.DefaultAllocationSplit.ToList() ?? new List<CostCenterAllocation>()
@@ -586,7 +586,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                     ChangeContentStatus(LoadingStatus.Loading);
                     if (ClaimDetails != null)
                     {
-                        var response = await _expenseRepository.UpdateCostCenters(costCenters, ClaimDetails.Id);
+                        var response = await _expenseRepository.UpdateCostCenters(costCenters, ClaimDetails.Id, 0);
                         // On failure, the split the user tried to save is kept on screen and
                         // marked unsaved, so it can be saved again.
                         if (response.HasFailed)
@@ -642,7 +642,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
 
                 // Only Business Travel claims open the add-item page. The "AddItem" flag tells
                 // that page to start a new item rather than edit one.
-                if (_claimSector.Type == SectorType.BusinessTravel)
+                if (_claimSector.Type == SectorType.ExpenseClaims)
                 {
                     LoggingManager.Current.AddActionBreadcrumb("Expense Claim");
 

@@ -68,7 +68,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "General Expense Claim",
                 Description = "Reimbursable expenses incurred by employee using cash or own card relating to meals, fuel, data and cell phones etc.",
-                Status = TypeStepStatusType.Available,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\ue528",
                 TypeValue = "Expense"
             };
@@ -77,7 +77,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Allowance",
                 Description = "Funds allocated to an employee and often based on the SARS prescripts. An employee is not required to provide proof of expenses incurred.",
-                Status = TypeStepStatusType.Available,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\uf4c0",
                 TypeValue = "Allowance"
             };
@@ -86,7 +86,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Daily Advance",
                 Description = "Fixed per day/per night amount advanced to an employee in local or foreign currency and will require a reconciliation between funds received and expenses incurred",
-                Status = TypeStepStatusType.Available,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\uf873",
                 TypeValue = "Advance"
             };
@@ -95,7 +95,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Forex Advance",
                 Description = "Variable amount advanced to an employee in local or foreign currency and will require a reconciliation between funds received and expenses incurred.",
-                Status = TypeStepStatusType.Available,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\ue5d8",
                 TypeValue = "Forex"
             };
@@ -104,7 +104,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Credit Card Reconciliation",
                 Description = "Corporate and/or Garage Cards are used to settle expenses. An employee is required to reconcile statement entries.",
-                Status = TypeStepStatusType.Available,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\uf09d",
                 TypeValue = "CcRecon"
             };
@@ -117,10 +117,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             // to the else branch.
             if (Permissions?.IsExpenseClaimsEnabled == false)
             {
-                ExpenseClaimsStep.Status = TypeStepStatusType.FeatureDisabled;
-                AdvanceClaimStep.Status = TypeStepStatusType.FeatureDisabled;
-                AllowanceClaimStep.Status = TypeStepStatusType.FeatureDisabled;
-                ForexClaimStep.Status = TypeStepStatusType.FeatureDisabled;
+                ExpenseClaimsStep.Status = TypeStepStatusType.Unavailable;
+                AdvanceClaimStep.Status = TypeStepStatusType.Unavailable;
+                AllowanceClaimStep.Status = TypeStepStatusType.Unavailable;
+                ForexClaimStep.Status = TypeStepStatusType.Unavailable;
             }
             else
             {
@@ -131,16 +131,16 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
                 // In this branch only the general expense option is offered; advance, allowance
                 // and forex are always shown as NoPermission, whatever the permission flags say.
-                ExpenseClaimsStep.Status = TypeStepStatusType.Available;
-                AdvanceClaimStep.Status = TypeStepStatusType.NoPermission;
-                AllowanceClaimStep.Status = TypeStepStatusType.NoPermission;
-                ForexClaimStep.Status = TypeStepStatusType.NoPermission;
+                ExpenseClaimsStep.Status = TypeStepStatusType.Open;
+                AdvanceClaimStep.Status = TypeStepStatusType.Locked;
+                AllowanceClaimStep.Status = TypeStepStatusType.Locked;
+                ForexClaimStep.Status = TypeStepStatusType.Locked;
             }
 
             // This check runs after checkVisibleOptions, so a matching credit card toggle sets
             // IsCreditCardReconEnabled to true first and keeps this option Available.
             if (Permissions?.IsCreditCardReconEnabled == false)
-                CreditCardReconClaimStep.Status = TypeStepStatusType.FeatureDisabled;
+                CreditCardReconClaimStep.Status = TypeStepStatusType.Unavailable;
 
             ChangeContentStatus(LoadingStatus.ShowContent);
         }
@@ -172,35 +172,35 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
             var generalClaimToggle = RemoteConfigManager.Current.GetFeatureToggleConfig("new-general-expense-claim-toggle").Data;
 
-            if (generalClaimToggle != null && generalClaimToggle.VariationType == VariationType.Android)
+            if (generalClaimToggle != null && generalClaimToggle.VariationType == VariationType.Available)
             {
                 Permissions.IsGeneralExpenseClaimEnabled = true;
             }
 
             var allowanceClaimToggle = RemoteConfigManager.Current.GetFeatureToggleConfig("new-allowance-claim-toggle").Data;
 
-            if (allowanceClaimToggle != null && allowanceClaimToggle.VariationType == VariationType.Android)
+            if (allowanceClaimToggle != null && allowanceClaimToggle.VariationType == VariationType.Available)
             {
                 Permissions.IsAllowanceClaimEnabled = true;
             }
 
             var advanceClaimToggle = RemoteConfigManager.Current.GetFeatureToggleConfig("new-daily-advance-claim").Data;
 
-            if (advanceClaimToggle != null && advanceClaimToggle.VariationType == VariationType.Android)
+            if (advanceClaimToggle != null && advanceClaimToggle.VariationType == VariationType.Available)
             {
                 Permissions.IsAdvanceClaimEnabled = true;
             }
 
             var forexClaimToggle = RemoteConfigManager.Current.GetFeatureToggleConfig("new-forex-advance-claim").Data;
 
-            if (forexClaimToggle != null && forexClaimToggle.VariationType == VariationType.Android)
+            if (forexClaimToggle != null && forexClaimToggle.VariationType == VariationType.Available)
             {
                 Permissions.IsForexClaimEnabled = true;
             }
 
             var creditCardReconToggle = RemoteConfigManager.Current.GetFeatureToggleConfig("new-credit-card-reconciliation-claim-toggle").Data;
 
-            if (creditCardReconToggle != null && creditCardReconToggle.VariationType == VariationType.Android)
+            if (creditCardReconToggle != null && creditCardReconToggle.VariationType == VariationType.Available)
             {
                 Permissions.IsCreditCardReconEnabled = true;
             }

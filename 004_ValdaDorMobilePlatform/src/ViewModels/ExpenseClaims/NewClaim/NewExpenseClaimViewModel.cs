@@ -242,7 +242,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Claim Name",
                 Description = "",
-                Status = CartStepStatusType.InProgress,
+                Status = CartStepStatusType.Open,
                 CompleteIcon = "\uf058",
                 StepNumber = 1,
                 ErrorIcon = "\uf057",
@@ -254,7 +254,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Business Unit",
                 Description = BusinessUnit.Value != null ? "" : "Select a Business Unit for this claim",
-                Status = CartStepStatusType.Disabled,
+                Status = CartStepStatusType.Locked,
                 CompleteIcon = "\uf058",
                 StepNumber = 2,
                 ErrorIcon = "\uf057",
@@ -266,7 +266,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Cost Centers",
                 Description = CostCenters.Value?.Count >= 1 ? "" : "Select the Cost Centers for this claim",
-                Status = CartStepStatusType.Disabled,
+                Status = CartStepStatusType.Locked,
                 CompleteIcon = "\uf058",
                 StepNumber = 3,
                 ErrorIcon = "\uf057",
@@ -278,7 +278,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 Title = "Claims",
                 Description = "Add a receipt or invoice to this claim",
-                Status = CartStepStatusType.Disabled,
+                Status = CartStepStatusType.Locked,
                 CompleteIcon = "\uf058",
                 StepNumber = 4,
                 ErrorIcon = "\uf057",
@@ -454,7 +454,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
                     "PickerOptions",
                     new BusinessUnitOptions
                     {
-                        ItemType = ValuePickerItemType.BusinessUnit,
+                        ItemType = ValuePickerItemType.BusinessUnits,
                         CompanyId = _companyId
                     }
                 }
@@ -503,7 +503,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
                     "PickerOptions",
                     new CartCostCenterOptions
                     {
-                        ItemType = ValuePickerItemType.CartCostCenter,
+                        ItemType = ValuePickerItemType.CartCostCenters,
                         IsMultiSelect = true,
                         BusinessUnitId = BusinessUnit.Value.Id
                     }
@@ -699,25 +699,25 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             if (!claimName)
             {
                 StepOne.Status = CartStepStatusType.Error;
-                StepTwo.Status = CartStepStatusType.Disabled;
-                StepThree.Status = CartStepStatusType.Disabled;
-                StepFour.Status = CartStepStatusType.Disabled;
+                StepTwo.Status = CartStepStatusType.Locked;
+                StepThree.Status = CartStepStatusType.Locked;
+                StepFour.Status = CartStepStatusType.Locked;
                 CanCreateClaim = false;
             }
             else if (!businessUnit)
             {
                 StepOne.Status = CartStepStatusType.Complete;
-                StepTwo.Status = CartStepStatusType.InProgress;
-                StepThree.Status = CartStepStatusType.Disabled;
-                StepFour.Status = CartStepStatusType.Disabled;
+                StepTwo.Status = CartStepStatusType.Open;
+                StepThree.Status = CartStepStatusType.Locked;
+                StepFour.Status = CartStepStatusType.Locked;
                 CanCreateClaim = false;
             }
             else if (!costCenters)
             {
                 StepOne.Status = CartStepStatusType.Complete;
                 StepTwo.Status = CartStepStatusType.Complete;
-                StepThree.Status = CartStepStatusType.InProgress;
-                StepFour.Status = CartStepStatusType.Disabled;
+                StepThree.Status = CartStepStatusType.Open;
+                StepFour.Status = CartStepStatusType.Locked;
                 CanCreateClaim = false;
             }
             else if (!claim)
@@ -725,7 +725,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
                 StepOne.Status = CartStepStatusType.Complete;
                 StepTwo.Status = CartStepStatusType.Complete;
                 StepThree.Status = CartStepStatusType.Complete;
-                StepFour.Status = CartStepStatusType.InProgress;
+                StepFour.Status = CartStepStatusType.Open;
                 CanCreateClaim = false;
             }
             else

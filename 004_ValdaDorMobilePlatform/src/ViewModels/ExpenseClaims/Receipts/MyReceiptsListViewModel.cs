@@ -55,7 +55,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             // New receipts go to the front because the list is kept newest first.
             InsertAtFront = true;
             ShouldGeneratePdfThumbnail = true;
-            AttachmentType = AttachmentType.Receipt;
+            AttachmentType = AttachmentType.ExpenseAttachments;
 
             SelectItemClickCommand = new DelegateCommand<ReceiptAttachment>(selectItemAction);
             AddItemToClaimClickCommand = new DelegateCommand<ReceiptAttachment>(addItemToClaimAction);
@@ -251,7 +251,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             // When there is no Open summary item, summaryModel is null and the alert for no open
             // claims is shown.
-            var summaryModel = summaryResult?.Data?.Summary.FirstOrDefault(x => x.Type == SummaryItemType.Open);
+            var summaryModel = summaryResult?.Data?.Summary.FirstOrDefault(x => x.Type == SummaryItemType.OpenExpenseAllowance);
 
             if (summaryModel != null && summaryModel.Quantity > 0)
             {
@@ -298,16 +298,16 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             actionResult ??= await AddAttachmentMenuAction();
 
             if (actionResult?.Attachment != null
-                && (actionResult.Status is AttachmentStatusType.Upload or AttachmentStatusType.UploadLater or AttachmentStatusType.Copy
-                     or AttachmentStatusType.Paste))
+                && (actionResult.Status is AttachmentStatusType.AddDocument or AttachmentStatusType.SelectPhoto or AttachmentStatusType.TakePhoto
+                     or AttachmentStatusType.SelectReceipt))
             {
                 // The placeholder keeps OfflineSyncGuid, which addReceipt later uses to find the
                 // server copy.
-                var receipt = new ReceiptAttachment(actionResult.Attachment, OcrStatusType.NoData, "Pending", "",
-                    decimal.Zero, "", false, OcrDisplayStatusType.Hidden)
+                var receipt = new ReceiptAttachment(actionResult.Attachment, OcrStatusType.NotSentForOcr, "Pending", "",
+                    decimal.Zero, "", false, OcrDisplayStatusType.NotSubmittedForOcr)
                 {
                     ReceiptDate = DateTime.Now,
-                    SyncStatus = SyncStatusType.Downloading,
+                    SyncStatus = SyncStatusType.Syncing,
                     CreatedDate = DateTime.Now,
                     LastModified = DateTime.Now,
                     OfflineSyncGuid = Guid.NewGuid()
@@ -362,11 +362,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
         {
             if (receipt == null)
                 return;
-            receipt.SyncStatus = SyncStatusType.Downloading;
+            receipt.SyncStatus = SyncStatusType.Syncing;
 
             if (string.IsNullOrEmpty(receipt.LocalPath))
             {
-                receipt.SyncStatus = SyncStatusType.Error;
+                receipt.SyncStatus = SyncStatusType.Failed;
                 return;
             }
             
@@ -381,11 +381,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             var syncOutcome = await _expenseRepository.SyncReceipts(new List<ReceiptAttachment> { receipt });
             if (syncOutcome.HasFailed)
             {
-                receipt.SyncStatus = SyncStatusType.Error;
+                receipt.SyncStatus = SyncStatusType.Failed;
                 return;
             }
 
-            receipt.SyncStatus = SyncStatusType.Success;
+            receipt.SyncStatus = SyncStatusType.Successful;
             receipt.UpdatedOffline = false;
             // The first item returned by the server copies its details onto this receipt. Sorting
             // afterwards rebuilds the collection.
@@ -534,7 +534,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 }
                 else
                 {
-                    receipt.SyncStatus = SyncStatusType.Downloading;
+                    receipt.SyncStatus = SyncStatusType.Syncing;
                     downloadTasks.Add(downloadAttachment(receipt));
                 }
             }
@@ -551,7 +551,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             var attachmentResponse = await AttachmentRepository.DownloadAndSaveAttachmentLocally(receipt.Guid, receipt.Id, receipt.Type, true);
             if (attachmentResponse.HasFailed)
             {
-                receipt.SyncStatus = SyncStatusType.Error;
+                receipt.SyncStatus = SyncStatusType.Failed;
                 return;
             }
 
@@ -559,7 +559,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             receipt.SetAttachmentDetails(attachmentResponse.Data);
             await UpdateAttachment(receipt);
-            receipt.SyncStatus = SyncStatusType.Success;
+            receipt.SyncStatus = SyncStatusType.Successful;
         }
 
         /// <summary>
@@ -609,7 +609,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             sortAttachmentList();
             ChangeContentStatus(LoadingStatus.ShowContent);
             receipt.SetReceiptDetails(receipt);
-            receipt.SyncStatus = SyncStatusType.Error;
+            receipt.SyncStatus = SyncStatusType.Failed;
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ using Xamarin.Forms;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Maps;
 using ValdaDor.Mobile.Platform.Abstractions.Validation;
 using CalendarPickerOptions = ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.CalendarPicker.CalendarPickerOptions;
+using PickerOptions = ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker.PickerOptions;
 
 
 namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
@@ -124,7 +125,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             var expenseSummary = await _expenseRepository.GetExpenseClaimSummary(true);
             // Adding to a claim is offered only when the summary holds a Claim item with a
             // quantity above zero. A failed or empty summary turns the option off.
-            if (expenseSummary.IsSuccess && expenseSummary.Data?.Summary.Count(x =>x.Type==SummaryItemType.Claim && x.Quantity >0) > 0)
+            if (expenseSummary.IsSuccess && expenseSummary.Data?.Summary.Count(x =>x.Type==SummaryItemType.OpenExpenseAllowance && x.Quantity >0) > 0)
                 CanAddToClaim = true;
             else
                 CanAddToClaim = false;
@@ -286,6 +287,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             get => _firstErrorName;
             set => SetProperty(ref _firstErrorName, value);
         }
+
+        private bool _isFormValid = true;
+
+        /// <summary>
+        /// False after a save attempt that failed validation; the page then moves focus to
+        /// FirstErrorName.
+        /// </summary>
+        public bool IsFormValid
+        {
+            get => _isFormValid;
+            set => SetProperty(ref _isFormValid, value);
+        }
         public Point CameraLocation
         {
             get => _cameraLocation;
@@ -416,7 +429,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             // The summary is fetched again after saving. The first Claim item is passed on, and it
             // must have a positive quantity.
-            var summaryItem = summaryResult.Data?.Summary.FirstOrDefault(x => x.Type == SummaryItemType.Claim);
+            var summaryItem = summaryResult.Data?.Summary.FirstOrDefault(x => x.Type == SummaryItemType.OpenExpenseAllowance);
             if (summaryItem != null && summaryItem.Quantity > 0)
             {
                 LogAnalyticsEvent("Expense-Receipt-Save");
@@ -489,7 +502,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 {
                     "PickerOptions",new PickerOptions.ExpenseCategoryOptions()
                     {
-                        ItemType = ValuePickerItemType.ExpenseCategoryRules,
+                        ItemType = ValuePickerItemType.ExpenseCategory,
                         IsAdvance = false,
                         IsAllowance = false,
                         IsGeneralExpense = true,
@@ -547,7 +560,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 {
                     "PickerOptions",new PickerOptions.PickerOptionBase()
                     {
-                        ItemType = ValuePickerItemType.Currency
+                        ItemType = ValuePickerItemType.MasterExchangeRate
                     }
                 },
             };
@@ -574,8 +587,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             if (!isValid || HasMaxValueError)
             {
                 navigateToError();
+                IsFormValid = false;
                 return false;
             }
+
+            IsFormValid = true;
 
             ChangeContentStatus(LoadingStatus.Loading);
 
@@ -603,7 +619,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             // Being offline is not treated as a failure. The receipt is kept for a later sync, and
             // the user is told it was saved offline.
-            if (response.HasFailed && response.FailureType != FailureType.IsOffline)
+            if (response.HasFailed && response.FailureType != FailureType.Offline)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericAreYouSureQuestion), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -614,7 +630,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             {
                 // A receipt that only exists offline cannot be added to a claim, so save-and-add
                 // stops here with false.
-                if (response.FailureType == FailureType.IsOffline)
+                if (response.FailureType == FailureType.Offline)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericAreYouSureQuestion), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
                     return false;
@@ -625,7 +641,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             ChangeContentStatus(LoadingStatus.ShowContent);
 
-            if (response.FailureType == FailureType.IsOffline)
+            if (response.FailureType == FailureType.Offline)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.GenericSaveOfflineMessage), LocalizationHelper.Localize(LocalizationKey.GenericOK));
             else
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.GenericSaveOnlineMessage), LocalizationHelper.Localize(LocalizationKey.GenericOK));
@@ -638,7 +654,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             // refresh its list.
             await NavigationService.GoBackAsync(new NavigationParameters {
                 { "ReceiptId", _context.Receipt.ReceiptId },
-                { "IsModifiedOffline", response.FailureType == FailureType.IsOffline },
+                { "IsModifiedOffline", response.FailureType == FailureType.Offline },
                 { "RequiresRefresh",true }
             });
 

@@ -11,6 +11,7 @@ using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Summary;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary;
+using ValdaDor.Mobile.Platform.Models.Enums.StatusTypes;
 using ValdaDor.Mobile.Platform.Models.DataModels.Navigation;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
@@ -135,7 +136,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
                 _summaryType = itemType;
                 // SearchClaims gets a fixed title. Other types use their own name, and an empty
                 // name falls back to the default in SetPageTitle.
-                SetPageTitle(_summaryType.Type == SummaryItemType.SearchClaims
+                SetPageTitle(_summaryType.Type == SummaryItemType.All
                     ? "Search Claims"
                     : _summaryType.Name);
             }
@@ -214,8 +215,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             };
 
             LoggingManager.Current.AddActionBreadcrumb("Claim Detail Overview");
-            await NavigationHandler.NavigateToPageAsync(NavigationService, PageName.ClaimDetailOverviewPage,
-                NavigationType.Forward, navParams);
+            await NavigationHandler.NavigateToPageAsync(NavigationService, NavigationConstants.ClaimDetailOverviewPage,
+                navParams);
         }
         
         /// <summary>
@@ -308,48 +309,48 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
 
             switch (_summaryType.Type)
             {
-                case SummaryItemType.SearchClaims:
+                case SummaryItemType.All:
                     ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList);
                     FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList);
                     break;
                 // Saved draws only from expense claims, and SavedForex only from forex claims.
                 // Every other category draws from both. SavedOnHold counts as saved in both cases.
-                case SummaryItemType.Saved:
+                case SummaryItemType.OpenExpenseAllowance:
                     ClaimList =
                         new ObservableCollection<BaseClaimSummary>(expenseClaims.Where(x =>
-                            x.Status.Type == ClaimStatus.Saved || x.Status.Type == ClaimStatus.SavedOnHold));
+                            x.Status.Type == CartStatusType.Open || x.Status.Type == CartStatusType.Current));
                     FilteredClaimList =
                         new ObservableCollection<BaseClaimSummary>(expenseClaims.Where(x =>
-                            x.Status.Type == ClaimStatus.Saved || x.Status.Type == ClaimStatus.SavedOnHold));
+                            x.Status.Type == CartStatusType.Open || x.Status.Type == CartStatusType.Current));
                     break;
-                case SummaryItemType.SavedForex:
+                case SummaryItemType.OpenForexAdvance:
                     ClaimList =
                         new ObservableCollection<BaseClaimSummary>(forexClaims.Where(x =>
-                            x.Status.Type == ClaimStatus.Saved || x.Status.Type == ClaimStatus.SavedOnHold));
+                            x.Status.Type == CartStatusType.Open || x.Status.Type == CartStatusType.Current));
                     FilteredClaimList =
                         new ObservableCollection<BaseClaimSummary>(forexClaims.Where(x =>
-                            x.Status.Type == ClaimStatus.Saved || x.Status.Type == ClaimStatus.SavedOnHold));
+                            x.Status.Type == CartStatusType.Open || x.Status.Type == CartStatusType.Current));
                     break;
-                case SummaryItemType.Submitted:
-                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Submitted));
-                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Submitted));
+                case SummaryItemType.Approval:
+                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Approval));
+                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Approval));
                     break;
-                case SummaryItemType.Approved:
-                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Approved));
-                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Approved));
+                case SummaryItemType.Finance:
+                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Approved));
+                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Approved));
                     break;
-                case SummaryItemType.Completed:
+                case SummaryItemType.Reimbursed:
                     // Completed groups three statuses: O3Reimbursed, O3Reimbursing and Completed.
-                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.O3Reimbursed || 
-                                                                                                    x.Status.Type == ClaimStatus.O3Reimbursing || 
-                                                                                                    x.Status.Type == ClaimStatus.Completed));
-                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.O3Reimbursed || 
-                                                                                                            x.Status.Type == ClaimStatus.O3Reimbursing || 
-                                                                                                            x.Status.Type == ClaimStatus.Completed));
+                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Reimbursed || 
+                                                                                                    x.Status.Type == CartStatusType.PaymentPending || 
+                                                                                                    x.Status.Type == CartStatusType.Verified));
+                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Reimbursed || 
+                                                                                                            x.Status.Type == CartStatusType.PaymentPending || 
+                                                                                                            x.Status.Type == CartStatusType.Verified));
                     break;
                 case SummaryItemType.Rejected:
-                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Rejected));
-                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == ClaimStatus.Rejected));
+                    ClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Rejected));
+                    FilteredClaimList = new ObservableCollection<BaseClaimSummary>(AllClaimsList.Where(x => x.Status.Type == CartStatusType.Rejected));
                     break;
                 // The default case covers any type not listed above and shows every claim, the
                 // same as SearchClaims.

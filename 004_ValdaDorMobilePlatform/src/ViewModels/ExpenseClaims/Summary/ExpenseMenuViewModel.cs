@@ -9,7 +9,6 @@ using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Extensions;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
-using ValdaDor.Mobile.Platform.Extensions;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Summary;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
@@ -96,21 +95,21 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
         {
             var receiptsListToggleConfig = RemoteConfigManager.Current
                 .GetFeatureToggleConfig("receipts-list-toggle").Data;
-            if (receiptsListToggleConfig != null && receiptsListToggleConfig.VariationType == VariationType.On)
+            if (receiptsListToggleConfig != null && receiptsListToggleConfig.VariationType == VariationType.Available)
             {
                 ShowReceiptsListButton = true;
             }
 
             var newClaimToggleConfig = RemoteConfigManager.Current
                 .GetFeatureToggleConfig("new-claim-toggle").Data;
-            if (newClaimToggleConfig != null && newClaimToggleConfig.VariationType == VariationType.On)
+            if (newClaimToggleConfig != null && newClaimToggleConfig.VariationType == VariationType.Available)
             {
                 ShowNewClaimButton = true;
             }
 
             var searchClaimsToggleConfig = RemoteConfigManager.Current
                 .GetFeatureToggleConfig("search-claims-toggle").Data;
-            if (searchClaimsToggleConfig != null && searchClaimsToggleConfig.VariationType == VariationType.On)
+            if (searchClaimsToggleConfig != null && searchClaimsToggleConfig.VariationType == VariationType.Available)
             {
                 ShowSearchClaimsButton = true;
             }

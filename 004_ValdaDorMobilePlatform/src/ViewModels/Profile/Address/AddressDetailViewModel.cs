@@ -324,7 +324,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
             var dialogParameters = new DialogParameters
             {
-                {"PickerOptions", new GooglePlaceSearchOptions() {ItemType = ValuePickerItemType.GoogleAddressSearchPicker, Longitude = location?.Longitude, Latitude = location?.Latitude}}
+                {"PickerOptions", new GooglePlaceSearchOptions() {ItemType = ValuePickerItemType.GooglePlaceSearch, Longitude = location?.Longitude, Latitude = location?.Latitude}}
             };
             
             LoggingManager.Current.AddActionBreadcrumb("Value Picker");
@@ -434,7 +434,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
             var dialogParameters = new DialogParameters
             {
-                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.AddressTypePicker}}
+                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.AddressType}}
             };
             
             LoggingManager.Current.AddActionBreadcrumb("Value Picker");
@@ -454,7 +454,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
             var dialogParameters = new DialogParameters
             {
-                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.MasterCountryListPicker}}
+                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.MasterCountry}}
             };
             
             LoggingManager.Current.AddActionBreadcrumb("Value Picker");
@@ -474,7 +474,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
             var dialogParameters = new DialogParameters
             {
-                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.MasterProvinceListPicker}}
+                {"PickerOptions", new PickerOptionBase() {ItemType = ValuePickerItemType.MasterProvince}}
             };
             
             LoggingManager.Current.AddActionBreadcrumb("Value Picker");

@@ -14,8 +14,6 @@ using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
-using ValdaDor.Mobile.Platform.Services.Settings;
-using ValdaDor.Mobile.Platform.Services.ValidationRules;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 {

@@ -15,7 +15,6 @@ using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
-using ValdaDor.Mobile.Platform.ViewModels.Bookings;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 {
@@ -183,13 +182,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			};
 
 			LoggingManager.Current.AddActionBreadcrumb("Car Detail");
-			await NavigationHandler.NavigateToPageAsync(NavigationService, "CarDetailPage", navigationParams, useModalNavigation: false, requiresNavigationPermission: true);
+			await NavigationHandler.NavigateToPageAsync(NavigationService, "CarDetailPage", navigationParams, useModalNavigation: false);
 		}
 
 		private async void addCarAction()
 		{
 			LoggingManager.Current.AddActionBreadcrumb("Car Detail");
-			await NavigationHandler.NavigateToPageAsync(NavigationService, "CarDetailPage", null, useModalNavigation: false, requiresNavigationPermission: true);
+			await NavigationHandler.NavigateToPageAsync(NavigationService, "CarDetailPage", null, useModalNavigation: false);
 		}
 
 		/// <summary>

@@ -14,15 +14,13 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
 using ValdaDor.Mobile.Platform.Models.DataModels.Profile;
 using ValdaDor.Mobile.Platform.Models.DataModels.Search;
 using ValdaDor.Mobile.Platform.Models.Enums;
-using ValdaDor.Mobile.Platform.Models.Extensions;
 using ValdaDor.Mobile.Platform.Models.Helpers;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.CalendarPicker;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker;
 using ValdaDor.Mobile.Platform.Models.Validation;
-using ValdaDor.Mobile.Platform.Services.Helpers;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
-using static ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker.PickerOptions;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker.PickerOptions;
 using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
@@ -95,7 +93,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             Attachment attachment = null;
             if (document.Attachment != null && document.Attachment.Guid != Guid.Empty)
             {
-                var attachmentResult = await _attachmentRepository.DownloadAndSaveAttachmentLocally(document.Attachment.Guid, 0, AttachmentType.UserDocument, true);
+                var attachmentResult = await _attachmentRepository.DownloadAndSaveAttachmentLocally(document.Attachment.Guid, 0, AttachmentType.UserProfileGeneralAttachment, true);
                 attachment = attachmentResult.Data;
             }
 
@@ -132,7 +130,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                         IsNumberFieldVisible = true;
                         IsDescriptionFieldVisible = true;
                         IsExpiryDateVisible = true;
-                        AttachmentType = AttachmentType.DocumentGeneralPdf;
+                        AttachmentType = AttachmentType.UserProfileGeneralAttachment;
                     }
                     else if (DocumentOptions.IsVisa)
                     {
@@ -141,7 +139,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                         IsDescriptionFieldVisible = true;
                         IsExpiryDateVisible = true;
                         IsMultiEntryVisaVisible = true;
-                        AttachmentType = AttachmentType.DocumentVisaPdf;
+                        AttachmentType = AttachmentType.VisaDocument;
                     }
                     else if (DocumentOptions.IsPassport)
                     {
@@ -149,7 +147,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                         IsCountryVisible = true;
                         IsExpiryDateVisible = true;
                         IsDefaultVisible = true;
-                        AttachmentType = AttachmentType.DevicePassport;
+                        AttachmentType = AttachmentType.Passport;
                     }
                     else if (DocumentOptions.IsDriversLicense)
                     {
@@ -157,7 +155,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                         IsCountryVisible = true;
                         IsExpiryDateVisible = true;
                         IsDefaultVisible = true;
-                        AttachmentType = AttachmentType.DeviceDriversLicense;
+                        AttachmentType = AttachmentType.DriversLicence1;
                     }
                     else if (DocumentOptions.IsVaccination)
                     {
@@ -165,12 +163,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                         IsCountryVisible = true;
                         IsExpiryDateVisible = true;
                         IsDateAdministeredVisible = true;
-                        AttachmentType = AttachmentType.DocumentGeneralPdf;
+                        AttachmentType = AttachmentType.UserProfileGeneralAttachment;
                     }
                     else if (DocumentOptions.IsGautrain)
                     {
                         IsNumberFieldVisible = true;
-                        AttachmentType = AttachmentType.DocumentGautrainPdf;
+                        AttachmentType = AttachmentType.UserProfileGeneralAttachment;
                     }
                 }
 
@@ -545,7 +543,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.Country
+                        ItemType = ValuePickerItemType.MasterCountry
                     }
                 }
             };

@@ -57,7 +57,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
             ShouldGeneratePdfThumbnail = true;
             AllowAttachmentRemoval = true;
-            AttachmentType = AttachmentType.UserLoyalty;
+            AttachmentType = AttachmentType.Loyalty;
 
             SaveLoyaltyClickCommand = new DelegateCommand(saveLoyaltyAction);
             SelectLoyaltyTypeClickCommand = new DelegateCommand(selectLoyaltyTypeAction);
@@ -87,7 +87,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             {
                 // Fetches the stored scan to a local file so it can be shown and uploaded again if
                 // the user saves without picking a new one.
-                var attachmentResult = await _attachmentRepository.DownloadAndSaveAttachmentLocally(loyalty.Attachment.Guid, 0, AttachmentType.UserLoyalty, true);
+                var attachmentResult = await _attachmentRepository.DownloadAndSaveAttachmentLocally(loyalty.Attachment.Guid, 0, AttachmentType.Loyalty, true);
                 attachment = attachmentResult.Data;
             }
 
@@ -257,7 +257,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                     "PickerOptions",
                     new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.MasterLoyalty
+                        ItemType = ValuePickerItemType.MasterLoyaltyType
                     }
                 }
             };

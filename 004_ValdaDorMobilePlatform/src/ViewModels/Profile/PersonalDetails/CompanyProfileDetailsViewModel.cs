@@ -21,6 +21,7 @@ using System.Threading.Tasks;
 using Prism.Services.Dialogs;
 using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Platform.Models.DataModels.Search;
+using PickerOptions = ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker.PickerOptions;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 {
@@ -75,7 +76,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             // A missing business unit id becomes 0 through GetValueOrDefault, so the cost centre
             // search runs with 0 instead of being skipped.
-            var costCenterResponse = await _searchCompanyRepository.SearchCostCenters(0, profile.BUnitId.GetValueOrDefault(), profile.CostCenterName, ActiveType.Active, RowLimitType.Ten);
+            var costCenterResponse = await _searchCompanyRepository.SearchCostCenters(0, profile.BUnitId.GetValueOrDefault(), profile.CostCenterName, ActiveType.Active, RowLimitType.RowLimit10);
 
             if (costCenterResponse.HasFailed && !costCenterResponse.HasCachedData)
             {
@@ -227,7 +228,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 {
                     "PickerOptions", new PickerOptions.BusinessUnitOptions()
                     {
-                        ItemType = ValuePickerItemType.BUnit
+                        ItemType = ValuePickerItemType.BusinessUnits
                     }
                 }
             };
@@ -254,11 +255,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 {
                     "PickerOptions", new PickerOptions.CostCenterOptions()
                     {
-                        ItemType = ValuePickerItemType.CostCenter,
+                        ItemType = ValuePickerItemType.CostCenters,
                         CompanyId = _context.CompanyId,
                         BusinessUnitId = BusinessUnit.Value.Id,
                         ActiveType = ActiveType.Active,
-                        RowLimit = RowLimitType.Ten
+                        RowLimit = RowLimitType.RowLimit10
                     }
                 }
             };
@@ -282,7 +283,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                     "PickerOptions", new PickerOptions.UserInCompanyByTypeOptions ()
                     {
                         ItemType = ValuePickerItemType.UserInCompanyByType,
-                        UserTypes = UserTypes.ReadWrite
+                        UserTypes = UserTypes.Booker
                     }
                 }
             };

@@ -107,7 +107,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // above does not cover this line.
             _profileContext.SetProfile(profile, titles, genders, approvalLimits, countriesResponse.Data);
 
-            _profileAdditionalContext.SetProfile(additionalProfile, seats, mealResponse.Data, times);
+            _profileAdditionalContext.SetProfile(additionalProfile, seats, mealResponse.Data, times, null);
         }
 
         private async Task viewSetup()
@@ -288,7 +288,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             var dialogParameters = new DialogParameters()
                     {
-                        { "PickerOptions", new Models.PlatformModels.Picker.ValuePicker.PickerOptions.PickerOptionBase() { ItemType = ValuePickerItemType.Country } },
+                        { "PickerOptions", new Models.PlatformModels.Picker.ValuePicker.PickerOptions.PickerOptionBase() { ItemType = ValuePickerItemType.MasterCountry } },
                     };
 
             LoggingManager.Current.AddActionBreadcrumb("Grouped Value Picker");

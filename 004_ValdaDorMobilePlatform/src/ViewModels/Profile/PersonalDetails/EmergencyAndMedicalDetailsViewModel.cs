@@ -56,7 +56,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             // Seats and times come straight from the picker repository. Only the meal list depends
             // on a remote response.
-            _context.SetProfile(additionalProfile, seats, mealResponse.Data, times);
+            _context.SetProfile(additionalProfile, seats, mealResponse.Data, times, null);
             return true;
         }
 

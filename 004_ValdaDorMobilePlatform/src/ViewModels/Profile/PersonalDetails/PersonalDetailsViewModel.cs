@@ -273,7 +273,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.PersonalDetailsTitle
+                        ItemType = ValuePickerItemType.Title
                     }
                 }
             };
@@ -305,7 +305,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.PersonalDetailsGender
+                        ItemType = ValuePickerItemType.Gender
                     }
                 }
             }; 
@@ -332,7 +332,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.PersonalDetailsCountry
+                        ItemType = ValuePickerItemType.MasterCountry
                     }
                 }
             }; 

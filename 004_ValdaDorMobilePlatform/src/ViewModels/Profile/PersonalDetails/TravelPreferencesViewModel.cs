@@ -80,7 +80,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: mealResponse.UserMessage,
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -94,7 +94,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                     message: defaultAirportsResponse.UserMessage,
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -111,7 +111,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                     message: searchAirportsResult.UserMessage,
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
             }
             // Picks the record whose code equals the saved departure code and whose type is
             // Airport, so a non-airport location with the same code is never chosen. If the search
@@ -133,7 +133,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: profileResponse.UserMessage,
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -141,7 +141,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                             title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                             message: profileResponse.UserMessage,
-                            acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                            cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
             // Runs after the cached or fresh profile is known, because the saved departure airport
             // code drives the airport search.
             await setupDefaultContext(profileResponse.Data);
@@ -204,7 +204,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             var dialogParameters = new DialogParameters
             { {"PickerOptions", new PickerOptionBase
             {
-               ItemType = ValuePickerItemType.Meal
+               ItemType = ValuePickerItemType.MasterMeal
             }
             } };
 
@@ -251,7 +251,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             var dialogParameters = new DialogParameters
             { {"PickerOptions", new PickerOptionBase
             {
-               ItemType = ValuePickerItemType.Airport,
+               ItemType = ValuePickerItemType.Airports,
                IsMultiSelect = false,
                UseDefaultList = true,                
                DefaultList = new ObservableCollection<IPickerValue>(DefaultAirports)
@@ -283,7 +283,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: saveProfileResponse.UserMessage,
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
                 // After a failed save the content is shown again with the edits kept, so the user
                 // can retry.
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -295,7 +295,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.InformationTitle),
                     message: LocalizationHelper.Localize(LocalizationKey.ProfileTrevelPreferencesSaveSuccess),
-                    acceptButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
 
             // The success alert is awaited first, so the page goes back only after the user closes
             // it.

@@ -184,27 +184,27 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             // A trip counts as upcoming while its last travel date has not passed, so a trip that
             // is under way stays here. The comparison uses local time from DateTime.Now.
             FutureTrips = new ObservableCollection<TravelCartOverview>(allTrips
-                .Where(x => (x.CartStatus.Type == CartStatusType.Ticketed || 
-                             x.CartStatus.Type == CartStatusType.Confirmed) &&
+                .Where(x => (x.CartStatus.Type == CartStatusType.TripReadyTravel || 
+                             x.CartStatus.Type == CartStatusType.ApprovedWaitingDocuments) &&
                             x.LastTravelDate >= DateTime.Now)
             );
 
             PendingTrips = new ObservableCollection<TravelCartOverview>(allTrips
-                .Where(x => (x.CartStatus.Type == CartStatusType.CheckoutLoaded ||
-                             x.CartStatus.Type == CartStatusType.Selected ||
-                             x.CartStatus.Type == CartStatusType.Preview) ||
-                            x.CartStatus.Type == CartStatusType.ReadyForApproval)
+                .Where(x => (x.CartStatus.Type == CartStatusType.OpenTravel ||
+                             x.CartStatus.Type == CartStatusType.PaymentPending ||
+                             x.CartStatus.Type == CartStatusType.NotVerified) ||
+                            x.CartStatus.Type == CartStatusType.ApprovalTravel)
             );
 
             CancelledTrips = new ObservableCollection<TravelCartOverview>(allTrips
                 .Where(x => x.CartStatus.Type == CartStatusType.Cancelled ||
-                            x.CartStatus.Type == CartStatusType.Void)
+                            x.CartStatus.Type == CartStatusType.Expired)
             );
 
             // Only Ticketed carts become past trips. A Confirmed cart whose last travel date has
             // passed matches none of the four groups.
             PastTrips = new ObservableCollection<TravelCartOverview>(allTrips
-                .Where(x => x.CartStatus.Type == CartStatusType.Ticketed &&
+                .Where(x => x.CartStatus.Type == CartStatusType.TripReadyTravel &&
                             x.LastTravelDate < DateTime.Now)
             );
             

@@ -14,7 +14,6 @@ using ValdaDor.Mobile.Extensions;
 using ValdaDor.Mobile.Platform.Abstractions;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
-using ValdaDor.Mobile.Platform.Extensions;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartItemType;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartType;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Shared;
@@ -24,7 +23,6 @@ using ValdaDor.Mobile.Platform.Models.Helpers;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums.Transfer;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Maps;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Statics;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using Xamarin.Essentials;
@@ -278,7 +276,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             // or refreshed.
             foreach (var update in _transferUpdates)
             {
-                if (update.Type == TransferUpdateType.DriverRouteUpdate)
+                if (update.Type == TransferUpdateType.DriverLocationChanged)
                 {
                     // A driver update without both coordinates places no marker but still ends the
                     // method.
@@ -293,7 +291,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
             if (CurrentTripItem.PickUpLocation?.Latitude != null && CurrentTripItem.PickUpLocation?.Longitude != null)
             {
-                setMapMarker((double)CurrentTripItem.PickUpLocation.Latitude, (double)CurrentTripItem.PickUpLocation.Longitude, TransferMarkerType.PickUp);
+                setMapMarker((double)CurrentTripItem.PickUpLocation.Latitude, (double)CurrentTripItem.PickUpLocation.Longitude, TransferMarkerType.Pickup);
             }
             
             if(CurrentTripItem.DropOffLocation?.Latitude != null && CurrentTripItem.DropOffLocation?.Longitude != null)
@@ -307,7 +305,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                 
             if (location != null)
             {
-                setMapMarker(location.Latitude, location.Longitude, TransferMarkerType.UserLocation);
+                setMapMarker(location.Latitude, location.Longitude, TransferMarkerType.User);
             }
         }
         
@@ -370,54 +368,54 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             {
                 var title = type switch
                 {
-                    TransferMarkerType.UserLocation => "",
+                    TransferMarkerType.User => "",
                     TransferMarkerType.Driver => "",
-                    TransferMarkerType.PickUp => "Pick Up",
+                    TransferMarkerType.Pickup => "Pick Up",
                     TransferMarkerType.DropOff => "Drop Off",
                     _ => "\uF2FD"
                 };
                 
                 var primaryIcon = type switch
                 {
-                    TransferMarkerType.UserLocation => "\uF192",
+                    TransferMarkerType.User => "\uF192",
                     TransferMarkerType.Driver => "\uF1BA",
-                    TransferMarkerType.PickUp => "\uF3C5",
+                    TransferMarkerType.Pickup => "\uF3C5",
                     TransferMarkerType.DropOff => "\uF3C5",
                     _ => "\uF2FD"
                 };
                 
                 var secondaryIcon = type switch
                 {
-                    TransferMarkerType.UserLocation => "\uDBFC\uDD92",
+                    TransferMarkerType.User => "\uDBFC\uDD92",
                     TransferMarkerType.Driver => "\uDBFC\uDDBA",
-                    TransferMarkerType.PickUp => "\uDBFC\uDFC5",
+                    TransferMarkerType.Pickup => "\uDBFC\uDFC5",
                     TransferMarkerType.DropOff => "\uDBFC\uDFC5",
                     _ => "\uF2FD"
                 };
 
                 var iconSize = type switch
                 {
-                    TransferMarkerType.UserLocation => SmallIconSize,
+                    TransferMarkerType.User => SmallIconSize,
                     TransferMarkerType.Driver => DefaultIconSize,
-                    TransferMarkerType.PickUp => DefaultIconSize,
+                    TransferMarkerType.Pickup => DefaultIconSize,
                     TransferMarkerType.DropOff => DefaultIconSize,
                     _ => DefaultIconSize
                 };
 
                 var primaryColour = type switch
                 {
-                    TransferMarkerType.UserLocation => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
+                    TransferMarkerType.User => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
                     TransferMarkerType.Driver => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
-                    TransferMarkerType.PickUp => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
+                    TransferMarkerType.Pickup => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
                     TransferMarkerType.DropOff => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
                     _ => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal")
                 };
 
                 var secondaryColour = type switch
                 {
-                    TransferMarkerType.UserLocation => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.BluePrimary"),
+                    TransferMarkerType.User => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.BluePrimary"),
                     TransferMarkerType.Driver => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.BluePrimary"),
-                    TransferMarkerType.PickUp => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.GreenPrimary"),
+                    TransferMarkerType.Pickup => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.GreenPrimary"),
                     TransferMarkerType.DropOff => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.GreenPrimary"),
                     _ => ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal")
                 };

@@ -281,10 +281,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                 // Only flight, transfer, accommodation, rail and car sectors are shown, sorted by
                 // start time. Expense claim items are left out here and only checked below to set
                 // HasExpenseClaim.
-                var tripItems = Trip?.Items.Where(x => x.Sector?.Type == SectorType.Flight
+                var tripItems = Trip?.Items.Where(x => x.Sector?.Type == SectorType.Air
                 || x.Sector?.Type == SectorType.Transfer
-                || x.Sector?.Type == SectorType.Accommodation
-                || x.Sector?.Type == SectorType.Rail
+                || x.Sector?.Type == SectorType.Hotel
+                || x.Sector?.Type == SectorType.Train
                 || x.Sector?.Type == SectorType.Car)
                 .OrderBy(x => x.BeginningDateTimeOfItem);
 
@@ -337,7 +337,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
             // This is false when there is no trip or no expense claim item, so the claim link
             // stays hidden.
-            HasExpenseClaim = Trip?.Items.Any(x => x.Sector?.Type == SectorType.ExpenseClaim) ?? false;
+            HasExpenseClaim = Trip?.Items.Any(x => x.Sector?.Type == SectorType.ExpenseClaims) ?? false;
 
             SetPageTitle("");
         }
@@ -377,12 +377,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             var flagResult = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-transfer-update-toggle").Data;
             // The toggle is read again when the user taps, so a transfer update cannot open even
             // if the button was made visible by an earlier reading of the flag.
-            if (flagResult is { VariationType: VariationType.On })
+            if (flagResult is { VariationType: VariationType.Available })
             {
                 // Feature is on, proceed
                 LoggingManager.Current.AddActionBreadcrumb("Transfer Update");
                 await NavigationHandler.NavigateToPageAsync(NavigationService,
-                    PageNamesConstants.TransferProgressPage,
+                    NavigationConstants.TransferProgressPage,
                     new NavigationParameters {
                         { "TripDetail", Trip },
                         { "ItemNumber", travelCartItem is not null ? travelCartItem.ItemNumber : (short)-1 }
@@ -405,7 +405,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
             // Only these four statuses lead to an upload. Any other status, or a null attachment,
             // does nothing.
-            if (actionResult.Attachment is not null && (actionResult.Status == AttachmentStatusType.New || actionResult.Status == AttachmentStatusType.Changing || actionResult.Status == AttachmentStatusType.Changed || actionResult.Status == AttachmentStatusType.Saved))
+            if (actionResult.Attachment is not null && (actionResult.Status == AttachmentStatusType.AddDocument || actionResult.Status == AttachmentStatusType.SelectPhoto || actionResult.Status == AttachmentStatusType.TakePhoto || actionResult.Status == AttachmentStatusType.SelectReceipt))
             {
                 var travelAttachment = new AttachmentTravel
                 {
@@ -414,7 +414,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                     Type = actionResult.Attachment.Type,
                     LocalPath = actionResult.Attachment.LocalPath,
                     ThumbnailPath = actionResult.Attachment.ThumbnailPath,
-                    TypeId = Convert.ToInt16(AttachmentType.TripDocument),
+                    TypeId = Convert.ToInt16(AttachmentType.GeneralTravelAttachment),
                     Name = actionResult.Attachment.Name,
                     CleanName = actionResult.Attachment.CleanName,
                     Extension = actionResult.Attachment.Extension,
@@ -466,7 +466,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                 return;
             }
 
-            Stream fileStream = FileManager.ReadFileFromPath(travelAttachment.LocalPath ?? "");
+            FileStream fileStream = FileManager.ReadFileFromPath(travelAttachment.LocalPath ?? "");
 
             var response = await _tripItineraryRepository.AddTripDocument(travelAttachment.CartGuid.Value, travelAttachment.CartId.Value, travelAttachment.ItemNumber, travelAttachment.TypeId, fileStream);
             if (response.IsSuccess)
@@ -516,49 +516,49 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             var result = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-attachments-toggle");
             // Each flag can only switch its section on. Nothing here sets a Show property back to
             // false, and this method runs only from viewSetup.
-            if (result.IsSuccess && result.Data.VariationType == VariationType.On)
+            if (result.IsSuccess && result.Data.VariationType == VariationType.Available)
             {
                 ShowTripAttachments = true;
             }
 
             var result1 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-comments-toggle");
-            if (result1.IsSuccess && result1.Data.VariationType == VariationType.On)
+            if (result1.IsSuccess && result1.Data.VariationType == VariationType.Available)
             {
                 ShowTripComments = true;
             }
 
             var result2 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-items-attachments-toggle");
-            if (result2.IsSuccess && result2.Data.VariationType == VariationType.On)
+            if (result2.IsSuccess && result2.Data.VariationType == VariationType.Available)
             {
                 ShowAttachmentsButtons = true;
             }
 
             var result3 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-items-comments-toggle");
-            if (result3.IsSuccess && result3.Data.VariationType == VariationType.On)
+            if (result3.IsSuccess && result3.Data.VariationType == VariationType.Available)
             {
                 ShowCommentsButtons = true;
             }
 
             var result4 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-item-flight-barcode-toggle");
-            if (result4.IsSuccess && result4.Data.VariationType == VariationType.On)
+            if (result4.IsSuccess && result4.Data.VariationType == VariationType.Available)
             {
                 ShowFlightBarcodeButton = true;
             }
 
             var result5 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-item-flight-extras-toggle");
-            if (result5.IsSuccess && result5.Data.VariationType == VariationType.On)
+            if (result5.IsSuccess && result5.Data.VariationType == VariationType.Available)
             {
                 ShowFlightExtrasButton = true;
             }
 
             var result6 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-item-hotel-map-toggle");
-            if (result6.IsSuccess && result6.Data.VariationType == VariationType.On)
+            if (result6.IsSuccess && result6.Data.VariationType == VariationType.Available)
             {
                 ShowHotelMapButton = true;
             }
 
             var result7 = RemoteConfigManager.Current.GetFeatureToggleConfig("itinerary-transfer-update-toggle");
-            if (result7.IsSuccess && result7.Data.VariationType == VariationType.On)
+            if (result7.IsSuccess && result7.Data.VariationType == VariationType.Available)
             {
                 ShowTransferUpdateButton = true;
             }

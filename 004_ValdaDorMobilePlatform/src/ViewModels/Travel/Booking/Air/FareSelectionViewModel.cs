@@ -157,7 +157,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             // Policy status and step status are recomputed from the newly selected ticket; if
             // Ticket was null, the previously selected ticket is used.
             AirTicketSearchOption.IsInPolicy = AirTicketSearchOption.SelectedTicket.IsInPolicy();
-            AirTicketSearchOption.UpdateTicketStepStatus();
+            AirTicketSearchOption.UpdateTicketStepStatus(Models.PlatformModels.Steps.CartStep.CartStepStatusType.Complete);
             
             // Matching is by segment guid; if no stored option matches, the selection is written
             // to this option only and no navigation happens.
@@ -205,7 +205,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 LoggingManager.Current.AddActionBreadcrumb("Ticket Option Selection");
                 
                 await
-                    NavigationHandler.NavigateToPageAsync(NavigationService, nameof(Views.Travel.Booking.Checkout.Air.TicketOptionSelectionPage), 2, navigationParams);
+                    NavigationHandler.NavigateToPageAsync(NavigationService, NavigationConstants.TicketOptionSelectionPage, 2, navigationParams);
             }
         }
 

@@ -96,7 +96,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 case FlightType.Return:
                     IsMultiCitySearch = false;
                     break;
-                case FlightType.OpenJaw:
+                case FlightType.SmartRoutes:
                     IsMultiCitySearch = true;
                     break;
                 case FlightType.MultiCity:
@@ -204,7 +204,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             
             LoggingManager.Current.AddActionBreadcrumb("Ticket Option Selection");
             
-            await NavigationHandler.NavigateToPageAsync(NavigationService, nameof(Views.Travel.Booking.Checkout.Air.TicketOptionSelectionPage),
+            await NavigationHandler.NavigateToPageAsync(NavigationService, NavigationConstants.TicketOptionSelectionPage,
                     navigationParams);
         }
 
@@ -305,7 +305,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                                                   (ticket.TotalSearchResults != 1 ? "s" : "") +
                                                   $" from {ticketPrice.CurrencyCode} {ticketPrice.TotalIncl}";
 
-                        ticket.UpdateTicketStepStatus(CartStepStatusType.Active);
+                        ticket.UpdateTicketStepStatus(CartStepStatusType.Open);
 
                         HeadingText = "Still Searching...";
                         DescriptionText = "Start selecting a flight. More options will be available soon...";

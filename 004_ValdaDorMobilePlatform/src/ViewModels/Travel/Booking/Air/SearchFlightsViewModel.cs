@@ -146,14 +146,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             };
             _ticketOptions = new ObservableCollection<TicketOptionType>()
             {
-                new TicketOptionType {Text = "2x one-ways", Type = TicketType.Two_OneWays},
-                new TicketOptionType {Text = "1x return", Type = TicketType.One_Return}
+                new TicketOptionType {Text = "2x one-ways", Type = TicketType.OneWay},
+                new TicketOptionType {Text = "1x return", Type = TicketType.Return}
             };
             _flightConnections = new ObservableCollection<FlightConnection>
             {
                 new FlightConnection {Text = "Direct", Type = FlightConnectionType.Direct},
-                new FlightConnection {Text = "1 Stop", Type = FlightConnectionType.One_Stop},
-                new FlightConnection {Text = "2+ Stops", Type = FlightConnectionType.Two_or_more_stops}
+                new FlightConnection {Text = "1 Stop", Type = FlightConnectionType.SingleStopOnly},
+                new FlightConnection {Text = "2+ Stops", Type = FlightConnectionType.MultipleStops}
             };
             DefaultAirports = new ObservableCollection<MasterLocation>();
             SearchFlightsClickCommand = new DelegateCommand(searchFlightsAction);
@@ -190,7 +190,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             // Multi City is offered only when the remote toggle is present and set to BooleanTrue.
             // When offered, it is appended after Return and One-Way.
             if (searchMultiCityConfig != null &&
-                searchMultiCityConfig.VariationType == VariationType.BooleanTrue)
+                searchMultiCityConfig.VariationType == VariationType.Available)
             {
                 _flightTypeSelections.Add(new FlightTypeSelector {Text = "Multi City", IconFont = "\uE5DF", Type = FlightType.MultiCity});
             }
@@ -410,7 +410,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             // The main search goes back to two one-ways, while new multi-city legs use one return.
             Context.TicketOption.Value = new TicketOptionType
             {
-                Type = TicketType.Two_OneWays
+                Type = TicketType.OneWay
             };
             Context.FlightConnection.Value = FlightConnections.FirstOrDefault();
         }
@@ -427,7 +427,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.Airport,
+                        ItemType = ValuePickerItemType.Airports,
                         IsMultiSelect = false,
                         FilterList = new ObservableCollection<Abstractions.Picker.IPickerValue>(AllAirports),
                         UseDefaultList = true,
@@ -592,7 +592,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 {
                     "PickerOptions", new PickerOptionBase
                     {
-                        ItemType = ValuePickerItemType.Cabin,
+                        ItemType = ValuePickerItemType.Cabins,
                         IsMultiSelect = false,
                     }
                 },
@@ -645,7 +645,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             newLeg.CabinType.Value = economyCabin ?? new Cabin();
             newLeg.TicketOption.Value = new TicketOptionType
             {
-                Type = TicketType.One_Return
+                Type = TicketType.Return
             };
             newLeg.FlightConnection.Value = FlightConnections.FirstOrDefault();
             newLeg.TicketGroup.Value = new TicketGroup
@@ -712,6 +712,20 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             }
         }
         
+        /// <summary>
+        /// Two one-way tickets are only offered between local airports: once either chosen airport
+        /// is regional or international, the search is ticketed as one return.
+        /// </summary>
+        private void setTicketType()
+        {
+            var startingDestination = Context.StartingDestination.Value;
+            var endingDestination = Context.EndingDestination.Value;
+            if (startingDestination == null || endingDestination == null) return;
+
+            if (startingDestination.Locality != Locality.Local || endingDestination.Locality != Locality.Local)
+                Context.TicketOption.Value = TicketOptions.FirstOrDefault(x => x.Type == TicketType.Return);
+        }
+
         private void changeTicketOptionTypeAction(SelectionChangeValue property)
         {
             if (property == null)

@@ -9,6 +9,7 @@ using ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Availability.Air;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Interfaces;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
+using FilterTypes = ValdaDor.Mobile.Platform.Models.PlatformModels.Enums.FilterTypes;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Filters;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
@@ -118,7 +119,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             {
                 // Sorting defaults to price each time the screen is set up. If there is no price
                 // option, an empty FilterOption is used so the selected option is not null.
-                GroupedAirFilters.SortFilterGroup.SelectedFilterOption = GroupedAirFilters.SortFilterGroup.FilterOptions.FirstOrDefault(x => x.Type == FilterTypes.AirGeneralFilterType.Price) ?? new FilterOption();
+                GroupedAirFilters.SortFilterGroup.SelectedFilterOption = GroupedAirFilters.SortFilterGroup.FilterOptions.FirstOrDefault(x => x.Type == FilterTypes.AirGeneralFilterType.Cheapest) ?? new FilterOption();
             }
 
             // This loads the first page and sets the content status; until then the screen stays

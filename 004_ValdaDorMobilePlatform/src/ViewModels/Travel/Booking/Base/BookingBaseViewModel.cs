@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using Prism.Navigation;
 using Prism.Services;
-using ValdaDor.Mobile.Extensions.CommonInterfacesExtensions.EventHandlers;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Services.StateManagers;
 

@@ -437,7 +437,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 {
                     "PickerOptions", new CartCostCenterOptions
                     {
-                        ItemType = ValuePickerItemType.CartCostCenterSearch,
+                        ItemType = ValuePickerItemType.CartCostCenters,
                         IsMultiSelect = true,
                         BusinessUnitId = _context.BusinessUnit.Value?.Id ?? -1,
                         CostCenters = _context.CostCenters.Value?.ToList() ?? new List<CostCenterAllocation>(),
@@ -555,14 +555,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             switch (comment.Rules.InputType)
             {
-                case InputFieldType.DropDown:
+                case InputFieldType.Dropdown:
 
                     var dialogParameters = new DialogParameters
                     {
                         {
                             "PickerOptions", new PickerOptionBase
                             {
-                                ItemType = ValuePickerItemType.CommentDropDownValue,
+                                ItemType = ValuePickerItemType.Comments,
                                 IsMultiSelect = false,
                                 FilterList = new ObservableCollection<Abstractions.Picker.IPickerValue>(comment.Rules.DropdownValues),
                                 UseDefaultList = true,
@@ -592,7 +592,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
                     break;
 
-                case InputFieldType.TextBox:
+                case InputFieldType.Text:
                     break;
 
                 case InputFieldType.Checkbox:
@@ -629,7 +629,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 dialogParameters.Add("PickerOptions", new ApprovalUserListOptions
                 {
-                    ItemType = ValuePickerItemType.ApprovalUserList,
+                    ItemType = ValuePickerItemType.PopulatedApprovalUsers,
                     DefaultList = new ObservableCollection<Abstractions.Picker.IPickerValue>(item.Users),
                     UseDefaultList = true
                 });
@@ -648,7 +648,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 dialogParameters.Add("PickerOptions", new CartApproverSearchOptions
                 {
-                    ItemType = ValuePickerItemType.CartApproverSearch,
+                    ItemType = ValuePickerItemType.CartApprovers,
                     CompanyId = _context.TravelSession.CompanyId,
                     BusinessUnitId = _context.TravelSession.BusinessUnitId,
                     CartId = -1,
@@ -787,7 +787,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                     "PickerOptions",
                     new SettlementCardSearchOptions
                     {
-                        ItemType = ValuePickerItemType.SettlementCardSearch,
+                        ItemType = ValuePickerItemType.SettlementCards,
                         Travellers = BookingManager.Current.Travellers,
                         IncludeExpired = true,
                         IncludeInActive = false
@@ -1034,7 +1034,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
                 // Counts whole days only. For example, leaving on the 1st at 08:00 and returning
                 // on the 4th at 06:00 gives 2 days.
-                TripLength = (lastReturnDate.Value - firstDepartureDate).Days;
+                TripLength = (lastReturnDate - firstDepartureDate).Days;
             }
             else
             {
@@ -1042,7 +1042,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 var lastReturnDate = SearchOptions.Value.OrderByDescending(x => x.ReturnDate)
                     .Max(x => x.ReturnDate) ?? SearchOptions.Value.OrderByDescending(x => x.DepartureDate).Max(x => x.DepartureDate);
 
-                TripLength = (lastReturnDate.Value - firstDepartureDate).Days;
+                TripLength = (lastReturnDate - firstDepartureDate).Days;
             }
         }
 
@@ -1085,7 +1085,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
         private async Task retrieveBookingSetup()
         {
             var travelFlowsTask = _approvalRepository.GetTravelFlowsByCompanyAndBusinessUnit(_context.TravelSession.CompanyId, _context.TravelSession.BusinessUnitId);
-            var commentsResultTask = _cartCompanyRepository.GetComments(true, CommentRequiredType.Ticketing);
+            var commentsResultTask = _cartCompanyRepository.GetComments(true, CommentRequiredType.Booking);
             await Task.WhenAll(travelFlowsTask, commentsResultTask);
 
             var travelFlows = travelFlowsTask.Result;
@@ -1141,7 +1141,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 ReasonForTravel = _context.CreateCommentField(reasonForTravel, reasonForTravel.GroupLink);
             }
 
-            var notesToApprover = _allComments.FirstOrDefault(x => x.Type == CommentType.Notes);
+            var notesToApprover = _allComments.FirstOrDefault(x => x.Type == CommentType.NotesToApprover);
             if (notesToApprover is not null)
             {
                 NotesToApprover = _context.CreateCommentField(notesToApprover, notesToApprover.GroupLink);
@@ -1151,7 +1151,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 HasNotesToApprover = true;
             }
 
-            var acceptVisaCovidRequirements = _allComments.FirstOrDefault(x => x.Type == CommentType.CovidDeclaration);
+            var acceptVisaCovidRequirements = _allComments.FirstOrDefault(x => x.Type == CommentType.AcceptVisaAndCovidRequirements);
             if (acceptVisaCovidRequirements is not null)
             {
                 CovidAndVisaTerms = _context.CreateCommentField(acceptVisaCovidRequirements, acceptVisaCovidRequirements.GroupLink);
@@ -1164,8 +1164,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             // These ranges depend on the order of the CommentType enum values. Adding or moving
             // enum members changes which comments end up here.
             var additionalComments = _allComments
-                .Where(x => (x.Type >= CommentType.PaymentRulesCommentLine1 && x.Type <= CommentType.PaymentRules)
-                            || (x.Type >= CommentType.OutOfPolicyUpgradeReason && x.Type <= CommentType.AcceptDataCollection))
+                .Where(x => (x.Type >= CommentType.AdditionalComment01 && x.Type <= CommentType.AdditionalComment20)
+                            || (x.Type >= CommentType.AdditionalComment21 && x.Type <= CommentType.AdditionalComment50))
                 .ToList();
 
             // A rule whose created field has a null Value is skipped.
@@ -1208,7 +1208,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
         private async Task handlePolicyBreachAndMissedSavings()
         {
             _context.SetTicketOptionProperties();
-            var policyBreachReason = _allComments.FirstOrDefault(x => x.Type == CommentType.PolicyBreachReason);
+            var policyBreachReason = _allComments.FirstOrDefault(x => x.Type == CommentType.ReasonForPolicyBreach);
 
             if (SearchOptions.Value is null) return;
 
@@ -1239,7 +1239,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 }
             }
 
-            var missedSavingsReason = _allComments.FirstOrDefault(x => x.Type == CommentType.MissedSavings);
+            var missedSavingsReason = _allComments.FirstOrDefault(x => x.Type == CommentType.MissedSavingsReason);
 
             if (missedSavingsReason is not null)
             {

@@ -30,7 +30,8 @@ using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
 using ValdaDor.Mobile.Platform.Services.StateManagers;
 using ValdaDor.Mobile.Abstractions.Repository;
-using ValdaDor.Mobile.Services.Models.Enums;
+using SectorType = ValdaDor.Mobile.Services.Models.Enums.SectorType;
+using PickerOptions = ValdaDor.Mobile.Platform.Models.PlatformModels.Picker.ValuePicker.PickerOptions;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 {
@@ -105,7 +106,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             Sectors.Add(new BookingTypeStep
             {
                 Title = "Flight",
-                Status = TypeStepStatusType.Next,
+                Status = TypeStepStatusType.Open,
                 StepIcon = "\uF072",
                 TypeValue = "Air",
                 Sector = SectorType.Air
@@ -115,7 +116,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 Title = "Hotel",
                 Description = "",
-                Status = TypeStepStatusType.Upcoming,
+                Status = TypeStepStatusType.ComingSoon,
                 StepIcon = "\uF594",
                 TypeValue = "Hotel",
                 Sector = SectorType.Hotel
@@ -125,7 +126,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 Title = "Car",
                 Description = "",
-                Status = TypeStepStatusType.Upcoming,
+                Status = TypeStepStatusType.ComingSoon,
                 StepIcon = "\uE343",
                 TypeValue = "Car",
                 Sector = SectorType.Car
@@ -135,7 +136,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 Title = "Transfer",
                 Description = "",
-                Status = TypeStepStatusType.Upcoming,
+                Status = TypeStepStatusType.ComingSoon,
                 StepIcon = "\uF1BA",
                 TypeValue = "Transfer",
                 Sector = SectorType.Transfer
@@ -147,7 +148,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             // message and goes back one page.
             if (travelSession.HasFailed)
             {
-                if (travelSession.FailureType == FailureType.NetworkConstraint)
+                if (travelSession.FailureType == FailureType.Offline)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
                         LocalizationHelper.Localize(LocalizationKey.Message_NetworkError),
@@ -234,14 +235,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             // These three lookups are started without awaiting them so they run at the same time.
             // The awaits after WhenAll only read results that are already complete.
-            var companyBusinessUnits = _searchCompanyRepository.SearchBusinessUnits(companyProfile.Data.CompanyId);
+            var companyBusinessUnits = _searchCompanyRepository.SearchBusinessUnits(companyProfile.Data.CompanyId, string.Empty);
             // The profile's business unit id falls back to zero when it has none. The search is
             // then narrowed by the profile's cost centre name and to active entries.
             var companyCostCenters = _searchCompanyRepository.SearchCostCenters(
                 0,
                 companyProfile.Data.BUnitId.GetValueOrDefault(),
                 companyProfile.Data.CostCenterName,
-                ActiveType.Active);
+                ActiveType.Active, RowLimitType.RowLimit10);
 
             var searchTravellers = _travelRepository.SearchTravellers(loginResult.CurrentLoggedInUser.User.FullName);
 
@@ -473,7 +474,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                     "PickerOptions",
                     new PickerOptions.TravellerOptions
                     {
-                        ItemType = ValuePickerItemType.Traveller,
+                        ItemType = ValuePickerItemType.Travellers,
                         Travellers = Travellers.Value?.ToList() ?? new List<Traveller>(),
                         IsMultiSelect = true
                     }
@@ -526,7 +527,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                     "PickerOptions",
                     new PickerOptions.BusinessUnitOptions
                     {
-                        ItemType = ValuePickerItemType.BusinessUnit,
+                        ItemType = ValuePickerItemType.BusinessUnits,
                         CompanyId = _companyId
                     }
                 }
@@ -542,7 +543,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 var selectedResult = result.Parameters["SelectedPickerResult"];
 
                 if (selectedResult is PickerResult pickerResult &&
-                    pickerResult.Options?.ItemType == ValuePickerItemType.BusinessUnit)
+                    pickerResult.Options?.ItemType == ValuePickerItemType.BusinessUnits)
                 {
                     // Marking the unit as edited makes continuing write the new default back to
                     // the company profile.
@@ -569,7 +570,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                     "PickerOptions",
                     new PickerOptions.CartCostCenterOptions
                     {
-                        ItemType = ValuePickerItemType.CostCenter,
+                        ItemType = ValuePickerItemType.CostCenters,
                         IsMultiSelect = true,
                         CostCenters = CostCenters.Value?.ToList() ?? new List<CostCenterAllocation>(),
                         BusinessUnitId = BusinessUnit.Value?.Id ?? -1
@@ -735,7 +736,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             // Traveller selection in progress
             if (!travellers)
             {
-                StepOne.Status = CartStepStatusType.InProgress;
+                StepOne.Status = CartStepStatusType.Open;
                 StepTwo.Status = CartStepStatusType.Locked;
                 StepThree.Status = CartStepStatusType.Locked;
                 CanContinue = false;
@@ -743,25 +744,25 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             // Business Unit selection step
             else if (!businessUnit)
             {
-                StepOne.Status = CartStepStatusType.Valid;
-                StepTwo.Status = CartStepStatusType.InProgress;
+                StepOne.Status = CartStepStatusType.Complete;
+                StepTwo.Status = CartStepStatusType.Open;
                 StepThree.Status = CartStepStatusType.Locked;
                 CanContinue = false;
             }
             // Cost Centers selection step
             else if (!costCenters)
             {
-                StepOne.Status = CartStepStatusType.Valid;
-                StepTwo.Status = CartStepStatusType.Valid;
-                StepThree.Status = CartStepStatusType.InProgress;
+                StepOne.Status = CartStepStatusType.Complete;
+                StepTwo.Status = CartStepStatusType.Complete;
+                StepThree.Status = CartStepStatusType.Open;
                 CanContinue = false;
             }
             // All steps complete
             else
             {
-                StepOne.Status = CartStepStatusType.Valid;
-                StepTwo.Status = CartStepStatusType.Valid;
-                StepThree.Status = CartStepStatusType.Valid;
+                StepOne.Status = CartStepStatusType.Complete;
+                StepTwo.Status = CartStepStatusType.Complete;
+                StepThree.Status = CartStepStatusType.Complete;
                 CanContinue = true;
             }
         }

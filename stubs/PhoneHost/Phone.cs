@@ -1,0 +1,89 @@
+// Stands in for the Android system's part in starting the app: it creates MainActivity, starts it
+// (Activity.Create, which calls OnCreate) with the app's documents in its data folder, and finds
+// the page on screen and what it shows.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using Prism.Common;
+using ValdaDor.Mobile.Droid;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+
+namespace PhoneHost
+{
+    public static class Phone
+    {
+        /// <summary>Starts the app as Android starts its launcher activity.</summary>
+        public static MainActivity Start()
+        {
+            // On Android the app's documents folder is its data folder.
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
+            var activity = new MainActivity();
+            activity.Create();
+            return activity;
+        }
+
+        /// <summary>The page on screen: the top modal page, else MainPage, down through navigation, tabbed and flyout pages.</summary>
+        public static Page CurrentPage(MainActivity activity)
+        {
+            return PageUtilities.GetCurrentPage(activity.LoadedApplication?.MainPage);
+        }
+
+        /// <summary>
+        /// Waits until the app has come to a page and stayed on it for the settle time (start-up
+        /// navigation goes on past the entry page); null when that does not happen in time.
+        /// </summary>
+        public static Page WaitForPage(MainActivity activity, TimeSpan timeout, TimeSpan settle, Action whileWaiting = null)
+        {
+            var clock = Stopwatch.StartNew();
+            Page seen = null;
+            var seenSince = TimeSpan.Zero;
+            while (clock.Elapsed < timeout)
+            {
+                whileWaiting?.Invoke();
+                var page = CurrentPage(activity);
+                if (page != seen)
+                {
+                    seen = page;
+                    seenSince = clock.Elapsed;
+                }
+                else if (page != null && clock.Elapsed - seenSince >= settle)
+                {
+                    return page;
+                }
+
+                Thread.Sleep(100);
+            }
+
+            return null;
+        }
+
+        /// <summary>The page's type and title, then the texts of its labels, entries and buttons in tree order.</summary>
+        public static IEnumerable<string> Describe(Page page)
+        {
+            yield return $"{page.GetType().FullName}: {page.Title}";
+            foreach (var element in Tree(page))
+            {
+                switch (element)
+                {
+                    case Label label:
+                        yield return $"  Label: {label.Text ?? label.FormattedText?.ToString()}";
+                        break;
+                    case Entry entry:
+                        yield return $"  Entry: {entry.Text} ({entry.Placeholder})";
+                        break;
+                    case Button button:
+                        yield return $"  Button: {button.Text}";
+                        break;
+                }
+            }
+        }
+
+        private static IEnumerable<Element> Tree(Element element)
+        {
+            return ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Tree(child)));
+        }
+    }
+}
