@@ -80,7 +80,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Attachments
                 {
                     var rawResult = await restClient.StreamAsync(
                         CentralServiceConstants.AttachmentViewFile(guid),
-                        RestServiceClient.RequestMethod.Get);
+                        RestServiceClient.RequestMethod.Get, retrieveFileMetaData: true);
 
                     // Fields are filled only when the stream arrives with metadata and is marked
                     // successful. Otherwise every property keeps its default.

@@ -30,11 +30,10 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
         {
             try
             {
-                // The base URL comes from GoogleSerivceConstants, not from the service
-                // configuration used by the other clients.
+                // The base URL is the maps domain of the service configuration.
                 var options = new ClientServiceOptions
                 {
-                    BaseUrl = GoogleSerivceConstants.BaseUrl(),
+                    BaseUrl = ServiceConfiguration.GoogleMapsDomain,
                     CustomClientHandler = RestServiceFactory.HttpHandler(),
                     EnableLogging = RestServiceFactory.EnableConsoleLogging
                 };
@@ -73,7 +72,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
             {
                 var options = new ClientServiceOptions
                 {
-                    BaseUrl = GoogleSerivceConstants.BaseUrl(),
+                    BaseUrl = ServiceConfiguration.GoogleMapsDomain,
                     CustomClientHandler = RestServiceFactory.HttpHandler(),
                     EnableLogging = RestServiceFactory.EnableConsoleLogging
                 };
@@ -116,7 +115,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
             {
                 var options = new ClientServiceOptions
                 {
-                    BaseUrl = GoogleSerivceConstants.BaseUrl(),
+                    BaseUrl = ServiceConfiguration.GoogleMapsDomain,
                     CustomClientHandler = RestServiceFactory.HttpHandler(),
                     EnableLogging = RestServiceFactory.EnableConsoleLogging
                 };
