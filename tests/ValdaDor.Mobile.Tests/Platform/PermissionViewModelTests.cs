@@ -52,19 +52,19 @@ namespace ValdaDor.Mobile.Tests.Platform
                 var screen = new PermissionScreen(dialogs);
 
                 // Granted: nothing is asked or shown.
-                Assert.True(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionSettingsMessage));
+                Assert.True(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionRequired));
                 Assert.Empty(dialogs.Messages);
 
                 // Refused and the user declines the settings.
                 Permissions.SetStatus<Permissions.Camera>(PermissionStatus.Denied);
                 var settingsShown = AppInfo.SettingsUIShownCount;
-                Assert.False(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionSettingsMessage));
-                Assert.Equal(new[] { LocalizationHelper.Localize(LocalizationKey.CameraPermissionSettingsMessage) }, dialogs.Messages);
+                Assert.False(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionRequired));
+                Assert.Equal(new[] { LocalizationHelper.Localize(LocalizationKey.CameraPermissionRequired) }, dialogs.Messages);
                 Assert.Equal(settingsShown, AppInfo.SettingsUIShownCount);
 
                 // Refused and the user accepts: the app's settings open.
                 dialogs.Accept = true;
-                Assert.False(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionSettingsMessage));
+                Assert.False(await screen.CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionRequired));
                 Assert.True(AppInfo.SettingsUIShownCount > settingsShown);
 
                 // Storage needs both reading and writing.

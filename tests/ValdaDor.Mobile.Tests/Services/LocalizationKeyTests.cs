@@ -21,9 +21,15 @@ namespace ValdaDor.Mobile.Tests.Services
         public void Keys_that_differ_from_their_resource_name_only_in_case_resolve()
         {
             Assert.Equal("FaceID Login", LocalizationKey.BiometricFaceIdTitle.Localize());
-            Assert.Equal("Ok", LocalizationKey.OK.Localize());
-            Assert.Equal("Ok", LocalizationKey.ok.Localize());
-            Assert.Equal("Cancel", LocalizationKey.cancel.Localize());
+            Assert.Equal("Press below to log in securely with FaceID", LocalizationKey.BiometricFaceIdMessage.Localize());
+        }
+
+        [Fact]
+        public void Keys_added_after_the_first_members_resolve_to_the_designer_texts()
+        {
+            Assert.Equal("Ok", LocalizationKey.System_Ok.Localize());
+            Assert.Equal("Warning", LocalizationKey.System_Warning.Localize());
+            Assert.Equal("Receipts deleted", LocalizationKey.ReceiptsDeleted.Localize());
         }
 
         [Fact]

@@ -252,7 +252,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
         buttons.Add(cancelButton());
 
-        await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.AttachmentPromptViewerOptionsTitle), buttons.ToArray());
+        await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.SelectAction), buttons.ToArray());
 
         // If a handler returns without completing the task, this await never finishes. That
         // happens when the user cancels the picker, or a receipt is chosen.
@@ -296,7 +296,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         if (attachmentResponse.HasFailed)
         {
             await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                LocalizationHelper.Localize(LocalizationKey.FileDownloadFailure), LocalizationHelper.Localize(LocalizationKey.Ok));
+                LocalizationHelper.Localize(LocalizationKey.DocumentsUnableToDownload), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             
             ChangeContentStatus(LoadingStatus.ShowContent);
             tcs?.SetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.OpenFileFailure));
@@ -352,7 +352,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
         buttons.Add(cancelButton());
 
-        await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.AttachmentPromptViewerOptionsTitle), buttons.ToArray());
+        await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.SelectAction), buttons.ToArray());
     }
 
     public TAttachmentType GetCurrentAttachment(int index = -99)
@@ -534,7 +534,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             if (!MultipleAttachmentsAllowed && AttachmentsList.Count >= 1 && !AttachmentsList.Any(x => x.FileType == AttachmentFileType.NotAttachment))
             {
                 var input = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Confirm),
-                    LocalizationHelper.Localize(LocalizationKey.ReplaceExistingAttachmentPromptMessageText),
+                    LocalizationHelper.Localize(LocalizationKey.ReplaceCurrentAttachment),
                     LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
                 if (!input) return;
                 
@@ -693,7 +693,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton viewAttachmentButton(TaskCompletionSource<AttachmentActionResult<TAttachmentType>> tcs)
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.ViewAttachmentActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.ViewAttachment), async () =>
         {
             await ViewAttachmentAction(CurrentAttachment, tcs);
         });
@@ -701,7 +701,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton removeAttachmentButton(TaskCompletionSource<AttachmentActionResult<TAttachmentType>> tcs, TAttachmentType attachment)
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.RemoveAttachmentActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.RemoveAttachment), async () =>
         {
             ChangeContentStatus(LoadingStatus.Loading);
             
@@ -715,17 +715,17 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton replaceAttachmentButton()
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.ReplaceAttachmentActionText), async () => { await AddAttachmentMenuAction(true); });
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.ReplaceAttachment), async () => { await AddAttachmentMenuAction(true); });
     }
     
     private IActionSheetButton addAttachmentButton()
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.AddAttachmentActionText), async () => { await AddAttachmentMenuAction(); });
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.AddAttachment), async () => { await AddAttachmentMenuAction(); });
     }
 
     private IActionSheetButton addDocumentButton(bool replaceAttachment = false)
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.AddDocumentActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.SelectDocument), async () =>
         {
             // This compares the exact version string "13", so "13.0" or other versions take the
             // storage-permission path. The media-images request result is not checked.
@@ -775,7 +775,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton selectPhotoButton(bool replaceAttachment = false)
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.AddPhotoActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.SelectAPhoto), async () =>
         {
             if (DeviceInfo.Platform == DevicePlatform.Android && DeviceInfo.VersionString == "13")
             {
@@ -789,7 +789,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             }
             else
             {
-                var photoPermission = await CheckDevicePermission(new Permissions.Photos(), LocalizationKey.PhotoLibraryPermissionSettingsMessage);
+                var photoPermission = await CheckDevicePermission(new Permissions.Photos(), LocalizationKey.PhotoPermissionRequired);
                 if (!photoPermission)
                 {
                     _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
@@ -828,9 +828,9 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton takePhotoButton(bool replaceAttachment = false)
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.TakePhotoActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.TakeAPhoto), async () =>
         {
-            var cameraPermission = await CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionSettingsMessage);
+            var cameraPermission = await CheckDevicePermission(new Permissions.Camera(), LocalizationKey.CameraPermissionRequired);
             if (!cameraPermission)
             {
                 _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.PermissionFailure));
@@ -853,7 +853,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
             if (!MediaPicker.IsCaptureSupported)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    LocalizationHelper.Localize(LocalizationKey.AttachmentViewerTakePhotoErrorMessageText), LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.CameraIsNotSupported), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.CameraUnsupported));
                 return;
@@ -891,7 +891,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
     private IActionSheetButton selectReceiptButton()
     {
-        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.SelectReceiptActionText), async () =>
+        return ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.SelectAReceipt), async () =>
         {
             var tcs = new TaskCompletionSource<ReceiptAttachment>();
 

@@ -404,8 +404,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 // Any failure during logout or navigation is shown as a generic error and is not
                 // logged.
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Confirm),
-                    LocalizationHelper.Localize(LocalizationKey.UnexpectedError),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
             finally
             {
@@ -422,7 +422,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 // this does not have a tab, add receipt here
                 var cameraPermission =
                     await CheckDevicePermission<Permissions.Camera>(new Permissions.Camera(),
-                        LocalizationKey.PermissionCameraMessage);
+                        LocalizationKey.CameraPermissionRequired);
 
                 // The user has already been prompted by CheckDevicePermission, so a refusal just
                 // ends the action silently.
@@ -452,8 +452,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 {
                     await PageDialogService.DisplayAlertAsync(
                         LocalizationHelper.Localize(LocalizationKey.PageNotSupported),
-                        LocalizationHelper.Localize(LocalizationKey.PageNotSupportedMessage),
-                        LocalizationHelper.Localize(LocalizationKey.Ok));
+                        LocalizationHelper.Localize(LocalizationKey.CameraIsNotSupported),
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     return;
                 }
@@ -491,9 +491,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
 
                     var viewReceipts = await PageDialogService.DisplayAlertAsync(
                        LocalizationHelper.Localize(LocalizationKey.Confirm),
-                        LocalizationHelper.Localize(LocalizationKey.ReceiptCaptureSuccessful),
-                        LocalizationHelper.Localize(LocalizationKey.View),
-                        LocalizationHelper.Localize(LocalizationKey.Ok));
+                        LocalizationHelper.Localize(LocalizationKey.ReceiptAdded),
+                        LocalizationHelper.Localize(LocalizationKey.ViewReceipts),
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     // Choosing Ok ends here and the receipt is not shown. Choosing View falls
                     // through to the shared action-button navigation below, which opens the

@@ -487,12 +487,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     item.IsLoading = true;
 
                     var response = await PageDialogService.DisplayAlertAsync(
-                        LocalizationHelper.Localize(LocalizationKey.CommonAreYouSureText),
+                        LocalizationHelper.Localize(LocalizationKey.AreYouSure),
                         LocalizationHelper.Localize(LocalizationKey.AppMenuLogoutPromptMessage),
-                        LocalizationHelper.Localize(LocalizationKey.AppMenuLogoutButton),
+                        LocalizationHelper.Localize(LocalizationKey.Logout),
                         LocalizationHelper
                             .Localize(LocalizationKey
-                                .ButtonCancel)); //BEGIN: Logout prompt popup with localized texts
+                                .Cancel)); //BEGIN: Logout prompt popup with localized texts
 
                     //BEGIN: Popup prompt response ( Logout = true/Cancel = false)
                     if (response)
@@ -548,9 +548,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     // Any exception thrown during the logout flow ends here. The user sees a
                     // localized error and stays where they are.
                     await PageDialogService.DisplayAlertAsync(
-                        LocalizationHelper.Localize(LocalizationKey.CommonAreYouSureText),
+                        LocalizationHelper.Localize(LocalizationKey.AreYouSure),
                         LocalizationHelper.Localize(LocalizationKey.AppMenuLogoutError),
-                        LocalizationHelper.Localize(LocalizationKey.CommonOkButton));
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 }
                 finally
                 {

@@ -73,8 +73,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
             // Tell the user if there's neither an approval URL nor an Approval GUID
             if (string.IsNullOrEmpty(tempUrl) && ApprovalGuid == Guid.Empty)
             {
-                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                    TLocalization.Localize(LocalizationKey.Message_InvalidApprovalUrl), TLocalization.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                    TLocalization.Localize(LocalizationKey.Message_InvalidApprovalUrl), TLocalization.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
@@ -93,8 +93,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
                 var loginResult = await _authRepository.GetLoggedInUser();
                 if (loginResult.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                        TLocalization.Localize(LocalizationKey.Message_UserNotLoggedIn), TLocalization.Localize(LocalizationKey.Button_OK));
+                    await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                        TLocalization.Localize(LocalizationKey.Message_UserNotLoggedIn), TLocalization.Localize(LocalizationKey.System_Ok));
                     await NavigationHandler.NavigateToLogin(NavigationService, null);
                     return;
                 }
@@ -106,8 +106,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
             }
             // Reached only if the GUID check above passes neither branch; it repeats the
             // invalid-approval handling.
-            await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                TLocalization.Localize(LocalizationKey.Message_InvalidApprovalUrl), TLocalization.Localize(LocalizationKey.Button_OK));
+            await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                TLocalization.Localize(LocalizationKey.Message_InvalidApprovalUrl), TLocalization.Localize(LocalizationKey.System_Ok));
             await NavigationService.GoBackAsync();
         }
         #endregion
@@ -177,8 +177,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
             catch (Exception e)
             {  
                 LogException(e, "Approval web view OnNavigating");
-                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                    TLocalization.Localize(LocalizationKey.Message_UnableToLoadApproval), TLocalization.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                    TLocalization.Localize(LocalizationKey.UnableToOpenApproval), TLocalization.Localize(LocalizationKey.System_Ok));
             }
             finally
             {
@@ -236,8 +236,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
                     await _attachmentRepository.DownloadAndSaveAttachmentLocally(notify.AttachmentGuid, 0, AttachmentType.GeneralAttachment, true);
             if (result.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                    TLocalization.Localize(LocalizationKey.Message_UnableToOpenAttachment), TLocalization.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                    TLocalization.Localize(LocalizationKey.UnableToOpenDocument), TLocalization.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
@@ -248,15 +248,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
                 // shown.
                 var didOpen = result.Data != null && _fileManager.OpenFile(result.Data.LocalPath);
                 if (!didOpen)
-                    await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                        TLocalization.Localize(LocalizationKey.Message_UnableToOpenAttachment), TLocalization.Localize(LocalizationKey.Button_OK));
+                    await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                        TLocalization.Localize(LocalizationKey.UnableToOpenDocument), TLocalization.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
             }
             catch (Exception e)
             {
                 LogException(e,"Open Approval document");
-                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Title_Error),
-                    TLocalization.Localize(LocalizationKey.Message_UnableToOpenAttachment), TLocalization.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(TLocalization.Localize(LocalizationKey.Error),
+                    TLocalization.Localize(LocalizationKey.UnableToOpenDocument), TLocalization.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
             }
         }

@@ -145,7 +145,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                     await _authRepository.Logout(false);
                     ChangeContentStatus(LoadingStatus.ShowContent);
 
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.LogoutMessage), LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.LogoutMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return;
                 }
 
@@ -279,7 +279,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 var ssoSettings = await _authRepository.GetSsoSettings(_context.EmailAddress.Value);
                 if (ssoSettings.HasFailed || ssoSettings.Data == null)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.SsoSettingsError), LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.SsoSettingsError), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
@@ -298,7 +298,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                     // ForceSso skips the prompt. Otherwise "No" falls through to password entry.
                     if (!_ssoSettings.ForceSso)
                     {
-                        useSso = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.SsoUseSsoPrompt), LocalizationHelper.Localize(LocalizationKey.GeneralYes), LocalizationHelper.Localize(LocalizationKey.GeneralNo));
+                        useSso = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.UseSsoToLogin), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
                     }
 
                     if (useSso)
@@ -307,7 +307,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                         // The callback must use the app's registered URL scheme, or
                         // WebAuthenticator never returns to the app with a result.
                         var callbackUrl = new Uri("co.za.valdador://");
-                        var response = LocalizationHelper.Localize(LocalizationKey.SsoLoginError);
+                        var response = LocalizationHelper.Localize(LocalizationKey.SsoFailedToAuthenticate);
 
                         WebAuthenticatorResult authResult;
                         try
@@ -327,7 +327,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                         }
                         catch (Exception e)
                         {
-                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), response, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), response, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                             ChangeContentStatus(LoadingStatus.ShowContent);
                             LoggingManager.Current.SendError(e, new System.Collections.Generic.List<string>() { "Auth", "Sso" });
                             return;
@@ -359,7 +359,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                                 response += " (" + message + ")";
                             }
 
-                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), response, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), response, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                             ChangeContentStatus(LoadingStatus.ShowContent);
                             return;
                         }
@@ -407,7 +407,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             // the app-name title instead of the error title.
             if (loginResult.FailureType == Models.PlatformModels.Enums.FailureType.BlockedAccountException)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
@@ -415,7 +415,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
 
             if (loginResult != null && loginResult.HasFailed && !loginResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralError), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
@@ -424,7 +424,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             // The server failed but cached data exists. The user is told, and login continues with
             // the cached data.
             if (loginResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), loginResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //Register for Push Notifications and update current device
             var allowPush = true;
@@ -549,7 +549,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 var currentLoggedInUser = await _authRepository.GetLoggedInUser();
                 if (currentLoggedInUser.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralError), currentLoggedInUser.UserMessage, LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), currentLoggedInUser.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
@@ -581,7 +581,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 if (_checkIfRooted.IsRooted())
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.DeviceRootedError), LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralAppName), LocalizationHelper.Localize(LocalizationKey.DeviceRootedError), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     _deviceInfoService.CloseApplication();
                 }
@@ -603,13 +603,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 // Face uses the Face ID texts. Every other type uses the Touch ID texts.
                 if (authType == AuthenticationType.Face)
                 {
-                    title = LocalizationHelper.Localize(LocalizationKey.BiometricsFaceIdLoginTitle);
-                    message = LocalizationHelper.Localize(LocalizationKey.BiometricsFaceIdLoginMessage);
+                    title = LocalizationHelper.Localize(LocalizationKey.BiometricFaceIdTitle);
+                    message = LocalizationHelper.Localize(LocalizationKey.BiometricFaceIdMessage);
                 }
                 else
                 {
-                    title = LocalizationHelper.Localize(LocalizationKey.BiometricsTouchIdLoginTitle);
-                    message = LocalizationHelper.Localize(LocalizationKey.BiometricsTouchIdLoginMessage);
+                    title = LocalizationHelper.Localize(LocalizationKey.BiometricFingerprintTitle);
+                    message = LocalizationHelper.Localize(LocalizationKey.BiometricFingerprintMessage);
                 }
 
                 var result = await CrossFingerprint.Current.AuthenticateAsync(new AuthenticationRequestConfiguration(title, message));
@@ -628,7 +628,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 if (_biometricRetries > 1)
                 {
                     IsBiometricLoginAvailable = false;
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GeneralError), LocalizationHelper.Localize(LocalizationKey.LoginBiometricRetryError), LocalizationHelper.Localize(LocalizationKey.GeneralOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.BiometricLoginFailed), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     await _authRepository.DeleteUserCredentials();
                     return false;

@@ -157,7 +157,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 await PageDialogService.DisplayAlertAsync($"{LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed)}", 
                     $"{loginResult.UserMessage}", 
-                    $"{LocalizationHelper.Localize(LocalizationKey.Button_Ok)}");
+                    $"{LocalizationHelper.Localize(LocalizationKey.System_Ok)}");
                 // The content state is restored before returning, or the screen would stay on the
                 // loading state after the alert.
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
@@ -189,7 +189,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 await PageDialogService.DisplayAlertAsync($"{LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed)}", 
                     $"{requestOtpResult.UserMessage}", 
-                    $"{LocalizationHelper.Localize(LocalizationKey.Button_Ok)}");
+                    $"{LocalizationHelper.Localize(LocalizationKey.System_Ok)}");
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
                 return;
             }

@@ -185,7 +185,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 await PageDialogService.DisplayAlertAsync($"{LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed)}", 
                     $"{requestOtpResult.UserMessage}", 
-                    $"{LocalizationHelper.Localize(LocalizationKey.Button_Ok)}");
+                    $"{LocalizationHelper.Localize(LocalizationKey.System_Ok)}");
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
                 return;
             }

@@ -72,7 +72,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 // not an error about the rules.
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), 
                     LocalizationHelper.Localize(LocalizationKey.Auth_Message_OneTimePasswordNotProvided), 
-                    LocalizationHelper.Localize(LocalizationKey.Button_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 LoggingManager.Current.AddActionBreadcrumb("Login");
                 await NavigationHandler.NavigateToLogin(NavigationService);
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
@@ -99,7 +99,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), 
                     LocalizationHelper.Localize(LocalizationKey.Auth_Message_OneTimePasswordNotProvided), 
-                    LocalizationHelper.Localize(LocalizationKey.Button_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 LoggingManager.Current.AddActionBreadcrumb("Login");
                 await NavigationHandler.NavigateToLogin(NavigationService);
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
@@ -180,7 +180,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 var resetResult = await _authRepository.UpdatePassword(OldPassword,Password.Value);
                 if (resetResult.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), $"{resetResult.UserMessage}", LocalizationHelper.Localize(LocalizationKey.Button_Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), $"{resetResult.UserMessage}", LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     // Resets the content state after the alert so the form can be used again.
                     ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
                     return;

@@ -66,7 +66,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Feedback
             // page cannot display a missing request.
             if (feedbackResult.HasFailed || feedbackResult.Data is null)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), feedbackResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), feedbackResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Fetch Feedback");
                 await NavigationService.GoBackAsync();
@@ -148,14 +148,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Feedback
             // can retry.
             if (feedbackResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), feedbackResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), feedbackResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
 
             LogAnalyticsEvent("General-UserFeedback-Save");
 
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.SuccessTitle), LocalizationHelper.Localize( LocalizationKey.UserFeedbackCompletedSuccessMessage), LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize( LocalizationKey.FeedbackSuccessfullySubmitted), LocalizationHelper.Localize(LocalizationKey.Close));
             ChangeContentStatus(LoadingStatus.ShowContent);
             // A request is answered only once, so the page closes. New feedback instead resets the
             // form below so another can be entered.

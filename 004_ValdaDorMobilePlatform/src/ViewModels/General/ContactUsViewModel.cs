@@ -282,7 +282,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
         private async void dialPhoneNumberAction(string telNumber)
         {
             //Check permission
-            var phonePermission = await this.CheckDevicePermission(new Permissions.Phone(), LocalizationKey.PhonePermissionMessage);
+            var phonePermission = await this.CheckDevicePermission(new Permissions.Phone(), LocalizationKey.PhonePermissionRequired);
             // If phone permission is denied, the action stops before logging analytics, so only
             // permitted dial attempts are counted.
             if (!phonePermission) return;
@@ -299,7 +299,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             catch (Exception)
             {
                 //Display error to user if dialing the number fails
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.ContactUsNumberDialErrorMessage), LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.UnableToOpenPhone), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
 
@@ -324,7 +324,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
 
                 //Display Error Message if email failed to open
                 if(!didOpen)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.ContactUsEmailOpenErrorMessage), LocalizationHelper.Localize(LocalizationKey.Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.UnableToOpenEmail), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
     }

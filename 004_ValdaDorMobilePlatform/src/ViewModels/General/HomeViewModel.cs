@@ -395,7 +395,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             {
                 if (_checkIfRooted.IsRooted())
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Home_Rooted_Title), LocalizationHelper.Localize(LocalizationKey.Home_Rooted_Message), LocalizationHelper.Localize(LocalizationKey.General_Button_Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Home_Rooted_Title), LocalizationHelper.Localize(LocalizationKey.DeviceRootedError), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     // The app closes only after the user dismisses the alert.
                     _deviceInfoService.CloseApplication();
                 }
@@ -452,7 +452,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 // On a failure with cached data, the message is shown and the method carries on,
                 // so the cached trips are still rendered below.
                 if (output != null && output.HasFailed && output.HasCachedData)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Home_Rooted_Title), output.UserMessage, LocalizationHelper.Localize(LocalizationKey.General_Button_Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Home_Rooted_Title), output.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 // On a failure with no cached data, whatever the list already holds stays visible.
                 // The layout then only depends on whether the list is empty: 85% with the empty

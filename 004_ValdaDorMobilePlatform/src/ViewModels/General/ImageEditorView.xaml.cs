@@ -70,7 +70,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             {
                 // No editable item was passed, so the user is told and sent back instead of seeing
                 // an empty editor.
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), LocalizationHelper.Localize(LocalizationKey.EditReceiptMissingError), LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.EditReceiptMissingError), LocalizationHelper.Localize(LocalizationKey.Close));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - No Editable Receipt Found");
                 await NavigationService.GoBackAsync();

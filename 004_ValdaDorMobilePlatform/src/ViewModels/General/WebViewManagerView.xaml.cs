@@ -135,7 +135,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
 
                         return;
                     }
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), LocalizationHelper.Localize(LocalizationKey.UnexpectedSSOError), LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.SsoFailedToAuthenticate), LocalizationHelper.Localize(LocalizationKey.Close));
                     LoggingManager.Current.AddActionBreadcrumb("Login");
                     await NavigationHandler.NavigateToLogin(NavigationService);
                 }
@@ -143,7 +143,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             catch (Exception ex)
             {
                 LogException(ex);
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), LocalizationHelper.Localize(LocalizationKey.UnexpectedSSOError), LocalizationHelper.Localize(LocalizationKey.CloseButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.SsoFailedToAuthenticate), LocalizationHelper.Localize(LocalizationKey.Close));
                 LoggingManager.Current.AddActionBreadcrumb("Login");
                 await NavigationHandler.NavigateToLogin(NavigationService);
             }

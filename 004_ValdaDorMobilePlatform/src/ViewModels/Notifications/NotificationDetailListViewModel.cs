@@ -169,17 +169,17 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
 
             if (pushMessageResult.HasFailed && !pushMessageResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (pushMessageResult.HasFailed && pushMessageResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Info),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information),
                     pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The refresh keeps only the first returned group, whatever group was opened.
             // PushMessageList is not replaced here.
@@ -277,9 +277,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
             catch (Exception e)
             {
                 LogException(e, "navigateToNotificationItem");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     LocalizationHelper.Localize(LocalizationKey.NotificationDeepLinkFailed),
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
             }
         }

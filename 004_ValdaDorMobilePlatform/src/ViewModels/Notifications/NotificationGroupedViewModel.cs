@@ -120,7 +120,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
             {
                 //Failed to complete
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 //Setup loading state
                 ChangeContentStatus(LoadingStatus.NoContent);
@@ -131,9 +131,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
 
             //See if displaying result with cached data
             if (pushMessageResult.HasFailed && pushMessageResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Warning),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                     pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //Binding
             PushMessageGroupList = new ObservableCollection<PushNotificationGroup>(pushMessageResult.Data);
@@ -261,7 +261,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
             {
                 //Failed to complete
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 //Setup loading state
                 ChangeContentStatus(LoadingStatus.NoContent);
@@ -272,9 +272,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
 
             //See if displaying result with cached data
             if (pushMessageResult.HasFailed && pushMessageResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Warning),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                     pushMessageResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //Binding
             PushMessageGroupList = new ObservableCollection<PushNotificationGroup>(pushMessageResult.Data);

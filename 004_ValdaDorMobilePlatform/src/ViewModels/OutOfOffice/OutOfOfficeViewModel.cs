@@ -119,8 +119,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             // cached stops the load.
             if (businessUnitResponse.HasFailed && !businessUnitResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
-                    businessUnitResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    businessUnitResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 // Each early return leaves the context without a profile, yet viewSetup still sets
                 // ShowContent once this method returns.
                 ChangeContentStatus(LoadingStatus.NoContent);
@@ -133,8 +133,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
 
             if (costCenterResponse.HasFailed && !costCenterResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
-                    costCenterResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    costCenterResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -149,8 +149,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
 
                 if (userResponse.HasFailed && !userResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
-                        userResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                        userResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -180,8 +180,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             // With no cached data the screen shows no content and the context is never built.
             if (profileResponse.HasFailed && !profileResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
-                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -189,8 +189,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             // A failure served from cache still loads the screen, but the message is shown first
             // as an info alert.
             if (profileResponse.HasFailed && profileResponse.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Info),
-                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information),
+                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //Builds context
             await setupDefaultContext(profileResponse.Data);
@@ -310,8 +310,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             // can be retried.
             if (saveProfileResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.UhOH),
-                    saveProfileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    saveProfileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
@@ -319,8 +319,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             LogAnalyticsEvent("General-OutOfOffice-Save");
 
             await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success),
-                LocalizationHelper.Localize(LocalizationKey.ProfileUpdatedSuccessfully),
-                LocalizationHelper.Localize(LocalizationKey.OK));
+                LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
             ChangeContentStatus(LoadingStatus.ShowContent);
 
             // Go back to profile

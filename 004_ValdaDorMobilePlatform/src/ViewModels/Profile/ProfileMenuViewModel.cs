@@ -487,7 +487,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                         {
                             DocumentType  = "GENERALPROFILE",
                             DocumentTypeName = "Document",
-                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.V2PersonalDetailsDeleteDocumentMessage),
+                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
                             IsGeneralType = true,
                             ListAddButtonText = "ADD DOCUMENT",
                             NoContentText = "You have no Documents, add one below",
@@ -502,7 +502,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                         {
                             DocumentType  = "GENERALPROFILE",
                             DocumentTypeName = "Document",
-                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.V2PersonalDetailsDeleteDocumentMessage),
+                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
                             IsGeneralType = true,
                             ListAddButtonText = "ADD DOCUMENT",
                             NoContentText = "You have no Documents, add one below",
@@ -517,7 +517,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                         {
                             DocumentType  = "PASSPORT",
                             DocumentTypeName = "Passport",
-                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.V2PersonalDetailsDeleteDocumentMessage),
+                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
                             IsPassport = true,
                             ListAddButtonText = "ADD PASSPORT",
                             NoContentText = "You have no Passports, add one below",
@@ -532,7 +532,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                         {
                             DocumentType  = "Drivers",
                             DocumentTypeName = "Drivers License",
-                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.V2PersonalDetailsDeleteDocumentMessage),
+                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
                             IsDriversLicense = true,
                             ListAddButtonText = "ADD DRIVERS LICENSE",
                             NoContentText = "You have no Drivers License's, add one below",
@@ -547,7 +547,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                         {
                             DocumentType  = "Vaccinations",
                             DocumentTypeName = "Vaccination",
-                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.V2PersonalDetailsDeleteDocumentMessage),
+                            DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
                             IsVaccination = true,
                             ListAddButtonText = "ADD VACCINATION",
                             NoContentText = "You have no Vaccinations, add one below",

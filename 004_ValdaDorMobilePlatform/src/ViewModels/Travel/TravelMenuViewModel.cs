@@ -65,9 +65,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
             // previous page.
             if (loginResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderError),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     LocalizationHelper.Localize(LocalizationKey.MessageTextUnableToLoadProfile),
-                    LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Fetch Logged-in User");
                 await NavigationHandler.NavigateToLogin(NavigationService);                
@@ -140,9 +140,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
             // offline.
             if (!IsDeviceOnline())
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderError),
-                    LocalizationHelper.Localize(LocalizationKey.MessageTextNoInternetConnectionBookTrip),
-                    LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -150,8 +150,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
             // booking.
             if (!string.IsNullOrEmpty(_serverMessage))
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderAlert), _serverMessage, 
-                    LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));                
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), _serverMessage, 
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));                
             }
 
             LoggingManager.Current.AddActionBreadcrumb("Book Travel");
@@ -173,9 +173,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel
         {
             if (!IsDeviceOnline())
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderError),
-                    LocalizationHelper.Localize(LocalizationKey.MessageTextNoInternetConnectionBookTrip),
-                    LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
             

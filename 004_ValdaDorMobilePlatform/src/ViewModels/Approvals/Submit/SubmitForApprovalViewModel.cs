@@ -160,8 +160,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             if (response.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Title_Success),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.Success),
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
             
@@ -169,8 +169,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             LogAnalyticsEvent(Details is ExpenseApprovalDetails ? "Approval-ExpenseSubmitForApproval-Request" : "Approval-GeneralSubmitForApproval-Request");
             
             await PageDialogService.DisplayAlertAsync(
-                LocalizationHelper.Localize(LocalizationKey.Title_Success),
-                LocalizationHelper.Localize(LocalizationKey.Toast_SubmitForApprovalSuccess), LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                LocalizationHelper.Localize(LocalizationKey.Success),
+                LocalizationHelper.Localize(LocalizationKey.SuccessfullySubmittedForApproval), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The calling page is asked to refresh and is given the cart id and reference so it
             // can reload the same claim. Both values are null if Details was never set.
@@ -218,8 +218,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             {
                 await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.Title_NotLoggedIn),
-                    LocalizationHelper.Localize(LocalizationKey.Login_LoginSessionExpired),
-                    LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.LoginSessionExpired),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 
                 await NavigationHandler.NavigateToLogin(NavigationService);
                 return;
@@ -291,9 +291,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             if (!NavigationParameters.ContainsKey("ApprovalDetails"))
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Title_ErrorOoops),
+                    LocalizationHelper.Localize(LocalizationKey.Oops),
                     LocalizationHelper.Localize(LocalizationKey.Error_GeneralMissingParameters), 
-                    LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
@@ -301,9 +301,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             if (!NavigationParameters.TryGetValue<ApprovalDetails>("ApprovalDetails", out var approvalDetails))
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Title_ErrorOoops),
+                    LocalizationHelper.Localize(LocalizationKey.Oops),
                     LocalizationHelper.Localize(LocalizationKey.Error_GeneralMissingParameters), 
-                    LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
@@ -344,9 +344,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             if (expenseFlows.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Title_ErrorOoops),
+                    LocalizationHelper.Localize(LocalizationKey.Oops),
                     LocalizationHelper.Localize(LocalizationKey.Error_GeneralMissingParameters),
-                    LocalizationHelper.Localize(LocalizationKey.General_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }

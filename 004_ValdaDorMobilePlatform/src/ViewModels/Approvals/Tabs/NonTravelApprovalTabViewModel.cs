@@ -110,7 +110,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // shown and the list is left as it was.
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.TitleUnableToSignIn), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -118,7 +118,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // If the load failed but cached data exists, a warning is shown and the method carries
             // on to display the cached data.
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GlobalWarning), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (approvalDataResult.Data != null)
             {
@@ -231,7 +231,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // The approval page is web-based, so it is not opened while the device is offline.
             if (!IsDeviceOnline())
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GlobalWarning), LocalizationHelper.Localize(LocalizationKey.ApprovalDetailsMessageNoInternet), LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
             
@@ -259,7 +259,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             catch (Exception ex)
             {
                 LogException(ex, "Open Approval details");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GlobalWarning), LocalizationHelper.Localize(LocalizationKey.MessageApprovalDetailsLoadFailMessage), LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), LocalizationHelper.Localize(LocalizationKey.UnableToOpenApproval), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
 
@@ -271,13 +271,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.TitleUnableToSignIn), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SignInFailed), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GlobalWarning), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (approvalDataResult.Data != null)
             {

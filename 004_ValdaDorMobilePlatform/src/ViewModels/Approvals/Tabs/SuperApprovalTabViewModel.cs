@@ -153,14 +153,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // data, the alert is shown and the cached data is still displayed below it.
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.InformationText), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertTitle), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (approvalDataResult.Data != null)
             {
@@ -200,7 +200,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // connection.
             if (!IsDeviceOnline())
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertTitle), LocalizationHelper.Localize(LocalizationKey.OfflineText), LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -221,7 +221,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             catch (Exception ex)
             {
                 LogException(ex, "Select Approval Action");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertTitle), LocalizationHelper.Localize(LocalizationKey.SomethingWrongText), LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
 
@@ -231,14 +231,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             var approvalDataResult = await _approvalRepository.GetApprovals(false);
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.InformationText), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertTitle), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), approvalDataResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (approvalDataResult.Data != null)
             {

@@ -100,9 +100,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // subscription is made.
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.UnableToLoadAlertTitle.Localize(),
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.UnableToLoadTitle.Localize(),
                     approvalDataResult.UserMessage,
-                    LocalizationKey.OkButtonText.Localize());
+                    LocalizationKey.System_Ok.Localize());
 
                 ChangeContentStatus(LoadingStatus.NoContent);
 
@@ -113,7 +113,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationKey.CannotPerformActionAlertTitle.Localize(),
                     approvalDataResult.UserMessage,
-                    LocalizationKey.OkButtonText.Localize());
+                    LocalizationKey.System_Ok.Localize());
 
             if (approvalDataResult.Data != null)
             {
@@ -207,7 +207,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             // Offline, the user only gets a dialog and navigation never starts.
             if (IsDeviceOnline() == false)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.CannotPerformActionAlertTitle.Localize(), LocalizationKey.OfflineAlertMessage.Localize(), LocalizationKey.OkButtonText.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.CannotPerformActionAlertTitle.Localize(), LocalizationKey.ConnectionIsRequired.Localize(), LocalizationKey.System_Ok.Localize());
                 return;
             }
 
@@ -229,8 +229,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             catch (Exception)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationKey.CannotPerformActionAlertTitle.Localize(),
-                    LocalizationKey.ReportNetworkErrorMessage.Localize(),
-                    LocalizationKey.OkButtonText.Localize());
+                    LocalizationKey.Service_HttpService_TimeOut_Exception.Localize(),
+                    LocalizationKey.System_Ok.Localize());
             }
         }
 
@@ -242,9 +242,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.HasFailed && !approvalDataResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.UnableToLoadAlertTitle.Localize(),
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.UnableToLoadTitle.Localize(),
                     approvalDataResult.UserMessage,
-                    LocalizationKey.OkButtonText.Localize());
+                    LocalizationKey.System_Ok.Localize());
 
                 ChangeContentStatus(LoadingStatus.NoContent);
 
@@ -254,7 +254,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             if (approvalDataResult.HasFailed && approvalDataResult.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationKey.CannotPerformActionAlertTitle.Localize(),
                     approvalDataResult.UserMessage,
-                    LocalizationKey.OkButtonText.Localize());
+                    LocalizationKey.System_Ok.Localize());
 
             if (approvalDataResult.Data != null)
             {

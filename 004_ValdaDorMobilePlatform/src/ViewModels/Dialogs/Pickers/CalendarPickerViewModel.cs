@@ -110,8 +110,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             else
             {
                 await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    LocalizationHelper.Localize(LocalizationKey.ErrorCalendarNoTypeFound),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.NoPickerTypeSelected),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - No Picker Type Selected");
                 // Closes only after the user dismisses the error alert.

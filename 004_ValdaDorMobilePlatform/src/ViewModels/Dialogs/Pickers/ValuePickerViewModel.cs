@@ -344,7 +344,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             // This is reached only when no PickerOptionBase was passed under "PickerOptions". The
             // dialog alerts the user and then closes with null parameters, so the caller gets no
             // selection.
-            await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), LocalizationHelper.Localize(LocalizationKey.ValuePickerInvalidType), LocalizationHelper.Localize(LocalizationKey.MessageOK));
+            await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.NoPickerTypeSelected), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             LoggingManager.Current.AddActionBreadcrumb($"Navigating To Previous Page - No Picker Type Selected");
 
@@ -597,7 +597,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     //Make a new call to return the Details
                     if (!(item is GoogleSearchResult addressItem))
                     {
-                        await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), LocalizationHelper.Localize(LocalizationKey.ValuePickerInvalidGoogleAddress), LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                        await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.ValuePickerInvalidGoogleAddress), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         return;
                     }
 
@@ -607,7 +607,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
 
                     if (googleResponse.HasFailed)
                     {
-                        await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), googleResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                        await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), googleResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         // On failure the dialog stays open. The status is set to NoContent, and
                         // the results that were already shown remain in FilteredItemList.
                         ChangeContentStatus(LoadingStatus.NoContent);
@@ -640,7 +640,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
             // Values list.
             if (SelectedItemList.Count == 0)
             {
-                await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), LocalizationHelper.Localize(LocalizationKey.ValuePickerMultiSelectCompleteError), LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.ValuePickerMultiSelectCompleteError), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -783,7 +783,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -818,7 +818,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -835,7 +835,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -858,7 +858,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -881,7 +881,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -904,7 +904,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -927,7 +927,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -950,7 +950,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -981,7 +981,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1013,7 +1013,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                             return new ObservableCollection<IPickerValue>(response.Data);
                     }
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1042,7 +1042,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                             return new ObservableCollection<IPickerValue>(response.Data);
                     }
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1067,7 +1067,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1093,7 +1093,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1115,7 +1115,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1134,7 +1134,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1155,7 +1155,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1177,7 +1177,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1199,7 +1199,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1223,7 +1223,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1247,7 +1247,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1278,7 +1278,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                         return new ObservableCollection<IPickerValue>(response.Data);
                     }
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -1301,7 +1301,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -1350,7 +1350,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1369,7 +1369,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1388,7 +1388,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
             }
@@ -1418,7 +1418,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 
@@ -1482,7 +1482,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     if (response.IsSuccess)
                         return new ObservableCollection<IPickerValue>(response.Data);
 
-                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertInformation), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.MessageOK));
+                    await _pageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return new ObservableCollection<IPickerValue>();
                 };
 

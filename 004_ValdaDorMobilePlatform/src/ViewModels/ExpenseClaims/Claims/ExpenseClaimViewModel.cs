@@ -137,7 +137,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             Result<ExpensePermissions> expensePermissionsTask = await _expenseRepository.GetExpensePermissions(true);
             if (expensePermissionsTask.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), expensePermissionsTask.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), expensePermissionsTask.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -158,7 +158,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 Result<List<FormOfPayment>> formOfPaymentTaskResult = await formOfPaymentTask;
                 if (formOfPaymentTaskResult != null && formOfPaymentTaskResult.HasFailed && !formOfPaymentTaskResult.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), formOfPaymentTaskResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), formOfPaymentTaskResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -166,7 +166,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 Result<List<MasterExchangeRate>> exchangeRateResult = await exchangeRateTask;
                 if (exchangeRateResult != null && exchangeRateResult.HasFailed && !exchangeRateResult.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), exchangeRateResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), exchangeRateResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -994,7 +994,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
 
             if (response.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
@@ -1004,9 +1004,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             ChangeContentStatus(LoadingStatus.ShowContent);
 
             if(_isAddClaim)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertItemActionSuccess), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleSavedClaimDescription), LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SuccessfullyCreatedClaimItem), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             else
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertItemActionSuccess), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleUpdatedClaimDescription), LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SuccessfullyUpdateClaimItem), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             ChangeContentStatus(LoadingStatus.ShowContent);
 
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Saved Claim");
@@ -1025,20 +1025,20 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
         private async void deleteItemAction()
         {
             bool deleteConfirmation =
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     LocalizationHelper.Localize(LocalizationKey.ExpenseModuleDeleteClaimDescription),
-                    LocalizationHelper.Localize(LocalizationKey.CommonYes),
-                    LocalizationHelper.Localize(LocalizationKey.CommonNo));
+                    LocalizationHelper.Localize(LocalizationKey.Yes),
+                    LocalizationHelper.Localize(LocalizationKey.No));
 
             if (!deleteConfirmation) return;
 
             // The second answer decides whether the receipt is offered again after the item is
             // deleted.
             bool receiptReAdd =
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops),
-                    LocalizationHelper.Localize(LocalizationKey.ExpenseModuleReaddReceiptDescription),
-                    LocalizationHelper.Localize(LocalizationKey.CommonYes),
-                    LocalizationHelper.Localize(LocalizationKey.CommonNo));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.ReAddToReceipts),
+                    LocalizationHelper.Localize(LocalizationKey.Yes),
+                    LocalizationHelper.Localize(LocalizationKey.No));
 
             ChangeContentStatus(LoadingStatus.Loading);
             // Without a cart there is no delete call and no navigation back; only the loading
@@ -1049,8 +1049,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                     await _expenseRepository.DeleteCartItem(_context.Cart.Id, (int)_context.ItemNumber, receiptReAdd);
                 if (response.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops),
-                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
@@ -1136,7 +1136,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             //Guard clause, no access to edit
             if (!IsClaimEditable) return;
 
-            bool shouldRemove = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleDeleteCostCenterDescription), LocalizationHelper.Localize(LocalizationKey.CommonYes), LocalizationHelper.Localize(LocalizationKey.CommonNo));
+            bool shouldRemove = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), LocalizationHelper.Localize(LocalizationKey.DeleteThisCostCenter), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
             if (!shouldRemove) return;
 
             if (costCenter != null)
@@ -1191,7 +1191,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                     if (response.HasFailed)
                     {
                         if (isItemSave == false)
-                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                         // When the update fails, the adjusted values are kept on screen and marked
                         // as unsaved, so the user can retry.
@@ -1209,7 +1209,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 if (isItemSave == false)
                 {
                     LogAnalyticsEvent("Cart-CostCenterItem-Save");
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleSavedCostCenterDescription), LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 }
 
                 if (costCenters != null) CostCenterAllocations = new ObservableCollection<CostCenterAllocation>(costCenters);
@@ -1219,7 +1219,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             catch (Exception e)
             {
                 LogException(e, "Save cart cost centers");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong), LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ShowUnsavedWarning = true;
                 IsCostCenterSaveEnabled = true;
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -1323,7 +1323,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
 
             if (costCenters.Count == 0)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleNoCostCentresDescription), LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), LocalizationHelper.Localize(LocalizationKey.PleaseSelectCostCenters), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return null;
             }
 
@@ -1338,7 +1338,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             if (!amountValid.Value && !percentageValid.Value)
             {
                 // If both amount and percentage are not appropriately set, divide evenly
-                bool shouldContinue = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertOops), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleSplitEvenlyCostCenterDescription),LocalizationHelper.Localize(LocalizationKey.CommonYes), LocalizationHelper.Localize(LocalizationKey.CommonNo));
+                bool shouldContinue = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), LocalizationHelper.Localize(LocalizationKey.ExpenseModuleSplitEvenlyCostCenterDescription),LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
                 if (!shouldContinue) return null;
 
                 // The even split also stamps the item number on each centre here; the loop after
@@ -1400,7 +1400,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             Result<List<FormOfPayment>> formOfPaymentResult = await formOfPaymentTask;
             if (formOfPaymentResult != null && formOfPaymentResult.HasFailed && !formOfPaymentResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), formOfPaymentResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), formOfPaymentResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -1408,7 +1408,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             Result<List<MasterExchangeRate>> exchangeRateResult = await exchangeRateTask;
             if (exchangeRateResult != null && exchangeRateResult.HasFailed && !exchangeRateResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), exchangeRateResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonOkay));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertNoCostCenter), exchangeRateResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -1437,7 +1437,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                     case {IsSelectReceiptFlow: true}:
                         IActionSheetButton[] buttons =
                             { 
-                                ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.CommonCancel), async() =>
+                                ActionSheetButton.CreateButton(LocalizationHelper.Localize(LocalizationKey.Cancel), async() =>
                                 {
                                     await SetAttachment(receiptNavigation.Receipt, true);
 
@@ -1454,7 +1454,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                                         setReceiptDetails(receiptAttachment);
                                     }
                                 }),
-                                ActionSheetButton.CreateCancelButton(LocalizationHelper.Localize(LocalizationKey.CommonSearchCancelButtonText)) 
+                                ActionSheetButton.CreateCancelButton(LocalizationHelper.Localize(LocalizationKey.Cancel)) 
                             };
 
                         await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.AttachmentSelectOCRDataExtractionMessage), buttons);

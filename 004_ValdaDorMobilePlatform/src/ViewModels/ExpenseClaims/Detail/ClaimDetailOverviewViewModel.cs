@@ -182,7 +182,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             // load.
             if (!(NavigationParameters.TryGetValue(ConstantHelper.NavigationParameters.CartId, out int cartId) && NavigationParameters.TryGetValue(ConstantHelper.NavigationParameters.CartReference, out tempRef)))
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.Close));
 
                 Services.Logging.LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Fetch Cart Id Or Reference");
 
@@ -198,14 +198,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             // cached copy shows an alert and then goes on with the cached data.
             if (result != null && result.HasFailed && !result.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (result != null && result.HasFailed && result.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
             // Freshly loaded data matches the server, so any earlier unsaved-changes banner is
             // cleared.
@@ -363,14 +363,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             var result = await _expenseRepository.GetClaimDetail(_cartId, 0);
             if (result != null && result.HasFailed && !result.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (result != null && result.HasFailed && result.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
             ShowUnsavedWarning = false;
 
@@ -515,7 +515,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             // Nothing is removed unless the claim is editable and the user confirms.
             if (!IsEditingEnabled) return;
 
-            var shouldRemove = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.RemoveCostCentersQuestion), LocalizationHelper.Localize(LocalizationKey.ButtonYes), LocalizationHelper.Localize(LocalizationKey.ButtonNo));
+            var shouldRemove = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.RemoveCostCentersQuestion), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
             if (!shouldRemove) return;
 
             if (ClaimDetails != null)
@@ -559,7 +559,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                     // An empty list is never sent. The user sees an error instead.
                     if (costCenters.Count == 0)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.NoCostCentersFoundText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.PleaseSelectCostCenters), LocalizationHelper.Localize(LocalizationKey.Close));
                         return;
                     }
                     // A split that does not add up to exactly 100 is only saved if the user
@@ -567,7 +567,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                     // replaces any percentages the user typed.
                     if (costCenters.Sum(x => x.Percentage) != 100)
                     {
-                        var shouldContinue = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.CostCentersAllocationIncorrectText), LocalizationHelper.Localize(LocalizationKey.ButtonYes), LocalizationHelper.Localize(LocalizationKey.ButtonNo));
+                        var shouldContinue = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.CostCentersAllocationIncorrectText), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
                         if (!shouldContinue)
                             return;
 
@@ -591,7 +591,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                         // marked unsaved, so it can be saved again.
                         if (response.HasFailed)
                         {
-                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
                             ClaimDetails.DefaultAllocationSplit = new System.Collections.ObjectModel.ObservableCollection<CostCenterAllocation>(costCenters);
                             ShowUnsavedWarning = true;
                             IsCostCenterSaveEnabled = true;
@@ -604,7 +604,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                     // The warning is cleared only after the server has accepted the split.
                     ShowUnsavedWarning = false;
                     IsCostCenterSaveEnabled = true;
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseClaimCostCenterUpdated), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Close));
 
                     if (ClaimDetails != null)
                         ClaimDetails.DefaultAllocationSplit = new System.Collections.ObjectModel.ObservableCollection<CostCenterAllocation>(costCenters);
@@ -614,7 +614,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             catch (Exception e)
             {
                 LogException(e, "Save cart cost centers");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.Close));
                 ShowUnsavedWarning = true;
                 IsCostCenterSaveEnabled = true;
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -653,13 +653,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             // Incoming, Recovery and Outgoing claims cannot take new items here. The user gets an
             // alert instead.
             if (_claimSector.Type == SectorType.Incoming)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.Close));
 
             if (_claimSector.Type == SectorType.Recovery)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.Close));
 
             if (_claimSector.Type == SectorType.Outgoing)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseCartAddInvalidSectorText), LocalizationHelper.Localize(LocalizationKey.Close));
         }
 
         private async void submitForApprovalAction()
@@ -671,7 +671,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     expensePermissions.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                    LocalizationHelper.Localize(LocalizationKey.Close));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -713,7 +713,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
         {
             if (!IsDeviceOnline())
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.AppOfflineMessageText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ConnectionIsRequired), LocalizationHelper.Localize(LocalizationKey.Close));
                 return;
             }
 
@@ -726,7 +726,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
             }
             catch (Exception)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseClaimApprovalPopUp), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.ExpenseClaimApprovalPopUp), LocalizationHelper.Localize(LocalizationKey.Close));
             }
         }
 
@@ -768,7 +768,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
 
                 if (!(NavigationParameters.TryGetValue(ConstantHelper.NavigationParameters.CartId, out int cartId) && NavigationParameters.TryGetValue(ConstantHelper.NavigationParameters.CartReference, out tempRef)))
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.ButtonClose));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.MissingDataText), LocalizationHelper.Localize(LocalizationKey.Close));
 
                     Services.Logging.LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Fetch Cart Id Or Reference");
 

@@ -57,7 +57,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     permissionsResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 // Returns before any step is built, so all five step properties stay null in the
                 // NoContent state.
                 ChangeContentStatus(LoadingStatus.NoContent);

@@ -122,9 +122,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
             if (loginResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.WarningTitle),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                                                           LocalizationHelper.Localize(LocalizationKey.UnableToFetchLoginUserMessage),
-                                                          LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                                                          LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Login");
 
@@ -143,9 +143,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
             if (companyProfile.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.WarningTitle),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                                                           LocalizationHelper.Localize(LocalizationKey.UnableToFetchCompanyProfileMessage),
-                                                          LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                                                          LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Fetch Company Profile");
 
@@ -172,9 +172,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
                     // has cached data carries on with that cached list.
                     if (businessUnitResponse is { HasFailed: true } && !businessUnitResponse.HasCachedData)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.WarningTitle),
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                                                                   businessUnitResponse.UserMessage,
-                                                                  LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                                                                  LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         ChangeContentStatus(LoadingStatus.NoContent);
                         return;
                     }
@@ -203,9 +203,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
                     if (costCenterResponse is { HasFailed: true } && !costCenterResponse.HasCachedData)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.WarningTitle),
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                                                                   costCenterResponse.UserMessage,
-                                                                  LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                                                                  LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         ChangeContentStatus(LoadingStatus.NoContent);
                         return;
                     }
@@ -623,9 +623,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
                 if (response.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.WarningMessage),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
                                                               response.UserMessage,
-                                                              LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                                                              LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     ChangeContentStatus(LoadingStatus.ShowContent);
 
@@ -638,7 +638,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.SaveMessage),
                     LocalizationHelper.Localize(LocalizationKey.ValidationClaimSaveMessage),
-                    LocalizationHelper.Localize(LocalizationKey.ButtonOkPrompt));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
 

@@ -126,14 +126,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             if (response != null && response.HasFailed && !response.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
             //there was a failure fetching some data however some cached data is returned
             if (response != null && response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Debug_DataLoadedFromCache),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //there is some data
             var hasData = response.Data != null && response.Data.Any();
@@ -245,7 +245,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             if (summaryResult != null && summaryResult.HasFailed && !summaryResult.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -272,7 +272,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             else
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    "No open claims available, please create a claim first.", LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    "No open claims available, please create a claim first.", LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
 
@@ -412,14 +412,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             if (response != null && response.HasFailed && !response.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
             //there was a failure fetching some data however some cached data is returned
             if (response != null && response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Debug_DataLoadedFromCache),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             //there is some data
             if (response.Data != null && response.Data.Any())
@@ -452,13 +452,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 if (response != null && response.HasFailed && !response.HasCachedData)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return;
                 }
                 //there was a failure fetching some data however some cached data is returned
                 if (response != null && response.HasFailed && response.HasCachedData)
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Debug_DataLoadedFromCache),
-                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                        response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 // The index is looked up again after the await, because sorting may have replaced
                 // the collection in the meantime. If the receipt is no longer there, the update is
@@ -483,9 +483,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             var userAction = await PageDialogService.DisplayAlertAsync(
                 LocalizationHelper.Localize(LocalizationKey.Debug_DataLoadedFromCache),
-                LocalizationHelper.Localize(LocalizationKey.DeleteDocumentsMessage),
-                LocalizationHelper.Localize(LocalizationKey.ButtonDelete),
-                LocalizationHelper.Localize(LocalizationKey.ButtonCancel));
+                LocalizationHelper.Localize(LocalizationKey.DeleteSingleReceiptConfirmation),
+                LocalizationHelper.Localize(LocalizationKey.Delete),
+                LocalizationHelper.Localize(LocalizationKey.Cancel));
 
             if (!userAction)
                 return;
@@ -497,15 +497,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     deleteDocumentResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 sortAttachmentList();
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
 
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.SuccessHeading),
-                LocalizationHelper.Localize(LocalizationKey.DeleteReceiptSuccessMessage),
-                LocalizationHelper.Localize(LocalizationKey.ButtonOk));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success),
+                LocalizationHelper.Localize(LocalizationKey.ReceiptDeleted),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
             AttachmentsList.Remove(receipt);
 
             if (AttachmentsList.Any())

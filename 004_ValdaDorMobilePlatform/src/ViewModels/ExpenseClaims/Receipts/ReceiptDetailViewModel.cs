@@ -134,7 +134,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
             if(expensePermissionsResult.HasFailed || expensePermissionsResult.Data == null)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), expensePermissionsResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), expensePermissionsResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -156,7 +156,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 // nothing cached stops the screen.
                 if (formOfPayment.HasFailed && !formOfPayment.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), formOfPayment.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), formOfPayment.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -166,7 +166,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
                 if (exchangeRate.HasFailed && !exchangeRate.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), exchangeRate.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), exchangeRate.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -423,7 +423,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             var summaryResult = await _expenseRepository.GetExpenseClaimSummary(true);
             if (summaryResult.HasFailed && !summaryResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -454,7 +454,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             }
             else
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), "No open claims available, please create a claim first.", LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), "No open claims available, please create a claim first.", LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
             }
         }
@@ -621,7 +621,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             // the user is told it was saved offline.
             if (response.HasFailed && response.FailureType != FailureType.Offline)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericAreYouSureQuestion), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return false;
             }
@@ -632,7 +632,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 // stops here with false.
                 if (response.FailureType == FailureType.Offline)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericAreYouSureQuestion), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     return false;
                 }
 
@@ -642,9 +642,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             ChangeContentStatus(LoadingStatus.ShowContent);
 
             if (response.FailureType == FailureType.Offline)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.GenericSaveOfflineMessage), LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SuccessfullyUpdateReceiptOffline), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             else
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.GenericSaveOnlineMessage), LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SuccessfullyUpdateReceipt), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             LogAnalyticsEvent("Expense-Receipt-Save");
 
@@ -663,7 +663,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
         private async void deleteItemAction()
         {
-            bool response = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericAreYouSureQuestion), LocalizationHelper.Localize(LocalizationKey.GenericDeleteMessage), LocalizationHelper.Localize(LocalizationKey.GenericYes), LocalizationHelper.Localize(LocalizationKey.GenericNo));
+            bool response = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), LocalizationHelper.Localize(LocalizationKey.DeleteSingleReceiptConfirmation), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
 
             if (response)
             {
@@ -675,7 +675,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
                     await _expenseRepository.RemoveOfflineReceipt(_context.Receipt.OfflineSyncGuid);
 
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.ReceiptDeleted), LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.ReceiptDeleted), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     await NavigationService.GoBackAsync(new NavigationParameters { { "RequiresRefresh", true } });
                     return;
@@ -691,13 +691,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
                     if (result.HasFailed)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericError), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         ChangeContentStatus(LoadingStatus.ShowContent);
                         return;
                     }
                 }
 
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GenericSuccess), LocalizationHelper.Localize(LocalizationKey.ReceiptDeleted), LocalizationHelper.Localize(LocalizationKey.GenericOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.ReceiptDeleted), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 await NavigationService.GoBackAsync(new NavigationParameters { { "RequiresRefresh", true } });
                 ChangeContentStatus(LoadingStatus.NoContent);

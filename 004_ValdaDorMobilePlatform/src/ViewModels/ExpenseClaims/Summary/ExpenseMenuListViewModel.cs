@@ -143,9 +143,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             else
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.ErrorTitle),
-                    LocalizationHelper.Localize(LocalizationKey.ErrorMessage),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.Error),
+                    LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - No Summary Item Found");
                 // Without a summary item the page goes back before loading anything, so the lists
@@ -166,9 +166,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             if (response.HasFailed && !response.HasCachedData || response.Data == null)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.ErrorTitle),
+                    LocalizationHelper.Localize(LocalizationKey.Error),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -180,7 +180,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
                 await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.NotificationTitle),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // This must run after _summaryType is set above. Without it, populateExpenseLists only
             // fills AllClaimsList.
@@ -236,9 +236,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             if (response.HasFailed && !response.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.ErrorTitle),
+                    LocalizationHelper.Localize(LocalizationKey.Error),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -248,7 +248,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
                 await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.NotificationTitle),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
             
             // When the refresh returns no data, the previous lists stay as they are, and the
             // status below is worked out from them.

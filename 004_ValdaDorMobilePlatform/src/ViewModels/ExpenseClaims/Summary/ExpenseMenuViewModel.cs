@@ -258,8 +258,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             if (summaryResult.HasFailed && !summaryResult.HasCachedData || summaryResult.Data == null)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Common_Label_SomethingWrong),
-                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.Common_Label_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
+                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -269,8 +269,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary
             // the user with the "Failed" title rather than "Something wrong".
             if (summaryResult.HasFailed && summaryResult.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Common_Label_Failed),
-                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.Common_Label_Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_failed),
+                    summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             SummaryList = summaryResult.Data.Summary;
             // Copies the total's fields into a new SummaryItem instead of keeping a reference to

@@ -113,7 +113,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             // cache stops the setup.
             if (countriesResponse.HasFailed && !countriesResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), countriesResponse.UserMessage,
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), countriesResponse.UserMessage,
                     LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Get Countries");
@@ -125,7 +125,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             
             if (provinceResponse.HasFailed && !provinceResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), provinceResponse.UserMessage,
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), provinceResponse.UserMessage,
                     LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Get Provinces");
@@ -317,7 +317,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             if (DialogNavigationHelper.CheckIfDialogAlreadyOpen()) return;
             
             var locationPermission = await CheckDevicePermission(new Permissions.LocationWhenInUse(),
-                    LocalizationKey.MissingPermissionLocationGeneric);
+                    LocalizationKey.LocationPermissionRequired);
             Location location = null;
             if (locationPermission)
                 location = await Geolocation.GetLastKnownLocationAsync();
@@ -341,7 +341,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
                 if (countriesResponse.HasFailed && !countriesResponse.HasCachedData)
                 {
                     await PageDialogService.DisplayAlertAsync(
-                        LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), countriesResponse.UserMessage,
+                        LocalizationHelper.Localize(LocalizationKey.Oops), countriesResponse.UserMessage,
                         LocalizationHelper.Localize(LocalizationKey.Close));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
@@ -350,7 +350,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
                 if (provinceResponse.HasFailed && !provinceResponse.HasCachedData)
                 {
                     await PageDialogService.DisplayAlertAsync(
-                        LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), provinceResponse.UserMessage,
+                        LocalizationHelper.Localize(LocalizationKey.Oops), provinceResponse.UserMessage,
                         LocalizationHelper.Localize(LocalizationKey.Close));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
@@ -388,7 +388,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
                 if (profileResult.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), LocalizationHelper.Localize(LocalizationKey.GenericExceptionErrorMessage),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
                         LocalizationHelper.Localize(LocalizationKey.Close));
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
@@ -406,7 +406,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             var saveResponse = await _myProfileRepository.SaveUserAddress(_context); 
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), saveResponse.UserMessage,
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage,
                     LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
@@ -416,8 +416,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             // view setup.
             LogAnalyticsEvent(IsEditing ? "Profile-Address-Save" : "Profile-Address-Add");
             
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.SaveDataDialogHeaderSuccess),
-                LocalizationHelper.Localize(LocalizationKey.SaveDataDialogMessageSuccess), LocalizationHelper.Localize(LocalizationKey.Close));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success),
+                LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Close));
                 
             ChangeContentStatus(LoadingStatus.ShowContent);
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Saved Address");
@@ -495,8 +495,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
         {
             var mustDelete = await PageDialogService.DisplayAlertAsync(
                 LocalizationHelper.Localize(LocalizationKey.ApplicationErrorPopupTitle),
-                LocalizationHelper.Localize(LocalizationKey.DeleteAddressQuestion),
-                LocalizationHelper.Localize(LocalizationKey.DeleteAddressButton),
+                LocalizationHelper.Localize(LocalizationKey.DeleteThisAddress),
+                LocalizationHelper.Localize(LocalizationKey.Delete),
                 LocalizationHelper.Localize(LocalizationKey.Cancel));
 
             if (!mustDelete) return;
@@ -509,7 +509,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             // On failure the form is shown again so the user can retry or go back.
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOopsHeader), saveResponse.UserMessage,
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage,
                     LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
@@ -518,8 +518,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             LogAnalyticsEvent("Profile-Address-Delete");
             
             await PageDialogService.DisplayAlertAsync(
-                LocalizationHelper.Localize(LocalizationKey.SaveDataDialogHeaderSuccess),
-                LocalizationHelper.Localize(LocalizationKey.DeleteDataDialogMessageSuccess),
+                LocalizationHelper.Localize(LocalizationKey.Success),
+                LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully),
                 LocalizationHelper.Localize(LocalizationKey.Close));
             
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Deleted Address");

@@ -58,8 +58,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             // load don't stay on screen under a NoContent state.
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage,
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 AddressList = new ObservableCollection<UserAddress>();
                 return;
@@ -68,7 +68,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             // A failed call that still has cached data is not treated as an error: the user gets a
             // notice and the cached list is shown below.
             if (response.HasFailed && response.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // When the list comes back empty, AddressList keeps its previous value and only the
             // content status changes to NoContent.
@@ -125,15 +125,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             var response = await _myProfileRepository.GetUserAddresses();
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage,
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 AddressList = new ObservableCollection<UserAddress>();
                 return;
             }
 
             if (response.HasFailed && response.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (response.Data.Any())
             {
@@ -174,7 +174,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             if (item == null) return;
 
             var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice),
-                LocalizationHelper.Localize(LocalizationKey.MustConfirmDelete), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
+                LocalizationHelper.Localize(LocalizationKey.DeleteThisAddress), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
             // Declining the confirmation returns before any status change, so the list stays on
             // screen untouched.
             if (!mustDelete)
@@ -186,8 +186,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             var saveResponse = await _myProfileRepository.DeleteUserAddress(item.Id);
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorTitle), saveResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage,
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 // After a failed delete the existing list is still valid, so the content is shown
                 // again instead of being reloaded.
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -196,7 +196,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
 
             LogAnalyticsEvent("Profile-Address-Delete");
 
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SuccessDelete), LocalizationHelper.Localize(LocalizationKey.Ok));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The list is reloaded from the repository rather than having the item removed
             // locally, so the screen shows what the server holds after the delete.

@@ -159,14 +159,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			var saveResponse = await _myProfileRepository.SaveUserCar(_context);
 			if (saveResponse.HasFailed)
 			{
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnError), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 				ChangeContentStatus(LoadingStatus.ShowContent);
 				return;
 			}
 
 			LogAnalyticsEvent(IsEditing ? "Profile-Car-Save" : "Profile-Car-Add");
 
-			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.ProfileCarDetailSaveMessage), LocalizationHelper.Localize(LocalizationKey.Dismiss));
+			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Dismiss));
 			ChangeContentStatus(LoadingStatus.ShowContent);
 
 			// The user dismisses the alert first, and only then does the page go back.
@@ -182,7 +182,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 		/// </summary>
 		private async void deleteCarAction()
 		{
-			var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnWarning), LocalizationHelper.Localize(LocalizationKey.ProfileCarDetailDeleteMessage),
+			var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), LocalizationHelper.Localize(LocalizationKey.DeleteThisCar),
 				LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
 
 			if (!mustDelete)
@@ -194,14 +194,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			var saveResponse = await _myProfileRepository.DeleteUserCar(_context.Id);
 			if (saveResponse.HasFailed)
 			{
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnError), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 				ChangeContentStatus(LoadingStatus.ShowContent);
 				return;
 			}
 
 			LogAnalyticsEvent("Profile-Car-Delete");
 
-			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.ProfileCarDetailDeleteSuccessMessage), LocalizationHelper.Localize(LocalizationKey.Dismiss));
+			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Dismiss));
 
 			LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Deleted Car");
 

@@ -64,7 +64,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			// cached data shows a warning and then displays the cached cars.
 			if (response.HasFailed && !response.HasCachedData)
 			{
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnError), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 
 				ChangeContentStatus(LoadingStatus.NoContent);
 				CarList = new ObservableCollection<UserCar>();
@@ -72,7 +72,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			}
 
 			if (response.HasFailed && response.HasCachedData)
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnWarning), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 
 			// response.Data is assumed to be non-null whenever this point is reached, including
 			// when the fetch failed but cached data exists.
@@ -144,7 +144,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			var response = await _myProfileRepository.GetUserCars();
 			if (response.HasFailed && !response.HasCachedData)
 			{
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnError), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 
 				ChangeContentStatus(LoadingStatus.NoContent);
 				CarList = new ObservableCollection<UserCar>();
@@ -152,7 +152,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			}
 
 			if (response.HasFailed && response.HasCachedData)
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnWarning), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 
 			if (response.Data.Any())
 			{
@@ -200,7 +200,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			if (item == null)
 				return;
 
-			var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnWarning), LocalizationHelper.Localize(LocalizationKey.ProfileCarDetailDeleteMessage),
+			var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), LocalizationHelper.Localize(LocalizationKey.DeleteThisCar),
 				LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
 
 			if (!mustDelete)
@@ -213,14 +213,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Car
 			var saveResponse = await _myProfileRepository.DeleteUserCar(item.Id);
 			if (saveResponse.HasFailed)
 			{
-				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.OnError), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
+				await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Dismiss));
 				ChangeContentStatus(LoadingStatus.ShowContent);
 				return;
 			}
 
 			LogAnalyticsEvent("Profile-Car-Delete");
 
-			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.ProfileCarDetailDeleteSuccessMessage), LocalizationHelper.Localize(LocalizationKey.Dismiss));
+			await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Information), LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Dismiss));
 			// The list is fetched again rather than removing the item locally, so it matches what
 			// the repository returns.
 			await refreshListAction(LoadingStatus.Loading);

@@ -284,13 +284,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // correct the values and save again.
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Failure.Localize(), saveResponse.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_failed.Localize(), saveResponse.UserMessage, LocalizationKey.Confirm.Localize());
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
             LogAnalyticsEvent("Profile-CreditCard-Save");
 
-            await PageDialogService.DisplayAlertAsync(LocalizationKey.Success.Localize(), LocalizationKey.SuccessfullySavedCreditCardMessage.Localize(), LocalizationKey.Confirm.Localize());
+            await PageDialogService.DisplayAlertAsync(LocalizationKey.Success.Localize(), LocalizationKey.SavedSuccessfully.Localize(), LocalizationKey.Confirm.Localize());
             ChangeContentStatus(LoadingStatus.ShowContent);
             // Content status is restored before navigating back, so the page is not left in the
             // loading state.
@@ -311,9 +311,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // status change even if the command runs.
             if (IsExpired)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Warning.Localize(),
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(),
                     LocalizationKey.CantDeactivateExpiredCardMessage.Localize(), LocalizationKey.Cancel.Localize(),
-                    LocalizationKey.ConfirmMessage.Localize());
+                    LocalizationKey.Confirm.Localize());
                 return;
             }
             
@@ -321,12 +321,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // the card unchanged and no request is made.
             if (IsCardActive.Value)
             {
-                var mustDeactivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.Warning.Localize(), LocalizationKey.DeactivateCreditCardMessage.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.ConfirmMessage.Localize());
+                var mustDeactivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.DeactivateCreditCard.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.Confirm.Localize());
                 if(!mustDeactivate) return;
             }
             else
             {
-                var shouldReActivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.Warning.Localize(), LocalizationKey.ReActivateCreditCardMessage.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.ConfirmMessage.Localize());
+                var shouldReActivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.ReActivateCreditCard.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.Confirm.Localize());
                 if(!shouldReActivate) return;
             }
 
@@ -338,13 +338,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // back without resetting the loading state.
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Failure.Localize(), saveResponse.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_failed.Localize(), saveResponse.UserMessage, LocalizationKey.Confirm.Localize());
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
             LogAnalyticsEvent("Profile-CreditCard-ActivateToggle");
 
-            await PageDialogService.DisplayAlertAsync(LocalizationKey.Success.Localize(), LocalizationKey.SuccessfullySavedCreditCardMessage.Localize(), LocalizationKey.Confirm.Localize());
+            await PageDialogService.DisplayAlertAsync(LocalizationKey.Success.Localize(), LocalizationKey.SavedSuccessfully.Localize(), LocalizationKey.Confirm.Localize());
 
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Changed Credit Card Status");
             // Same refresh key as after saving, so the list reloads and shows the changed status.

@@ -95,7 +95,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // with cached data only warns and then shows the cached cards.
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Failure.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_failed.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
                 ChangeContentStatus(LoadingStatus.NoContent);
                 // A new empty collection replaces the old one so previously shown cards do not
                 // remain after a failed load.
@@ -104,7 +104,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             }
 
             if (response.HasFailed && response.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Warning.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
 
             filterCardList(response.Data);
         }
@@ -182,14 +182,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
 
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Failure.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_failed.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
                 ChangeContentStatus(LoadingStatus.NoContent);
                 CreditCardList = new ObservableCollection<CreditCard>();
                 return;
             }
 
             if (response.HasFailed && response.HasCachedData) 
-                await PageDialogService.DisplayAlertAsync(LocalizationKey.Warning.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
+                await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), response.UserMessage, LocalizationKey.Confirm.Localize());
 
             filterCardList(response.Data);
         }

@@ -83,7 +83,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             // without the list.
             if (countries.HasFailed && !countries.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), countries.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), countries.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Get Countries");
                 await NavigationService.GoBackAsync();
@@ -444,7 +444,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                        LocalizationHelper.Localize(LocalizationKey.Dialog_InvalidPdfSelected),
-                       LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+                       LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
@@ -462,13 +462,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
 
                 if (saveResponse.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
             }
 
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Document_SaveTitle), LocalizationHelper.Localize(LocalizationKey.Document_SaveResponse), LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Document_SaveTitle), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             ChangeContentStatus(LoadingStatus.ShowContent);
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Saved Document");
             // The previous page reads RefreshDocumentList to reload its list after a change; the
@@ -563,7 +563,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
         private async void deleteDocumentAction()
         {
             // The delete request is only sent once the user confirms in the dialog.
-            var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Warning), LocalizationHelper.Localize(LocalizationKey.Document_AreYouSureDel), LocalizationHelper.Localize(LocalizationKey.Delete), LocalizationHelper.Localize(LocalizationKey.Dialog_Cancel));
+            var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument), LocalizationHelper.Localize(LocalizationKey.Delete), LocalizationHelper.Localize(LocalizationKey.Cancel));
 
             if (!mustDelete)
                 return;
@@ -574,13 +574,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
 
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
             // The analytics event is logged only after a successful delete.
             LogAnalyticsEvent("Profile-Document-Delete");
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Document_DeleteTitle), LocalizationHelper.Localize(LocalizationKey.Document_DeleteResponse), LocalizationHelper.Localize(LocalizationKey.CommonButton_Ok));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_Deleted), LocalizationHelper.Localize(LocalizationKey.DocumentDeleted), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Deleted Document");
             await NavigationService.GoBackAsync(new NavigationParameters { { "RefreshDocumentList", true } });
         }

@@ -75,8 +75,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             // failure but cached data, a warning is shown and the cached documents are used below.
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ContactError),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 DocumentList = new ObservableCollection<UserDocument>();
                 return;
@@ -84,7 +84,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
 
             if (response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             var filteredList = filterDocuments(response.Data);
 
@@ -156,8 +156,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             var response = await _myProfileRepository.GetUserDocuments();
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ContactError),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 DocumentList = new ObservableCollection<UserDocument>();
                 return;
@@ -165,7 +165,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
 
             if (response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             var filteredList = filterDocuments(response.Data);
 
@@ -217,9 +217,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
         {
             if (document == null)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ContactError),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
                     LocalizationHelper.Localize(LocalizationKey.NullDataMessage),
-                    LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
@@ -236,8 +236,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
 
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ContactError),
-                    saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 // On failure the current list is left as it was and shown again.
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -245,21 +245,21 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             }
 
             await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success),
-                LocalizationHelper.Localize(LocalizationKey.DeleteDocumentSuccess),
-                LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                LocalizationHelper.Localize(LocalizationKey.DocumentDeleted),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             var response = await _myProfileRepository.GetUserDocuments();
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ContactError),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             LogAnalyticsEvent("Profile-Document-Delete");
 

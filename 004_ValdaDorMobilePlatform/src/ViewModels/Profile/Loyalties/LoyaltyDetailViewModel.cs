@@ -77,7 +77,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             // at all stops the page, with the NoContent status.
             if (loyaltyTypes.HasFailed && !loyaltyTypes.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.ErrorOccured), loyaltyTypes.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), loyaltyTypes.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -192,9 +192,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                         if (fileStream != null && fileStream.Length <= 0)
                         {
                             await PageDialogService.DisplayAlertAsync(
-                                    LocalizationHelper.Localize(LocalizationKey.ErrorOccured),
+                                    LocalizationHelper.Localize(LocalizationKey.Error),
                                     LocalizationHelper.Localize(LocalizationKey.InvalidAttachment),
-                                    LocalizationHelper.Localize(LocalizationKey.OK));
+                                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                             ChangeContentStatus(LoadingStatus.ShowContent);
                             return;
@@ -215,9 +215,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                         if (saveResponse.HasFailed)
                         {
                             await PageDialogService.DisplayAlertAsync(
-                                    LocalizationHelper.Localize(LocalizationKey.ErrorOccured),
+                                    LocalizationHelper.Localize(LocalizationKey.Error),
                                     saveResponse.UserMessage,
-                                    LocalizationHelper.Localize(LocalizationKey.OK));
+                                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                             ChangeContentStatus(LoadingStatus.ShowContent);
                             return;
@@ -229,8 +229,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
                     await PageDialogService.DisplayAlertAsync(
                             LocalizationHelper.Localize(LocalizationKey.Success),
-                            LocalizationHelper.Localize(LocalizationKey.LoyaltySaved),
-                            LocalizationHelper.Localize(LocalizationKey.OK));
+                            LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                            LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     ChangeContentStatus(LoadingStatus.ShowContent);
 
@@ -278,7 +278,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
         {
             var mustDelete = await PageDialogService.DisplayAlertAsync(
                 LocalizationHelper.Localize(LocalizationKey.Delete),
-                LocalizationHelper.Localize(LocalizationKey.DeleteLoyaltyCardFromProfileInfo),
+                LocalizationHelper.Localize(LocalizationKey.DeleteThisLoyalty),
                 LocalizationHelper.Localize(LocalizationKey.Yes),
                 LocalizationHelper.Localize(LocalizationKey.No));
 
@@ -293,9 +293,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             if (saveResponse.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(
-                        LocalizationHelper.Localize(LocalizationKey.ErrorOccured),
+                        LocalizationHelper.Localize(LocalizationKey.Error),
                         saveResponse.UserMessage,
-                        LocalizationHelper.Localize(LocalizationKey.OK));
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
@@ -305,8 +305,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
             await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.Success),
-                    LocalizationHelper.Localize(LocalizationKey.LoyaltyDeleted),
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             LoggingManager.Current.AddActionBreadcrumb($"Navigating To Previous Page - Successfully Deleted Loyalty");
             await NavigationService.GoBackAsync(new NavigationParameters { { "RefreshLoyaltyList", true } });

@@ -59,7 +59,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             // status becomes NoContent and the list is left as it was.
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error_Text), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -67,7 +67,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             // Cached data still counts as usable. The user sees a warning with the repository
             // message, and the cached entries are then listed as normal.
             if (response.HasFailed && response.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert_Text), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (response.Data.Any())
             {
@@ -134,7 +134,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
             if (response.HasFailed && !response.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error_Text), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 // On refresh the old entries are replaced with an empty collection, so stale rows
                 // are not kept behind the NoContent status.
@@ -143,7 +143,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             }
 
             if (response.HasFailed && response.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert_Text), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             if (response.Data.Any())
             {
@@ -185,7 +185,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
         {
             if (item == null) return;
 
-            bool mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert_Text), LocalizationHelper.Localize(LocalizationKey.Profile_Loyalty_Delete), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
+            bool mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), LocalizationHelper.Localize(LocalizationKey.DeleteThisLoyalty), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.No));
 
             // Declining the confirmation returns before any status change or repository call.
             if (!mustDelete)
@@ -201,7 +201,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
             if (saveResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error_Text), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 LoyaltyList = new ObservableCollection<UserLoyalty>();
                 return;
@@ -209,7 +209,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
             LogAnalyticsEvent("Profile-LoyaltyCard-Delete");
 
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success_Text), LocalizationHelper.Localize(LocalizationKey.Profile_Loyalty_DeleteSuccess), LocalizationHelper.Localize(LocalizationKey.OK));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The list is reloaded only after a successful delete and after the success dialog is
             // closed. It uses the Loading status rather than PullToRefresh, because this reload

@@ -69,7 +69,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // accepted, and a failure without it stops the setup with NoContent.
             if (businessUnitResponse.HasFailed && !businessUnitResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), businessUnitResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), businessUnitResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -80,7 +80,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             if (costCenterResponse.HasFailed && !costCenterResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), costCenterResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), costCenterResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -94,7 +94,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
                 if (userResponse.HasFailed && !userResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), userResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), userResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
@@ -115,7 +115,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // carries on with the older data.
             if (profileResponse.HasFailed && !profileResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -123,7 +123,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // A failed load that still has cached data goes on to show the page, but first tells
             // the user the details came from the cache.
             if (profileResponse.HasFailed && profileResponse.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MyProfile_CachedData_Heading), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MyProfile_CachedData_Heading), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // setupDefaultContext can set NoContent and return early, but the next line still
             // switches to ShowContent, so a failed lookup ends up showing the page anyway.
@@ -348,14 +348,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (saveProfileResponse.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveProfileResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
 
             LogAnalyticsEvent("Profile-CompanyProfile-Save");
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.MyProfile_SaveProfile_Success_Message),
-                LocalizationHelper.Localize(LocalizationKey.OK));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
             
 
             // Content is shown again before going back, so the page does not stay stuck on the

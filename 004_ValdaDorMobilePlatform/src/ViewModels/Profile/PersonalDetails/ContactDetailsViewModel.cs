@@ -85,9 +85,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (countriesResponse != null)
                 if (countriesResponse.HasFailed && !countriesResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     countriesResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.NoContent);
                     return;
                 }
@@ -96,9 +96,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (mealResponse != null)
                 if (mealResponse.HasFailed && !mealResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     mealResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.NoContent);
                     return;
                 }
@@ -123,18 +123,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (profileResponse != null)
                 if (profileResponse.HasFailed && !profileResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     profileResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.NoContent);
                     return;
                 }
 
             if (profileResponse != null)
                 if (profileResponse.HasFailed && profileResponse.HasCachedData)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Device_is_offline),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     profileResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
             
             // The additional profile follows the same rule as the profile: stop when there is no
             // data at all, warn and continue when there is cached data.
@@ -143,18 +143,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (additionalResponse != null)
                 if (additionalResponse.HasFailed && !additionalResponse.HasCachedData)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     additionalResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.NoContent);
                     return;
                 }
 
             if (additionalResponse != null)
                 if (additionalResponse.HasFailed && additionalResponse.HasCachedData)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Device_is_offline),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     additionalResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // Setup view defaults with context
             await setupDefaultContext(profileResponse.Data, additionalResponse.Data);
@@ -323,9 +323,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             if (saveProfileResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     saveProfileResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
                 return;
             }
@@ -337,9 +337,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             if (saveAdditionalResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Failed_to_find_any_connectivity),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.RepositoryDeviceOffline),
                     saveAdditionalResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
                 return;
             }
@@ -348,8 +348,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             LogAnalyticsEvent("Profile-ContactDetails-Save");
 
             await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Update_Profile),
-                LocalizationHelper.Localize(LocalizationKey.All_updates_made_to_your_profile_have_been_saved),
-                LocalizationHelper.Localize(LocalizationKey.OK));
+                LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The content is restored before navigating back, so the page is not left in Loading
             // if navigation does not complete.

@@ -49,7 +49,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // cached list exists, it is used without a warning, unlike the profile load.
             if (mealResponse != null && mealResponse.HasFailed && !mealResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.DefaultError), mealResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseAlert));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), mealResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return false;
             }
@@ -71,7 +71,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // no-content state after the alert and goes no further.
             if (profileResponse != null && profileResponse.HasFailed && !profileResponse.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.DefaultError), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseAlert));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -79,7 +79,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // A failure that still has cached data only produces a warning. Setup then continues
             // with the cached profile.
             if (profileResponse != null && profileResponse.HasFailed && profileResponse.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.DefaultWarning), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseAlert));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
 
             // If the profile load failed but cached data exists, the warning above has already
             // been shown and the cached profile is still used to fill the form. Content is shown
@@ -166,7 +166,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // and can try again.
             if (saveProfileResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.DefaultError), saveProfileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.CloseAlert));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveProfileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Close));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
@@ -174,7 +174,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // The analytics event and the success alert come only after a successful save. The
             // page navigates back only after the user closes the alert.
             LogAnalyticsEvent("Profile-EmergencyAndMedicalDetails-Save");
-            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.GlobalSuccess), LocalizationHelper.Localize(LocalizationKey.EmergencyAndMedicalDetailsSaveSuccessMessage), LocalizationHelper.Localize(LocalizationKey.CloseAlert));
+            await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.Close));
             ChangeContentStatus(LoadingStatus.ShowContent);
             LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Successfully Saved Profile");
             await NavigationService.GoBackAsync();

@@ -97,9 +97,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (countriesResponse.HasFailed && !countriesResponse.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Title),
+                    LocalizationHelper.Localize(LocalizationKey.Error),
                     countriesResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Positive_Button));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
 
@@ -124,9 +124,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (response.HasFailed && !response.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Title),
+                    LocalizationHelper.Localize(LocalizationKey.Error),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Positive_Button));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
 
@@ -137,9 +137,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // older cached data is being shown rather than nothing.
             if (response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_OopsError_Title),
+                    LocalizationHelper.Localize(LocalizationKey.Oops),
                     response.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Positive_Button));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // This runs only after any warning alert is closed, because the alert is awaited. Its
             // own failure path sets NoContent, but the next line then replaces that with
@@ -404,9 +404,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (saveResponse.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Title),
+                    LocalizationHelper.Localize(LocalizationKey.Error),
                     saveResponse.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Positive_Button));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
 
@@ -418,9 +418,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             // The success alert is awaited, so the page goes back only after the user closes it.
             await PageDialogService.DisplayAlertAsync(
-                LocalizationHelper.Localize(LocalizationKey.Dialog_Success_Title),
-                LocalizationHelper.Localize(LocalizationKey.Dialog_SaveProfile_Success),
-                LocalizationHelper.Localize(LocalizationKey.Dialog_Error_Positive_Button));
+                LocalizationHelper.Localize(LocalizationKey.Success),
+                LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             ChangeContentStatus(LoadingStatus.ShowContent);
 

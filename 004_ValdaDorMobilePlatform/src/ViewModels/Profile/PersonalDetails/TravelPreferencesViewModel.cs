@@ -80,7 +80,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: mealResponse.UserMessage,
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -94,7 +94,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                     message: defaultAirportsResponse.UserMessage,
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -111,7 +111,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                     message: searchAirportsResult.UserMessage,
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
             // Picks the record whose code equals the saved departure code and whose type is
             // Airport, so a non-airport location with the same code is never chosen. If the search
@@ -133,7 +133,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: profileResponse.UserMessage,
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
@@ -141,7 +141,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                             title: LocalizationHelper.Localize(LocalizationKey.FlightErrorTitle),
                             message: profileResponse.UserMessage,
-                            cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                            cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
             // Runs after the cached or fresh profile is known, because the saved departure airport
             // code drives the airport search.
             await setupDefaultContext(profileResponse.Data);
@@ -283,7 +283,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                 await PageDialogService.DisplayAlertAsync(
                     title: LocalizationHelper.Localize(LocalizationKey.UnableToLoadTitle),
                     message: saveProfileResponse.UserMessage,
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 // After a failed save the content is shown again with the edits kept, so the user
                 // can retry.
                 ChangeContentStatus(LoadingStatus.ShowContent);
@@ -293,9 +293,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // The event is logged only after a successful save.
             LogAnalyticsEvent("Profile-TravelPreferences-Save");
             await PageDialogService.DisplayAlertAsync(
-                    title: LocalizationHelper.Localize(LocalizationKey.InformationTitle),
-                    message: LocalizationHelper.Localize(LocalizationKey.ProfileTrevelPreferencesSaveSuccess),
-                    cancelButton: LocalizationHelper.Localize(LocalizationKey.OkButtonText));
+                    title: LocalizationHelper.Localize(LocalizationKey.Information),
+                    message: LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully),
+                    cancelButton: LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // The success alert is awaited first, so the page goes back only after the user closes
             // it.

@@ -119,7 +119,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Signature
                         await PageDialogService.DisplayAlertAsync(
                             LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
                             LocalizationHelper.Localize(LocalizationKey.SignatureMissingMessage),
-                            LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                            LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                         ChangeContentStatus(LoadingStatus.ShowContent);
 
@@ -138,13 +138,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Signature
                     // page to retry.
                     if (responses.HasFailed)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong), responses.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong), responses.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                         ChangeContentStatus(LoadingStatus.ShowContent);
                         return;
                     }
                     LogAnalyticsEvent("Profile-Signature-Save");
 
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.TitleSuccessful), LocalizationHelper.Localize(LocalizationKey.AlertSignatureSaved), LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Success), LocalizationHelper.Localize(LocalizationKey.SavedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     ChangeContentStatus(LoadingStatus.ShowContent);
 

@@ -57,7 +57,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Signature
             if (profileResponse.HasFailed && !profileResponse.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
-                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -66,7 +66,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Signature
             // With cached data the user is warned with a plain alert, and the cached signature is
             // still shown below.
             if (profileResponse.HasFailed && profileResponse.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             CurrentSignature = profileResponse.Data;
 
@@ -137,14 +137,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Signature
             if (profileResponse.HasFailed && !profileResponse.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AlertSomethingWentWrong),
-                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                    profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
             }
 
             if (profileResponse.HasFailed && profileResponse.HasCachedData)
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.ButtonOK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             CurrentSignature = profileResponse.Data;
 

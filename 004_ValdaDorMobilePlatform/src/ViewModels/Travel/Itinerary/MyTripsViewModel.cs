@@ -154,15 +154,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                     await PageDialogService.DisplayAlertAsync(
                         LocalizationHelper.Localize(LocalizationKey.Error),
                         tripList.UserMessage,
-                        LocalizationHelper.Localize(LocalizationKey.Ok));
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
                     return;
                 }
 
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Warning),
+                    LocalizationHelper.Localize(LocalizationKey.System_Warning),
                     tripList.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
             
             // Clearing every list and flag first means a group that comes back empty is hidden

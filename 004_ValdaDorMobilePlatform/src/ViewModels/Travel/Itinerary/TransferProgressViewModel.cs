@@ -182,7 +182,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
                 if (tripItem is not TransferCartItem transferItem)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.General_Alert_OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     await NavigationService.GoBackAsync();
                     return;
                 }
@@ -202,7 +202,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
                 if (tripResult.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.General_Alert_OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     await NavigationService.GoBackAsync();
                     return;
                 }
@@ -213,7 +213,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
                 if (tripItem is not TransferCartItem transferItem)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.General_Alert_OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     await NavigationService.GoBackAsync();
                     return;
                 }
@@ -225,7 +225,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             }
             else
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.General_Alert_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
@@ -261,7 +261,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             // pull-to-refresh.
             if (transferUpdates.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.General_Alert_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_Title), LocalizationHelper.Localize(LocalizationKey.General_Alert_ViewItinerary_ShareContentMessage), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }

@@ -89,7 +89,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
         {
             // The user must confirm before anything is changed. Cancelling returns without
             // touching the loading state.
-            var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_AreYouSure), LocalizationHelper.Localize(LocalizationKey.Message_DeleteImage), LocalizationHelper.Localize(LocalizationKey.Common_YesButton), LocalizationHelper.Localize(LocalizationKey.Common_CancelButton));
+            var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), LocalizationHelper.Localize(LocalizationKey.DeleteAttachmentConfirmation), LocalizationHelper.Localize(LocalizationKey.Yes), LocalizationHelper.Localize(LocalizationKey.Cancel));
 
             if (!mustDelete)
                 return;
@@ -104,7 +104,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                 // On failure the server's message is shown and the list is left as it was.
                 if (result.HasFailed)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_SorryOops), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.Common_OkButton));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), result.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
@@ -113,7 +113,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                 // call the pull-to-refresh on documents uses.
                 await refreshDocumentsList(-1, getFilePayload: true);
                 LogAnalyticsEvent("Trip-Document-Delete");
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_Deleted), LocalizationHelper.Localize(LocalizationKey.Message_ImageDeleted), LocalizationHelper.Localize(LocalizationKey.Common_OkButton));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_Deleted), LocalizationHelper.Localize(LocalizationKey.DeletedSuccessfully), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
         }
 
@@ -132,7 +132,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             }
             else
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Title_AreYouSure), LocalizationHelper.Localize(LocalizationKey.Message_MissingItineraryIDDetails), LocalizationHelper.Localize(LocalizationKey.Common_OkButton));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), LocalizationHelper.Localize(LocalizationKey.Message_MissingItineraryIDDetails), LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
             }
         }

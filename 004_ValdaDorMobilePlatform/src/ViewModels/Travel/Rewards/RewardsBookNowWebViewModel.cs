@@ -58,9 +58,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Rewards
             var loginResult = await _authRepository.GetLoggedInUser();
             if (loginResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderAlert),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Alert),
                     LocalizationHelper.Localize(LocalizationKey.MessageTextRewardBookTrip),
-                    LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Fetch Logged-in User");
                 await NavigationService.GoBackAsync();
@@ -121,10 +121,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Rewards
 
                 var didOpen = await Launcher.TryOpenAsync(new Uri(url));
                 if (!didOpen)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderError),
-                        LocalizationHelper.Localize(LocalizationKey.MessageTextNoEmailApp),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                        LocalizationHelper.Localize(LocalizationKey.UnableToOpenEmail),
                         LocalizationHelper.Localize(
-                            LocalizationKey.ButtonLabelOk));
+                            LocalizationKey.System_Ok));
             }
 
             if (url.StartsWith("tel:"))
@@ -132,7 +132,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Rewards
                 navEventArgs.Cancel = true;
 
                 // Without phone permission, the link is cancelled silently.
-                var phonePermission = await this.CheckDevicePermission(new Permissions.Phone(), LocalizationKey.MessageTextPhonePermission);
+                var phonePermission = await this.CheckDevicePermission(new Permissions.Phone(), LocalizationKey.PhonePermissionRequired);
                 if (!phonePermission)
                     return;
 
@@ -145,9 +145,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Rewards
                 }
                 catch(Exception)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MessageHeaderError),
-                        LocalizationHelper.Localize(LocalizationKey.MessageTextCallNumberIssue),
-                        LocalizationHelper.Localize(LocalizationKey.ButtonLabelOk));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                        LocalizationHelper.Localize(LocalizationKey.UnableToOpenPhone),
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 }
             }
         }

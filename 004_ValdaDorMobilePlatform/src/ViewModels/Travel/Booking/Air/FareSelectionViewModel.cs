@@ -65,7 +65,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.Error),
                     LocalizationHelper.Localize(LocalizationKey.ErrorSelectTicket),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Select Select Ticket");
 
@@ -78,7 +78,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                 await PageDialogService.DisplayAlertAsync(
                     LocalizationHelper.Localize(LocalizationKey.Error),
                     LocalizationHelper.Localize(LocalizationKey.ErrorSelectTicketSearchOption),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Select Ticket Search Option");
 

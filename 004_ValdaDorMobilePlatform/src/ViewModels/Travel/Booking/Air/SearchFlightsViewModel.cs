@@ -223,14 +223,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             if (defaultAirportsResponse.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    defaultAirportsResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                    defaultAirportsResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
 
             if (allAirportsResponse.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), allAirportsResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), allAirportsResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 await NavigationService.GoBackAsync();
                 return;
             }
@@ -245,7 +245,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             if (response.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
             else
             {
@@ -380,7 +380,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             if (response.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.Ok));
+                    response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
@@ -622,14 +622,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
                     LocalizationHelper.Localize(LocalizationKey.NotApplicable),
                     LocalizationHelper.Localize(LocalizationKey
                         .TicketGroupChildrenNotAvailableWithCurrentSelection),
-                    LocalizationHelper.Localize(LocalizationKey.Ok));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
 
             await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.NotApplicable),
                 LocalizationHelper.Localize(LocalizationKey
                     .TicketGroupChildrenNotAvailableWithCurrentSelection),
-                LocalizationHelper.Localize(LocalizationKey.Ok));
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
         }
 
         private void addMultiCityLegAction(Cabin economyCabin = null)

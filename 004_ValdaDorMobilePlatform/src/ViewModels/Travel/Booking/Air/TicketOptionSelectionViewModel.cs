@@ -79,7 +79,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                                                           LocalizationHelper.Localize(LocalizationKey.TicketOptionUnavailable),
-                                                          LocalizationHelper.Localize(LocalizationKey.Ok));
+                                                          LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Unable To Select Ticket Search Option");
                 await NavigationService.GoBackAsync();
@@ -243,7 +243,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air
             // screen goes back to showing content.
             if (ticket?.Fares == null || ticket.Fares.Count == 0)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.NoFaresAvailable), LocalizationHelper.Localize(LocalizationKey.Ok));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), LocalizationHelper.Localize(LocalizationKey.NoFaresAvailable), LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;

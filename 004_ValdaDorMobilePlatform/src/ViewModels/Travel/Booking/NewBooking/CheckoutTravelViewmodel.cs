@@ -506,10 +506,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             //Prompt for deletion of cart - also the default action highlighted if they select enter!
 
             var shouldRemove = await PageDialogService.DisplayAlertAsync(
-                LocalizationHelper.Localize(LocalizationKey.messageAlert_title),
-                LocalizationHelper.Localize(LocalizationKey.booking_removeCostCentersMessage),
-                LocalizationHelper.Localize(LocalizationKey.text_no),
-                LocalizationHelper.Localize(LocalizationKey.text_yes));
+                LocalizationHelper.Localize(LocalizationKey.Alert),
+                LocalizationHelper.Localize(LocalizationKey.RemoveCostCentersQuestion),
+                LocalizationHelper.Localize(LocalizationKey.No),
+                LocalizationHelper.Localize(LocalizationKey.Yes));
 
             if (!shouldRemove) return;
 
@@ -720,9 +720,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 LogAnalyticsEvent("Travel-Booking-FailedRequest");
 
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.messageAlert_generic_error),
-                    LocalizationHelper.Localize(LocalizationKey.error_genericBooking),
-                    LocalizationHelper.Localize(LocalizationKey.ok));
+                    LocalizationHelper.Localize(LocalizationKey.Error),
+                    LocalizationHelper.Localize(LocalizationKey.FailedTravelBooking),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
 
@@ -738,7 +738,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             await PageDialogService.DisplayAlertAsync(
                 LocalizationHelper.Localize(LocalizationKey.cart_pendingApprovalTitle),
                 LocalizationHelper.Localize(LocalizationKey.cart_pendingApprovalMessage),
-                LocalizationHelper.Localize(LocalizationKey.ok));
+                LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
 
             ChangeContentStatus(LoadingStatus.ShowContent);
@@ -1095,10 +1095,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 //unable to retrieve approvals/comments
                 var shouldRetry = await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.messageAlert_title),
+                    LocalizationHelper.Localize(LocalizationKey.Alert),
                     LocalizationHelper.Localize(LocalizationKey.error_genericBookingApprovals),
-                    LocalizationHelper.Localize(LocalizationKey.error_tryAgain),
-                    LocalizationHelper.Localize(LocalizationKey.cancel));
+                    LocalizationHelper.Localize(LocalizationKey.TryAgain),
+                    LocalizationHelper.Localize(LocalizationKey.Cancel));
 
                 if (shouldRetry)
                 {
@@ -1116,10 +1116,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 //unable to retrieve approvals/comments
                 var shouldRetry = await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.messageAlert_title),
+                    LocalizationHelper.Localize(LocalizationKey.Alert),
                     LocalizationHelper.Localize(LocalizationKey.error_genericBookingApprovals),
-                    LocalizationHelper.Localize(LocalizationKey.error_tryAgain),
-                    LocalizationHelper.Localize(LocalizationKey.cancel));
+                    LocalizationHelper.Localize(LocalizationKey.TryAgain),
+                    LocalizationHelper.Localize(LocalizationKey.Cancel));
 
                 if (shouldRetry)
                 {

@@ -150,18 +150,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             {
                 if (travelSession.FailureType == FailureType.Offline)
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                        LocalizationHelper.Localize(LocalizationKey.Message_NetworkError),
-                        LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                        LocalizationHelper.Localize(LocalizationKey.Service_HttpService_TimeOut_Exception),
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     LoggingManager.Current.AddActionBreadcrumb("Login");
                     await NavigationHandler.NavigateToLogin(NavigationService);
                 }
                 else
                 {
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                         travelSession.UserMessage,
-                        LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                        LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                     LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Server Offline");
                     await NavigationService.GoBackAsync();
@@ -173,9 +173,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             if (freshStart.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                    LocalizationHelper.Localize(LocalizationKey.Message_NetworkError),
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.Service_HttpService_TimeOut_Exception),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Login");
                 await NavigationHandler.NavigateToLogin(NavigationService);
@@ -191,9 +191,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             if (companyProfile.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                    LocalizationHelper.Localize(LocalizationKey.Message_ErrorLoadingCompanyProfile),
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.UnableToFetchCompanyProfileMessage),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb(
                     "Navigating To Previous Page - Unable To Fetch Company Profile");
@@ -205,9 +205,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             if (rulesResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                    LocalizationHelper.Localize(LocalizationKey.Message_ErrorLoadingCompanyProfile),
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.UnableToFetchCompanyProfileMessage),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb("Navigating To Previous Page - Failed To Fetch Booking Rules");
                 await NavigationService.GoBackAsync();
@@ -221,9 +221,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             if(loginResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                    LocalizationHelper.Localize(LocalizationKey.Message_NetworkError),
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.Service_HttpService_TimeOut_Exception),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb(
                     "Navigating To Previous Page - Failed To Fetch Logged-in User");
@@ -257,9 +257,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             if ((companyBusinessUnitsResult != null && companyBusinessUnitsResult.HasFailed) &&
                 !companyBusinessUnitsResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     companyBusinessUnitsResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -280,9 +280,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             if ((companyCostCentersResult != null && companyCostCentersResult.HasFailed) &&
                 !companyCostCentersResult.HasCachedData)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     companyCostCentersResult.UserMessage,
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -298,9 +298,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
             if (searchTravellersResult.HasFailed)
             {
-                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
-                    LocalizationHelper.Localize(LocalizationKey.Message_ErrorLoadingCompanyProfile),
-                    LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
+                    LocalizationHelper.Localize(LocalizationKey.UnableToFetchCompanyProfileMessage),
+                    LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                 LoggingManager.Current.AddActionBreadcrumb(
                     "Navigating To Previous Page - Failed To Search For Travellers");
@@ -651,9 +651,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
 
                     if (policyApplied.HasFailed)
                     {
-                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Header_Oops),
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                             policyApplied.UserMessage,
-                            LocalizationHelper.Localize(LocalizationKey.Button_OK));
+                            LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
                         ChangeContentStatus(LoadingStatus.ShowContent);
                         return;
