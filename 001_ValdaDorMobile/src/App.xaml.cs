@@ -12,7 +12,6 @@ using ValdaDor.Mobile.Config;
 using ValdaDor.Mobile.Platform.Models.RestClient;
 using ValdaDor.Mobile.Platform.Services.AppLink;
 using ValdaDor.Mobile.Platform.Services.AppSettings;
-using ValdaDor.Mobile.Platform.Services.Authentication;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.PushNotification;
 using ValdaDor.Mobile.Platform.Services.StateManagers;
@@ -153,19 +152,19 @@ namespace ValdaDor.Mobile
             // with an unknown setup.
             switch (AppSettingsManager.Settings.Environment)
             {
-                case EnvironmentType.Production:
+                case EnvironmentType.Live:
                     isProductionEnvironment = true;
                     break;
 
-                case EnvironmentType.Staging:
+                case EnvironmentType.Uat:
                     isProductionEnvironment = false;
                     break;
 
-                case EnvironmentType.Testing:
+                case EnvironmentType.Release:
                     isProductionEnvironment = false;
                     break;
 
-                case EnvironmentType.Development:
+                case EnvironmentType.Debug:
                     isProductionEnvironment = false;
                     break;
 

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile
 {
-    [XamlFilePath("MainPage.xaml")]
     public partial class MainPage : ContentPage
     {
         public MainPage()

@@ -1,6 +1,4 @@
 using System;
-using ValdaDor.Mobile.Localization;
-using ValdaDor.Mobile.Platform.Abstractions.Providers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

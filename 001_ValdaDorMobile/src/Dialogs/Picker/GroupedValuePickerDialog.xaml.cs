@@ -1,7 +1,5 @@
 using Xamarin.Forms;
-using ValdaDor.Mobile.Abstractions.Services;
 using Prism.Services.Dialogs;
-using ValdaDor.Mobile.Platform.Resources;
 using ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers;
 using Xamarin.Forms.Xaml;
 

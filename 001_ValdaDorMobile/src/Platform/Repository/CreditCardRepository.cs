@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using ValdaDor.Mobile.Models;
+using ValdaDor.Mobile.Platform.Models.DataModels.CreditCard;
 using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.Repository
@@ -18,7 +18,7 @@ namespace ValdaDor.Mobile.Platform.Repository
                     Status = "Active",
                     StatusColour= Color.FromHex("#FED74B"),
                     Type="VISA",
-                    holderName="Alex Sample",
+                    HolderName="Alex Sample",
                     Number="*** *** ******4096"
                 }
 

@@ -82,21 +82,21 @@ namespace ValdaDor.Mobile.Views.AppCore
                     
                     navPage = new NavigationPage(homePage);
                     break;
-                case MainMenuItemType.TravelMenu:
+                case MainMenuItemType.Travel:
                     var travelMenuPage = new TravelMenuPage();
                     ((TravelMenuViewModel)travelMenuPage.BindingContext).HasBackButton = false;
                     ((TravelMenuViewModel)travelMenuPage.BindingContext).HasNavigationBar = false;
 
                     navPage = new NavigationPage(travelMenuPage);
                     break;
-                case MainMenuItemType.ExpenseMenu:
+                case MainMenuItemType.Expense:
                     var expenseMenuPage = new ExpenseMenuPage();
                     ((ExpenseMenuViewModel)expenseMenuPage.BindingContext).HasBackButton = false;
                     ((ExpenseMenuViewModel)expenseMenuPage.BindingContext).HasNavigationBar = false;
 
                     navPage = new NavigationPage(expenseMenuPage);
                     break;
-                case MainMenuItemType.Approvals:
+                case MainMenuItemType.Approval:
                     var approvalPage = new ApprovalTabsPage();
                     ((ApprovalTabsViewModel)approvalPage.BindingContext).HasBackButton = false;
                     ((ApprovalTabsViewModel)approvalPage.BindingContext).HasNavigationBar = false;
@@ -110,7 +110,7 @@ namespace ValdaDor.Mobile.Views.AppCore
 
                     navPage = new NavigationPage(appMenuPage);
                     break;
-                case MainMenuItemType.Empty:
+                case MainMenuItemType.CenterActionButton:
                     var emptyPage = new ContentPage();
 
                     navPage = new NavigationPage(emptyPage);

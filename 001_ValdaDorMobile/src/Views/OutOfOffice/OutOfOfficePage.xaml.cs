@@ -1,6 +1,5 @@
 using Prism.Ioc;
 using Xamarin.Forms.Xaml;
-using ValdaDor.Mobile.Platform.Constants;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.OutOfOffice;
 

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details
 {
     [XamlFilePath("Templates\\ExpenseClaims\\Details\\ClaimOverviewTemplate.xaml")]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClaimOverviewTemplate : StackLayout
     {
         /// <summary>

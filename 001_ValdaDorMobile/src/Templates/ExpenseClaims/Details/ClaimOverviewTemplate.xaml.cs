@@ -9,7 +9,7 @@ namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details
         public ClaimOverviewTemplate()
         {
             // Builds the layout from markup; named child elements exist only after this.
-            InitializeComponent();
+            BuildOverviewLayout();
         }
     }
 }

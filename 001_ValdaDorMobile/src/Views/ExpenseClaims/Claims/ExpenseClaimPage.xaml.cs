@@ -2,6 +2,7 @@ using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims

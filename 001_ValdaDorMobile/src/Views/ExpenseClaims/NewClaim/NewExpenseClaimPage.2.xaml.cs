@@ -5,7 +5,6 @@ using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\ExpenseClaims\\NewClaim\\NewExpenseClaimPage.xaml")]
     public partial class NewExpenseClaimPage : ValdaDorPageBase<NewExpenseClaimViewModel>
     {

@@ -1,7 +1,5 @@
 using Syncfusion.DataSource;
 using Syncfusion.XForms;
-using Syncfusion.XForms.Expander;
-using ValdaDor.Mobile.Platform.Base.Bindables;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim;
@@ -22,7 +20,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
         {
             // Builds the controls declared in the paired XAML file, so it must run before any
             // named element is touched.
-            InitializeComponent();
+            BuildLayout();
         }
     }
 }

@@ -1,5 +1,4 @@
 using ValdaDor.Mobile.Platform.Base.View;
-using ValdaDor.Mobile.Platform.FeedBackManager;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,14 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using ValdaDor.Mobile.Common;
-using ValdaDor.Mobile.Common.Enum;
-using ValdaDor.Mobile.Common.Message;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
-using ValdaDor.Mobile.Platform.Data;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary;
-using ValdaDor.Mobile.Platform.Models.Api.Entity;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
 {
-    [XamlFilePath("Views\\ExpenseClaims\\Summary\\ExpenseMenuPage.xaml")]
     public partial class ExpenseMenuPage : ValdaDorPageBase<ExpenseMenuViewModel>
     {
         public ExpenseMenuPage()

@@ -3,11 +3,7 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard;
 using ValdaDor.Mobile.Platform.Base.View;
-using Syncfusion.XForms.AutoComplete;
-using Syncfusion.XForms.MaskedEdit;
 using Syncfusion.XForms.Buttons;
-using ValdaDor.Mobile.Platform.Models.BackgroundServices;
-using ValdaDor.Mobile.Converters.BackgroudService;
 
 namespace ValdaDor.Mobile.Views.Profile.CreditCard
 {

@@ -1,10 +1,6 @@
 using Prism.Mvvm;
 using ValdaDor.Mobile.Platform.Base.View;
-using ValdaDor.Mobile.Platform.Interfaces;
-using ValdaDor.Mobile.Platform.Models.Profile.Documents;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.Documents;
-using ValdaDor.Mobile.Repository.Interfaces.Profile.Documents;
-using ValdaDor.Mobile.Services.Interfaces;
 using ValdaDor.Mobile.Services.Models;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using ValdaDor.Mobile.Platform.Base.AppSupport;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails;
 

@@ -1,4 +1,3 @@
-using ValdaDor.Mobile.Panels;
 using ValdaDor.Mobile.Platform.Base;
 using ValdaDor.Mobile.Platform.Base.View;
 using Xamarin.Forms;

@@ -3,10 +3,7 @@ using ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary;
 using Xamarin.Forms.Xaml;
 
 using ValdaDor.Mobile.Platform.Base.View;
-using ValdaDor.Mobile.Platform.Controls.Images.XAML;
-using ValdaDor.Mobile.Platform.Abstractions.Services.Presentation;
 using Xamarin.Forms;
-using ValdaDor.Mobile.Platform.Extensions;
 
 namespace ValdaDor.Mobile.Views.Travel.Itinerary
 {

@@ -1,4 +1,3 @@
-using ValdaDor.Mobile.Abstractions.Constants;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AdvanceTemplateViewCell : ViewCell
     {
         /// <summary>
@@ -172,7 +171,7 @@ namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
         private static Style FindStyle(string key)
         {
             // Throws KeyNotFoundException if the key is missing from application resources.
-            return (Style)Application.Current.Resources[key];
+            return (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>(key);
         }
     }
 }

@@ -169,7 +169,7 @@ namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
         {
             // Throws when the style key is absent from application resources, so every style named
             // here must be defined there.
-            return (Style)Application.Current.Resources[key];
+            return (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>(key);
         }
     }
 }

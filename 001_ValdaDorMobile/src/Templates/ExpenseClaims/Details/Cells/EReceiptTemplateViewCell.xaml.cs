@@ -4,8 +4,6 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cart.CartItemType;
 using ValdaDor.Mobile.Platform.Models.DataModels.Category;
 using ValdaDor.Mobile.Platform.Models.DataModels.Shared;
-using ValdaDor.Mobile.Platform.Models.Enums.AttributeTypes;
-using ValdaDor.Mobile.Platform.Models.Enums.CategoryTypes;
 using ValdaDor.Mobile.Platform.Models.Enums.StatusTypes;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,3 @@
-using Prism.Unity.Forms;
 
 using Syncfusion.XForms.Cards;
 
@@ -10,23 +9,17 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Templates.Travel.Itinerary.Carousel
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AirCarouselItem : SfCardView 
     {
-        public AirCarouselItem()
-        {
-            InitializeComponent();
-        }
-
         private static T FindResource<T>(string key)
         {
             // Throws if the key is missing or the resource is not of type T.
-            return (T) Application.Current.Resources[key];
+            return (T) global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>(key);
         }
 
         private static Brush FindBrush(string key)
         {
-            var value = Application.Current.Resources[key];
+            var value = global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>(key);
             // A resource may be a Brush or a Color; anything else makes the Color cast throw.
             return value as Brush ?? new SolidColorBrush((Color) value);
         }

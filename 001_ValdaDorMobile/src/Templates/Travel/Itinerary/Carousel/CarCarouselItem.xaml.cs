@@ -29,10 +29,10 @@ namespace ValdaDor.Mobile.Templates.Travel.Itinerary.Carousel
                 MessageOptions = new MessageOptions()
                 {
                     Message = "Confirmation Number Copied",
-                    Foreground = Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.White"),
+                    Foreground = Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.White"),
                     Padding = new Thickness(20, 0)
                 },
-                BackgroundColor = Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
+                BackgroundColor = Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<Color>("ValdaDor.Color.Charcoal"),
                 CornerRadius = new Thickness(10),
                 Duration = TimeSpan.FromSeconds(1)
             };

@@ -41,11 +41,11 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             // Add leg button
             var borderAdd = new SfBorder
             {
-                BorderColor = (Color)appResources["ValdaDor.Color.GreenPrimary"],
+                BorderColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.GreenPrimary"),
                 BorderThickness = new Thickness(1),
                 HasShadow = false,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.Card.Bordered"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Card.Bordered"),
                 CornerRadius = Device.RuntimePlatform == Device.iOS
                     ? new Thickness(20)
                     : Device.RuntimePlatform == Device.Android ? new Thickness(30) : default(Thickness),
@@ -66,7 +66,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center,
-                Style = (Style)appResources["ValdaDor.Icons.Label.Green"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Icons.Label.Green"),
                 Text = "\uF055"
             };
             lblAdd.Children.Add(lblAddIcon);
@@ -74,9 +74,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 HorizontalTextAlignment = TextAlignment.Center,
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.Label.Paragraph"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Label.Paragraph"),
                 Text = "ADD LEG",
-                TextColor = (Color)appResources["ValdaDor.Color.GreenPrimary"]
+                TextColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.GreenPrimary")
             };
             lblAdd.Children.Add(lblAddText);
             borderAdd.Content = lblAdd;
@@ -87,9 +87,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             {
                 Margin = new Thickness(0, 20, 0, 0),
                 DynamicSizeMode = DynamicSizeMode.Both,
-                HeaderBackgroundColor = (Color)appResources["ValdaDor.Color.Transparent"],
+                HeaderBackgroundColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.Transparent"),
                 HeaderIconPosition = IconPosition.End,
-                IconColor = (Color)appResources["ValdaDor.Color.Charcoal"]
+                IconColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.Charcoal")
             };
 
             var advancedHeader = new Grid { Padding = new Thickness(0, 10) };
@@ -99,7 +99,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 HorizontalTextAlignment = TextAlignment.End,
-                Style = (Style)appResources["ValdaDor.Icons.Label.Charcoal"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Icons.Label.Charcoal"),
                 Text = "\uF3F1",
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = TextAlignment.Center
@@ -109,9 +109,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             var advancedTitle = new Label
             {
                 Padding = new Thickness(10, 0, 0, 0),
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.Label.Paragraph"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Label.Paragraph"),
                 Text = "Advanced Options",
-                TextColor = (Color)appResources["ValdaDor.Color.Charcoal"],
+                TextColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.Charcoal"),
                 VerticalTextAlignment = TextAlignment.Center
             };
             Grid.SetColumn(advancedTitle, 1);
@@ -123,8 +123,8 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             {
                 HorizontalOptions = LayoutOptions.StartAndExpand,
                 HorizontalTextAlignment = TextAlignment.Start,
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.Label.Paragraph"],
-                TextColor = (Color)appResources["ValdaDor.Color.GreenPrimary"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Label.Paragraph"),
+                TextColor = (Color)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.GreenPrimary"),
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = TextAlignment.Center
             };
@@ -134,7 +134,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             // Cabin class picker
             var sfCabinTypePicker = new SfTextInputLayout
             {
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.TextInputLayout.Primary"]
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.TextInputLayout.Primary")
             };
             sfCabinTypePicker.SetBinding(SfTextInputLayout.ErrorTextProperty, new Binding("Context.CabinType.Errors", converter: (IValueConverter)Resources["FirstValidationErrorConverter"]));
             sfCabinTypePicker.SetBinding(SfTextInputLayout.HasErrorProperty, new Binding("Context.CabinType.HasErrors"));
@@ -148,18 +148,18 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
 
             sfCabinTypePicker.LeadingView = new Label
             {
-                Style = (Style)appResources["ValdaDor.Icons.TextInputLayout.Primary"],
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Icons.TextInputLayout.Primary"),
                 Text = "\uF521"
             };
             sfCabinTypePicker.TrailingView = new Label
             {
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.Entry.Label.ChevronRight"]
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Entry.Label.ChevronRight")
             };
 
             var sfCabinType = new Entry
             {
                 Keyboard = Keyboard.Default,
-                Style = (Style)appResources["ValdaDor.Mobile.Controls.TextInputLayout.ValuePicker"]
+                Style = (Style)global::ValdaDor.Mobile.Platform.Models.Helpers.ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.TextInputLayout.ValuePicker")
             };
             sfCabinType.SetBinding(Entry.TextProperty, new Binding("Context.CabinType.Value.DisplayValue", BindingMode.TwoWay));
             var cabinValidationBehavior = new EventToCommandBehavior { EventName = "TextChanged" };

@@ -2,12 +2,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ValdaDor.Mobile.Platform.Abstractions;
 
-using ValdaDor.Mobile.Abstractions.ViewModels.Booking.Checkout;
 
 using ValdaDor.Mobile.Platform;
 using ValdaDor.Mobile.Platform.Services;
-using DependencyService = ValdaDor.Mobile.Platform.Services.DependencyService;
-using ValdaDor.Mobile.ResourceStrings;
 using ValdaDor.Mobile.Platform.Models;
 
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.Steps {

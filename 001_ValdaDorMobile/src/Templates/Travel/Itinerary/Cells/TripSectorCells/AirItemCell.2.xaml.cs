@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Templates.Travel.Itinerary.Cells.TripSectorCells
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AirItemCell : StackLayout
     {
         /// <summary>
