@@ -70,6 +70,26 @@ namespace ValdaDor.Mobile.Tests.Platform
             }
         }
 
+        private sealed class HookUsesOwnMembersViewModel : ValdaDorViewModelBase
+        {
+            public HookUsesOwnMembersViewModel() : base(new RecordingNavigationService(), null)
+            {
+                Seen = new List<LoadingStatus>();
+            }
+
+            public List<LoadingStatus> Seen { get; }
+
+            public override void SetPageTitle(string pageTitle = "")
+            {
+                PageTitle = pageTitle;
+            }
+
+            protected override void OnLoadingStatusChange()
+            {
+                Seen.Add(CurrentStatus);
+            }
+        }
+
         private static ScreenViewModel newScreen(RecordingNavigationService navigation = null)
             => new ScreenViewModel(navigation ?? new RecordingNavigationService());
 
@@ -118,6 +138,18 @@ namespace ValdaDor.Mobile.Tests.Platform
 
             screen.ChangeContentStatus();
             Assert.Equal(LoadingStatus.ShowContent, screen.CurrentStatus);
+        }
+
+        [Fact]
+        public void The_status_hook_runs_only_after_construction_so_it_may_use_the_view_models_own_members()
+        {
+            var screen = new HookUsesOwnMembersViewModel();
+            Assert.Empty(screen.Seen);
+            Assert.Equal(LoadingStatus.ShowContent, screen.CurrentStatus);
+            Assert.True(screen.IsContentVisible);
+
+            screen.ChangeContentStatus(LoadingStatus.Loading);
+            Assert.Equal(new[] { LoadingStatus.Loading }, screen.Seen);
         }
 
         [Fact]

@@ -47,8 +47,10 @@ namespace ValdaDor.Mobile.Platform.Base.ViewModel
             HasNavigationBar = true;
             EnabledAppLinkHandling = true;
 
-            // Content is shown until a view model starts loading.
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            // Content is shown until a view model starts loading. The flags are set directly: the
+            // status hook is the derived view model's, whose members are not set yet.
+            _currentStatus = LoadingStatus.ShowContent;
+            setContentFlags(loading: false, content: true, noContent: false, refreshing: false, busy: false);
             SetPageTitle();
         }
 
