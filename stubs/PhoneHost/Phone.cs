@@ -60,7 +60,7 @@ namespace PhoneHost
             return null;
         }
 
-        /// <summary>The page's type and title, then the texts of its labels, entries and buttons in tree order.</summary>
+        /// <summary>The page's type and title, then the texts of its visible labels, entries and buttons in tree order.</summary>
         public static IEnumerable<string> Describe(Page page)
         {
             yield return $"{page.GetType().FullName}: {page.Title}";
@@ -81,9 +81,12 @@ namespace PhoneHost
             }
         }
 
+        /// <summary>The visible elements under an element, each before those under it.</summary>
         private static IEnumerable<Element> Tree(Element element)
         {
-            return ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Tree(child)));
+            return ((IElementController)element).LogicalChildren
+                .Where(child => !(child is VisualElement visual) || visual.IsVisible)
+                .SelectMany(child => new[] { child }.Concat(Tree(child)));
         }
     }
 }

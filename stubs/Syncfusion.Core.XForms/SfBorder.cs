@@ -1,5 +1,5 @@
-// Stands in for the border of Syncfusion.Core.XForms: a ContentView that keeps the border, corner
-// and shadow settings the pages set. Nothing is drawn.
+// Stands in for the border of Syncfusion.Core.XForms: a ContentView that keeps the border, corner,
+// dash and shadow settings the pages set. Nothing is drawn.
 using Xamarin.Forms;
 
 namespace Syncfusion.XForms.Border
@@ -19,6 +19,9 @@ namespace Syncfusion.XForms.Border
         /// </summary>
         public static readonly BindableProperty CornerRadiusProperty =
             BindableProperty.CreateAttached(nameof(CornerRadius), typeof(Thickness), typeof(SfBorder), default(Thickness));
+        /// <summary>Lengths of the dashes and gaps of a dashed border; null for a solid one.</summary>
+        public static readonly BindableProperty DashArrayProperty =
+            BindableProperty.Create(nameof(DashArray), typeof(double[]), typeof(SfBorder));
         public static readonly BindableProperty HasShadowProperty =
             BindableProperty.Create(nameof(HasShadow), typeof(bool), typeof(SfBorder), false);
         public static readonly BindableProperty ShadowColorProperty =
@@ -28,6 +31,7 @@ namespace Syncfusion.XForms.Border
         public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
         public Thickness BorderThickness { get => (Thickness)GetValue(BorderThicknessProperty); set => SetValue(BorderThicknessProperty, value); }
         public Thickness CornerRadius { get => (Thickness)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
+        public double[] DashArray { get => (double[])GetValue(DashArrayProperty); set => SetValue(DashArrayProperty, value); }
         public bool HasShadow { get => (bool)GetValue(HasShadowProperty); set => SetValue(HasShadowProperty, value); }
         public Color ShadowColor { get => (Color)GetValue(ShadowColorProperty); set => SetValue(ShadowColorProperty, value); }
 

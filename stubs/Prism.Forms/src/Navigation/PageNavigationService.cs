@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using Prism.Common;
 using Prism.Mvvm;
@@ -238,7 +239,8 @@ namespace Prism.Navigation
             }
             catch (TargetInvocationException ex) when (ex.InnerException != null)
             {
-                throw ex.InnerException;
+                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
             }
 
             if (!page.IsSet(ViewModelLocator.AutowireViewModelProperty) && page.BindingContext == null)
