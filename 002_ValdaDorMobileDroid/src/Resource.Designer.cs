@@ -5,6 +5,21 @@ namespace ValdaDor.Mobile.Droid {
 	
 	public partial class Resource {
 		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7F020000
+			public const int Icon = 2130837504;
+			
+			static Drawable()
+			{
+				Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
+			{
+			}
+		}
+		
 		public partial class Style {
 			
 			static Style()

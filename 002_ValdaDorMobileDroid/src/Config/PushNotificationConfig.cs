@@ -7,7 +7,6 @@ using ValdaDor.Mobile.Platform.Models;
 using ValdaDor.Mobile.Droid.PlatformServices.PushNotifications;
 using ValdaDor.Mobile.Platform.Models.Enums;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
-using ValdaDor.Mobile.Platform.Services.Permissions;
 using static ValdaDor.Mobile.Platform.Models.Helpers.Enums.PushEnumConversion;
 
 namespace ValdaDor.Mobile.Droid.Config
@@ -39,53 +38,53 @@ namespace ValdaDor.Mobile.Droid.Config
                 // carry the matching id to land in its channel.
                 List<NotificationChannelProps> notificationChannelsProps = new List<NotificationChannelProps>();
 
-                // Chat alone gets Max importance so it can show as a heads-up alert; Other below
-                // gets Default, and every remaining topic gets High.
+                // Travel updates alone get Max importance so they can show as a heads-up alert;
+                // General below gets Default, and every remaining topic gets High.
                 var chatChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Chat),
-                    PushCategoryToString(PushCategoryType.Chat),
+                    PushCategoryToStringId(PushCategoryType.TravelUpdate),
+                    PushCategoryToString(PushCategoryType.TravelUpdate),
                     NotificationImportance.Max);
                 notificationChannelsProps.Add(chatChannel);
 
                 var productsChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Products),
-                    PushCategoryToString(PushCategoryType.Products),
+                    PushCategoryToStringId(PushCategoryType.Marketing),
+                    PushCategoryToString(PushCategoryType.Marketing),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(productsChannel);
 
                 var accountChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Account),
-                    PushCategoryToString(PushCategoryType.Account),
+                    PushCategoryToStringId(PushCategoryType.Profile),
+                    PushCategoryToString(PushCategoryType.Profile),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(accountChannel);
 
                 var rewardsChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Rewards),
-                    PushCategoryToString(PushCategoryType.Rewards),
+                    PushCategoryToStringId(PushCategoryType.News),
+                    PushCategoryToString(PushCategoryType.News),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(rewardsChannel);
 
                 var unlockingChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Unlocking),
-                    PushCategoryToString(PushCategoryType.Unlocking),
+                    PushCategoryToStringId(PushCategoryType.Security),
+                    PushCategoryToString(PushCategoryType.Security),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(unlockingChannel);
 
                 var assistChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Assist),
-                    PushCategoryToString(PushCategoryType.Assist),
+                    PushCategoryToStringId(PushCategoryType.Approval),
+                    PushCategoryToString(PushCategoryType.Approval),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(assistChannel);
 
                 var serviceChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Service),
-                    PushCategoryToString(PushCategoryType.Service),
+                    PushCategoryToStringId(PushCategoryType.Itinerary),
+                    PushCategoryToString(PushCategoryType.Itinerary),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(serviceChannel);
 
                 var quoteChannel = new NotificationChannelProps(
-                    PushCategoryToStringId(PushCategoryType.Quote),
-                    PushCategoryToString(PushCategoryType.Quote),
+                    PushCategoryToStringId(PushCategoryType.Booking),
+                    PushCategoryToString(PushCategoryType.Booking),
                     NotificationImportance.High);
                 notificationChannelsProps.Add(quoteChannel);
 
@@ -98,28 +97,28 @@ namespace ValdaDor.Mobile.Droid.Config
                 // Importance is fixed when Android first creates a channel; editing these values
                 // later does not change channels already on a device.
                 var invoiceChannel = new NotificationChannelProps(
-    PushCategoryToStringId(PushCategoryType.Invoice),
-    PushCategoryToString(PushCategoryType.Invoice),
+    PushCategoryToStringId(PushCategoryType.Finance),
+    PushCategoryToString(PushCategoryType.Finance),
     NotificationImportance.High);
                 notificationChannelsProps.Add(invoiceChannel);
 
                 var complaintChannel = new NotificationChannelProps(
-    PushCategoryToStringId(PushCategoryType.Complaint),
-    PushCategoryToString(PushCategoryType.Complaint),
+    PushCategoryToStringId(PushCategoryType.Feedback),
+    PushCategoryToString(PushCategoryType.Feedback),
     NotificationImportance.High);
                 notificationChannelsProps.Add(complaintChannel);
 
                 var claimChannel = new NotificationChannelProps(
-    PushCategoryToStringId(PushCategoryType.Claim),
-    PushCategoryToString(PushCategoryType.Claim),
+    PushCategoryToStringId(PushCategoryType.Expense),
+    PushCategoryToString(PushCategoryType.Expense),
     NotificationImportance.High);
                 notificationChannelsProps.Add(claimChannel);
 
                 // Catch-all topic, kept at the lowest importance in this list so it makes less
                 // noise than the named topics.
                 var otherChannel = new NotificationChannelProps(
-    PushCategoryToStringId(PushCategoryType.Other),
-    PushCategoryToString(PushCategoryType.Other),
+    PushCategoryToStringId(PushCategoryType.General),
+    PushCategoryToString(PushCategoryType.General),
     NotificationImportance.Default);
                 notificationChannelsProps.Add(otherChannel);
 
@@ -131,75 +130,75 @@ namespace ValdaDor.Mobile.Droid.Config
                 List<NotificationUserCategory> userCategories = new List<NotificationUserCategory>
             {
                 new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Chat),
+                    PushCategoryToString(PushCategoryType.TravelUpdate),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Chat),
-                            PushCategoryToString(PushCategoryType.Chat),
+                            PushCategoryToStringId(PushCategoryType.TravelUpdate),
+                            PushCategoryToString(PushCategoryType.TravelUpdate),
                             NotificationActionType.Default)
                     }),
                  new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Products),
+                    PushCategoryToString(PushCategoryType.Marketing),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Products),
-                            PushCategoryToString(PushCategoryType.Products),
+                            PushCategoryToStringId(PushCategoryType.Marketing),
+                            PushCategoryToString(PushCategoryType.Marketing),
                             NotificationActionType.Default)
                     }),
                  new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Account),
+                    PushCategoryToString(PushCategoryType.Profile),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Account),
-                            PushCategoryToString(PushCategoryType.Account),
+                            PushCategoryToStringId(PushCategoryType.Profile),
+                            PushCategoryToString(PushCategoryType.Profile),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Rewards),
+                    PushCategoryToString(PushCategoryType.News),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Rewards),
-                            PushCategoryToString(PushCategoryType.Rewards),
+                            PushCategoryToStringId(PushCategoryType.News),
+                            PushCategoryToString(PushCategoryType.News),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Unlocking),
+                    PushCategoryToString(PushCategoryType.Security),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Unlocking),
-                            PushCategoryToString(PushCategoryType.Unlocking),
+                            PushCategoryToStringId(PushCategoryType.Security),
+                            PushCategoryToString(PushCategoryType.Security),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Assist),
+                    PushCategoryToString(PushCategoryType.Approval),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Assist),
-                            PushCategoryToString(PushCategoryType.Assist),
+                            PushCategoryToStringId(PushCategoryType.Approval),
+                            PushCategoryToString(PushCategoryType.Approval),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Service),
+                    PushCategoryToString(PushCategoryType.Itinerary),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Service),
-                            PushCategoryToString(PushCategoryType.Service),
+                            PushCategoryToStringId(PushCategoryType.Itinerary),
+                            PushCategoryToString(PushCategoryType.Itinerary),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Quote),
+                    PushCategoryToString(PushCategoryType.Booking),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Quote),
-                            PushCategoryToString(PushCategoryType.Quote),
+                            PushCategoryToStringId(PushCategoryType.Booking),
+                            PushCategoryToString(PushCategoryType.Booking),
                             NotificationActionType.Default)
                     }),
                    new NotificationUserCategory(
@@ -212,39 +211,39 @@ namespace ValdaDor.Mobile.Droid.Config
                             NotificationActionType.Default)
                     }),
                     new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Invoice),
+                    PushCategoryToString(PushCategoryType.Finance),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Invoice),
-                            PushCategoryToString(PushCategoryType.Invoice),
+                            PushCategoryToStringId(PushCategoryType.Finance),
+                            PushCategoryToString(PushCategoryType.Finance),
                             NotificationActionType.Default)
                     }),
                     new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Complaint),
+                    PushCategoryToString(PushCategoryType.Feedback),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Complaint),
-                            PushCategoryToString(PushCategoryType.Complaint),
+                            PushCategoryToStringId(PushCategoryType.Feedback),
+                            PushCategoryToString(PushCategoryType.Feedback),
                             NotificationActionType.Default)
                     }),
                     new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Claim),
+                    PushCategoryToString(PushCategoryType.Expense),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Claim),
-                            PushCategoryToString(PushCategoryType.Claim),
+                            PushCategoryToStringId(PushCategoryType.Expense),
+                            PushCategoryToString(PushCategoryType.Expense),
                             NotificationActionType.Default)
                     }),
                      new NotificationUserCategory(
-                    PushCategoryToString(PushCategoryType.Other),
+                    PushCategoryToString(PushCategoryType.General),
                     new List<NotificationUserAction>
                     {
                         new NotificationUserAction(
-                            PushCategoryToStringId(PushCategoryType.Other),
-                            PushCategoryToString(PushCategoryType.Other),
+                            PushCategoryToStringId(PushCategoryType.General),
+                            PushCategoryToString(PushCategoryType.General),
                             NotificationActionType.Default)
                     })
             };

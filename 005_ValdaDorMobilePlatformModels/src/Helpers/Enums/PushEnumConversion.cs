@@ -89,7 +89,7 @@ namespace ValdaDor.Mobile.Platform.Models.Helpers.Enums
 		/// This covers Silent and General, which the conversions above do not list. The result is
 		/// used both as a display name and as the suffix of the channel identifier.
 		/// </summary>
-		public static string PushCategoryToString(this Platform.Models.Enums.PushCategoryType type)
+		public static string PushCategoryToString(Platform.Models.Enums.PushCategoryType type)
 		{
 			switch (type)
 			{
@@ -128,13 +128,13 @@ namespace ValdaDor.Mobile.Platform.Models.Helpers.Enums
 			}
 		}
 
-		public static string PushCategoryToStringId(this Platform.Models.Enums.PushCategoryType type)
+		public static string PushCategoryToStringId(Platform.Models.Enums.PushCategoryType type)
 		{
 			// The identifier is built from the display name, so renaming a category's display text
 			// also changes its channel identifier. For example, TravelUpdate gives
 			// "co.za.ValdaDor.Travel Update", space included. A value with no display name gives
 			// just "co.za.ValdaDor." with nothing after the dot.
-			return "co.za.ValdaDor." + type.PushCategoryToString();
+			return "co.za.ValdaDor." + PushCategoryToString(type);
 		}
 	}
 }
