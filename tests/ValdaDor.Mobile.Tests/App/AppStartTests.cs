@@ -26,6 +26,7 @@ namespace ValdaDor.Mobile.Tests.App
             {
                 if (_app == null)
                 {
+                    Start.FreshStart.ForgetCachedSettings();
                     Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
                     var activity = new MainActivity();
                     activity.Create();
