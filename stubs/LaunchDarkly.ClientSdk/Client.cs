@@ -1,7 +1,8 @@
 // Stands in for LdClient, IFlagTracker and FlagValueChangeEvent of the feature flag client SDK
 // (LaunchDarkly.Sdk.Client namespaces). No flag service is reached: the client works as an
 // offline client does. It finishes initialising at once with no flag values, so every variation
-// call answers with the default that its caller passes, and no flag value ever changes.
+// call answers with the default that its caller passes, and no flag value ever changes, unless a
+// test's own call has served a JSON flag value (SetJsonFlag), as the SDK's test data source does.
 using System;
 using System.Threading.Tasks;
 using LaunchDarkly.Sdk.Client.Interfaces;
@@ -36,6 +37,7 @@ namespace LaunchDarkly.Sdk.Client
     {
         private static readonly object Gate = new object();
         private static LdClient _instance;
+        private static readonly System.Collections.Generic.Dictionary<string, LdValue> JsonFlags = new System.Collections.Generic.Dictionary<string, LdValue>();
 
         private LdClient(User user)
         {
@@ -92,7 +94,22 @@ namespace LaunchDarkly.Sdk.Client
 
         public int IntVariation(string key, int defaultValue = 0) => defaultValue;
 
-        public LdValue JsonVariation(string key, LdValue defaultValue) => defaultValue;
+        public LdValue JsonVariation(string key, LdValue defaultValue)
+        {
+            lock (Gate) return JsonFlags.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        /// <summary>For a test's own call only: serves this value for the flag from now on; LdValue.Null serves the caller's default again.</summary>
+        public static void SetJsonFlag(string key, LdValue value)
+        {
+            lock (Gate)
+            {
+                if (value.Equals(LdValue.Null))
+                    JsonFlags.Remove(key);
+                else
+                    JsonFlags[key] = value;
+            }
+        }
 
         private sealed class Tracker : IFlagTracker
         {

@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace LaunchDarkly.Sdk
 {
-    /// <summary>A JSON value: null, a boolean, a number or a string.</summary>
+    /// <summary>A JSON value: null, a boolean, a number, a string, or parsed JSON such as an object.</summary>
     public readonly struct LdValue : IEquatable<LdValue>
     {
         private readonly object _value;
@@ -24,6 +24,9 @@ namespace LaunchDarkly.Sdk
         public static LdValue Of(int value) => new LdValue((double)value);
 
         public static LdValue Of(string value) => value == null ? Null : new LdValue(value);
+
+        /// <summary>A value from its JSON text, such as an object.</summary>
+        public static LdValue Parse(string json) => new LdValue(Newtonsoft.Json.Linq.JToken.Parse(json));
 
         public bool AsBool => _value is bool b && b;
 

@@ -82,7 +82,7 @@ namespace PhoneHost
         }
 
         /// <summary>The visible elements under an element, each before those under it.</summary>
-        private static IEnumerable<Element> Tree(Element element)
+        internal static IEnumerable<Element> Tree(Element element)
         {
             return ((IElementController)element).LogicalChildren
                 .Where(child => !(child is VisualElement visual) || visual.IsVisible)

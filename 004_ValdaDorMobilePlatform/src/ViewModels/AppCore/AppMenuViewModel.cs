@@ -726,7 +726,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     Title = "Logout",
                     Icon = "\uF08B",
                     NavigationUrl = "", //BEGIN: No need to navigate anywhere because its Logout
-                    CellType = NavigationCellType.Normal, //BEGIN: Decides which menu its: e.g.- Logout
+                    CellType = NavigationCellType.Logout, //BEGIN: Decides which menu its: e.g.- Logout
                     MenuType = MainMenuItemType.Logout
                 });
             });

@@ -497,7 +497,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 siteMessageResult.Data.Any())
             {
                 LoggingManager.Current.AddActionBreadcrumb("Site Messages");
-                await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "SiteMessagePage");
+                await NavigationHandler.SetPageAsRootWithNavigationPageAsync(NavigationService, "SiteMessagePage", new NavigationParameters { { "MessageList", siteMessageResult.Data } });
                 ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Client;
+using PhoneHost;
+using Syncfusion.XForms.TextInputLayout;
+using ValdaDor.Mobile.Droid;
+using ValdaDor.Mobile.Tests.Server;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+// Each app test starts the one process-wide Application, and the job tests share one server on the
+// settings' port: the collections run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ValdaDor.Mobile.Tests.Jobs
+{
+    /// <summary>
+    /// Issue 15: from the host's start to the login page, a sign-in with an empty and a wrong
+    /// password, a good sign-in to home, and logout back to the login page, against the stand-in
+    /// server.
+    /// </summary>
+    [Collection("Server")]
+    public class SignInJobTests
+    {
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+        [Fact]
+        public void A_user_signs_in_reaches_home_and_logs_out()
+        {
+            Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-signin").FullName);
+            Start.FreshStart.ForgetCachedSettings();
+            PageDialogs.Clear();
+            // The app menu shows Logout while its remote flag is on; the offline flag client has none.
+            LdClient.SetJsonFlag("logout-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
+            try
+            {
+                SignInAndOut();
+            }
+            finally
+            {
+                LdClient.SetJsonFlag("logout-toggle", LdValue.Null);
+            }
+        }
+
+        private static void SignInAndOut()
+        {
+            var activity = Phone.Start();
+            var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+            Assert.Equal("LoginPage", login?.GetType().Name);
+
+            var entries = Views(login).OfType<Entry>().ToList();
+            var email = entries.Single(e => !e.IsPassword);
+            var password = entries.Single(e => e.IsPassword);
+            var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
+            var passwordLayout = Around(password).OfType<SfTextInputLayout>().First();
+
+            // The e-mail first: the app asks the server for the company's sign-in settings and
+            // then shows the password field.
+            email.Text = ServerFixture.Traveller;
+            Press(loginButton);
+            Assert.True(Until(() => passwordLayout.IsVisible && loginButton.IsVisible), "the password field did not show");
+
+            // An empty password stays on the page with the field's own message.
+            Press(loginButton);
+            Assert.True(Until(() => loginButton.IsVisible));
+            Assert.True(passwordLayout.HasError);
+            Assert.Equal("A Password is required", passwordLayout.ErrorText);
+            Assert.Same(login, Phone.CurrentPage(activity));
+
+            // A wrong password stays on the page with the app's alert.
+            password.Text = "Wrong#2026";
+            Press(loginButton);
+            Assert.True(Until(() => PageDialogs.Shown.Any()), "no message for a wrong password");
+            Assert.True(Until(() => loginButton.IsVisible));
+            Assert.StartsWith("Your log in attempt has failed.", PageDialogs.Shown.Single().Message);
+            Assert.Same(login, Phone.CurrentPage(activity));
+
+            // The good password shows the company's site messages, each read in turn, then the
+            // main page with home on its first tab.
+            password.Text = ServerFixture.TravellerPassword;
+            Press(loginButton);
+            var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
+            {
+                Press(Views(home).OfType<Button>().First(b => b.IsVisible));
+                home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            }
+            Assert.Equal("HomePage", home?.GetType().Name);
+            var main = (TabbedPage)activity.LoadedApplication.MainPage;
+            Assert.Equal("AppMainPage", main.GetType().Name);
+
+            // The menu tab shows the user's name from the server, and its logout returns to login.
+            main.CurrentPage = main.Children.Last();
+            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
+            Assert.True(Until(() => Views(menu).OfType<Label>().Any(l => l.Text == "Thandi Mokoena")), "the menu shows no user name");
+            var logout = Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
+            PageDialogs.NextAlertAnswer = true;
+            Tap(logout);
+            var back = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("LoginPage", back?.GetType().Name);
+        }
+
+        private static void Press(Button button) => button.Command.Execute(button.CommandParameter);
+
+        // A tap lands on the nearest view around the element that has a tap recogniser.
+        private static void Tap(Element element)
+        {
+            var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        }
+
+        private static IEnumerable<Element> Views(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
+
+        private static bool Until(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.Elapsed > Timeout)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        private static IEnumerable<Element> Around(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                yield return element;
+        }
+    }
+}
