@@ -1,15 +1,13 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using LaunchDarkly.Sdk;
 using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Tests.Server;
+using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -28,8 +26,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
     [Collection("Server")]
     public class SignInJobTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
-
         [Fact]
         public void A_user_signs_in_reaches_home_and_logs_out()
         {
@@ -54,10 +50,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
             Assert.Equal("LoginPage", login?.GetType().Name);
 
-            var entries = Views(login).OfType<Entry>().ToList();
+            var entries = JobSteps.Views(login).OfType<Entry>().ToList();
             var email = entries.Single(e => !e.IsPassword);
             var password = entries.Single(e => e.IsPassword);
-            var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
+            var loginButton = JobSteps.Views(login).OfType<Button>().Single(b => b.Text == "Login");
             var passwordLayout = Around(password).OfType<SfTextInputLayout>().First();
 
             // The e-mail first: the app asks the server for the company's sign-in settings and
@@ -85,11 +81,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // main page with home on its first tab.
             password.Text = ServerFixture.TravellerPassword;
             Press(loginButton);
-            var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var home = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
             {
-                Press(Views(home).OfType<Button>().First(b => b.IsVisible));
-                home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                Press(JobSteps.Views(home).OfType<Button>().First(b => b.IsVisible));
+                home = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             }
             Assert.Equal("HomePage", home?.GetType().Name);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
@@ -98,42 +94,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // The menu tab shows the user's name from the server, and its logout returns to login.
             main.CurrentPage = main.Children.Last();
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            Assert.True(Until(() => Views(menu).OfType<Label>().Any(l => l.Text == "Thandi Mokoena")), "the menu shows no user name");
-            var logout = Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
+            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "Thandi Mokoena")), "the menu shows no user name");
+            var logout = JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
             PageDialogs.NextAlertAnswer = true;
             Tap(logout);
-            var back = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var back = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("LoginPage", back?.GetType().Name);
-        }
-
-        private static void Press(Button button) => button.Command.Execute(button.CommandParameter);
-
-        // A tap lands on the nearest view around the element that has a tap recogniser.
-        private static void Tap(Element element)
-        {
-            var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
-
-        private static IEnumerable<Element> Views(Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
-
-        private static bool Until(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                if (clock.Elapsed > Timeout)
-                    return false;
-                Thread.Sleep(50);
-            }
-            return true;
-        }
-
-        private static IEnumerable<Element> Around(Element element)
-        {
-            for (; element != null; element = element.Parent)
-                yield return element;
         }
     }
 }

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using PhoneHost;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace ValdaDor.Mobile.Tests.Jobs
+{
+    /// <summary>
+    /// What a user does on a page, for the job tests: press a button, tap a view, find the views
+    /// under a page, and wait until the app has done something.
+    /// </summary>
+    internal static class JobSteps
+    {
+        public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+        /// <summary>
+        /// Starts the app as the host does on a new install, signs the user in on the login page and
+        /// reads the site messages, and returns the activity once home is on screen.
+        /// </summary>
+        public static FormsAppCompatActivity SignIn(string email, string password)
+        {
+            Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-job").FullName);
+            Start.FreshStart.ForgetCachedSettings();
+            PageDialogs.Clear();
+            var activity = Phone.Start();
+            var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+            var entries = Views(login).OfType<Entry>().ToList();
+            var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
+            entries.Single(e => !e.IsPassword).Text = email;
+            Press(loginButton);
+            Until(() => Around(entries.Single(e => e.IsPassword)).OfType<VisualElement>().All(v => v.IsVisible) && loginButton.IsVisible);
+            entries.Single(e => e.IsPassword).Text = password;
+            Press(loginButton);
+            var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
+            {
+                Press(Views(home).OfType<Button>().First(b => b.IsVisible));
+                home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            }
+            Xunit.Assert.Equal("HomePage", home?.GetType().Name);
+            return activity;
+        }
+
+        public static void Press(Button button) => button.Command.Execute(button.CommandParameter);
+
+        // A tap lands on the nearest view around the element that has a tap recogniser.
+        public static void Tap(Element element)
+        {
+            var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+        }
+
+        public static IEnumerable<Element> Views(Element element) =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
+
+        public static bool Until(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (clock.Elapsed > Timeout)
+                    return false;
+                Thread.Sleep(50);
+            }
+            return true;
+        }
+
+        public static IEnumerable<Element> Around(Element element)
+        {
+            for (; element != null; element = element.Parent)
+                yield return element;
+        }
+    }
+}
