@@ -46,6 +46,7 @@ namespace Akavache
         private static KeyValueBlobCache _inMemory;
         private static KeyValueBlobCache _localMachine;
         private static KeyValueBlobCache _secure;
+        private static string _root;
 
         /// <summary>Names the folder the file stores live in; set it before first use.</summary>
         public static string ApplicationName
@@ -76,7 +77,11 @@ namespace Akavache
         {
             get
             {
-                lock (Gate) return _inMemory ?? (_inMemory = new KeyValueBlobCache(null, false));
+                lock (Gate)
+                {
+                    forgetOnNewFolder();
+                    return _inMemory ?? (_inMemory = new KeyValueBlobCache(null, false));
+                }
             }
         }
 
@@ -84,7 +89,11 @@ namespace Akavache
         {
             get
             {
-                lock (Gate) return _localMachine ?? (_localMachine = new KeyValueBlobCache(StorePath("local.json"), false));
+                lock (Gate)
+                {
+                    forgetOnNewFolder();
+                    return _localMachine ?? (_localMachine = new KeyValueBlobCache(StorePath("local.json"), false));
+                }
             }
         }
 
@@ -92,7 +101,11 @@ namespace Akavache
         {
             get
             {
-                lock (Gate) return _secure ?? (_secure = new KeyValueBlobCache(StorePath("secure.json"), true));
+                lock (Gate)
+                {
+                    forgetOnNewFolder();
+                    return _secure ?? (_secure = new KeyValueBlobCache(StorePath("secure.json"), true));
+                }
             }
         }
 
@@ -119,6 +132,18 @@ namespace Akavache
             }
 
             return Task.CompletedTask;
+        }
+
+        // A new app data folder is a new install: the stores opened for the old folder, the
+        // in-memory one too, are let go.
+        private static void forgetOnNewFolder()
+        {
+            var root = Environment.GetEnvironmentVariable("VALDADOR_APPDATA");
+            if (root != _root)
+            {
+                _root = root;
+                _inMemory = _localMachine = _secure = null;
+            }
         }
 
         private static string StorePath(string fileName)

@@ -223,7 +223,7 @@ namespace BackendServer
                 }
             });
 
-            MapList(api, store, "Address", u => u.Addresses, a => a.Id, (a, id) => a.Id = id, a => string.IsNullOrWhiteSpace(a.Address1) ? "Address1" : null, (user, address) =>
+            MapList(api, store, "Address", u => u.Addresses, a => a.Id, (a, id) => a.Id = id, a => string.IsNullOrWhiteSpace(a.Address1) && string.IsNullOrWhiteSpace(a.Address2) ? "Address2" : null, (user, address) =>
             {
                 var province = store.Seed.Provinces.FirstOrDefault(p => p.Id == address.ProvinceId);
                 address.Province = province?.Province ?? address.Province;

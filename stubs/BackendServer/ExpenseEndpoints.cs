@@ -674,7 +674,8 @@ namespace BackendServer
                 ["flow_StartedDate"] = approval.Started.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture),
                 ["cadd_ExpiryDate"] = approval.Started.AddDays(7),
                 ["cadd_ExpiryDate_DateTime"] = approval.Started.AddDays(7),
-                ["IsSuperuser"] = approver.IsSuperUser,
+                // A super approval is one the user sees through super-user rights, not as an assigned approver.
+                ["IsSuperuser"] = approver.IsSuperUser && !approval.ApproverIds.Contains(approver.Id),
                 ["stat_Status"] = status,
                 ["stat_Severity"] = approval.Decision == null ? "Warning" : approval.Decision == "Approved" ? "Success" : "Error",
                 ["stat_HeaderColour"] = approval.Decision == null ? "#F39C12" : approval.Decision == "Approved" ? "#27AE60" : "#E74C3C",

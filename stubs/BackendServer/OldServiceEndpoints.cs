@@ -38,7 +38,7 @@ namespace BackendServer
                 lock (store.Sync)
                 {
                     var user = context.User();
-                    var list = store.Approvals.Where(a => a.ApproverIds.Contains(user.Id) && (allTrips || a.Decision == null))
+                    var list = store.Approvals.Where(a => (a.ApproverIds.Contains(user.Id) || user.IsSuperUser) && (allTrips || a.Decision == null))
                         .OrderByDescending(a => a.Started)
                         .Select(a => Approvals.ListItem(store, a, user, baseUrl))
                         .Where(x => x != null)
@@ -171,7 +171,7 @@ namespace BackendServer
                 {
                     var user = store.Users.FirstOrDefault(u => u.Guid == userGuid);
                     var approval = store.Approvals.FirstOrDefault(a => a.FlowGuid == flowGuid);
-                    if (user == null || approval == null || !approval.ApproverIds.Contains(user.Id))
+                    if (user == null || approval == null || !(approval.ApproverIds.Contains(user.Id) || user.IsSuperUser))
                     {
                         status = 404;
                         html = Page("Approval", "<p>This approval was not found, or it does not wait for you.</p>");

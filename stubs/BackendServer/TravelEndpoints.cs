@@ -284,7 +284,7 @@ namespace BackendServer
             return availability;
         }
 
-        private static int CabinOf(ValdaDor.Mobile.Services.Models.Travel.Search.Air.Leg leg) => leg.Cabin?.Id > 0 ? leg.Cabin.Id : 1;
+        private static int CabinOf(ValdaDor.Mobile.Services.Models.Travel.Search.Air.Leg leg) => leg.Cabin?.Id > 0 ? leg.Cabin.Id : 4;
 
         private static SeedAirport Airport(Store store, string code) => store.Seed.Airports.First(a => a.Code == code);
 
@@ -352,7 +352,7 @@ namespace BackendServer
                         Id = classId, Code = fare.ClassCode, FareBasisCode = fare.FareBasis, Description = $"{cabin.Description} ({fare.ClassCode})", ShortDescription = fare.ClassCode,
                         Cabin = new Cabin { Id = cabin.Id, Code = cabin.Code, Description = cabin.Description }, BranchCode = store.Company.Pcc, InPolicy = classInPolicy,
                         OutOfPolicyReason = classInPolicy ? null : $"{cabin.Description} is above the {policy.Name} policy.",
-                        BagAllowance = new Bag { CheckedInCount = fare.CabinId >= 3 ? 2 : 1, CheckedInWeight = 23, HandBaggageCount = 1, HandBaggageWeight = 7 },
+                        BagAllowance = new Bag { CheckedInCount = fare.CabinId >= 6 ? 2 : 1, CheckedInWeight = 23, HandBaggageCount = 1, HandBaggageWeight = 7 },
                         Rules = new ClassRules
                         {
                             RefundAllowed = fare.Refundable, RefundText = fare.Refundable ? "Refundable before departure." : "Not refundable.", CancellationAllowed = fare.Refundable,
@@ -549,8 +549,13 @@ namespace BackendServer
     public class AirAvailabilityHub : Hub
     {
         private readonly Store _store;
+        private readonly IHubContext<AirAvailabilityHub> _hub;
 
-        public AirAvailabilityHub(Store store) => _store = store;
+        public AirAvailabilityHub(Store store, IHubContext<AirAvailabilityHub> hub)
+        {
+            _store = store;
+            _hub = hub;
+        }
 
         private SeedUser CurrentUser()
         {
@@ -572,15 +577,22 @@ namespace BackendServer
                 availability = TravelEndpoints.Search(_store, user, search);
                 foreach (var segment in availability.Results.Select(r => r.SegmentGuid).Distinct()) _store.Searches[segment] = availability;
             }
-            await Clients.Caller.SendAsync("ReceiveExpectedSystems", new AvailabilitySystems { Systems = _store.Seed.TravelSystems, TotalSystems = _store.Seed.TravelSystems.Count });
-            foreach (var system in _store.Seed.TravelSystems)
+            // The request is answered at once and the systems' results follow, as the app expects
+            // once it shows the ticket overview.
+            var caller = _hub.Clients.Client(Context.ConnectionId);
+            _ = Task.Run(async () =>
             {
-                await Clients.Caller.SendAsync("ReceiveSystemsCount", new AvailabilitySystemCount { System = system, TotalResponses = availability.Results.Count(r => r.System.Id == system.Id) });
-            }
-            foreach (var result in availability.Results)
-            {
-                await Clients.Caller.SendAsync("ReceiveAvailableFlights", result);
-            }
+                await Task.Delay(TimeSpan.FromSeconds(1));
+                await caller.SendAsync("ReceiveExpectedSystems", new AvailabilitySystems { Systems = _store.Seed.TravelSystems, TotalSystems = _store.Seed.TravelSystems.Count });
+                foreach (var system in _store.Seed.TravelSystems)
+                {
+                    await caller.SendAsync("ReceiveSystemsCount", new AvailabilitySystemCount { System = system, TotalResponses = availability.Results.Count(r => r.System.Id == system.Id) });
+                }
+                foreach (var result in availability.Results)
+                {
+                    await caller.SendAsync("ReceiveAvailableFlights", result);
+                }
+            });
             return new RequestOutcome<List<ValidationError>> { Code = 200, Message = $"{availability.Results.Sum(r => r.TicketOptions.Count)} flight options found.", Type = OutcomeType.Success, Errors = new List<ValidationError>(), Data = new List<ValidationError>() };
         }
 

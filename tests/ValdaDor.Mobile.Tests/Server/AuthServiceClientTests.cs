@@ -67,6 +67,8 @@ namespace ValdaDor.Mobile.Tests.Server
         {
             var session = await _server.Session(ServerFixture.Approver, ServerFixture.ApproverPassword);
             var messages = new SiteMessageServiceClient(_server.Configuration);
+            // The server is shared: a job test may have read the seed's first message already.
+            await messages.MarkSiteMessageAsRead(session, 1, false);
             var first = (await messages.GetSiteMessageList(session)).First();
             Assert.True(await messages.MarkSiteMessageAsRead(session, first.Id, true));
             Assert.DoesNotContain(await messages.GetSiteMessageList(session), m => m.Id == first.Id);

@@ -44,7 +44,7 @@ namespace ValdaDor.Mobile.Tests.Server
         private static FlightSearch JnbToCpt(Guid segment, string to = "CPT") => new FlightSearch
         {
             SegmentGuid = segment,
-            Trips = new List<Trip> { new Trip { SegmentGuid = segment, Flights = new List<Leg> { new Leg { StartLocationCode = "JNB", EndLocationCode = to, StartDate = DateTime.Today.AddDays(1), Cabin = new Cabin { Id = 1 } } } } }
+            Trips = new List<Trip> { new Trip { SegmentGuid = segment, Flights = new List<Leg> { new Leg { StartLocationCode = "JNB", EndLocationCode = to, StartDate = DateTime.Today.AddDays(1), Cabin = new Cabin { Id = 4 } } } } }
         };
 
         [Fact]

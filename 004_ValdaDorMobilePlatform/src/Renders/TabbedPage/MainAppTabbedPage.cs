@@ -237,5 +237,11 @@ namespace ValdaDor.Mobile.Platform.Renders.TabbedPage
             set => SetValue(TitleFontFamilyProperty, value);
         }
 
+        protected override void OnAppearing()
+        {
+            // As the page bases do: the view model sets up the tabs once the page first shows.
+            (BindingContext as ValdaDor.Mobile.Platform.Base.ViewModel.ValdaDorViewModelBase)?.InvokedOnViewCreatedEvent();
+            base.OnAppearing();
+        }
     }
 }

@@ -76,9 +76,16 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
             };
             openView.SetBinding(VisualElement.IsVisibleProperty, "StepOne.ShowOpenView");
 
+            // The claim step opens the claim line page; create saves the claim once it may be created.
+            var editClaimButton = new Button { Text = "Claims" };
+            editClaimButton.SetBinding(Button.CommandProperty, nameof(NewExpenseClaimViewModel.EditClaimClickCommand));
+            var createClaimButton = new Button { Text = "Create Claim" };
+            createClaimButton.SetBinding(Button.CommandProperty, nameof(NewExpenseClaimViewModel.CreateClaimClickCommand));
+            createClaimButton.SetBinding(VisualElement.IsVisibleProperty, nameof(NewExpenseClaimViewModel.CanCreateClaim));
+
             var stepView = new StackLayout
             {
-                Children = { stepNumberLabel, stepTitleLabel, stepDescriptionLabel, stepStatusLabel, lockedIndicator, completedView, openView }
+                Children = { stepNumberLabel, stepTitleLabel, stepDescriptionLabel, stepStatusLabel, lockedIndicator, completedView, openView, editClaimButton, createClaimButton }
             };
 
             var contentView = new ScrollView { Content = stepView };

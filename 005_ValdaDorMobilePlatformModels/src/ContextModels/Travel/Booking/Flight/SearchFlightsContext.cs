@@ -365,9 +365,9 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Travel.Booking.Flight
         /// </summary>
         public override void AddValidations()
         {
-            // The property to check is named by a string, so renaming Id on these value types is
+            // The property to check is named by a string (Id, or Type on the segment items), so renaming it is
             // not caught by the compiler.
-            FlightTypeSelector.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your required flight type", PropertyToCheckName = "Id" });
+            FlightTypeSelector.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your required flight type", PropertyToCheckName = "Type" });
             StartingDestination.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your starting Airport", PropertyToCheckName = "Id" });
             EndingDestination.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your destination Airport", PropertyToCheckName = "Id" });
             DepartureDate.Validations.Add(new IsDateTimeRule { ValidationMessage = "Select your departure date" });
@@ -375,8 +375,8 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Travel.Booking.Flight
             // one-way and multi-city checks do not.
             ReturnDate.Validations.Add(new IsDateTimeRule { ValidationMessage = "Select your return date" });
             CabinType.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred cabin/class", PropertyToCheckName = "Id" });
-            TicketOption.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred ticket option", PropertyToCheckName = "Id" });
-            FlightConnection.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred number of connections", PropertyToCheckName = "Id" });
+            TicketOption.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred ticket option", PropertyToCheckName = "Type" });
+            FlightConnection.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred number of connections", PropertyToCheckName = "Type" });
 
             TicketGroup.Validations.Add(new IsPropertySetRule { ValidationMessage = "Select your preferred number of connections", PropertyToCheckName = "Id" });
         }

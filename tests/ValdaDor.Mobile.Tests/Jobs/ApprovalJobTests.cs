@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Client;
+using PhoneHost;
+using ValdaDor.Mobile.Droid;
+using ValdaDor.Mobile.Services.Models.Approval;
+using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
+using ValdaDor.Mobile.Services.Models.Cart.CartType;
+using ValdaDor.Mobile.Services.Models.Category;
+using ValdaDor.Mobile.Services.Models.Enums.StatusTypes;
+using ValdaDor.Mobile.Services.Models.Shared;
+using ValdaDor.Mobile.Services.ServiceClient.Approvals;
+using ValdaDor.Mobile.Services.ServiceClient.Cart;
+using ValdaDor.Mobile.Services.ServiceClient.Expense;
+using ValdaDor.Mobile.Services.ServiceClient.Messages;
+using ValdaDor.Mobile.Tests.Server;
+using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ValdaDor.Mobile.Tests.Jobs
+{
+    /// <summary>
+    /// Approvals: thandi submits two claims to her approver; pieter signs in, opens the approvals
+    /// from home, finds both on the non-travel tab, opens each on the server's approval page in the
+    /// app's web view, approves one and declines the other, and the server holds both decisions.
+    /// </summary>
+    [Collection("Server")]
+    public class ApprovalJobTests
+    {
+        private readonly ServerFixture _server;
+
+        public ApprovalJobTests(ServerFixture server) => _server = server;
+
+        [Fact]
+        public async Task The_approver_approves_one_claim_and_declines_another()
+        {
+            var approved = await SubmitClaim("Approval job taxi", 120);
+            var declined = await SubmitClaim("Approval job dinner", 480);
+
+            // Home shows the approvals tile while its remote flag is on; the offline flag client has none.
+            LdClient.SetJsonFlag("approval-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
+            try
+            {
+                var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
+                var home = Phone.CurrentPage(activity);
+                Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
+                Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
+                // The approvals open on their travel tab.
+                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
+                var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
+                Assert.Equal(new[] { "Travel", "Non-Travel", "Super" }, tabs.Children.Select(c => c.Title));
+                tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel");
+                var nonTravel = tabs.CurrentPage;
+
+                await Decide(activity, nonTravel, approved, "approve");
+                Assert.True(Until(() => Row(nonTravel, approved, "Approved")), "the approved claim does not show as approved");
+                await Decide(activity, nonTravel, declined, "decline");
+                Assert.True(Until(() => Row(nonTravel, declined, "Declined")), "the declined claim does not show as declined");
+            }
+            finally
+            {
+                LdClient.SetJsonFlag("approval-toggle", LdValue.Null);
+            }
+
+            var session = await _server.Session();
+            var claims = (await new ExpenseServiceClient(_server.Configuration).GetClaimSummary(session)).ExpenseClaims;
+            Assert.Equal(CartStatusType.Verified, claims.Single(c => c.Reference == approved).Status.Type);
+            Assert.Equal(CartStatusType.Rejected, claims.Single(c => c.Reference == declined).Status.Type);
+        }
+
+        /// <summary>Whether the tab's list shows the approval's row with this status.</summary>
+        private static bool Row(Page tab, string reference, string status) =>
+            JobSteps.Views(tab).OfType<Label>().Where(l => l.Text == reference && l.IsVisible)
+                .Select(l => Around(l).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                .Any(row => JobSteps.Views(row).OfType<Label>().Any(l => l.Text == status));
+
+        /// <summary>thandi builds a claim of one line and submits it to her approver, as the app's service clients do.</summary>
+        private async Task<string> SubmitClaim(string name, decimal amount)
+        {
+            var session = await _server.Session();
+            var cart = await new CartServiceClient<ExpenseCart>(_server.Configuration).CreateNewCart(new ExpenseCart
+            {
+                Name = name, BusinessUnit = new BusinessUnit { Id = 11 },
+                Items = new List<ExpenseCartItem> { new ExpenseCartItem { Category = new ExpenseCategoryRules { Id = 2 }, LocalAmount = amount, NoReceiptReason = "Lost", SlipDate = DateTime.Today } }
+            }, session);
+            var reference = (await new ExpenseServiceClient(_server.Configuration).GetClaimDetail(session, cart.Id, 0)).Reference;
+            await new ApprovalServiceClient(_server.Configuration).SubmitForApproval(session, reference, new ApprovalSubmission { NotesToApprover = name });
+            return reference;
+        }
+
+        /// <summary>
+        /// Taps the claim on the tab, and in the web view the app opens presses the page's approve
+        /// or decline button; the page then sends the web view back to the app's approval list.
+        /// </summary>
+        private static async Task Decide(MainActivity activity, Page tab, string reference, string decision)
+        {
+            Assert.True(Until(() => Row(tab, reference, "Awaiting approval")), $"{reference} does not wait on the tab");
+            Tap(JobSteps.Views(tab).OfType<Label>().First(l => l.Text == reference));
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "ApprovalWebPage"), "the approval page did not open");
+            var page = Phone.CurrentPage(activity);
+            Assert.True(Until(() => page.Title == $"Approval #{reference}"), $"the approval page is titled {page.Title}");
+            var web = JobSteps.Views(page).OfType<WebView>().Single();
+            Assert.True(Until(() => web.Source is UrlWebViewSource { Url: not null }));
+            var url = ((UrlWebViewSource)web.Source).Url;
+
+            using var http = new HttpClient();
+            Assert.Contains(reference, await http.GetStringAsync(url));
+            var answer = await (await http.PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> { ["decision"] = decision, ["comment"] = "Job test" }))).Content.ReadAsStringAsync();
+            Assert.Contains("valdador://ApprovalList", answer);
+            ((IWebViewController)web).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, "valdador://ApprovalList"));
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name != "ApprovalWebPage"), "the web view did not return to the list");
+        }
+    }
+}
