@@ -48,6 +48,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
         public static void Press(Button button) => button.Command.Execute(button.CommandParameter);
 
+        // Typing into an entry or editor.
+        public static void Type(InputView input, string text) => input.Text = text;
+
         // A tap lands on the nearest view around the element that has a tap recogniser.
         public static void Tap(Element element)
         {
