@@ -224,5 +224,6 @@ namespace ValdaDor.Mobile.Platform.Services.Localization
         cart_pendingApprovalTitle,
         error_genericBookingApprovals,
         TicketGroupChildrenNotAvailableWithCurrentSelection,
+        Message_ResponseRecorded,
     }
 }

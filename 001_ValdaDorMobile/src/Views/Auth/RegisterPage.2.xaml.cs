@@ -70,7 +70,7 @@ namespace ValdaDor.Mobile.Views.Auth
                 Keyboard = Keyboard.Email,
                 Style = (Style)FindStaticResource("ValdaDor.Mobile.Controls.TextInputLayout.Entry"),
             };
-            emailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress.Value", BindingMode.OneWay));
+            emailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress.Value", BindingMode.TwoWay));
             var emailValidationBehavior = new EventToCommandBehavior { EventName = "TextChanged" };
             emailValidationBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("EmailAddress.ValidationCommand"));
             emailEntry.Behaviors.Add(emailValidationBehavior);
@@ -155,7 +155,7 @@ namespace ValdaDor.Mobile.Views.Auth
                 Keyboard = Keyboard.Email,
                 Style = (Style)FindStaticResource("ValdaDor.Mobile.Controls.TextInputLayout.Entry"),
             };
-            mobileNumberEntry.SetBinding(Entry.TextProperty, new Binding("MobileNumber.Value", BindingMode.OneWay));
+            mobileNumberEntry.SetBinding(Entry.TextProperty, new Binding("MobileNumber.Value", BindingMode.TwoWay));
             var mobileNumberValidationBehavior = new EventToCommandBehavior { EventName = "TextChanged" };
             mobileNumberValidationBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("MobileNumber.ValidationCommand"));
             mobileNumberEntry.Behaviors.Add(mobileNumberValidationBehavior);

@@ -7,6 +7,9 @@ namespace ValdaDor.Mobile.Views.Auth
 {
     public partial class RegisterPage : ValdaDorPageBase<RegisterViewModel>
     {
+        /// <summary>The Submit button; InitializeComponent sets it.</summary>
+        private Syncfusion.XForms.Buttons.SfButton LoginButton;
+
         public RegisterPage()
         {
             // Builds the controls declared in this page's XAML; run before accessing them.

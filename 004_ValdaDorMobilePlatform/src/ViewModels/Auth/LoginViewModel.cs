@@ -661,7 +661,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
 
             if (!canContinue)
             {
-                await NavigationHandler.SetPageAsRootAsync(NavigationService, "AppUpdatePage");
+                await NavigationHandler.SetPageAsRootAsync(NavigationService, "AppUpdatePage", new NavigationParameters { { "AppVersionDetails", response.Data } });
                 return false;
             }
 

@@ -155,7 +155,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 var isReadResult = await _siteMessageRepository.MarkMessageAsRead(CurrentSiteMessage.Id, action == "Accept");
                 // A failed save shows no dialog, and the flow still moves on to the next message.
                 if (isReadResult.IsSuccess)
-                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Label_ThankYou), LocalizationHelper.Localize(LocalizationKey.MessageAccepted), LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Label_ThankYou), LocalizationHelper.Localize(LocalizationKey.Message_ResponseRecorded), LocalizationHelper.Localize(LocalizationKey.System_Ok));
             }
             LogAnalyticsEvent("Auth-SiteMessages-Update");
 
