@@ -1,8 +1,10 @@
 // Stands in for LdClient, IFlagTracker and FlagValueChangeEvent of the feature flag client SDK
-// (LaunchDarkly.Sdk.Client namespaces). No flag service is reached: the client works as an
-// offline client does. It finishes initialising at once with no flag values, so every variation
-// call answers with the default that its caller passes, and no flag value ever changes, unless a
-// test's own call has served a JSON flag value (SetJsonFlag), as the SDK's test data source does.
+// (LaunchDarkly.Sdk.Client namespaces). No flag service is reached: the client finishes
+// initialising at once and serves the JSON flag values that the company's flag dashboard holds,
+// kept here in flags.json beside this assembly (a key and its JSON value each). A flag that the
+// file lacks answers with the default its caller passes, as an offline client does; boolean,
+// string and number flags always do (the app reads none). No flag value ever changes, unless a
+// test's own call serves a JSON flag value (SetJsonFlag), as the SDK's test data source does.
 using System;
 using System.Threading.Tasks;
 using LaunchDarkly.Sdk.Client.Interfaces;
@@ -96,8 +98,20 @@ namespace LaunchDarkly.Sdk.Client
 
         public LdValue JsonVariation(string key, LdValue defaultValue)
         {
-            lock (Gate) return JsonFlags.TryGetValue(key, out var value) ? value : defaultValue;
+            lock (Gate)
+            {
+                if (JsonFlags.TryGetValue(key, out var value))
+                    return value;
+            }
+            return DashboardFlags.Value.TryGetValue(key, out var served) ? LdValue.Parse(served.ToString()) : defaultValue;
         }
+
+        // The flag values of flags.json, read once.
+        private static readonly Lazy<Newtonsoft.Json.Linq.JObject> DashboardFlags = new Lazy<Newtonsoft.Json.Linq.JObject>(() =>
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(LdClient).Assembly.Location) ?? "", "flags.json");
+            return System.IO.File.Exists(path) ? Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path)) : new Newtonsoft.Json.Linq.JObject();
+        });
 
         /// <summary>For a test's own call only: serves this value for the flag from now on; LdValue.Null serves the caller's default again.</summary>
         public static void SetJsonFlag(string key, LdValue value)

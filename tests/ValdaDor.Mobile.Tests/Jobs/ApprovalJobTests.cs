@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using LaunchDarkly.Sdk;
-using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Services.Models.Approval;
@@ -42,30 +40,21 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var approved = await SubmitClaim("Approval job taxi", 120);
             var declined = await SubmitClaim("Approval job dinner", 480);
 
-            // Home shows the approvals tile while its remote flag is on; the offline flag client has none.
-            LdClient.SetJsonFlag("approval-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
-            try
-            {
-                var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
-                var home = Phone.CurrentPage(activity);
-                Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
-                Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
-                // The approvals open on their travel tab.
-                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
-                var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
-                Assert.Equal(new[] { "Travel", "Non-Travel", "Super" }, tabs.Children.Select(c => c.Title));
-                tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel");
-                var nonTravel = tabs.CurrentPage;
+            var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var home = Phone.CurrentPage(activity);
+            Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
+            Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
+            // The approvals open on their travel tab.
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
+            var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
+            Assert.Equal(new[] { "Travel", "Non-Travel", "Super" }, tabs.Children.Select(c => c.Title));
+            tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel");
+            var nonTravel = tabs.CurrentPage;
 
-                await Decide(activity, nonTravel, approved, "approve");
-                Assert.True(Until(() => Row(nonTravel, approved, "Approved")), "the approved claim does not show as approved");
-                await Decide(activity, nonTravel, declined, "decline");
-                Assert.True(Until(() => Row(nonTravel, declined, "Declined")), "the declined claim does not show as declined");
-            }
-            finally
-            {
-                LdClient.SetJsonFlag("approval-toggle", LdValue.Null);
-            }
+            await Decide(activity, nonTravel, approved, "approve");
+            Assert.True(Until(() => Row(nonTravel, approved, "Approved")), "the approved claim does not show as approved");
+            await Decide(activity, nonTravel, declined, "decline");
+            Assert.True(Until(() => Row(nonTravel, declined, "Declined")), "the declined claim does not show as declined");
 
             var session = await _server.Session();
             var claims = (await new ExpenseServiceClient(_server.Configuration).GetClaimSummary(session)).ExpenseClaims;

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using LaunchDarkly.Sdk;
-using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using ValdaDor.Mobile.Droid;
 using Syncfusion.SfCalendar.XForms;
@@ -31,17 +29,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         [Fact]
         public void A_booker_starts_a_booking_and_the_search_shows_the_seeds_flights_for_the_route()
         {
-            LdClient.SetJsonFlag("book-now-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
-            LdClient.SetJsonFlag("logout-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
-            try
-            {
-                Book();
-            }
-            finally
-            {
-                LdClient.SetJsonFlag("book-now-toggle", LdValue.Null);
-                LdClient.SetJsonFlag("logout-toggle", LdValue.Null);
-            }
+            Book();
         }
 
         private static void Book()

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using LaunchDarkly.Sdk;
-using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using ValdaDor.Mobile.Platform.Abstractions.Picker;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
@@ -20,7 +18,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
     [Collection("Server")]
     public class ProfileJobTests
     {
-        private static readonly string[] Flags = { "my-profile-toggle", "personal-details-toggle", "addresses-toggle" };
         private readonly ServerFixture _server;
 
         public ProfileJobTests(ServerFixture server) => _server = server;
@@ -28,61 +25,51 @@ namespace ValdaDor.Mobile.Tests.Jobs
         [Fact]
         public async Task A_user_changes_her_personal_details_and_adds_an_address()
         {
-            foreach (var flag in Flags)
-                LdClient.SetJsonFlag(flag, LdValue.Parse("{\"VariationType\":\"Available\"}"));
-            try
-            {
-                var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-                var main = (TabbedPage)activity.LoadedApplication.MainPage;
-                main.CurrentPage = main.Children.Last();
-                var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-                Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
-                Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
-                var profileMenu = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-                Assert.Equal("ProfileMenuPage", profileMenu?.GetType().Name);
+            var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var main = (TabbedPage)activity.LoadedApplication.MainPage;
+            main.CurrentPage = main.Children.Last();
+            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
+            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
+            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
+            var profileMenu = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ProfileMenuPage", profileMenu?.GetType().Name);
 
-                // Personal details: the nickname is changed and saved; the app returns to the menu.
-                Assert.True(Until(() => JobSteps.Views(profileMenu).OfType<Label>().Any(l => l.Text == "Personal Details")), "no Personal Details entry");
-                Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Personal Details"));
-                var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-                Assert.Equal("PersonalDetailsPage", details?.GetType().Name);
-                var entries = JobSteps.Views(details).OfType<Entry>().ToList();
-                Assert.True(Until(() => entries.Any(e => e.Text == "Thandi")), "the form shows no first name");
-                entries.Single(e => e.Placeholder == "Nickname").Text = "Tee";
-                Press(JobSteps.Views(details).OfType<Button>().Single(b => b.Text == "Save Profile"));
-                Assert.Same(profileMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            // Personal details: the nickname is changed and saved; the app returns to the menu.
+            Assert.True(Until(() => JobSteps.Views(profileMenu).OfType<Label>().Any(l => l.Text == "Personal Details")), "no Personal Details entry");
+            Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Personal Details"));
+            var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("PersonalDetailsPage", details?.GetType().Name);
+            var entries = JobSteps.Views(details).OfType<Entry>().ToList();
+            Assert.True(Until(() => entries.Any(e => e.Text == "Thandi")), "the form shows no first name");
+            entries.Single(e => e.Placeholder == "Nickname").Text = "Tee";
+            Press(JobSteps.Views(details).OfType<Button>().Single(b => b.Text == "Save Profile"));
+            Assert.Same(profileMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
 
-                var client = new MyProfileServiceClient(_server.Configuration);
-                var session = await _server.Session();
-                Assert.Equal("Tee", (await client.GetUserProfile(session)).NickName);
+            var client = new MyProfileServiceClient(_server.Configuration);
+            var session = await _server.Session();
+            Assert.Equal("Tee", (await client.GetUserProfile(session)).NickName);
 
-                // Addresses: a new one is filled in, its type, country and province picked, saved,
-                // and listed when the app returns to the list.
-                Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Addresses"));
-                var list = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-                Assert.Equal("AddressListPage", list?.GetType().Name);
-                Press(JobSteps.Views(list).OfType<Button>().Single(b => b.Text == "Add Address"));
-                var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-                Assert.Equal("AddressDetailPage", detail?.GetType().Name);
-                var fields = JobSteps.Views(detail).OfType<Entry>().ToList();
-                fields.Single(e => e.Placeholder == "Street Address").Text = "7 Bree Street";
-                fields.Single(e => e.Placeholder == "Suburb").Text = "Cape Town City Centre";
-                fields.Single(e => e.Placeholder == "Postal Code").Text = "8001";
-                fields.Single(e => e.Placeholder == "City").Text = "Cape Town";
-                var labels = JobSteps.Views(detail).OfType<Label>().ToList();
-                Pick(activity, () => Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Select Address Type")), "Work");
-                Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Country") + 1]), "South Africa");
-                Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Province") + 1]), "Western Cape");
-                Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Save Address"));
-                Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
-                Assert.True(Until(() => JobSteps.Views(list).OfType<Label>().Any(l => l.FormattedText?.ToString().Contains("7 Bree Street") == true)), "the new address is not listed");
-                Assert.Contains(await client.GetUserAddresses(session), a => a.Address2 == "7 Bree Street" && a.City == "Cape Town");
-            }
-            finally
-            {
-                foreach (var flag in Flags)
-                    LdClient.SetJsonFlag(flag, LdValue.Null);
-            }
+            // Addresses: a new one is filled in, its type, country and province picked, saved,
+            // and listed when the app returns to the list.
+            Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Addresses"));
+            var list = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("AddressListPage", list?.GetType().Name);
+            Press(JobSteps.Views(list).OfType<Button>().Single(b => b.Text == "Add Address"));
+            var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("AddressDetailPage", detail?.GetType().Name);
+            var fields = JobSteps.Views(detail).OfType<Entry>().ToList();
+            fields.Single(e => e.Placeholder == "Street Address").Text = "7 Bree Street";
+            fields.Single(e => e.Placeholder == "Suburb").Text = "Cape Town City Centre";
+            fields.Single(e => e.Placeholder == "Postal Code").Text = "8001";
+            fields.Single(e => e.Placeholder == "City").Text = "Cape Town";
+            var labels = JobSteps.Views(detail).OfType<Label>().ToList();
+            Pick(activity, () => Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Select Address Type")), "Work");
+            Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Country") + 1]), "South Africa");
+            Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Province") + 1]), "Western Cape");
+            Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Save Address"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => JobSteps.Views(list).OfType<Label>().Any(l => l.FormattedText?.ToString().Contains("7 Bree Street") == true)), "the new address is not listed");
+            Assert.Contains(await client.GetUserAddresses(session), a => a.Address2 == "7 Bree Street" && a.City == "Cape Town");
         }
 
         // Opens a value picker and taps the value in its list; the picker closes back to the form.

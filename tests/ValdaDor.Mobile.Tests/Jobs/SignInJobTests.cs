@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using LaunchDarkly.Sdk;
-using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
@@ -32,16 +30,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-signin").FullName);
             Start.FreshStart.ForgetCachedSettings();
             PageDialogs.Clear();
-            // The app menu shows Logout while its remote flag is on; the offline flag client has none.
-            LdClient.SetJsonFlag("logout-toggle", LdValue.Parse("{\"VariationType\":\"Available\"}"));
-            try
-            {
-                SignInAndOut();
-            }
-            finally
-            {
-                LdClient.SetJsonFlag("logout-toggle", LdValue.Null);
-            }
+            SignInAndOut();
         }
 
         private static void SignInAndOut()
@@ -88,6 +77,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 home = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             }
             Assert.Equal("HomePage", home?.GetType().Name);
+            // Home shows the tiles whose flags the company's flag dashboard turns on.
+            foreach (var tile in new[] { "NOTIFICATIONS", "APPROVALS", "MY PROFILE", "WEEXPENSE", "TRAVEL", "BOOK NOW" })
+                Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text?.ToUpperInvariant() == tile)), "home shows no " + tile);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
             Assert.Equal("AppMainPage", main.GetType().Name);
 
@@ -95,6 +87,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             main.CurrentPage = main.Children.Last();
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "Thandi Mokoena")), "the menu shows no user name");
+            foreach (var item in new[] { "My Profile", "Approval", "Notifications", "Contact Us", "Out Of Office", "User Feedback", "My Trips", "weExpense", "Login As", "Logout" })
+                Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
             var logout = JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
             PageDialogs.NextAlertAnswer = true;
             Tap(logout);

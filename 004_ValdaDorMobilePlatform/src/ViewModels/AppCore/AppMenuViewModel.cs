@@ -311,9 +311,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 RemoteConfigManager.Current.GetFeatureToggleConfig("login-as-toggle").Data;
             handleLoginAsConfig(loginAsToggleConfig);
 
-            var weExpenseToggleConfig =
-                RemoteConfigManager.Current.GetFeatureToggleConfig("we-expense-toggle").Data;
-            handleExpenseConfig(weExpenseToggleConfig);
+            var myTripsToggleConfig =
+                RemoteConfigManager.Current.GetFeatureToggleConfig("my-trips-toggle").Data;
+            handleMyTripsConfig(myTripsToggleConfig);
             //END - Remote config pages to show
 
             //BEGIN - Getting expenses claim toggle has enabled
@@ -326,6 +326,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                 _showExpenseClaims = permissionsResult.Data.IsExpenseClaimsEnabled ||
                                      permissionsResult.Data.IsCreditCardReconEnabled;
             }
+            var weExpenseToggleConfig =
+                RemoteConfigManager.Current.GetFeatureToggleConfig("we-expense-toggle").Data;
+            handleExpenseConfig(weExpenseToggleConfig);
             //END - Getting expenses claim toggle has enabled
 
             //BEGIN - Getting logged in users info
