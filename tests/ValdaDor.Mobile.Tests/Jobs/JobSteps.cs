@@ -58,6 +58,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         }
 
+        // A tap on a link that is a part of a label's text.
+        public static void Tap(Span span) =>
+            span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(Around(span).OfType<View>().First());
+
         public static IEnumerable<Element> Views(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
 

@@ -268,8 +268,9 @@ namespace ValdaDor.Mobile.Views.Auth
             // application-wide entry.
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
-            // The dictionary indexer throws if the key exists in neither dictionary.
-            return Application.Current.Resources[key];
+            // Throws if the key exists in neither dictionary; TryGetValue also searches the
+            // compiled merged dictionaries, which the indexer skips.
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }
