@@ -62,6 +62,17 @@ namespace ValdaDor.Mobile.Tests.Jobs
         public static void Tap(Span span) =>
             span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(Around(span).OfType<View>().First());
 
+        // Opens an item of the app menu (the main page's last tab) and returns the page it leads to.
+        public static Page OpenFromMenu(FormsAppCompatActivity activity, string item)
+        {
+            var main = (TabbedPage)activity.LoadedApplication.MainPage;
+            main.CurrentPage = main.Children.Last();
+            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
+            Xunit.Assert.True(Until(() => Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
+            Tap(Views(menu).OfType<Label>().Single(l => l.Text == item));
+            return Phone.WaitForPage((ValdaDor.Mobile.Droid.MainActivity)activity, Timeout, TimeSpan.FromSeconds(1));
+        }
+
         public static IEnumerable<Element> Views(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
 
