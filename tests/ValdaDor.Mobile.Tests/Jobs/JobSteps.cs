@@ -46,7 +46,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return activity;
         }
 
-        public static void Press(Button button) => button.Command.Execute(button.CommandParameter);
+        // A press fires the button's Clicked and its command, as a finger does.
+        public static void Press(Button button) => button.SendClicked();
 
         // Typing into an entry or editor.
         public static void Type(InputView input, string text) => input.Text = text;

@@ -35,6 +35,9 @@ namespace ValdaDor.Mobile.Tests.Server
 
         public ValdaDorServiceConfiguration Configuration { get; }
 
+        /// <summary>What the server holds, for checking what a job left there.</summary>
+        public BackendServer.Store Store => (BackendServer.Store)_server.Services.GetService(typeof(BackendServer.Store));
+
         public async Task InitializeAsync()
         {
             _server = BackendServer.Program.Build(new[] { "--urls", Configuration.ValdaDorDomain.TrimEnd('/') });
