@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using PhoneHost;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
+using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Tests.Server;
@@ -31,6 +34,32 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Start.FreshStart.ForgetCachedSettings();
             PageDialogs.Clear();
             SignInAndOut();
+        }
+
+        [Fact]
+        public void A_returning_user_signs_in_with_her_fingerprint()
+        {
+            SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            // The app starts again with her session kept; the first scan fails, so the login page
+            // offers the fingerprint again, and the second scan signs her in.
+            var scans = 0;
+            CrossFingerprint.SetReader(AuthenticationType.Fingerprint, _ => ++scans == 1 ? FingerprintAuthenticationResultStatus.Failed : FingerprintAuthenticationResultStatus.Succeeded);
+            try
+            {
+                var activity = Phone.Start();
+                var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+                Assert.Equal("LoginPage", login?.GetType().Name);
+                var fingerprint = JobSteps.Views(login).OfType<SfButton>().Single(b => (b.Content as Label)?.Text == "\uf577");
+                Assert.True(Until(() => fingerprint.IsVisible), "the login page offers no fingerprint sign-in");
+                Assert.Equal(ServerFixture.Traveller, JobSteps.Views(login).OfType<Entry>().Single(e => !e.IsPassword).Text);
+                Press(fingerprint);
+                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "HomePage"), "the fingerprint did not sign her in");
+                Assert.Equal(2, scans);
+            }
+            finally
+            {
+                CrossFingerprint.RemoveReader();
+            }
         }
 
         private static void SignInAndOut()
