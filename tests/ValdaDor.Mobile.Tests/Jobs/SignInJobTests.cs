@@ -27,6 +27,52 @@ namespace ValdaDor.Mobile.Tests.Jobs
     [Collection("Server")]
     public class SignInJobTests
     {
+        private readonly ServerFixture _server;
+
+        public SignInJobTests(ServerFixture server) => _server = server;
+
+        [Fact]
+        public void A_user_who_forgot_her_password_signs_in_with_the_mailed_pin_and_chooses_a_new_one()
+        {
+            Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-forgot").FullName);
+            Start.FreshStart.ForgetCachedSettings();
+            PageDialogs.Clear();
+            var activity = Phone.Start();
+            var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+            Tap(JobSteps.Views(login).OfType<Label>().Single(l => l.Text == "Forgot Password?"));
+            var forgot = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ForgotPasswordPage", forgot?.GetType().Name);
+            Type(JobSteps.Views(forgot).OfType<Entry>().Single(), ServerFixture.Approver);
+            Press(JobSteps.Views(forgot).OfType<Button>().Single(b => b.Text == "Submit"));
+            Assert.Same(login, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.StartsWith("A one-time PIN was sent to", PageDialogs.Shown.Single().Message);
+
+            // The PIN from her mail signs her in once, and the app asks for a new password.
+            var pin = _server.Store.Codes[ServerFixture.Approver].Code;
+            var entries = JobSteps.Views(login).OfType<Entry>().ToList();
+            var loginButton = JobSteps.Views(login).OfType<Button>().Single(b => b.Text == "Login");
+            Type(entries.Single(e => !e.IsPassword), ServerFixture.Approver);
+            Press(loginButton);
+            Assert.True(Until(() => entries.Single(e => e.IsPassword).IsVisible && loginButton.IsVisible));
+            Type(entries.Single(e => e.IsPassword), pin);
+            Press(loginButton);
+            var reset = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ResetPasswordPage", reset?.GetType().Name);
+            try
+            {
+                var passwords = JobSteps.Views(reset).OfType<Entry>().ToList();
+                Type(passwords[0], "Renewed#2027");
+                Type(passwords[1], "Renewed#2027");
+                Press(JobSteps.Views(reset).OfType<Button>().Single(b => b.Text == "Reset Password"));
+                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name is "SiteMessagePage" or "HomePage"), "the new password did not sign her in");
+                Assert.Equal("Renewed#2027", _server.Store.FindUser(ServerFixture.Approver).Password);
+            }
+            finally
+            {
+                _server.Store.FindUser(ServerFixture.Approver).Password = ServerFixture.ApproverPassword;
+            }
+        }
+
         [Fact]
         public void A_user_signs_in_reaches_home_and_logs_out()
         {
