@@ -20,9 +20,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
         /// <summary>
         /// Starts the app as the host does on a new install, signs the user in on the login page and
-        /// reads the site messages, and returns the activity once home is on screen.
+        /// reads the site messages, and returns the activity once home (or the page named) is on screen.
         /// </summary>
-        public static FormsAppCompatActivity SignIn(string email, string password)
+        public static FormsAppCompatActivity SignIn(string email, string password, string comesTo = "HomePage")
         {
             Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-job").FullName);
             Start.FreshStart.ForgetCachedSettings();
@@ -42,7 +42,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Press(Views(home).OfType<Button>().First(b => b.IsVisible));
                 home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             }
-            Xunit.Assert.Equal("HomePage", home?.GetType().Name);
+            Xunit.Assert.Equal(comesTo, home?.GetType().Name);
             return activity;
         }
 
