@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using PhoneHost;
+using ValdaDor.Mobile.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -77,6 +78,14 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             for (; element != null; element = element.Parent)
                 yield return element;
+        }
+
+        // Waits for a label that reads the text, taps it and returns the page the app comes to.
+        public static Page TapThrough(MainActivity activity, Page page, string text)
+        {
+            Xunit.Assert.True(Until(() => Views(page).OfType<Label>().Any(l => l.Text == text)), page.GetType().Name + " shows no " + text);
+            Tap(Views(page).OfType<Label>().First(l => l.Text == text));
+            return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
         }
     }
 }
