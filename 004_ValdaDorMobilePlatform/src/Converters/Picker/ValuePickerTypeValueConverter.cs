@@ -6,8 +6,8 @@ using Xamarin.Forms;
 namespace ValdaDor.Mobile.Platform.Converters.Picker
 {
     /// <summary>
-    /// True only for SearchWithDetails and BottomSheetWithSearch. Plain Search, other modes and
-    /// non-mode input give false.
+    /// True for Search and Filter, the types that show a search box; None and non-mode input give
+    /// false.
     /// </summary>
     public class ValuePickerTypeValueConverter : IValueConverter
     {
