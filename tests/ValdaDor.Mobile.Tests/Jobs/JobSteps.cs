@@ -87,5 +87,20 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(Views(page).OfType<Label>().First(l => l.Text == text));
             return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
         }
+
+        // Opens a picker, taps the row whose text starts with the value and waits until the picker
+        // has closed back to the page.
+        public static void Pick(MainActivity activity, Action open, string value)
+        {
+            var page = Phone.CurrentPage(activity);
+            open();
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no picker for " + value);
+            var picker = Phone.CurrentPage(activity);
+            View Row() => Views(picker).OfType<View>().FirstOrDefault(v => ((v as Label)?.Text ?? (v as Button)?.Text)?.StartsWith(value) == true
+                && Around(v).OfType<VisualElement>().All(e => e.IsVisible));
+            Xunit.Assert.True(Until(() => Row() != null), "the picker shows no row that reads " + value);
+            Tap(Row());
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
+        }
     }
 }

@@ -34,13 +34,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             var meal = JobSteps.Views(form).OfType<SfTextInputLayout>().Single(l => l.Hint == "Meal");
             Assert.True(Until(() => meal.IsVisible && Around(meal).OfType<VisualElement>().All(v => v.IsVisible)), "the form is not shown");
-            Tap(meal);
-            Assert.True(Until(() => Phone.CurrentPage(activity) != form), "no meal picker");
-            var picker = Phone.CurrentPage(activity);
-            Label Row() => JobSteps.Views(picker).OfType<Label>().FirstOrDefault(l => l.Text == "Halaal" && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
-            Assert.True(Until(() => Row() != null), "the picker shows no row that reads Halaal");
-            Tap(Row());
-            Assert.True(Until(() => Phone.CurrentPage(activity) == form), "the picker did not close on Halaal");
+            Pick(activity, () => Tap(meal), "Halaal");
             Assert.Equal("Halaal", JobSteps.Views(meal).OfType<Entry>().Single().Text);
 
             Press(JobSteps.Views(form).OfType<Button>().Single(b => b.Text == "Save Profile"));

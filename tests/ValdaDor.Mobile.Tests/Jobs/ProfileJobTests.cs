@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
-using ValdaDor.Mobile.Platform.Abstractions.Picker;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
 using Xamarin.Forms;
@@ -70,20 +69,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             Assert.True(Until(() => JobSteps.Views(list).OfType<Label>().Any(l => l.FormattedText?.ToString().Contains("7 Bree Street") == true)), "the new address is not listed");
             Assert.Contains(await client.GetUserAddresses(session), a => a.Address2 == "7 Bree Street" && a.City == "Cape Town");
-        }
-
-        // Opens a value picker and taps the value in its list; the picker closes back to the form.
-        private static void Pick(ValdaDor.Mobile.Droid.MainActivity activity, Action open, string value)
-        {
-            var form = Phone.CurrentPage(activity);
-            open();
-            Assert.True(Until(() => Phone.CurrentPage(activity) != form), "no picker for " + value);
-            var picker = Phone.CurrentPage(activity);
-            // The list's rows carry the values; a tap on a row picks its value.
-            View Row() => JobSteps.Views(picker).OfType<View>().FirstOrDefault(v => (v.BindingContext as IPickerValue)?.DisplayValue?.StartsWith(value) == true && v.GestureRecognizers.Any());
-            Assert.True(Until(() => Row() != null), "the picker has no " + value);
-            Tap(Row());
-            Assert.True(Until(() => Phone.CurrentPage(activity) == form), "the picker did not close on " + value);
         }
     }
 }
