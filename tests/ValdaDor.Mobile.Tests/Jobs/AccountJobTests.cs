@@ -66,6 +66,33 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.NotEqual(Guid.Empty, saved.SignatureImageGuid);
         }
 
+        [Fact]
+        public async Task Support_signs_in_as_another_user_with_his_session()
+        {
+            var session = await _server.Session(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var loginAs = OpenFromMenu(activity, "Login As");
+            Assert.Equal("LoginAsPage", loginAs.GetType().Name);
+            var menu = Phone.CurrentPage(activity) == loginAs ? ((NavigationPage)loginAs.Parent).RootPage : null;
+            // Support types his session and his company's id, guid and name.
+            var company = _server.Store.Seed.Company;
+            var entries = JobSteps.Views(loginAs).OfType<Entry>().ToList();
+            Type(entries[0], session.ToString());
+            Type(entries[1], company.Id.ToString());
+            Type(entries[2], company.Guid.ToString());
+            Type(entries[3], company.Name);
+            Press(JobSteps.Views(loginAs).OfType<Button>().Single(b => b.Text == "Login"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+
+            // The profile now comes from his session.
+            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
+            var profile = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => JobSteps.Views(profile).OfType<Label>().Any(l => l.Text == "Personal Details")), "no Personal Details entry");
+            Tap(JobSteps.Views(profile).OfType<Label>().First(l => l.Text == "Personal Details"));
+            var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => JobSteps.Views(details).OfType<Entry>().Any(e => e.Text == "Pieter")), "the profile is not his");
+        }
+
         private static Page OpenFromMenu(MainActivity activity, string item)
         {
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
