@@ -1,11 +1,14 @@
 // Stands in for the Android system's part in starting the app: it creates MainActivity, starts it
-// (Activity.Create, which calls OnCreate) with the app's documents in its data folder, and finds
-// the page on screen and what it shows.
+// (Activity.Create, which calls OnCreate) on the app's main thread with the app's documents in its
+// data folder, and finds the page on screen and what it shows. As on a phone, what touches the app
+// (start, touches, reading the screen) runs on its main thread (OnUi).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using Android.OS;
 using Prism.Common;
 using ValdaDor.Mobile.Droid;
 using Xamarin.Essentials;
@@ -20,15 +23,36 @@ namespace PhoneHost
         {
             // On Android the app's documents folder is its data folder.
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
-            var activity = new MainActivity();
-            activity.Create();
-            return activity;
+            return OnUi(() =>
+            {
+                var activity = new MainActivity();
+                activity.Create();
+                return activity;
+            });
         }
+
+        /// <summary>Runs the work on the app's main thread, after what is queued there, and waits for its result.</summary>
+        public static T OnUi<T>(Func<T> work)
+        {
+            if (Looper.MainLooper.IsCurrentThread)
+                return work();
+            var done = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                try { done.SetResult(work()); }
+                catch (Exception e) { done.SetException(e); }
+            });
+            if (Task.WaitAny(new Task[] { done.Task }, TimeSpan.FromMinutes(1)) < 0)
+                throw new TimeoutException("The app's main thread did not answer within a minute.");
+            return done.Task.GetAwaiter().GetResult();
+        }
+
+        public static void OnUi(Action work) => OnUi(() => { work(); return true; });
 
         /// <summary>The page on screen: the top modal page, else MainPage, down through navigation, tabbed and flyout pages.</summary>
         public static Page CurrentPage(MainActivity activity)
         {
-            return PageUtilities.GetCurrentPage(activity.LoadedApplication?.MainPage);
+            return OnUi(() => PageUtilities.GetCurrentPage(activity.LoadedApplication?.MainPage));
         }
 
         /// <summary>

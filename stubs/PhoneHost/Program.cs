@@ -38,7 +38,7 @@ namespace PhoneHost
                 return 1;
             }
 
-            foreach (var line in Phone.Describe(page))
+            foreach (var line in Phone.OnUi(() => Phone.Describe(page).ToList()))
                 Console.WriteLine(line);
             return 0;
         }
@@ -49,13 +49,19 @@ namespace PhoneHost
         {
             foreach (var (text, isPassword) in new[] { (email, false), (password, true) })
             {
-                var page = Phone.CurrentPage(activity);
-                var entry = Phone.Tree(page).OfType<Entry>().FirstOrDefault(e => e.IsPassword == isPassword);
-                var login = Phone.Tree(page).OfType<Button>().FirstOrDefault(b => b.Text == "Login");
-                if (entry == null || login == null)
+                var typed = Phone.OnUi(() =>
+                {
+                    var page = Phone.CurrentPage(activity);
+                    var entry = Phone.Tree(page).OfType<Entry>().FirstOrDefault(e => e.IsPassword == isPassword);
+                    var login = Phone.Tree(page).OfType<Button>().FirstOrDefault(b => b.Text == "Login");
+                    if (entry == null || login == null)
+                        return false;
+                    entry.Text = text;
+                    login.Command.Execute(login.CommandParameter);
+                    return true;
+                });
+                if (!typed)
                     break;
-                entry.Text = text;
-                login.Command.Execute(login.CommandParameter);
                 Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(3), whileWaiting);
             }
 

@@ -1,10 +1,12 @@
 // Stands in for Xamarin.Essentials AppInfo, VersionTracking, DeviceInfo and MainThread. The host
 // plays an installed Android package (versionName 1.0, versionCode 1 unless the host sets others
-// with AppInfo.SetVersion) on an Android 14 phone, and has no UI thread of its own: work for the
-// main thread runs at once on the calling thread. Opening the app's settings page is only counted.
+// with AppInfo.SetVersion) on an Android 14 phone. The main thread is the main looper's (as the
+// platform's): work for it runs at once there and is queued on it from other threads. Opening the
+// app's settings page is only counted.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Android.OS;
 
 namespace Xamarin.Essentials
 {
@@ -137,7 +139,14 @@ namespace Xamarin.Essentials
     {
         public static void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            if (Looper.MainLooper.IsCurrentThread)
+            {
+                action();
+            }
+            else
+            {
+                new Handler(Looper.MainLooper).Post(action);
+            }
         }
     }
 }

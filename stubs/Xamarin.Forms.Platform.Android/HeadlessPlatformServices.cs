@@ -1,7 +1,7 @@
 // Stands in for the platform services that the Android platform of Xamarin.Forms
-// (Xamarin.Forms.Platform.Android) gives Xamarin.Forms, for a host with no UI thread and no screen.
-// The "main thread" is whichever thread asks: BeginInvokeOnMainThread runs the action at once on
-// the calling thread, and timer callbacks run on the timer's thread pool thread.
+// (Xamarin.Forms.Platform.Android) gives Xamarin.Forms, for a host with no screen. As on a phone,
+// the main thread is the main looper's (Android.OS.Looper.MainLooper): BeginInvokeOnMainThread,
+// timer callbacks and animation frames are queued on it, and IsInvokeRequired is true off it.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -10,6 +10,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.OS;
 using Xamarin.Forms.Internals;
 
 namespace Xamarin.Forms.Platform.Android
@@ -18,7 +19,9 @@ namespace Xamarin.Forms.Platform.Android
     {
         private static readonly HttpClient Http = new HttpClient();
 
-        public bool IsInvokeRequired => false;
+        private static readonly Handler MainHandler = new Handler(Looper.MainLooper);
+
+        public bool IsInvokeRequired => !Looper.MainLooper.IsCurrentThread;
 
         public string RuntimePlatform => Device.Android;
 
@@ -26,7 +29,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public void BeginInvokeOnMainThread(Action action)
         {
-            action();
+            MainHandler.Post(action);
         }
 
         public Ticker CreateTicker()
@@ -106,30 +109,15 @@ namespace Xamarin.Forms.Platform.Android
 
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
-            Timer timer = null;
-            timer = new Timer(_ =>
+            void tick()
             {
-                bool again;
-                try
+                if (callback())
                 {
-                    again = callback();
+                    MainHandler.PostDelayed(tick, (long)interval.TotalMilliseconds);
                 }
-                catch
-                {
-                    timer.Dispose();
-                    throw;
-                }
+            }
 
-                if (again)
-                {
-                    timer.Change(interval, Timeout.InfiniteTimeSpan);
-                }
-                else
-                {
-                    timer.Dispose();
-                }
-            }, null, Timeout.Infinite, Timeout.Infinite);
-            timer.Change(interval, Timeout.InfiniteTimeSpan);
+            MainHandler.PostDelayed(tick, (long)interval.TotalMilliseconds);
         }
 
         /// <summary>The host owns the process, so a quit request has nothing to close.</summary>
@@ -144,7 +132,7 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    /// <summary>Drives Xamarin.Forms animations with a real timer at about 60 frames a second.</summary>
+    /// <summary>Drives Xamarin.Forms animations on the main thread at about 60 frames a second.</summary>
     internal sealed class HeadlessTicker : Ticker
     {
         private Timer _timer;
@@ -152,7 +140,7 @@ namespace Xamarin.Forms.Platform.Android
         protected override void EnableTimer()
         {
             _timer?.Dispose();
-            _timer = new Timer(_ => SendSignals(), null, 16, 16);
+            _timer = new Timer(_ => new Handler(Looper.MainLooper).Post(() => SendSignals()), null, 16, 16);
         }
 
         protected override void DisableTimer()

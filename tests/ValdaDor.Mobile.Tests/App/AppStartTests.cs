@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Platform.Services.AppSettings;
-using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 using EnvironmentType = ValdaDor.Mobile.Platform.Models.PlatformModels.Enums.Environment.EnvironmentType;
@@ -27,10 +25,7 @@ namespace ValdaDor.Mobile.Tests.App
                 if (_app == null)
                 {
                     Start.FreshStart.ForgetCachedSettings();
-                    Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
-                    var activity = new MainActivity();
-                    activity.Create();
-                    _app = (Mobile.App)activity.LoadedApplication;
+                    _app = (Mobile.App)PhoneHost.Phone.Start().LoadedApplication;
                 }
                 return _app;
             }
@@ -59,7 +54,7 @@ namespace ValdaDor.Mobile.Tests.App
 
             foreach (var page in pages)
             {
-                var result = await app.NavigationService.NavigateAsync("/NavigationPage/" + page.Name);
+                var result = await Jobs.JobSteps.OnUi(() => app.NavigationService.NavigateAsync("/NavigationPage/" + page.Name));
                 Assert.True(result.Success, $"{page.FullName} could not be created: {result.Exception}");
             }
         }

@@ -54,7 +54,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
                 var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
                 Assert.Equal(new[] { "Travel", "Non-Travel", "Super" }, tabs.Children.Select(c => c.Title));
-                tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel");
+                OnUi(() => tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel"));
                 var nonTravel = tabs.CurrentPage;
 
                 await Decide(activity, nonTravel, approved, "approve");

@@ -37,7 +37,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // The expense tab shows once the app has read the user's expense permissions.
             Page tab = null;
             Assert.True(Until(() => (tab = main.Children.FirstOrDefault(c => ((NavigationPage)c).RootPage.GetType().Name == "ExpenseMenuPage")) != null), "no expense tab");
-            main.CurrentPage = tab;
+            OnUi(() => main.CurrentPage = tab);
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Press(JobSteps.Views(menu).OfType<Button>().Single(b => b.Text == "New Claim Navigation"));
 
@@ -51,7 +51,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var claim = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("NewExpenseClaimPage", claim?.GetType().Name);
             var name = JobSteps.Views(claim).OfType<Entry>().Single();
-            name.Text = "Client visit " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Type(name, "Client visit " + Guid.NewGuid().ToString("N").Substring(0, 6));
             var create = JobSteps.Views(claim).OfType<Button>().Single(b => b.Text == "Create Claim");
             Assert.False(create.IsVisible);
             Press(JobSteps.Views(claim).OfType<Button>().Single(b => b.Text == "Claims"));
@@ -67,12 +67,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(JobSteps.Views(line).OfType<Label>().Single(l => l.StyleId == "FormOfPayment"));
             Pick(activity, "Personal card");
             var entries = JobSteps.Views(line).OfType<Entry>().ToList();
-            entries.Single(e => e.StyleId == "SupplierName").Text = "Harbour Grill";
-            entries.Single(e => e.StyleId == "Reason").Text = "Lunch with the client";
-            entries.Single(e => e.StyleId == "LocalAmount").Text = "150";
+            Type(entries.Single(e => e.StyleId == "SupplierName"), "Harbour Grill");
+            Type(entries.Single(e => e.StyleId == "Reason"), "Lunch with the client");
+            Type(entries.Single(e => e.StyleId == "LocalAmount"), "150");
             JobSteps.Views(line).OfType<Switch>().Single(s => ((Element)s.Parent).LogicalChildren.OfType<Label>().Any(l => l.Text == "Has No Receipt")).IsToggled = true;
             var noReceipt = JobSteps.Views(line).OfType<Label>().Single(l => l.Text == "No Receipt Reason");
-            ((Entry)((StackLayout)noReceipt.Parent).Children.SkipWhile(v => v != noReceipt).ElementAt(1)).Text = "Lost";
+            Type((Entry)((StackLayout)noReceipt.Parent).Children.SkipWhile(v => v != noReceipt).ElementAt(1), "Lost");
             Press(JobSteps.Views(line).OfType<Button>().Single(b => b.Text == "Save Item"));
 
             Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the line did not come back to the claim");
@@ -100,7 +100,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 ?? JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Select(v => v.BindingContext).OfType<ValuePickerViewModel>().FirstOrDefault()) != null), "no picker opened");
             IPickerValue item = null;
             Assert.True(Until(() => (item = picker.FilteredItemList?.FirstOrDefault(i => i.DisplayValue?.Contains(text) == true)) != null), $"the picker offers no {text}");
-            picker.SelectPickerValueClickCommand.Execute(item);
+            OnUi(() => picker.SelectPickerValueClickCommand.Execute(item));
             Assert.True(Until(() => !(Phone.CurrentPage(activity).BindingContext is ValuePickerViewModel)));
         }
     }

@@ -48,11 +48,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (MainActivity)SignIn(Booker, BookerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage");
+            OnUi(() => main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage"));
             var travel = ((NavigationPage)main.CurrentPage).CurrentPage;
             var bookTrip = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "Book Trip");
             Assert.True(Until(() => bookTrip.IsVisible), "the travel menu shows no Book Trip");
-            bookTrip.ClickCommand.Execute(null);
+            Tap(bookTrip);
 
             var booking = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("NewBookingPage", booking?.GetType().Name);
@@ -71,7 +71,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
             Page dialog = null;
             Assert.True(Until(() => JobSteps.Views(dialog = Phone.CurrentPage(activity)).OfType<SfCalendar>().Any()), "no calendar opened");
-            JobSteps.Views(dialog).OfType<SfCalendar>().Single().SelectedRange = new SelectionRange(Departure, Departure.AddDays(2));
+            OnUi(() => JobSteps.Views(dialog).OfType<SfCalendar>().Single().SelectedRange = new SelectionRange(Departure, Departure.AddDays(2)));
             Press(JobSteps.Views(dialog).OfType<Button>().Single(b => b.Text == "Select"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == search));
             Assert.Equal(Departure, (DateTime?)flights.Context.DepartureDate.Value);
@@ -90,7 +90,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Contains(JobSteps.Views(overview).OfType<Button>(), b => b.Text == "2 flights from ZAR 1552.50");
 
             // The booker logs out from the app menu, so the next job starts at login.
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             PageDialogs.NextAlertAnswer = true;
             Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout"));
@@ -106,7 +106,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => (picker = JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Select(v => v.BindingContext).OfType<ValuePickerViewModel>().FirstOrDefault()) != null), "no picker opened");
             IPickerValue item = null;
             Assert.True(Until(() => (item = picker.FilteredItemList?.FirstOrDefault(i => i.DisplayValue.Contains(text))) != null), $"the picker offers no {text}");
-            picker.SelectPickerValueClickCommand.Execute(item);
+            OnUi(() => picker.SelectPickerValueClickCommand.Execute(item));
             Assert.True(Until(() => !JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Any(v => v.BindingContext is ValuePickerViewModel)));
         }
     }

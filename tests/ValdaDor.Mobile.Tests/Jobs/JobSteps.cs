@@ -12,7 +12,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// What a user does on a page, for the job tests: press a button, tap a view, find the views
-    /// under a page, and wait until the app has done something.
+    /// under a page, and wait until the app has done something. Each step runs on the app's main
+    /// thread, as a user's touches arrive there, and waits for it; OnUi does the same for reading
+    /// or changing a page in other ways.
     /// </summary>
     internal static class JobSteps
     {
@@ -31,10 +33,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
             var entries = Views(login).OfType<Entry>().ToList();
             var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
-            entries.Single(e => !e.IsPassword).Text = email;
+            Type(entries.Single(e => !e.IsPassword), email);
             Press(loginButton);
             Until(() => Around(entries.Single(e => e.IsPassword)).OfType<VisualElement>().All(v => v.IsVisible) && loginButton.IsVisible);
-            entries.Single(e => e.IsPassword).Text = password;
+            Type(entries.Single(e => e.IsPassword), password);
             Press(loginButton);
             var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
@@ -46,25 +48,29 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return activity;
         }
 
-        public static void Press(Button button) => button.Command.Execute(button.CommandParameter);
+        public static void Press(Button button) => OnUi(() => button.Command.Execute(button.CommandParameter));
 
         // Typing into an entry or editor.
-        public static void Type(InputView input, string text) => input.Text = text;
+        public static void Type(InputView input, string text) => OnUi(() => input.Text = text);
 
         // A tap lands on the nearest view around the element that has a tap recogniser.
-        public static void Tap(Element element)
+        public static void Tap(Element element) => OnUi(() =>
         {
             var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
+        });
 
-        public static IEnumerable<Element> Views(Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
+        public static void OnUi(Action work) => Phone.OnUi(work);
+
+        public static T OnUi<T>(Func<T> work) => Phone.OnUi(work);
+
+        public static IEnumerable<Element> Views(Element element) => OnUi(() =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child))).ToList());
 
         public static bool Until(Func<bool> done)
         {
             var clock = Stopwatch.StartNew();
-            while (!done())
+            while (!OnUi(done))
             {
                 if (clock.Elapsed > Timeout)
                     return false;
@@ -73,10 +79,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return true;
         }
 
-        public static IEnumerable<Element> Around(Element element)
+        public static IEnumerable<Element> Around(Element element) => OnUi(() =>
         {
+            var around = new List<Element>();
             for (; element != null; element = element.Parent)
-                yield return element;
-        }
+                around.Add(element);
+            return around;
+        });
     }
 }

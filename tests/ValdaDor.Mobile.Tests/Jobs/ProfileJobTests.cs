@@ -34,7 +34,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             {
                 var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
                 var main = (TabbedPage)activity.LoadedApplication.MainPage;
-                main.CurrentPage = main.Children.Last();
+                OnUi(() => main.CurrentPage = main.Children.Last());
                 var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
                 Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
                 Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
@@ -48,7 +48,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Assert.Equal("PersonalDetailsPage", details?.GetType().Name);
                 var entries = JobSteps.Views(details).OfType<Entry>().ToList();
                 Assert.True(Until(() => entries.Any(e => e.Text == "Thandi")), "the form shows no first name");
-                entries.Single(e => e.Placeholder == "Nickname").Text = "Tee";
+                Type(entries.Single(e => e.Placeholder == "Nickname"), "Tee");
                 Press(JobSteps.Views(details).OfType<Button>().Single(b => b.Text == "Save Profile"));
                 Assert.Same(profileMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
 
@@ -65,10 +65,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
                 Assert.Equal("AddressDetailPage", detail?.GetType().Name);
                 var fields = JobSteps.Views(detail).OfType<Entry>().ToList();
-                fields.Single(e => e.Placeholder == "Street Address").Text = "7 Bree Street";
-                fields.Single(e => e.Placeholder == "Suburb").Text = "Cape Town City Centre";
-                fields.Single(e => e.Placeholder == "Postal Code").Text = "8001";
-                fields.Single(e => e.Placeholder == "City").Text = "Cape Town";
+                Type(fields.Single(e => e.Placeholder == "Street Address"), "7 Bree Street");
+                Type(fields.Single(e => e.Placeholder == "Suburb"), "Cape Town City Centre");
+                Type(fields.Single(e => e.Placeholder == "Postal Code"), "8001");
+                Type(fields.Single(e => e.Placeholder == "City"), "Cape Town");
                 var labels = JobSteps.Views(detail).OfType<Label>().ToList();
                 Pick(activity, () => Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Select Address Type")), "Work");
                 Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Country") + 1]), "South Africa");

@@ -58,7 +58,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             // The e-mail first: the app asks the server for the company's sign-in settings and
             // then shows the password field.
-            email.Text = ServerFixture.Traveller;
+            Type(email, ServerFixture.Traveller);
             Press(loginButton);
             Assert.True(Until(() => passwordLayout.IsVisible && loginButton.IsVisible), "the password field did not show");
 
@@ -70,7 +70,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(login, Phone.CurrentPage(activity));
 
             // A wrong password stays on the page with the app's alert.
-            password.Text = "Wrong#2026";
+            Type(password, "Wrong#2026");
             Press(loginButton);
             Assert.True(Until(() => PageDialogs.Shown.Any()), "no message for a wrong password");
             Assert.True(Until(() => loginButton.IsVisible));
@@ -79,7 +79,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             // The good password shows the company's site messages, each read in turn, then the
             // main page with home on its first tab.
-            password.Text = ServerFixture.TravellerPassword;
+            Type(password, ServerFixture.TravellerPassword);
             Press(loginButton);
             var home = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
@@ -92,7 +92,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("AppMainPage", main.GetType().Name);
 
             // The menu tab shows the user's name from the server, and its logout returns to login.
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "Thandi Mokoena")), "the menu shows no user name");
             var logout = JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
