@@ -27,10 +27,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
         public void A_tapped_push_notification_opens_the_page_of_its_app_link()
         {
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            Assert.True(PushNotificationManager.Open(new Dictionary<string, object>
+            Assert.True(OnUi(() => PushNotificationManager.Open(new Dictionary<string, object>
             {
                 ["Id"] = "7", ["category"] = "General", ["AppLink"] = "MyProfile/Signature"
-            }));
+            })));
             Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "ViewSignaturePage"), "the push did not open the signature page, but " + Phone.CurrentPage(activity)?.GetType().Name);
         }
 
@@ -40,10 +40,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var app = activity.LoadedApplication;
             var server = _server.Configuration.ValdaDorDomain;
-            app.SendOnAppLinkRequestReceived(new Uri(server + "MyProfile/Signature"));
+            OnUi(() => app.SendOnAppLinkRequestReceived(new Uri(server + "MyProfile/Signature")));
             Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "ViewSignaturePage"), "the link did not open the signature page");
 
-            app.SendOnAppLinkRequestReceived(new Uri(server + "Help/Travel"));
+            OnUi(() => app.SendOnAppLinkRequestReceived(new Uri(server + "Help/Travel")));
             Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "WebPageManager"), "the link did not open the web page manager");
             var web = JobSteps.Views(Phone.CurrentPage(activity)).OfType<WebView>().Single();
             Assert.True(Until(() => (web.Source as UrlWebViewSource)?.Url == server + "Help/Travel"), "the web page manager shows another page");
