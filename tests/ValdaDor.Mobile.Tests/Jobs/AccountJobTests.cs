@@ -31,7 +31,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var feedback = OpenFromMenu(activity, "User Feedback");
             Assert.Equal("UserFeedbackPage", feedback.GetType().Name);
-            JobSteps.Views(feedback).OfType<SfRating>().Single().Value = 4;
+            OnUi(() => JobSteps.Views(feedback).OfType<SfRating>().Single().Value = 4);
             Type(JobSteps.Views(feedback).OfType<Editor>().Single(), "Booking was quick");
             PageDialogs.Clear();
             Press(JobSteps.Views(feedback).OfType<Button>().Single(b => b.Text == "Submit"));
@@ -57,7 +57,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // The pad's buttons show once a stroke is drawn.
             var add = JobSteps.Views(create).OfType<Button>().Single(b => b.Text == "Add Signature");
             Assert.False(add.IsVisible);
-            JobSteps.Views(create).OfType<SfSignaturePad>().Single().AddStroke(new[] { new Point(10, 10), new Point(80, 40), new Point(150, 20) });
+            OnUi(() => JobSteps.Views(create).OfType<SfSignaturePad>().Single().AddStroke(new[] { new Point(10, 10), new Point(80, 40), new Point(150, 20) }));
             Assert.True(Until(() => add.IsVisible), "the pad's buttons did not show");
             Press(add);
             Assert.Same(view, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
@@ -96,7 +96,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private static Page OpenFromMenu(MainActivity activity, string item)
         {
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
             Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == item));
