@@ -24,7 +24,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage");
+            OnUi(() => main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage"));
             var travel = ((NavigationPage)main.CurrentPage).CurrentPage;
             var rewards = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "Book Rewards Travel");
             Assert.True(Until(() => rewards.IsVisible), "the travel menu shows no rewards booking");
