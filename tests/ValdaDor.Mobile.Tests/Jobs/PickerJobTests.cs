@@ -27,7 +27,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var profileMenu = TapThrough(activity, ((NavigationPage)main.CurrentPage).CurrentPage, "My Profile");
             var form = TapThrough(activity, profileMenu, "Travel Preferences");
             Assert.Equal("TravelPreferencesPage", form?.GetType().Name);
