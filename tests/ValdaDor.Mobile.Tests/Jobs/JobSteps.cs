@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using PhoneHost;
+using ValdaDor.Mobile.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -12,7 +13,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// What a user does on a page, for the job tests: press a button, tap a view, find the views
-    /// under a page, and wait until the app has done something.
+    /// under a page, and wait until the app has done something. Each step runs on the app's main
+    /// thread, as a user's touches arrive there, and waits for it; OnUi does the same for reading
+    /// or changing a page in other ways.
     /// </summary>
     internal static class JobSteps
     {
@@ -31,10 +34,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
             var entries = Views(login).OfType<Entry>().ToList();
             var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
-            entries.Single(e => !e.IsPassword).Text = email;
+            Type(entries.Single(e => !e.IsPassword), email);
             Press(loginButton);
             Until(() => Around(entries.Single(e => e.IsPassword)).OfType<VisualElement>().All(v => v.IsVisible) && loginButton.IsVisible);
-            entries.Single(e => e.IsPassword).Text = password;
+            Type(entries.Single(e => e.IsPassword), password);
             Press(loginButton);
             var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             for (var read = 0; home?.GetType().Name == "SiteMessagePage" && read < 5; read++)
@@ -47,40 +50,41 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         // A press fires the button's Clicked and its command, as a finger does.
-        public static void Press(Button button) => button.SendClicked();
+        public static void Press(Button button) => OnUi(() => button.SendClicked());
 
         // Typing into an entry or editor.
-        public static void Type(InputView input, string text) => input.Text = text;
+        public static void Type(InputView input, string text) => OnUi(() => input.Text = text);
 
         // A tap lands on the nearest view around the element that has a tap recogniser.
-        public static void Tap(Element element)
+        public static void Tap(Element element) => OnUi(() =>
         {
             var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
+        });
 
         // A tap on a link that is a part of a label's text.
-        public static void Tap(Span span) =>
-            span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(Around(span).OfType<View>().First());
+        public static void Tap(Span span) => OnUi(() =>
+            span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(Around(span).OfType<View>().First()));
 
         // Opens an item of the app menu (the main page's last tab) and returns the page it leads to.
         public static Page OpenFromMenu(FormsAppCompatActivity activity, string item)
         {
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
-            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            Xunit.Assert.True(Until(() => Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
-            Tap(Views(menu).OfType<Label>().Single(l => l.Text == item));
-            return Phone.WaitForPage((ValdaDor.Mobile.Droid.MainActivity)activity, Timeout, TimeSpan.FromSeconds(1));
+            OnUi(() => main.CurrentPage = main.Children.Last());
+            return TapThrough((MainActivity)activity, OnUi(() => ((NavigationPage)main.CurrentPage).CurrentPage), item);
         }
 
-        public static IEnumerable<Element> Views(Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child)));
+        public static void OnUi(Action work) => Phone.OnUi(work);
+
+        public static T OnUi<T>(Func<T> work) => Phone.OnUi(work);
+
+        public static IEnumerable<Element> Views(Element element) => OnUi(() =>
+            ((IElementController)element).LogicalChildren.SelectMany(child => new[] { child }.Concat(Views(child))).ToList());
 
         public static bool Until(Func<bool> done)
         {
             var clock = Stopwatch.StartNew();
-            while (!done())
+            while (!OnUi(done))
             {
                 if (clock.Elapsed > Timeout)
                     return false;
@@ -89,10 +93,35 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return true;
         }
 
-        public static IEnumerable<Element> Around(Element element)
+        public static IEnumerable<Element> Around(Element element) => OnUi(() =>
         {
+            var around = new List<Element>();
             for (; element != null; element = element.Parent)
-                yield return element;
+                around.Add(element);
+            return around;
+        });
+
+        // Waits for a label that reads the text, taps it and returns the page the app comes to.
+        public static Page TapThrough(MainActivity activity, Page page, string text)
+        {
+            Xunit.Assert.True(Until(() => Views(page).OfType<Label>().Any(l => l.Text == text)), page.GetType().Name + " shows no " + text);
+            Tap(Views(page).OfType<Label>().First(l => l.Text == text));
+            return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+        }
+
+        // Opens a picker, taps the row whose text starts with the value and waits until the picker
+        // has closed back to the page.
+        public static void Pick(MainActivity activity, Action open, string value)
+        {
+            var page = Phone.CurrentPage(activity);
+            open();
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no picker for " + value);
+            var picker = Phone.CurrentPage(activity);
+            View Row() => Views(picker).OfType<View>().FirstOrDefault(v => ((v as Label)?.Text ?? (v as Button)?.Text)?.StartsWith(value) == true
+                && Around(v).OfType<VisualElement>().All(e => e.IsVisible));
+            Xunit.Assert.True(Until(() => Row() != null), "the picker shows no row that reads " + value);
+            Tap(Row());
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
         }
     }
 }
