@@ -15,7 +15,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// <summary>
     /// Register with a one-time PIN: from the login page's "Sign up" to the register page, a submit
     /// with no e-mail or number, then a new company address; the PIN the server sends (its outbox
-    /// on the console) is entered wrong and then right, which leads to choosing a password.
+    /// on the console) is entered wrong and then right, and the password she then chooses signs her in.
     /// </summary>
     [Collection("Server")]
     public class RegisterJobTests
@@ -77,10 +77,16 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => otpSubmit.IsVisible));
             Assert.Same(otp, Phone.CurrentPage(activity));
 
-            // The PIN sent signs her in and asks for a password of her own.
+            // The PIN sent signs her in and asks for a password of her own, which then signs her in.
             Type(pinEntry, pin);
             Press(otpSubmit);
-            Assert.Equal("ResetPasswordPage", Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1))?.GetType().Name);
+            var reset = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ResetPasswordPage", reset?.GetType().Name);
+            var passwords = JobSteps.Views(reset).OfType<Entry>().ToList();
+            Type(passwords[0], "Joined#2026");
+            Type(passwords[1], "Joined#2026");
+            Press(JobSteps.Views(reset).OfType<Button>().Single(b => b.Text == "Reset Password"));
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name is "SiteMessagePage" or "HomePage"), "her new password did not sign her in");
         }
     }
 }
