@@ -14,6 +14,26 @@ namespace ValdaDor.Mobile.Views.Profile.Address
             InitializeComponent();
         }
 
+        private void InitializeComponent()
+        {
+            SetBinding(TitleProperty, nameof(AddressDetailViewModel.PageTitle));
+            Content = ProfileForm.Page(
+                ProfileForm.Choice("Type", "Type", "SelectAddressTypeClickCommand"),
+                ProfileForm.Entry("TypeDescription"),
+                ProfileForm.Toggle("Default", "IsDefault"),
+                ProfileForm.Entry("Address1"),
+                ProfileForm.Entry("Address2"),
+                ProfileForm.Entry("Suburb"),
+                ProfileForm.Entry("PostalCode"),
+                ProfileForm.Entry("City"),
+                ProfileForm.Choice("Country", "Country", "SelectCountryClickCommand"),
+                ProfileForm.Choice("Province", "Province", "SelectProvinceClickCommand"),
+                ProfileForm.Toggle("Link To Company", "LinkToCompany"),
+                ProfileForm.Action("Search Google", "SearchGoogleClickCommand"),
+                ProfileForm.Action("Save Address", "SaveAddressClickCommand"),
+                ProfileForm.Action("Delete Address", "DeleteAddressClickCommand"));
+        }
+
         private DataTemplate CreateMarkerTemplate()
         {
             // The factory runs once per marker, so each marker gets its own label.

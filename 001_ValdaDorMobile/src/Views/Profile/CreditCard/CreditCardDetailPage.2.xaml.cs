@@ -5,7 +5,6 @@ using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using ValdaDor.Mobile.Platform.Helpers;
 using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Effects;
 using ValdaDor.Mobile.Services;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard;
@@ -15,6 +14,17 @@ namespace ValdaDor.Mobile.Views.Profile.CreditCard
     public partial class CreditCardDetailPage : ValdaDorPageBase<CreditCardDetailViewModel>
     {
         private SfRadioGroup LinkToCompany;
+
+        private void InitializeComponent()
+        {
+            var layout = (StackLayout)BuildDetailLayout();
+            layout.Children.Add(CreateValidatableField(nameof(CreditCardDetailViewModel.FullExpiryDate)));
+            layout.Children.Add(CreateValidatableField(nameof(CreditCardDetailViewModel.HolderName)));
+            layout.Children.Add(ProfileForm.Toggle("Default", nameof(CreditCardDetailViewModel.IsDefault)));
+            layout.Children.Add(ProfileForm.Action("Save Credit Card", nameof(CreditCardDetailViewModel.SaveCreditCardClickCommand)));
+            layout.Children.Add(ProfileForm.Action("Change Credit Card Status", nameof(CreditCardDetailViewModel.ChangeCreditCardStatusClickCommand)));
+            Content = ProfileForm.Page(layout);
+        }
 
         private View BuildDetailLayout()
         {

@@ -15,7 +15,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.Profile.Documents
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DocumentListPage : ValdaDorPageBase<DocumentListViewModel>
     {
         /// <summary>
@@ -165,6 +164,26 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
 
             pullToRefresh.PullableContent = contentLayout;
             Content = pullToRefresh;
+        }
+
+        // The loaders that hand the list its views: a document of either kind is the card that
+        // DocumentListPage.4 builds, a swiped row offers the row's delete.
+        private class GeneralDocumentTemplateLoader
+        {
+            public object[] parentValues;
+            public DocumentListPage root;
+            public object LoadDataTemplate() => new DocumentCellTemplate().LoadDataTemplate();
+        }
+
+        private sealed class VaccinationDocumentTemplateLoader : GeneralDocumentTemplateLoader
+        {
+        }
+
+        private sealed class SwipeTemplateLoader
+        {
+            public object[] parentValues;
+            public DocumentListPage root;
+            public object LoadDataTemplate() => ProfileForm.SwipeDelete();
         }
 
         /// <summary>

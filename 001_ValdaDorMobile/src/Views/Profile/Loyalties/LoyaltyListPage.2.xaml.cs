@@ -173,5 +173,21 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             pullToRefresh.PullableContent = contentLayout;
             Content = pullToRefresh;
         }
+
+        // The loaders that hand the list its views: a row is the card that LoyaltyListPage.5
+        // builds, a swiped row offers the row's delete.
+        private sealed class ItemTemplateLoader
+        {
+            public object[] parentValues;
+            public LoyaltyListPage root;
+            public object LoadDataTemplate() => root.LoadDataTemplate();
+        }
+
+        private sealed class RightSwipeTemplateLoader
+        {
+            public object[] parentValues;
+            public LoyaltyListPage root;
+            public object LoadDataTemplate() => ProfileForm.SwipeDelete();
+        }
     }
 }

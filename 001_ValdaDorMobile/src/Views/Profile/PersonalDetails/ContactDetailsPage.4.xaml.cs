@@ -7,9 +7,22 @@ using Prism.Commands;
 using Xamarin.CommunityToolkit.Behaviors;
 namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ContactDetailsPage : ValdaDor.Mobile.Platform.Base.View.ValdaDorPageBase<ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails.ContactDetailsViewModel>
     {
+        private void InitializeComponent()
+        {
+            Content = ProfileForm.Page(
+                ProfileForm.Entry("Email"),
+                ProfileForm.Entry("EmailAddressCc"),
+                ProfileForm.Choice("Mobile Country", "MobileCountry", "SelectCountryClickCommand", true),
+                ProfileForm.Entry("MobileNumber"),
+                ProfileForm.Choice("Work Country", "WorkCountry", "SelectCountryClickCommand", true),
+                ProfileForm.Entry("WorkNumber"),
+                ProfileForm.Toggle("Friendly Hours Sms", "FriendlyHoursSms"),
+                ProfileForm.Toggle("Friendly Hours Email", "FriendlyHoursEmail"),
+                CreateFriendlyHoursLayout());
+        }
+
         private View CreateFriendlyHoursLayout()
         {
             var layout = new StackLayout();

@@ -11,9 +11,19 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmergencyAndMedicalDetailsPage : ValdaDorPageBase<EmergencyAndMedicalDetailsViewModel>
     {
+        private void InitializeComponent()
+        {
+            Content = ProfileForm.Page(
+                CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.EmergencyContactName)),
+                CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.EmergencyContactNumber)),
+                CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.EmergencyContactEmail)),
+                CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.DoctorsName)),
+                CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.DoctorsNumber)),
+                CreateMedicalAidSection());
+        }
+
         private View CreateMedicalAidSection()
         {
             var medicalAidNameLayout = CreateValidatableEntry(nameof(EmergencyAndMedicalDetailsViewModel.MedicalAidName));

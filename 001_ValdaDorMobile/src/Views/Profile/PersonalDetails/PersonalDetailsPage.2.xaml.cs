@@ -7,6 +7,24 @@ namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
 {
     public partial class PersonalDetailsPage : ValdaDorPageBase<PersonalDetailsViewModel>
     {
+        private void InitializeComponent()
+        {
+            BindPageState();
+            Content = ProfileForm.Page(
+                CreateTitleField(),
+                CreateFirstNameField(),
+                ProfileForm.Entry("Nickname"),
+                CreateNicknameErrors(),
+                ProfileForm.Entry("LastName"),
+                ProfileForm.Choice("Gender", "Gender", "SelectGenderClickCommand"),
+                ProfileForm.Toggle("SA Citizen", "IsSaCitizen"),
+                ProfileForm.Entry("IdNumber"),
+                ProfileForm.Choice("Country", "Country", "SelectCountryClickCommand"),
+                ProfileForm.Choice("Date Of Birth", "DateOfBirth", "SelectDateOfBirthClickCommand", shown: ".Value"),
+                ProfileForm.Toggle("Send Sms", "SendSms"),
+                ProfileForm.Action("Save Profile", "SaveProfileClickCommand"));
+        }
+
         /// <summary>
         /// These paths resolve against the page's binding context; a path that names no property
         /// there fails without an exception and leaves the page default in place.
