@@ -128,7 +128,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 BookerUserId = response.UserCompany?.BookerUserId ?? 0,
                 CostCenterId = response.UserCompany?.CostCenterId ?? 0,
                 CostCenterName = response.UserCompany?.CostCenterName ?? "",
-                DelegateUserId = response.UserCompany?.DelegateUserId ?? 0,
+                DelegateUserId = response.UserCompany?.DelegateUserId,
                 DelegationEndDate = response.UserCompany?.DelegationEndDate ?? DateTime.Now,
                 DelegationOn = response.UserCompany?.DelegationOn ?? false,
                 DelegationStartDate = response.UserCompany?.DelegationStartDate ?? DateTime.Now,

@@ -635,6 +635,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                     var currentUser = await GetCurrentLoggedInUser();
                     var serviceResponse = await _myProfileServiceClient.SaveUserCar(currentUser.SessionUid, new Services.Models.User.UserCar
                     {
+                        Id = request.Id,
                         RegistrationNo = request.RegistrationNumber.Value,
                         Colour = request.Colour.Value,
                         Make = request.Make.Value,

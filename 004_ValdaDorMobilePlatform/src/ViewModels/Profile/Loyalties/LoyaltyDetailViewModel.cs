@@ -91,11 +91,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                 attachment = attachmentResult.Data;
             }
 
-            // The loyalty fields are only copied into the context when the attachment resolved. If
-            // the download yields nothing, the edit page opens with empty fields.
+            // The loyalty fields are copied whether or not a stored scan resolved.
+            _context.SetLoyalty(loyalty, loyaltyTypes.Data, attachment);
             if (attachment != null)
             {
-                _context.SetLoyalty(loyalty, loyaltyTypes.Data, attachment);
                 await SetAttachmentWithGuid(attachment, true);
             }
         }

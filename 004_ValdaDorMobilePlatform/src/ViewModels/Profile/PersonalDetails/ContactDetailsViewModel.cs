@@ -107,7 +107,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // above does not cover this line.
             _profileContext.SetProfile(profile, titles, genders, approvalLimits, countriesResponse.Data);
 
-            _profileAdditionalContext.SetProfile(additionalProfile, seats, mealResponse.Data, times, null);
+            _profileAdditionalContext.SetProfile(additionalProfile, seats, mealResponse.Data, times, new MasterLocation { Code = additionalProfile.DepartureAirport });
         }
 
         private async Task viewSetup()

@@ -8,6 +8,7 @@ using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Base.ViewModel.Enums;
 using ValdaDor.Mobile.Platform.Models.ContextModels.MyProfile;
 using ValdaDor.Mobile.Platform.Models.DataModels.Profile;
+using ValdaDor.Mobile.Platform.Models.DataModels.Search;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.Services.Localization;
@@ -56,7 +57,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
 
             // Seats and times come straight from the picker repository. Only the meal list depends
             // on a remote response.
-            _context.SetProfile(additionalProfile, seats, mealResponse.Data, times, null);
+            _context.SetProfile(additionalProfile, seats, mealResponse.Data, times, new MasterLocation { Code = additionalProfile.DepartureAirport });
             return true;
         }
 
