@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
+using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Platform.Abstractions.Picker;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
@@ -12,8 +13,8 @@ using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
-    /// The profile job: from home through the app menu to My Profile, the personal details changed
-    /// and saved on the server, then a new address added and listed.
+    /// The profile jobs as thandi does them from home through the app menu to My Profile: each
+    /// section viewed, changed, saved and opened again.
     /// </summary>
     [Collection("Server")]
     public class ProfileJobTests
@@ -23,57 +24,103 @@ namespace ValdaDor.Mobile.Tests.Jobs
         public ProfileJobTests(ServerFixture server) => _server = server;
 
         [Fact]
-        public async Task A_user_changes_her_personal_details_and_adds_an_address()
+        public async Task A_user_changes_her_personal_contact_emergency_company_and_travel_details()
+        {
+            var (activity, menu) = OpenProfileMenu();
+            var client = new MyProfileServiceClient(_server.Configuration);
+            var session = await _server.Session();
+
+            // Personal details: a cleared first name is refused; the nickname is then saved.
+            var details = Open(activity, menu, "Personal Details", "PersonalDetailsPage");
+            Assert.True(Until(() => Field(details, "First Name").Text == "Thandi"), "the form shows no first name");
+            Type(Field(details, "First Name"), "");
+            Press(ButtonOf(details, "Save Profile"));
+            Assert.True(Until(() => JobSteps.Views(details).OfType<Label>().Any(l => l.Text?.Contains("required") == true || l.Text?.Contains("First") == true && l.Text != "First Name")), "an empty first name is not refused");
+            Assert.Same(details, Phone.CurrentPage(activity));
+            Type(Field(details, "First Name"), "Thandi");
+            Type(Field(details, "Nickname"), "Tee");
+            Press(ButtonOf(details, "Save Profile"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            details = Open(activity, menu, "Personal Details", "PersonalDetailsPage");
+            Assert.True(Until(() => Field(details, "Nickname").Text == "Tee"), "the nickname was not kept");
+            Press(ButtonOf(details, "Save Profile"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.Equal("0821234567", (await client.GetUserProfile(session)).MobileNo);
+
+            // Contact details: the work number is added and saved with the mobile number kept.
+            var contact = Open(activity, menu, "Contact Details", "ContactDetailsPage");
+            Assert.True(Until(() => Field(contact, "Mobile Number").Text == "0821234567"), "the form shows no mobile number");
+            Type(Field(contact, "Work Number"), "0115550100");
+            Press(JobSteps.Views(contact).OfType<Button>().Last());
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            contact = Open(activity, menu, "Contact Details", "ContactDetailsPage");
+            Assert.True(Until(() => Field(contact, "Work Number").Text == "0115550100"), "the work number was not kept");
+            Assert.Equal("0821234567", Field(contact, "Mobile Number").Text);
+            GoBack(activity, menu);
+
+            // Emergency and medical details: the doctor is added; the departure airport stays.
+            var emergency = Open(activity, menu, "Emergency & Medical Details", "EmergencyAndMedicalDetailsPage");
+            Assert.True(Until(() => Field(emergency, "Contact Name").Text == "Sipho Mokoena"), "the form shows no emergency contact");
+            Type(Field(emergency, "Doctor's Name"), "Dr Naidoo");
+            Press(ButtonOf(emergency, "Save"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            emergency = Open(activity, menu, "Emergency & Medical Details", "EmergencyAndMedicalDetailsPage");
+            Assert.True(Until(() => Field(emergency, "Doctor's Name").Text == "Dr Naidoo"), "the doctor was not kept");
+            GoBack(activity, menu);
+            var additional = await client.GetUserProfileAdditional(session);
+            Assert.Equal(("Dr Naidoo", "JNB"), (additional.DoctorsName, additional.DepartureAirport));
+
+            // Company profile: shown as the company holds it.
+            var company = Open(activity, menu, "Company Profile Details", "CompanyProfileDetailsPage");
+            Assert.True(Until(() => JobSteps.Views(company).OfType<InputView>().Any(e => e.Text == "Sales consultant")), "the company profile shows no job title");
+            Assert.DoesNotContain(Xamarin.Forms.Platform.Android.PageDialogs.Shown, s => s.Title?.Contains("Exception") == true);
+            GoBack(activity, menu);
+
+            // Travel preferences: the departure airport saved with the profile is shown.
+            var travel = Open(activity, menu, "Travel Preferences", "TravelPreferencesPage");
+            Assert.True(Until(() => JobSteps.Views(travel).OfType<Label>().Any(l => l.Text?.Contains("JNB") == true || l.Text?.Contains("Johannesburg") == true)), "travel preferences show no departure airport");
+        }
+
+        internal static (ValdaDor.Mobile.Droid.MainActivity, Page) OpenProfileMenu()
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
             main.CurrentPage = main.Children.Last();
-            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
-            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
-            var profileMenu = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("ProfileMenuPage", profileMenu?.GetType().Name);
-
-            // Personal details: the nickname is changed and saved; the app returns to the menu.
-            Assert.True(Until(() => JobSteps.Views(profileMenu).OfType<Label>().Any(l => l.Text == "Personal Details")), "no Personal Details entry");
-            Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Personal Details"));
-            var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("PersonalDetailsPage", details?.GetType().Name);
-            var entries = JobSteps.Views(details).OfType<Entry>().ToList();
-            Assert.True(Until(() => entries.Any(e => e.Text == "Thandi")), "the form shows no first name");
-            entries.Single(e => e.Placeholder == "Nickname").Text = "Tee";
-            Press(JobSteps.Views(details).OfType<Button>().Single(b => b.Text == "Save Profile"));
-            Assert.Same(profileMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
-
-            var client = new MyProfileServiceClient(_server.Configuration);
-            var session = await _server.Session();
-            Assert.Equal("Tee", (await client.GetUserProfile(session)).NickName);
-
-            // Addresses: a new one is filled in, its type, country and province picked, saved,
-            // and listed when the app returns to the list.
-            Tap(JobSteps.Views(profileMenu).OfType<Label>().First(l => l.Text == "Addresses"));
-            var list = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("AddressListPage", list?.GetType().Name);
-            Press(JobSteps.Views(list).OfType<Button>().Single(b => b.Text == "Add Address"));
-            var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("AddressDetailPage", detail?.GetType().Name);
-            var fields = JobSteps.Views(detail).OfType<Entry>().ToList();
-            fields.Single(e => e.Placeholder == "Street Address").Text = "7 Bree Street";
-            fields.Single(e => e.Placeholder == "Suburb").Text = "Cape Town City Centre";
-            fields.Single(e => e.Placeholder == "Postal Code").Text = "8001";
-            fields.Single(e => e.Placeholder == "City").Text = "Cape Town";
-            var labels = JobSteps.Views(detail).OfType<Label>().ToList();
-            Pick(activity, () => Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Select Address Type")), "Work");
-            Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Country") + 1]), "South Africa");
-            Pick(activity, () => Tap(labels[labels.FindIndex(l => l.Text == "Province") + 1]), "Western Cape");
-            Press(JobSteps.Views(detail).OfType<Button>().Single(b => b.Text == "Save Address"));
-            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
-            Assert.True(Until(() => JobSteps.Views(list).OfType<Label>().Any(l => l.FormattedText?.ToString().Contains("7 Bree Street") == true)), "the new address is not listed");
-            Assert.Contains(await client.GetUserAddresses(session), a => a.Address2 == "7 Bree Street" && a.City == "Cape Town");
+            var appMenu = ((NavigationPage)main.CurrentPage).CurrentPage;
+            Assert.True(Until(() => JobSteps.Views(appMenu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
+            Tap(JobSteps.Views(appMenu).OfType<Label>().Single(l => l.Text == "My Profile"));
+            var menu = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ProfileMenuPage", menu?.GetType().Name);
+            return (activity, menu);
         }
 
+        // Taps the entry of a menu or list whose label reads the text, and waits for the page.
+        internal static Page Open(ValdaDor.Mobile.Droid.MainActivity activity, Page from, string text, string pageType)
+        {
+            Assert.True(Until(() => LabelOf(from, text) != null), "no " + text + " on " + from.GetType().Name);
+            Tap(LabelOf(from, text));
+            var page = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(pageType == page?.GetType().Name, string.Join(" / ", Xamarin.Forms.Platform.Android.PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
+            return page;
+        }
+
+        // The back button of the navigation bar.
+        internal static void GoBack(ValdaDor.Mobile.Droid.MainActivity activity, Page to)
+        {
+            Phone.CurrentPage(activity).Navigation.PopAsync();
+            Assert.Same(to, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+        }
+
+        internal static Label LabelOf(Page page, string text) => JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && l.IsVisible);
+
+        internal static Button ButtonOf(Page page, string text) => JobSteps.Views(page).OfType<Button>().Single(b => b.Text == text);
+
+        // The entry a user finds by its placeholder, or by the hint over it.
+        internal static Entry Field(Page page, string placeholder) =>
+            JobSteps.Views(page).OfType<Entry>().Single(e => e.Placeholder == placeholder || (e.Parent?.Parent as SfTextInputLayout ?? e.Parent as SfTextInputLayout)?.Hint == placeholder);
+
         // Opens a value picker and taps the value in its list; the picker closes back to the form.
-        private static void Pick(ValdaDor.Mobile.Droid.MainActivity activity, Action open, string value)
+        internal static void Pick(ValdaDor.Mobile.Droid.MainActivity activity, Action open, string value)
         {
             var form = Phone.CurrentPage(activity);
             open();

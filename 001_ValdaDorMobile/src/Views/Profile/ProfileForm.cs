@@ -1,3 +1,4 @@
+using ValdaDor.Mobile.Platform.Models.Helpers;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 
@@ -12,7 +13,7 @@ namespace ValdaDor.Mobile.Views.Profile
     {
         public static View Page(params View[] views)
         {
-            var form = new StackLayout { Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.StackLayout.Form"] };
+            var form = new StackLayout { Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.StackLayout.Form") };
             foreach (var view in views)
                 form.Children.Add(view);
             return new ScrollView { Content = form };
@@ -50,7 +51,7 @@ namespace ValdaDor.Mobile.Views.Profile
 
         public static Button Action(string text, string command)
         {
-            var button = new SfButton { Text = text, Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Button.Default"] };
+            var button = new SfButton { Text = text, Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Button.Default") };
             button.SetBinding(Button.CommandProperty, command);
             return button;
         }
@@ -68,8 +69,8 @@ namespace ValdaDor.Mobile.Views.Profile
 
         private static View WithErrors(string field, params View[] views)
         {
-            var error = new Label { Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Label.ValidationErrorLabel"] };
-            error.SetBinding(Label.TextProperty, new Binding(field + ".Errors", converter: (IValueConverter)Application.Current.Resources["FirstValidationErrorConverter"]));
+            var error = new Label { Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Label.ValidationErrorLabel") };
+            error.SetBinding(Label.TextProperty, new Binding(field + ".Errors", converter: (IValueConverter)ResourceDictionaryHelper.GetResourceValue<object>("FirstValidationErrorConverter")));
             var layout = new StackLayout();
             foreach (var view in views)
                 layout.Children.Add(view);

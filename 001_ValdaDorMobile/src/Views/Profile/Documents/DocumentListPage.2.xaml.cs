@@ -9,6 +9,7 @@ using ValdaDor.Mobile.Platform.Converters.Interactions;
 using ValdaDor.Mobile.Platform.Converters.Visibility;
 using ValdaDor.Mobile.Platform.TemplateSelectors;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.Documents;
+using ValdaDor.Mobile.Platform.Models.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -66,7 +67,7 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
             refreshToolbarItem.SetBinding(MenuItem.CommandProperty, "RefreshListClickCommand");
             refreshToolbarItem.IconImageSource = new FontImageSource
             {
-                FontFamily = (string)GetStaticResource("ValdaDor.Mobile.Fonts.FontAwesome.Thin"),
+                FontFamily = (string)ResourceDictionaryHelper.GetResourceValue<OnPlatform<string>>("ValdaDor.Mobile.Fonts.FontAwesome.Thin"),
                 Glyph = "\uF2F9",
                 Color = (Color)GetStaticResource("ValdaDor.Color.Charcoal")
             };
@@ -197,7 +198,7 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return ResourceDictionaryHelper.GetResourceValue<object>(key);
         }
     }
 }

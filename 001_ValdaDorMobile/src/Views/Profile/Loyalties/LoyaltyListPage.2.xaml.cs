@@ -8,6 +8,7 @@ using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Converters.Interactions;
 using ValdaDor.Mobile.Platform.Converters.Visibility;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties;
+using ValdaDor.Mobile.Platform.Models.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -52,7 +53,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
 
             SetBinding(TitleProperty, "PageTitle");
             SetValue(ViewModelLocator.AutowireViewModelProperty, true);
-            BackgroundColor = (Color)Application.Current.Resources["ValdaDor.Mobile.Controls.Page.BackgroundColor"];
+            BackgroundColor = (Color)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Page.BackgroundColor");
             SetBinding(NavigationPage.HasBackButtonProperty, "HasBackButton");
             SetBinding(NavigationPage.HasNavigationBarProperty, "HasNavigationBar");
             Visual = VisualMarker.Default;
@@ -61,9 +62,9 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             {
                 IconImageSource = new FontImageSource
                 {
-                    FontFamily = (string)Application.Current.Resources["ValdaDor.Mobile.Fonts.FontAwesome.Thin"],
+                    FontFamily = (string)ResourceDictionaryHelper.GetResourceValue<OnPlatform<string>>("ValdaDor.Mobile.Fonts.FontAwesome.Thin"),
                     Glyph = "\uF2F9",
-                    Color = (Color)Application.Current.Resources["ValdaDor.Color.Charcoal"]
+                    Color = (Color)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Color.Charcoal")
                 }
             };
             refreshToolbarItem.SetBinding(MenuItem.CommandProperty, "RefreshListClickCommand");
@@ -71,7 +72,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
 
             var pullToRefresh = new SfPullToRefresh
             {
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.ListView.PullToRefresh"]
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.ListView.PullToRefresh")
             };
             pullToRefresh.SetBinding(SfPullToRefresh.IsRefreshingProperty, "IsRefreshing");
             pullToRefresh.SetBinding(SfPullToRefresh.RefreshCommandProperty, "RefreshListClickCommand");
@@ -90,7 +91,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             loadingLayout.SetBinding(IsVisibleProperty, "IsLoadingVisible");
             loadingLayout.Children.Add(new AnimationView
             {
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Loading.Detailed"]
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Loading.Detailed")
             });
             contentLayout.Children.Add(loadingLayout);
 
@@ -108,14 +109,14 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             });
             noContentLayout.Children.Add(new Label
             {
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Label.NoContext"],
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Label.NoContext"),
                 Text = "You have no Loyalty Cards. Please add one below"
             });
             contentLayout.Children.Add(noContentLayout);
 
             var loyaltyListView = new SfListView
             {
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.ListView.Spaced"]
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.ListView.Spaced")
             };
             loyaltyListView.SetBinding(IsVisibleProperty, "IsContentVisible");
             loyaltyListView.SetBinding(SfListView.ItemsSourceProperty, "LoyaltyList");
@@ -150,7 +151,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             var bottomButtonLayout = new StackLayout
             {
                 Spacing = 20d,
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.StackLayout.BottomButtonList"],
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.StackLayout.BottomButtonList"),
                 VerticalOptions = LayoutOptions.End
             };
             var bottomButtonVisibility = new MultiBinding
@@ -163,7 +164,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
 
             var addLoyaltyButton = new SfButton
             {
-                Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Button.Default"],
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Button.Default"),
                 Text = "Add Loyalty Card"
             };
             addLoyaltyButton.SetBinding(SfButton.CommandProperty, "AddLoyaltyClickCommand");

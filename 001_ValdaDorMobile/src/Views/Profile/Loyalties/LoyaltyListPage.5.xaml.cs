@@ -2,6 +2,7 @@ using System;
 using Syncfusion.ListView.XForms;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties;
+using ValdaDor.Mobile.Platform.Models.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -18,7 +19,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
         {
             var vendorNameLabel = new Label
             {
-                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.Default.Heading"],
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.Default.Heading"),
             };
             // Binding paths are plain strings, so renaming a property on the item type silently
             // leaves the label empty.
@@ -26,23 +27,23 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
 
             var typeLabel = new Label
             {
-                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.Default.SmallDetail"]
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.Default.SmallDetail")
             };
             typeLabel.SetBinding(Label.TextProperty, "Type");
 
             var numberLabel = new Label
             {
-                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.Default.SmallDetail"]
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.Default.SmallDetail")
             };
             // stringFormat prefixes the number, so a Number of 12345 shows as "No.: 12345".
             numberLabel.SetBinding(Label.TextProperty, new Binding("Number", stringFormat: "No.: {0}"));
 
             var card = new Syncfusion.XForms.Border.SfBorder
             {
-                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Card.Default.NoShadow"],
+                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Card.Default.NoShadow"),
                 Content = new Grid
                 {
-                    Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.Default.Spaced"],
+                    Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.Default.Spaced"),
                     RowDefinitions =
                     {
                         new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) },
@@ -63,7 +64,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
                                 // Type and number share row 1 in one stack, so the grid needs only
                                 // the heading row above; the star-sized third row exists only for
                                 // the arrow's span.
-                                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.SmallDetail.StackLayout"],
+                                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.SmallDetail.StackLayout"),
                                 Children =
                                 {
                                     typeLabel,
@@ -77,7 +78,7 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
                                 // Spans column 1 across rows 0 to 2 (left 1, right 2, top 0,
                                 // bottom 3), so the arrow sits in the fixed 30-unit column and
                                 // centres against the whole card height.
-                                Style = (Style)Xamarin.Forms.Application.Current.Resources["ValdaDor.Mobile.Controls.Cells.Default.RightAngle"],
+                                Style = (Style)ResourceDictionaryHelper.GetResourceValue<object>("ValdaDor.Mobile.Controls.Cells.Default.RightAngle"),
                                 VerticalOptions = LayoutOptions.CenterAndExpand
                             }, 1, 2, 0, 3
                         }
