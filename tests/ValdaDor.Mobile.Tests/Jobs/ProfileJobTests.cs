@@ -63,6 +63,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Field(emergency, "Contact Name").Text == "Sipho Mokoena"), "the form shows no emergency contact");
             Type(Field(emergency, "Doctor's Name"), "Dr Naidoo");
             Press(ButtonOf(emergency, "Save"));
+            Assert.True(Until(() => Error(emergency, "Doctor's Telephone Number") != null), "a missing doctor's number is not refused");
+            Type(Field(emergency, "Doctor's Telephone Number"), "0114440000");
+            Type(Field(emergency, "Contact Email"), "sipho@valdademo.test");
+            Press(ButtonOf(emergency, "Save"));
             Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             emergency = Open(activity, menu, "Emergency & Medical Details", "EmergencyAndMedicalDetailsPage");
             Assert.True(Until(() => Field(emergency, "Doctor's Name").Text == "Dr Naidoo"), "the doctor was not kept");
@@ -78,7 +82,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             // Travel preferences: the departure airport saved with the profile is shown.
             var travel = Open(activity, menu, "Travel Preferences", "TravelPreferencesPage");
-            Assert.True(Until(() => JobSteps.Views(travel).OfType<Label>().Any(l => l.Text?.Contains("JNB") == true || l.Text?.Contains("Johannesburg") == true)), "travel preferences show no departure airport");
+            Assert.True(Until(() => JobSteps.Views(travel).OfType<Entry>().Any(e => e.Text == "O.R. Tambo International")), "travel preferences show no departure airport");
         }
 
         internal static (ValdaDor.Mobile.Droid.MainActivity, Page) OpenProfileMenu()
@@ -118,6 +122,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // The entry a user finds by its placeholder, or by the hint over it.
         internal static Entry Field(Page page, string placeholder) =>
             JobSteps.Views(page).OfType<Entry>().Single(e => e.Placeholder == placeholder || (e.Parent?.Parent as SfTextInputLayout ?? e.Parent as SfTextInputLayout)?.Hint == placeholder);
+
+        // The error shown under a field, if any.
+        internal static string Error(Page page, string hint) =>
+            JobSteps.Views(page).OfType<SfTextInputLayout>().Single(t => t.Hint == hint) is var field && field.HasError ? field.ErrorText : null;
 
         // Opens a value picker and taps the value in its list; the picker closes back to the form.
         internal static void Pick(ValdaDor.Mobile.Droid.MainActivity activity, Action open, string value)
