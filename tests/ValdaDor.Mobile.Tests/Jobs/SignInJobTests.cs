@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using PhoneHost;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
+using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Tests.Server;
@@ -24,6 +27,52 @@ namespace ValdaDor.Mobile.Tests.Jobs
     [Collection("Server")]
     public class SignInJobTests
     {
+        private readonly ServerFixture _server;
+
+        public SignInJobTests(ServerFixture server) => _server = server;
+
+        [Fact]
+        public void A_user_who_forgot_her_password_signs_in_with_the_mailed_pin_and_chooses_a_new_one()
+        {
+            Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-forgot").FullName);
+            Start.FreshStart.ForgetCachedSettings();
+            PageDialogs.Clear();
+            var activity = Phone.Start();
+            var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+            Tap(JobSteps.Views(login).OfType<Label>().Single(l => l.Text == "Forgot Password?"));
+            var forgot = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ForgotPasswordPage", forgot?.GetType().Name);
+            Type(JobSteps.Views(forgot).OfType<Entry>().Single(), ServerFixture.Approver);
+            Press(JobSteps.Views(forgot).OfType<Button>().Single(b => b.Text == "Submit"));
+            Assert.Same(login, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.StartsWith("A one-time PIN was sent to", PageDialogs.Shown.Single().Message);
+
+            // The PIN from her mail signs her in once, and the app asks for a new password.
+            var pin = _server.Store.Codes[ServerFixture.Approver].Code;
+            var entries = JobSteps.Views(login).OfType<Entry>().ToList();
+            var loginButton = JobSteps.Views(login).OfType<Button>().Single(b => b.Text == "Login");
+            Type(entries.Single(e => !e.IsPassword), ServerFixture.Approver);
+            Press(loginButton);
+            Assert.True(Until(() => entries.Single(e => e.IsPassword).IsVisible && loginButton.IsVisible));
+            Type(entries.Single(e => e.IsPassword), pin);
+            Press(loginButton);
+            var reset = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ResetPasswordPage", reset?.GetType().Name);
+            try
+            {
+                var passwords = JobSteps.Views(reset).OfType<Entry>().ToList();
+                Type(passwords[0], "Renewed#2027");
+                Type(passwords[1], "Renewed#2027");
+                Press(JobSteps.Views(reset).OfType<Button>().Single(b => b.Text == "Reset Password"));
+                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name is "SiteMessagePage" or "HomePage"), "the new password did not sign her in");
+                Assert.Equal("Renewed#2027", _server.Store.FindUser(ServerFixture.Approver).Password);
+            }
+            finally
+            {
+                _server.Store.FindUser(ServerFixture.Approver).Password = ServerFixture.ApproverPassword;
+            }
+        }
+
         [Fact]
         public void A_user_signs_in_reaches_home_and_logs_out()
         {
@@ -31,6 +80,32 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Start.FreshStart.ForgetCachedSettings();
             PageDialogs.Clear();
             SignInAndOut();
+        }
+
+        [Fact]
+        public void A_returning_user_signs_in_with_her_fingerprint()
+        {
+            SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            // The app starts again with her session kept; the first scan fails, so the login page
+            // offers the fingerprint again, and the second scan signs her in.
+            var scans = 0;
+            CrossFingerprint.SetReader(AuthenticationType.Fingerprint, _ => ++scans == 1 ? FingerprintAuthenticationResultStatus.Failed : FingerprintAuthenticationResultStatus.Succeeded);
+            try
+            {
+                var activity = Phone.Start();
+                var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+                Assert.Equal("LoginPage", login?.GetType().Name);
+                var fingerprint = JobSteps.Views(login).OfType<SfButton>().Single(b => (b.Content as Label)?.Text == "\uf577");
+                Assert.True(Until(() => fingerprint.IsVisible), "the login page offers no fingerprint sign-in");
+                Assert.Equal(ServerFixture.Traveller, JobSteps.Views(login).OfType<Entry>().Single(e => !e.IsPassword).Text);
+                Press(fingerprint);
+                Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "HomePage"), "the fingerprint did not sign her in");
+                Assert.Equal(2, scans);
+            }
+            finally
+            {
+                CrossFingerprint.RemoveReader();
+            }
         }
 
         private static void SignInAndOut()
