@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using PhoneHost;
+using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
+using ValdaDor.Mobile.Tests.Server;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
+using static ValdaDor.Mobile.Tests.Jobs.ProfileJobTests;
+
+namespace ValdaDor.Mobile.Tests.Jobs
+{
+    /// <summary>
+    /// The profile's lists as thandi keeps them: two entries added (one after a harmless mistake),
+    /// one edited and one deleted, each list opened again to show what the server holds.
+    /// </summary>
+    [Collection("Server")]
+    public class ProfileListJobTests
+    {
+        private readonly ServerFixture _server;
+
+        public ProfileListJobTests(ServerFixture server) => _server = server;
+
+        [Fact]
+        public async Task A_user_keeps_her_addresses_and_cars()
+        {
+            var (activity, menu) = OpenProfileMenu();
+            var client = new MyProfileServiceClient(_server.Configuration);
+            var session = await _server.Session();
+
+            // Addresses: two added, the first edited, the second deleted.
+            var list = Open(activity, menu, "Addresses", "AddressListPage");
+            Label Row(string street) => JobSteps.Views(list).OfType<Label>().FirstOrDefault(l => l.FormattedText?.ToString().Contains(street) == true || l.Text?.Contains(street) == true);
+            foreach (var (street, type) in new[] { ("7 Bree Street", "Work"), ("3 Loop Street", "Home") })
+            {
+                Press(ButtonOf(list, "Add Address"));
+                var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("AddressDetailPage", detail?.GetType().Name);
+                Type(Field(detail, "Street Address"), street);
+                Type(Field(detail, "Suburb"), "Cape Town City Centre");
+                Type(Field(detail, "Postal Code"), "8001");
+                Pick(activity, () => Tap(LabelOf(detail, "Type")), type);
+                Pick(activity, () => Tap(LabelOf(detail, "Country")), "South Africa");
+                Pick(activity, () => Tap(LabelOf(detail, "Province")), "Western Cape");
+                Press(ButtonOf(detail, "Save Address"));
+                Assert.True(Until(() => JobSteps.Views(detail).OfType<Label>().Any(l => l.Text?.Contains("City") == true && l.Text != "City")), "an address without a city is not refused");
+                Type(Field(detail, "City"), "Cape Town");
+                Press(ButtonOf(detail, "Save Address"));
+                Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+                Assert.True(Until(() => Row(street) != null), street + " is not listed");
+            }
+            Tap(Row("7 Bree Street"));
+            var edit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => Field(edit, "Street Address").Text == "7 Bree Street"), "the address opens blank");
+            Type(Field(edit, "Suburb"), "De Waterkant");
+            Press(ButtonOf(edit, "Save Address"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Tap(Row("3 Loop Street"));
+            edit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            PageDialogs.NextAlertAnswer = true;
+            Press(ButtonOf(edit, "Delete Address"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => Row("3 Loop Street") == null), "the deleted address is still listed");
+            var addresses = await client.GetUserAddresses(session);
+            Assert.Single(addresses, a => a.Address2 == "7 Bree Street" && a.Suburb == "De Waterkant");
+            Assert.DoesNotContain(addresses, a => a.Address2 == "3 Loop Street");
+            GoBack(activity, menu);
+
+            // Cars: two added, the first edited without a copy made, the second deleted.
+            list = Open(activity, menu, "Cars", "CarListPage");
+            foreach (var registration in new[] { "CA 123-456", "CA 654-321" })
+            {
+                Press(ButtonOf(list, "Add Car"));
+                var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("CarDetailPage", detail?.GetType().Name);
+                Type(Field(detail, "Make"), "Volkswagen");
+                Type(Field(detail, "Model"), "Polo");
+                Type(Field(detail, "Colour"), "Blue");
+                Press(ButtonOf(detail, "Save"));
+                Assert.Same(detail, Phone.CurrentPage(activity));
+                Type(Field(detail, "Registration Number"), registration);
+                Press(ButtonOf(detail, "Save"));
+                Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+                Assert.True(Until(() => LabelOf(list, registration) != null), registration + " is not listed");
+            }
+            Tap(LabelOf(list, "CA 123-456"));
+            edit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => Field(edit, "Make").Text == "Volkswagen"), "the car opens blank");
+            Type(Field(edit, "Colour"), "Red");
+            Press(ButtonOf(edit, "Save"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Tap(LabelOf(list, "CA 654-321"));
+            edit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            PageDialogs.NextAlertAnswer = true;
+            Press(ButtonOf(edit, "Delete"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => LabelOf(list, "CA 654-321") == null), "the deleted car is still listed");
+            var cars = await client.GetUserCars(session);
+            Assert.Equal("Red", Assert.Single(cars, c => c.RegistrationNo == "CA 123-456").Colour);
+            Assert.DoesNotContain(cars, c => c.RegistrationNo == "CA 654-321");
+        }
+    }
+}
