@@ -101,5 +101,43 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("Red", Assert.Single(cars, c => c.RegistrationNo == "CA 123-456").Colour);
             Assert.DoesNotContain(cars, c => c.RegistrationNo == "CA 654-321");
         }
+
+        [Fact]
+        public async Task A_user_adds_two_cards_and_deactivates_one()
+        {
+            var (activity, menu) = OpenProfileMenu();
+            var list = Open(activity, menu, "Credit Cards", "CreditCardListPage");
+            foreach (var (number, holder) in new[] { ("5555555555554444", "Thandi Mokoena"), ("378282246310005", "T M Mokoena") })
+            {
+                Press(ButtonOf(list, "Add Credit Card"));
+                var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("CreditCardDetailPage", detail?.GetType().Name);
+                Type(Field(detail, "Card Number"), "1234");
+                Type(Field(detail, "Expiry Date (MM/YYYY)"), "08/2030");
+                Type(Field(detail, "Card Holder"), holder);
+                Type(Field(detail, "Alias"), "Card of " + holder);
+                Press(ButtonOf(detail, "Save Credit Card"));
+                Assert.True(Until(() => LabelOf(detail, "Enter a Valid Card Number") != null), "a short card number is not refused");
+                Type(Field(detail, "Card Number"), number);
+                Press(ButtonOf(detail, "Save Credit Card"));
+                Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+                Assert.True(Until(() => LabelOf(list, holder) != null), holder + "'s card is not listed");
+                Assert.NotNull(LabelOf(list, new string('*', number.Length - 4) + number.Substring(number.Length - 4)));
+            }
+
+            // The second card is opened, shown as saved, and deactivated: it leaves the list of
+            // active cards and shows as deactivated among all cards.
+            Tap(LabelOf(list, "T M Mokoena"));
+            var card = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => Field(card, "Alias").Text == "Card of T M Mokoena"), "the card opens blank");
+            PageDialogs.NextAlertAnswer = true;
+            Press(ButtonOf(card, "De-Activate Card"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => LabelOf(list, "T M Mokoena") == null), "the deactivated card is still listed as active");
+            Assert.NotNull(LabelOf(list, "Thandi Mokoena"));
+            var session = await _server.Session();
+            var cards = await new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration).GetCardList(session, false);
+            Assert.False(cards.Single(c => c.HolderName == "T M Mokoena").IsActive);
+        }
     }
 }

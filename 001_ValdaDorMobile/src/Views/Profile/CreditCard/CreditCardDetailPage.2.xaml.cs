@@ -21,8 +21,13 @@ namespace ValdaDor.Mobile.Views.Profile.CreditCard
             layout.Children.Add(CreateValidatableField(nameof(CreditCardDetailViewModel.FullExpiryDate)));
             layout.Children.Add(CreateValidatableField(nameof(CreditCardDetailViewModel.HolderName)));
             layout.Children.Add(ProfileForm.Toggle("Default", nameof(CreditCardDetailViewModel.IsDefault)));
-            layout.Children.Add(ProfileForm.Action("Save Credit Card", nameof(CreditCardDetailViewModel.SaveCreditCardClickCommand)));
-            layout.Children.Add(ProfileForm.Action("Change Credit Card Status", nameof(CreditCardDetailViewModel.ChangeCreditCardStatusClickCommand)));
+            var save = ProfileForm.Action("Save Credit Card", nameof(CreditCardDetailViewModel.SaveCreditCardClickCommand));
+            save.SetBinding(IsVisibleProperty, nameof(CreditCardDetailViewModel.IsEditingEnabled));
+            var status = ProfileForm.Action(null, nameof(CreditCardDetailViewModel.ChangeCreditCardStatusClickCommand));
+            status.SetBinding(Button.TextProperty, nameof(CreditCardDetailViewModel.StatusButtonText));
+            status.SetBinding(IsVisibleProperty, nameof(CreditCardDetailViewModel.IsStatusButtonVisible));
+            layout.Children.Add(save);
+            layout.Children.Add(status);
             Content = ProfileForm.Page(layout);
         }
 
