@@ -115,7 +115,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(to, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
         }
 
-        internal static Label LabelOf(Page page, string text) => JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && l.IsVisible);
+        internal static Label LabelOf(Page page, string text) => JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
 
         internal static Button ButtonOf(Page page, string text) => JobSteps.Views(page).OfType<Button>().Single(b => b.Text == text);
 

@@ -139,5 +139,32 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var cards = await new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration).GetCardList(session, false);
             Assert.False(cards.Single(c => c.HolderName == "T M Mokoena").IsActive);
         }
+
+        [Fact]
+        public async Task A_user_views_her_passport_and_deletes_a_loyalty_card()
+        {
+            var (activity, menu) = OpenProfileMenu();
+
+            // Passports: the saved passport is listed and opens with its number and country.
+            var list = Open(activity, menu, "Passports", "DocumentListPage");
+            Assert.Equal("My Passports", list.Title);
+            var passport = Open(activity, list, "A01234567", "DocumentDetailPage");
+            Assert.True(Until(() => Field(passport, "Passport Number").Text == "A01234567"), "the passport opens blank");
+            GoBack(activity, list);
+            Assert.NotNull(ButtonOf(list, "Add Passport"));
+            GoBack(activity, menu);
+
+            // Loyalties: the card shows its programme and number, opens filled in, and is deleted.
+            list = Open(activity, menu, "Loyalties", "LoyaltyListPage");
+            Assert.True(Until(() => LabelOf(list, "No.: KR778899") != null), "the loyalty card is not listed with its number");
+            var loyalty = Open(activity, list, "Kestrel Air", "LoyaltyDetailPage");
+            Assert.True(Until(() => Field(loyalty, "Membership/Card Number").Text == "KR778899"), "the loyalty card opens blank");
+            PageDialogs.NextAlertAnswer = true;
+            Press(ButtonOf(loyalty, "Delete"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => LabelOf(list, "Kestrel Air") == null), "the deleted loyalty card is still listed");
+            var session = await _server.Session();
+            Assert.DoesNotContain(await new MyProfileServiceClient(_server.Configuration).GetUserLoyalties(session), l => l.Number == "KR778899");
+        }
     }
 }

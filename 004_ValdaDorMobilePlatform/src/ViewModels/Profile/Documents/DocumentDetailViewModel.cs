@@ -97,10 +97,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                 attachment = attachmentResult.Data;
             }
 
-            // The context is filled from the saved document only when both the type options and a
-            // downloaded attachment exist. If the download returns no data, the fields keep the
-            // defaults set in viewSetup.
-            if (DocumentOptions != null && attachment != null)
+            // The context is filled from the saved document whenever the type options exist,
+            // with or without a downloaded attachment.
+            if (DocumentOptions != null)
                 _context.SetUserDocument(DocumentOptions, document, countries.Data, attachment);
 
             // This runs even when attachment is null, so a document without a file opens with an
