@@ -80,9 +80,17 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.DoesNotContain(Xamarin.Forms.Platform.Android.PageDialogs.Shown, s => s.Title?.Contains("Exception") == true);
             GoBack(activity, menu);
 
-            // Travel preferences: the departure airport saved with the profile is shown.
+            // Travel preferences: the departure airport saved with the profile is shown; a window
+            // seat is picked and saved.
             var travel = Open(activity, menu, "Travel Preferences", "TravelPreferencesPage");
             Assert.True(Until(() => JobSteps.Views(travel).OfType<Entry>().Any(e => e.Text == "O.R. Tambo International")), "travel preferences show no departure airport");
+            Assert.Equal("Aisle", Field(travel, "Travel Seating").Text);
+            Pick(activity, () => Tap(Field(travel, "Travel Seating")), "Window");
+            Press(ButtonOf(travel, "Save Profile"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            travel = Open(activity, menu, "Travel Preferences", "TravelPreferencesPage");
+            Assert.True(Until(() => Field(travel, "Travel Seating").Text == "Window"), "the window seat was not kept");
+            Assert.Equal('W', (await client.GetUserProfileAdditional(session)).TravelSeating);
         }
 
         internal static (ValdaDor.Mobile.Droid.MainActivity, Page) OpenProfileMenu()
