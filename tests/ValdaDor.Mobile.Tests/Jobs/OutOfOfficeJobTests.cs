@@ -29,7 +29,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var appMenu = ((NavigationPage)main.CurrentPage).CurrentPage;
             var page = Open(activity, appMenu, "Out Of Office", "OutOfOfficePage");
             var start = DateTime.Today.AddDays(7);
@@ -37,14 +37,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => LabelOf(page, "Out of Office") != null && !on.IsChecked), "out of office does not open, or opens already on");
 
             // Set: the delegate is picked, a week chosen on the calendar, and the profile saved.
-            on.IsChecked = true;
+            OnUi(() => on.IsChecked = true);
             Pick(activity, () => Tap(Field(page, "Delegated User")), "Pieter");
             Press(ButtonOf(page, "Save Profile"));
             Assert.True(Until(() => Error(page, "Start Date") != null), "out of office without dates is not refused");
             Tap(Field(page, "Start Date"));
             Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no calendar is shown");
             var picker = Phone.CurrentPage(activity);
-            JobSteps.Views(picker).OfType<SfCalendar>().Single().SelectedRange = new SelectionRange(start, start.AddDays(6));
+            var calendar = JobSteps.Views(picker).OfType<SfCalendar>().Single();
+            OnUi(() => calendar.SelectedRange = new SelectionRange(start, start.AddDays(6)));
             Press(ButtonOf(picker, "Select"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the calendar did not close");
             Assert.True(Until(() => Field(page, "End Date").Text == start.AddDays(6).ToString("dd MMMM yyyy")), "the chosen week is not shown");
@@ -58,7 +59,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             page = Open(activity, appMenu, "Out Of Office", "OutOfOfficePage");
             on = JobSteps.Views(page).OfType<CheckBox>().Single();
             Assert.True(Until(() => on.IsChecked && Field(page, "Delegated User").Text?.Contains("Pieter") == true), "the delegate is not shown again");
-            on.IsChecked = false;
+            OnUi(() => on.IsChecked = false);
             Press(ButtonOf(page, "Save Profile"));
             Assert.Same(appMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             company = (await client.GetUserCompanyProfile(await _server.Session())).UserCompany;

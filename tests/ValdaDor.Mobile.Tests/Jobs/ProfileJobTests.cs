@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
 using Syncfusion.XForms.TextInputLayout;
-using ValdaDor.Mobile.Platform.Abstractions.Picker;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
 using Xamarin.Forms;
@@ -50,6 +49,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Contact details: the work number is added and saved with the mobile number kept.
             var contact = Open(activity, menu, "Contact Details", "ContactDetailsPage");
             Assert.True(Until(() => Field(contact, "Mobile Number").Text == "0821234567"), "the form shows no mobile number");
+            Pick(activity, () => Tap(LabelOf(contact, "Work Country")), "South Africa");
             Type(Field(contact, "Work Number"), "0115550100");
             Press(JobSteps.Views(contact).OfType<Button>().Last());
             Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
@@ -97,7 +97,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var appMenu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Assert.True(Until(() => JobSteps.Views(appMenu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
             Tap(JobSteps.Views(appMenu).OfType<Label>().Single(l => l.Text == "My Profile"));
@@ -119,7 +119,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // The back button of the navigation bar.
         internal static void GoBack(ValdaDor.Mobile.Droid.MainActivity activity, Page to)
         {
-            Phone.CurrentPage(activity).Navigation.PopAsync();
+            OnUi(() => Phone.CurrentPage(activity).Navigation.PopAsync());
             Assert.Same(to, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
         }
 
@@ -134,19 +134,5 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // The error shown under a field, if any.
         internal static string Error(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().Single(t => t.Hint == hint) is var field && field.HasError ? field.ErrorText : null;
-
-        // Opens a value picker and taps the value in its list; the picker closes back to the form.
-        internal static void Pick(ValdaDor.Mobile.Droid.MainActivity activity, Action open, string value)
-        {
-            var form = Phone.CurrentPage(activity);
-            open();
-            Assert.True(Until(() => Phone.CurrentPage(activity) != form), "no picker for " + value);
-            var picker = Phone.CurrentPage(activity);
-            // The list's rows carry the values; a tap on a row picks its value.
-            View Row() => JobSteps.Views(picker).OfType<View>().FirstOrDefault(v => (v.BindingContext as IPickerValue)?.DisplayValue?.StartsWith(value) == true && v.GestureRecognizers.Any());
-            Assert.True(Until(() => Row() != null), "the picker has no " + value);
-            Tap(Row());
-            Assert.True(Until(() => Phone.CurrentPage(activity) == form), "the picker did not close on " + value);
-        }
     }
 }
