@@ -356,7 +356,7 @@ namespace BackendServer
                 lock (store.Sync)
                 {
                     var user = store.UserById(userId);
-                    return user == null ? Http.Error(404, "No user has this id.") : Http.Text($"{user.FullName} ({user.Profile.Email})");
+                    return user == null ? Http.Error(404, "No user has this id.") : Http.Text($"{user.FullName},{user.Profile.Email},{user.Profile.MobileNo}");
                 }
             });
             api.MapGet("/Search/User/Type/{type:int}", (int type, string searchValue) =>
@@ -365,7 +365,7 @@ namespace BackendServer
             });
             api.MapGet("/Search/Company/User/Type/{type:int}", (int type, string searchValue) =>
             {
-                lock (store.Sync) return Http.Json(OfType(store, type, searchValue).Select(u => new ValdaDor.Mobile.Services.Models.User.SearchUserCompanyUsersByType { UserId = u.Id, SearchValue = $"{u.FullName} ({u.Profile.Email})" }).ToList());
+                lock (store.Sync) return Http.Json(OfType(store, type, searchValue).Select(u => new ValdaDor.Mobile.Services.Models.User.SearchUserCompanyUsersByType { UserId = u.Id, SearchValue = $"{u.FullName},{u.Profile.Email},{u.Profile.MobileNo}" }).ToList());
             });
             api.MapGet("/Search/Company/Type/{type:int}", (int type, string companyName) => Http.Json(Companies(store).Where(c => c.TypeId == type && Http.Matches(companyName, c.Name)).ToList()));
             api.MapGet("/Search/Company", (string companyName) => Http.Json(Companies(store).Where(c => Http.Matches(companyName, c.Name)).ToList()));
@@ -535,7 +535,9 @@ namespace BackendServer
 
         private static IEnumerable<SeedUser> OfType(Store store, int type, string searchValue)
         {
-            return store.Users.Where(u => (type == (int)UserTypes.None || u.UserTypes.Contains(type)) && Http.Matches(searchValue, u.FullName, u.Profile.Email));
+            // Employee (32) and External (64) are flags that a search may combine; the other types are single values.
+            return store.Users.Where(u => (type == (int)UserTypes.None || u.UserTypes.Contains(type) || u.UserTypes.Any(t => t >= 32 && (t & type) != 0))
+                && Http.Matches(searchValue, u.FullName, u.Profile.Email));
         }
 
         private static IEnumerable<CompanyNameSearch> Companies(Store store)

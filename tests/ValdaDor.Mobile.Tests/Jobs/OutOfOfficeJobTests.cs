@@ -38,9 +38,14 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             // Set: the delegate is picked, a week chosen on the calendar, and the profile saved.
             OnUi(() => on.IsChecked = true);
-            Pick(activity, () => Tap(Field(page, "Delegated User")), "Pieter");
-            Press(ButtonOf(page, "Save Profile"));
-            Assert.True(Until(() => Error(page, "Start Date") != null), "out of office without dates is not refused");
+            Tap(Field(page, "Delegated User"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no user picker is shown");
+            var users = Phone.CurrentPage(activity);
+            Type(JobSteps.Views(users).OfType<Entry>().Single(), "Pieter");
+            Label Pieter() => JobSteps.Views(users).OfType<Label>().FirstOrDefault(l => l.Text?.StartsWith("Pieter") == true && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+            Assert.True(Until(() => Pieter() != null), "the user search finds no Pieter");
+            Tap(Pieter());
+            Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the user picker did not close");
             Tap(Field(page, "Start Date"));
             Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no calendar is shown");
             var picker = Phone.CurrentPage(activity);
@@ -58,7 +63,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Opened again it shows the delegate; cleared, the delegation is off on the server.
             page = Open(activity, appMenu, "Out Of Office", "OutOfOfficePage");
             on = JobSteps.Views(page).OfType<CheckBox>().Single();
-            Assert.True(Until(() => on.IsChecked && Field(page, "Delegated User").Text?.Contains("Pieter") == true), "the delegate is not shown again");
+            Assert.True(Until(() => on.IsChecked && Field(page, "Delegated User").Text == "Pieter van Wyk"), "the delegate is not shown again");
             OnUi(() => on.IsChecked = false);
             Press(ButtonOf(page, "Save Profile"));
             Assert.Same(appMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));

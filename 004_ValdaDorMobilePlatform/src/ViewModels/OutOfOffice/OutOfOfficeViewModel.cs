@@ -232,7 +232,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
                 {
                     "PickerOptions", new UserInCompanyByTypeOptions
                     {
-                        ItemType = ValuePickerItemType.AllUsers,
+                        ItemType = ValuePickerItemType.UserInCompanyByType,
                         UserTypes = UserTypes.Employee | UserTypes.External
                     }
                 }
