@@ -74,10 +74,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var additional = await client.GetUserProfileAdditional(session);
             Assert.Equal(("Dr Naidoo", "JNB"), (additional.DoctorsName, additional.DepartureAirport));
 
-            // Company profile: shown as the company holds it.
+            // Company profile: shown as the company holds it; a new job title is saved.
             var company = Open(activity, menu, "Company Profile Details", "CompanyProfileDetailsPage");
-            Assert.True(Until(() => JobSteps.Views(company).OfType<InputView>().Any(e => e.Text == "Sales consultant")), "the company profile shows no job title");
+            Assert.True(Until(() => Field(company, "Job Title").Text == "Sales consultant"), "the company profile shows no job title");
             Assert.DoesNotContain(Xamarin.Forms.Platform.Android.PageDialogs.Shown, s => s.Title?.Contains("Exception") == true);
+            Type(Field(company, "Job Title"), "Senior sales consultant");
+            Press(ButtonOf(company, "Save Profile"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            company = Open(activity, menu, "Company Profile Details", "CompanyProfileDetailsPage");
+            Assert.True(Until(() => Field(company, "Job Title").Text == "Senior sales consultant"), "the job title was not kept");
             GoBack(activity, menu);
 
             // Travel preferences: the departure airport saved with the profile is shown; a window
