@@ -203,6 +203,8 @@ namespace BackendServer
                     company.CompanyName = store.Company.Name;
                     company.BUnitName = unit.Name;
                     company.CostCenterName = centre?.Name;
+                    // The app sends delegate 0 when out of office is off: no user has that id.
+                    company.DelegateUserId = company.DelegateUserId > 0 ? company.DelegateUserId : null;
                     user.Company = company;
                     store.Touch(user, "Profile");
                     return Http.Text(company.UserCompanyId);

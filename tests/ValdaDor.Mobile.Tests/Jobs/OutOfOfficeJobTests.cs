@@ -69,6 +69,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(appMenu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             company = (await client.GetUserCompanyProfile(await _server.Session())).UserCompany;
             Assert.False(company.DelegationOn);
+            page = Open(activity, appMenu, "Out Of Office", "OutOfOfficePage");
+            Assert.True(Until(() => LabelOf(page, "Out of Office") != null), "out of office does not open once cleared");
+            Assert.False(JobSteps.Views(page).OfType<CheckBox>().Single().IsChecked);
         }
 
     }
