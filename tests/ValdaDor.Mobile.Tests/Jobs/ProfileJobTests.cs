@@ -52,10 +52,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Pick(activity, () => Tap(LabelOf(contact, "Work Country")), "South Africa");
             Type(Field(contact, "Work Number"), "0115550100");
             Type(Field(contact, "Email Address CC"), "thandi@");
-            Press(JobSteps.Views(contact).OfType<Button>().Last());
+            Press(ButtonOf(contact, "Save Profile"));
             Assert.True(Until(() => JobSteps.Views(contact).OfType<Label>().Any(l => l.Text?.Contains("valid") == true)), "a broken CC address is not refused");
             Type(Field(contact, "Email Address CC"), "thandi.cc@valdademo.test");
-            Press(JobSteps.Views(contact).OfType<Button>().Last());
+            Press(ButtonOf(contact, "Save Profile"));
             Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             contact = Open(activity, menu, "Contact Details", "ContactDetailsPage");
             Assert.True(Until(() => Field(contact, "Work Number").Text == "0115550100"), "the work number was not kept");

@@ -36,7 +36,7 @@ namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
             loadingIndicator.SetBinding(IsVisibleProperty, nameof(ContactDetailsViewModel.IsLoadingVisible), BindingMode.TwoWay);
             layout.Children.Add(loadingIndicator);
 
-            var saveButton = new Button();
+            var saveButton = new Button { Text = "Save Profile" };
             saveButton.SetBinding(Button.CommandProperty, nameof(ContactDetailsViewModel.SaveProfileClickCommand));
             layout.Children.Add(saveButton);
 
