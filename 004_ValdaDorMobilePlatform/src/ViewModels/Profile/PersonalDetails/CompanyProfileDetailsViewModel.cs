@@ -88,7 +88,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             Result<UserBasicDetail> userResponse = null;
             // The user lookup runs only when a delegate is set; otherwise userResponse stays null
             // and the context gets a null delegate.
-            if (profile.DelegateUserId > 0)
+            if (profile.DelegateUserId.HasValue)
             {
                 userResponse = await _searchUserRepository.SearchUserById(profile.DelegateUserId.Value);
 
