@@ -26,8 +26,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => JobSteps.Views(contacts).OfType<Label>().Any(l => l.Text == "Super User: Pieter van Wyk")), "no super user contacts");
 
             var alerts = PageDialogs.Shown.Count;
-            Tap(JobSteps.Views(contacts).OfType<Label>().Single(l => l.Text == "+27829876543"));
-            Assert.True(Until(() => PhoneDialer.Dialed.Contains("+27829876543")), "the super user's number was not dialled");
+            Tap(JobSteps.Views(contacts).OfType<Label>().Single(l => l.Text == "0829876543"));
+            Assert.True(Until(() => PhoneDialer.Dialed.Contains("0829876543")), "the super user's number was not dialled");
 
             Tap(JobSteps.Views(contacts).OfType<Label>().Single(l => l.Text == "helpdesk@valdatravel.test"));
             Assert.True(Until(() => Launcher.Opened.Contains("mailto:helpdesk@valdatravel.test")), "no mail to the helpdesk");
