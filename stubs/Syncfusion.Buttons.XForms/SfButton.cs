@@ -1,5 +1,5 @@
 // Stands in for the button of Syncfusion.Buttons.XForms: a Xamarin.Forms Button that can also
-// hold a view as its content, with the alignment and shadow settings the pages set.
+// hold a view as its content, with the alignment, gradient and shadow settings the pages set.
 using Xamarin.Forms;
 
 namespace Syncfusion.XForms.Buttons
@@ -9,6 +9,8 @@ namespace Syncfusion.XForms.Buttons
         public static readonly BindableProperty ContentProperty =
             BindableProperty.Create(nameof(Content), typeof(View), typeof(SfButton),
                 propertyChanged: (b, o, n) => ((SfButton)b).adopt((View)o, (View)n));
+        public static readonly BindableProperty BackgroundGradientProperty =
+            BindableProperty.Create(nameof(BackgroundGradient), typeof(Brush), typeof(SfButton));
         public static readonly BindableProperty HasShadowProperty =
             BindableProperty.Create(nameof(HasShadow), typeof(bool), typeof(SfButton), false);
         public static readonly BindableProperty HorizontalTextAlignmentProperty =
@@ -18,6 +20,7 @@ namespace Syncfusion.XForms.Buttons
 
         /// <summary>A view shown in place of the text; it binds against the button's BindingContext.</summary>
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+        public Brush BackgroundGradient { get => (Brush)GetValue(BackgroundGradientProperty); set => SetValue(BackgroundGradientProperty, value); }
         public bool HasShadow { get => (bool)GetValue(HasShadowProperty); set => SetValue(HasShadowProperty, value); }
         public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
         public TextAlignment VerticalTextAlignment { get => (TextAlignment)GetValue(VerticalTextAlignmentProperty); set => SetValue(VerticalTextAlignmentProperty, value); }

@@ -11,6 +11,8 @@ namespace Syncfusion.XForms.Graphics
 
     public class SfGradientStop : GradientStop
     {
+        /// <summary>Where the stop sits along the gradient, from 0 to 1.</summary>
+        public new double Offset { get => base.Offset; set => base.Offset = (float)value; }
     }
 
     public class SfGradientView : View

@@ -63,11 +63,27 @@ namespace Syncfusion.XForms.TabView
 
         public SfTabView()
         {
-            Items.CollectionChanged += (s, e) => arrange();
+            Items = new TabItemCollection();
             Content = _panel;
         }
 
-        public TabItemCollection Items { get; } = new TabItemCollection();
+        private TabItemCollection _items;
+
+        /// <summary>The tabs; a page may hand in a whole new collection.</summary>
+        public TabItemCollection Items
+        {
+            get => _items;
+            set
+            {
+                if (_items != null)
+                    _items.CollectionChanged -= itemsChanged;
+                _items = value;
+                _items.CollectionChanged += itemsChanged;
+                arrange();
+            }
+        }
+
+        private void itemsChanged(object sender, NotifyCollectionChangedEventArgs e) => arrange();
 
         /// <summary>The view in the centre slot of the tab bar, used while OverflowMode is CenterButton.</summary>
         public View CenterButtonView { get => (View)GetValue(CenterButtonViewProperty); set => SetValue(CenterButtonViewProperty, value); }

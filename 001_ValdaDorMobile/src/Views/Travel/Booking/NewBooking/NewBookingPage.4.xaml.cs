@@ -1,33 +1,17 @@
 using System.Runtime.ConstrainedExecution;
 using ValdaDor.Mobile.Extensions;
-using ValdaDor.Mobile.Models.Travel.Wrappers;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense;
 using ValdaDor.Mobile.Platform.Models.DataModels.Shared;
-using ValdaDor.Mobile.Platform.Models.DataModels.Travel.FlightInformation;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Bookings.Availability.FlightInformation;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Multiple;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Steps.CartStep.Availability;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Booking;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Booking.Split;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Groups;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Guests;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Invoice;
-using ValdaDor.Mobile.Platform.Models.PlatformModels.Travel.Shared;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking;
 using Xamarin.Forms;
-using TServers = ValdaDor.Mobile.Platform.Enums.Shared.TimeServers;
 
 namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
 {
     public partial class NewBookingPage : ValdaDorPageBase<NewBookingViewModel>
     {
-        public NewBookingPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Each use of the template builds a new bold paragraph label that shows the item's
         /// DisplayValue.
@@ -36,8 +20,6 @@ namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
         {
             return new DataTemplate(() =>
             {
-                // The casts on FindResource results do not fail on a missing key, because a null
-                // reference casts to null.
                 var label = new Xamarin.Forms.Label
                 {
                     Style = (Style)FindResource("ValdaDor.Mobile.Controls.Label.Paragraph.Bold")
@@ -55,23 +37,6 @@ namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
 
                 return label;
             });
-        }
-
-        /// <summary>
-        /// Page resources are checked first, then application resources; a key missing from both
-        /// gives null.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            object appValue = null;
-            // Application.Current or its Resources may be null, in which case appValue stays null.
-            Application.Current?.Resources?.TryGetValue(key, out appValue);
-            return appValue;
         }
     }
 }

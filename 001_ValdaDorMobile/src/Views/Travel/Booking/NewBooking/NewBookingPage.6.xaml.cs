@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NewBookingPage : ValdaDorPageBase<NewBookingViewModel>
     {
         public NewBookingPage() => InitializeComponent();

@@ -6,12 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Xamarin.Forms.Xaml.XamlFilePath("Templates\\Travel\\Booking\\Air\\FareOption\\FareTemplate.xaml")]
     public partial class FareTemplate : SfBorder
     {
-        public FareTemplate() => InitializeComponent();
-
         /// <summary>
         /// Builds the fare option layout in code: two equal star columns, four auto-height content
         /// rows and a fixed 3-unit bottom row that holds the dashed divider. Every binding path is

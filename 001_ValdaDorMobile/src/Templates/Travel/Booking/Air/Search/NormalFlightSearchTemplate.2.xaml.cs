@@ -1,10 +1,7 @@
 using SkiaSharp.Views.Forms;
-using ValdaDor.Mobile.Platform.Abstractions.ViewModelBase;
-using ValdaDor.Mobile.Platform.Models.AppModels.Error;
 using ValdaDor.Mobile.Platform.Models.Validation;
 using ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.Air;
 using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -16,7 +13,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
     {
         public NormalFlightSearchTemplate()
         {
-            Extensions.LoadFromXaml(this, typeof(NormalFlightSearchTemplate));
+            InitializeComponent();
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NormalFlightSearchTemplate : ContentView
     {
         /// <summary>

@@ -14,6 +14,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketOption
         public TicketOptionTemplate()
         {
             InitializeComponent();
+            LegsList.ItemTemplate = new DataTemplate(new LegTemplate { parentValues = new object[] { LegsList, this } }.LoadDataTemplate);
         }
     }
 }

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption
+{
+    /// <summary>
+    /// The loader of each flight of a fare that the code build in FareTemplate.2.xaml.cs hands its
+    /// flights list: the flight view of FareTemplate.4.xaml.cs.
+    /// </summary>
+    public partial class FareTemplate
+    {
+        private object LoadFlightTemplate() => CreateFareOptionView();
+    }
+}

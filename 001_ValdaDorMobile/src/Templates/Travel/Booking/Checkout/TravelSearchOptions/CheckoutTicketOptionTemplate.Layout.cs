@@ -1,0 +1,54 @@
+using ValdaDor.Mobile.Controls.General;
+using ValdaDor.Mobile.Platform.Converters.Travel;
+using Xamarin.Forms;
+
+namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
+{
+    /// <summary>
+    /// Lays out the views that CheckoutTicketOptionTemplate.5.xaml.cs fills from the chosen
+    /// ticket's first (outbound) and second (inbound) leg, and lists every leg of the ticket with the
+    /// leg loader of CheckoutTicketOptionTemplate.4.xaml.cs.
+    /// </summary>
+    public partial class CheckoutTicketOptionTemplate
+    {
+        private Label MainVendorNameLabel, MainJourneyNumberLabel, MainNumberOfStops, MainJourneyLocationLabel,
+            MainJourneyDateLabel, MainJourneyTimeRangeLabel, MainFlightTotalDurationLable,
+            VendorNameLabel, JourneyNumberLabel, InboundOriginLabel, JourneyDateLabel;
+        private Image VendorImageImage;
+        private HorizontalLineControl BottomBorderLine;
+
+        private sealed partial class cc
+        {
+            internal object[] parentValues;
+        }
+
+        private void InitializeComponent()
+        {
+            Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Card.Bordered"];
+            Resources.Add("FlightStopConverter", new FlightStopConverter());
+            Resources.Add("FlightDurationConverter", new FlightDurationConverter());
+
+            var content = new StackLayout();
+            foreach (var label in new[]
+            {
+                MainVendorNameLabel = new Label(), MainJourneyNumberLabel = new Label(), MainNumberOfStops = new Label(),
+                MainJourneyLocationLabel = new Label(), MainJourneyDateLabel = new Label(), MainJourneyTimeRangeLabel = new Label(),
+                MainFlightTotalDurationLable = new Label(), VendorNameLabel = new Label(), JourneyNumberLabel = new Label(),
+                InboundOriginLabel = new Label(), JourneyDateLabel = new Label()
+            })
+                content.Children.Add(label);
+            content.Children.Add(VendorImageImage = new Image { HeightRequest = 35, WidthRequest = 35 });
+            content.Children.Add(BottomBorderLine = new HorizontalLineControl { IsVisible = false });
+
+            var legs = new StackLayout();
+            legs.SetBinding(BindableLayout.ItemsSourceProperty, "SelectedTicket.Legs");
+            var loader = new cc { parentValues = new object[] { legs, content, this } };
+            BindableLayout.SetItemTemplate(legs, new DataTemplate(loader.LoadDataTemplate));
+            content.Children.Add(legs);
+            Content = content;
+
+            this.SetBinding(OutboundLegProperty, "SelectedTicket.Legs[0]");
+            this.SetBinding(InboundLegProperty, "SelectedTicket.Legs[1]");
+        }
+    }
+}
