@@ -11,6 +11,8 @@ using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketOption;
+using ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption;
 
 namespace ValdaDor.Mobile.Tests.Jobs
 {
@@ -46,7 +48,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("NewBookingPage", booking?.GetType().Name);
             dynamic newBooking = booking.BindingContext;
             Assert.True(Until(() => (bool)newBooking.CanContinue), "the booking has no traveller, business unit or cost centre");
-            Press(JobSteps.Views(booking).OfType<Button>().Single(b => b.Text == "Add Flight"));
+            Tap(JobSteps.Views(booking).OfType<Label>().Single(l => l.Text == "Flight"));
 
             var search = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("SearchFlightsPage", search?.GetType().Name);
@@ -54,7 +56,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // From is the booker's home airport (CPT) from her profile; To and the dates she picks.
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
             Assert.Equal("CPT", (string)flights.Context.StartingDestination.Value.Code);
-            Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.EndingDestination)));
+            var to = JobSteps.Views(search).OfType<Entry>().Single(e => e.Placeholder == "Flying To");
+            Focus(to);
             Pick(activity, "JNB");
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
             Page dialog = null;
@@ -77,13 +80,25 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("2 flights from ZAR 1552.50", (string)legs[0].SelectButtonText);
             Assert.Contains(JobSteps.Views(overview).OfType<Button>(), b => b.Text == "2 flights from ZAR 1552.50");
 
-            // The booker logs out from the app menu, so the next job starts at login.
-            main.CurrentPage = main.Children.Last();
-            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            PageDialogs.NextAlertAnswer = true;
-            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout"));
-            Assert.Equal("LoginPage", Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1))?.GetType().Name);
+            // She picks a flight on each leg, and a fare for it.
+            for (var leg = 0; leg < 2; leg++)
+            {
+                Press(JobSteps.Views(overview).OfType<Button>().Where(b => b.IsVisible && b.Text.Contains("flights from")).ElementAt(0));
+                var options = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("TicketOptionSelectionPage", options?.GetType().Name);
+                Console.WriteLine(string.Join("|", Phone.Describe(options)));
+                Tap(JobSteps.Views(options).OfType<TicketOptionTemplate>().First());
+                var fares = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+                Console.WriteLine(fares?.GetType().Name + ": " + string.Join("|", Phone.Describe(fares)));
+                Assert.Equal("FareSelectionPage", fares?.GetType().Name);
+                Tap(JobSteps.Views(fares).OfType<FareTemplate>().First());
+                var back = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+                Console.WriteLine(back?.GetType().Name + ": " + string.Join("|", Phone.Describe(back)));
+            }
         }
+
+        // A touch on an entry focuses it, as the platform's renderer does.
+        private static void Focus(VisualElement view) => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
 
         private static readonly DateTime Departure = DateTime.Today.AddDays(10);
 

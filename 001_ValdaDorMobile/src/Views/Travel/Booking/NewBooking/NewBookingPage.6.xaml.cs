@@ -95,9 +95,11 @@ namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
                 return value;
             }
 
-            // This yields null when there is no current Application; a key missing from its
-            // resources makes the indexer throw.
-            return Application.Current?.Resources[key];
+            // This yields null when there is no current Application or its resources, merged
+            // ones included, lack the key.
+            object appValue = null;
+            Application.Current?.Resources.TryGetValue(key, out appValue);
+            return appValue;
         }
     }
 }

@@ -213,6 +213,6 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption
         private object FindResource(string key) =>
             Resources != null && Resources.TryGetValue(key, out var value)
                 ? value
-                : Application.Current.Resources[key];
+                : Application.Current.Resources.TryGetValue(key, out var appValue) ? appValue : throw new System.Collections.Generic.KeyNotFoundException(key);
     }
 }

@@ -189,9 +189,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
 		/// </summary>
 		private object FindStaticResource (string key)
 		{
-			if (Resources.TryGetValue (key, out var value))
+			if (Resources.TryGetValue (key, out var value) || Application.Current.Resources.TryGetValue (key, out value))
 				return value;
-			return Application.Current.Resources[key];
+			throw new System.Collections.Generic.KeyNotFoundException (key);
 		}
 	}
 }
