@@ -80,20 +80,28 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("2 flights from ZAR 1552.50", (string)legs[0].SelectButtonText);
             Assert.Contains(JobSteps.Views(overview).OfType<Button>(), b => b.Text == "2 flights from ZAR 1552.50");
 
-            // She picks a flight on each leg, and a fare for it.
-            for (var leg = 0; leg < 2; leg++)
+            // She picks a flight on each leg, and a fare for it; the second leg's flights follow the first's fare.
+            Press(JobSteps.Views(overview).OfType<Button>().First(b => b.Text == "2 flights from ZAR 1552.50"));
+            foreach (var flight in new[] { "PW127", "KR301" })
             {
-                Press(JobSteps.Views(overview).OfType<Button>().Where(b => b.IsVisible && b.Text.Contains("flights from")).ElementAt(0));
                 var options = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
                 Assert.Equal("TicketOptionSelectionPage", options?.GetType().Name);
-                Console.WriteLine(string.Join("|", Phone.Describe(options)));
-                Tap(JobSteps.Views(options).OfType<TicketOptionTemplate>().First());
+                Tap(Around(JobSteps.Views(options).OfType<Label>().First(l => l.Text == flight)).OfType<TicketOptionTemplate>().First());
                 var fares = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
-                Console.WriteLine(fares?.GetType().Name + ": " + string.Join("|", Phone.Describe(fares)));
                 Assert.Equal("FareSelectionPage", fares?.GetType().Name);
-                Tap(JobSteps.Views(fares).OfType<FareTemplate>().First());
-                var back = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
-                Console.WriteLine(back?.GetType().Name + ": " + string.Join("|", Phone.Describe(back)));
+                Tap(JobSteps.Views(fares).OfType<Label>().First(l => l.Text == "Fare 1"));
+            }
+            var checkout = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("CheckoutTravelPage", checkout?.GetType().Name);
+            for (var step = 0; step < 5; step++)
+            {
+                Until(() => JobSteps.Views(checkout).OfType<Button>().Any(b => b.IsVisible && b.Text == (string)((dynamic)checkout.BindingContext).ContinueButtonText));
+                Console.WriteLine("STEP " + string.Join("|", Phone.Describe(checkout)) + " ALERTS " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
+                var current = Phone.CurrentPage(activity);
+                Console.WriteLine("CURRENT " + current?.GetType().Name);
+                if (current != checkout) break;
+                Press(JobSteps.Views(checkout).OfType<Button>().Last(b => b.IsVisible));
+                System.Threading.Thread.Sleep(3000);
             }
         }
 

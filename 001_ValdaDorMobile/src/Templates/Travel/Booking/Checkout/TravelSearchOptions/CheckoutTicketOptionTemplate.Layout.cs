@@ -24,7 +24,8 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 
         private void InitializeComponent()
         {
-            Style = (Style)Application.Current.Resources["ValdaDor.Mobile.Controls.Card.Bordered"];
+            Application.Current.Resources.TryGetValue("ValdaDor.Mobile.Controls.Card.Bordered", out var style);
+            Style = (Style)style;
             Resources.Add("FlightStopConverter", new FlightStopConverter());
             Resources.Add("FlightDurationConverter", new FlightDurationConverter());
 
