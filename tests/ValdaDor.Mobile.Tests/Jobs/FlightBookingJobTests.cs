@@ -19,8 +19,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// <summary>
     /// The booker opens the travel menu, starts a new booking with her profile's traveller,
     /// business unit and cost centre, searches return flights from her home airport, and the ticket
-    /// overview shows the seed's flights for each leg, which arrive over the availability hub.
-    /// (The walk on to fares, checkout and My Trips stops at the ticket option page; see the report.)
+    /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
+    /// picks a flight and a fare on each leg and comes to the checkout summary. (The walk on through
+    /// the checkout steps to the booking-success dialog is not reached yet: Next stays on the summary.)
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -29,7 +30,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private const string BookerPassword = "Booker#2026";
 
         [Fact]
-        public void A_booker_starts_a_booking_and_the_search_shows_the_seeds_flights_for_the_route()
+        public void A_booker_books_a_return_flight_from_search_through_fares_to_checkout()
         {
             Book();
         }
@@ -93,16 +94,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             }
             var checkout = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("CheckoutTravelPage", checkout?.GetType().Name);
-            for (var step = 0; step < 5; step++)
-            {
-                Until(() => JobSteps.Views(checkout).OfType<Button>().Any(b => b.IsVisible && b.Text == (string)((dynamic)checkout.BindingContext).ContinueButtonText));
-                Console.WriteLine("STEP " + string.Join("|", Phone.Describe(checkout)) + " ALERTS " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
-                var current = Phone.CurrentPage(activity);
-                Console.WriteLine("CURRENT " + current?.GetType().Name);
-                if (current != checkout) break;
-                Press(JobSteps.Views(checkout).OfType<Button>().Last(b => b.IsVisible));
-                System.Threading.Thread.Sleep(3000);
-            }
+            // The checkout summary asks for a trip name and shows both chosen flights.
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Entry>().Any(e => e.IsVisible && e.Placeholder == "Trip Name")), "checkout shows no trip name");
+            Type(JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name"), "Johannesburg visit");
+            var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("PW127", shown);
+            Assert.Contains("KR301", shown);
         }
 
         // A touch on an entry focuses it, as the platform's renderer does.

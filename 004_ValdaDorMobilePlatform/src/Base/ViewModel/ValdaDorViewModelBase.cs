@@ -335,7 +335,6 @@ namespace ValdaDor.Mobile.Platform.Base.ViewModel
         {
             var tags = new List<string> { GetType().Name };
             if (!string.IsNullOrEmpty(source)) tags.Add(source);
-            System.Console.WriteLine("LOGEXC " + exception);
             LoggingManager.Current.SendError(exception, tags);
         }
         #endregion
