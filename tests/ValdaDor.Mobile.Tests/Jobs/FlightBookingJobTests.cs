@@ -100,6 +100,29 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
             Assert.Contains("PW127", shown);
             Assert.Contains("KR301", shown);
+            dynamic vm = checkout.BindingContext;
+            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Reason for travel *"));
+            Pick(activity, "Client meeting");
+            foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
+                box.IsChecked = true;
+            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Missed savings reason *"));
+            Pick(activity, "Departure time");
+            for (var step = 0; step < 6; step++)
+            {
+                Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == (string)vm.ContinueButtonText));
+                System.Threading.Thread.Sleep(2000);
+                var top = Phone.CurrentPage(activity);
+                Console.WriteLine("TOP " + top?.GetType().Name + ": " + string.Join("|", Phone.Describe(top)).Replace("|  Label: |", "|"));
+                Console.WriteLine("ALERTS " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
+                if (top != checkout) break;
+                foreach (dynamic o in vm.SearchOptions.Value)
+                    foreach (var f in new[] { "MissedSavings", "PolicyBreach", "BaggageAccepted", "PenaltyAndChangeAccepted" })
+                    {
+                        dynamic v = ((object)o).GetType().GetProperty(f)?.GetValue(o);
+                        Console.WriteLine("FIELD " + f + " " + (v == null ? "null" : ((object)v).GetType().Name + " " + string.Join(",", ((System.Collections.IEnumerable)v.Errors).Cast<object>()) + " ph=" + (string)v.Placeholder));
+                    }
+                break;
+            }
         }
 
         // A touch on an entry focuses it, as the platform's renderer does.

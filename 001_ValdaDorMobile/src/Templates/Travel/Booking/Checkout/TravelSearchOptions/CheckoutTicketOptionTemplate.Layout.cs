@@ -1,5 +1,7 @@
 using ValdaDor.Mobile.Controls.General;
+using ValdaDor.Mobile.Platform.Converters.General;
 using ValdaDor.Mobile.Platform.Converters.Travel;
+using ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking;
 using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
@@ -46,10 +48,44 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
             var loader = new cc { parentValues = new object[] { legs, content, this } };
             BindableLayout.SetItemTemplate(legs, new DataTemplate(loader.LoadDataTemplate));
             content.Children.Add(legs);
+
+            // What the traveller must answer for the ticket: the reason a cheaper option was passed
+            // over (with the cheaper options a tap away) and the ticket's change and penalty terms.
+            var missedSavings = new StackLayout();
+            missedSavings.SetBinding(IsVisibleProperty, new Binding("MissedSavings", converter: new NotNullValueToBoolConverter()));
+            var missedSavingsTap = new TapGestureRecognizer();
+            missedSavingsTap.SetBinding(TapGestureRecognizer.CommandProperty, CheckoutBinding("SelectValueForCommentClickCommand"));
+            missedSavingsTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "MissedSavings");
+            missedSavings.GestureRecognizers.Add(missedSavingsTap);
+            missedSavings.Children.Add(CreateLabel("MissedSavings.Placeholder"));
+            missedSavings.Children.Add(CreateLabel("MissedSavings.Value.Value"));
+            missedSavings.Children.Add(CreateLabel("MissedSavings.Errors[0]"));
+            var cheaperOptions = new Button { Text = "Cheaper options" };
+            cheaperOptions.SetBinding(Button.CommandProperty, CheckoutBinding("SelectMissedSavingsClickCommand"));
+            cheaperOptions.SetBinding(Button.CommandParameterProperty, ".");
+            missedSavings.Children.Add(cheaperOptions);
+            content.Children.Add(missedSavings);
+
+            var terms = new CheckBox();
+            terms.SetBinding(CheckBox.IsCheckedProperty, "PenaltyAndChangeAccepted.Value", BindingMode.TwoWay);
+            var termsLayout = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { terms, CreateLabel("PenaltyAndChangeAccepted.Placeholder") } };
+            termsLayout.SetBinding(IsVisibleProperty, new Binding("PenaltyAndChangeAccepted", converter: new NotNullValueToBoolConverter()));
+            content.Children.Add(termsLayout);
+            content.Children.Add(CreateLabel("PenaltyAndChangeAccepted.Errors[0]"));
             Content = content;
 
             this.SetBinding(OutboundLegProperty, "SelectedTicket.Legs[0]");
             this.SetBinding(InboundLegProperty, "SelectedTicket.Legs[1]");
         }
+
+        private static Label CreateLabel(string path)
+        {
+            var label = new Label();
+            label.SetBinding(Label.TextProperty, path);
+            return label;
+        }
+
+        private static Binding CheckoutBinding(string path) =>
+            new Binding(path, source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(CheckoutTravelViewModel)));
     }
 }
