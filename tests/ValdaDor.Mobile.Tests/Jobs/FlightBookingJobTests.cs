@@ -20,8 +20,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// The booker opens the travel menu, starts a new booking with her profile's traveller,
     /// business unit and cost centre, searches return flights from her home airport, and the ticket
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
-    /// picks a flight and a fare on each leg and comes to the checkout summary. (The walk on through
-    /// the checkout steps to the booking-success dialog is not reached yet: Next stays on the summary.)
+    /// picks a flight and a fare on each leg, answers the checkout summary and comes to its compliance
+    /// step. (The walk on to payment and the booking-success dialog stops there: the compliance step
+    /// offers no way yet to choose the travel approver that the company requires.)
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -100,29 +101,20 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
             Assert.Contains("PW127", shown);
             Assert.Contains("KR301", shown);
-            dynamic vm = checkout.BindingContext;
+
+            // She gives the reason for travel, accepts each ticket's change terms, and says why the
+            // cheaper return flight (PW120) was passed over.
             Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Reason for travel *"));
             Pick(activity, "Client meeting");
             foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
                 box.IsChecked = true;
             Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Missed savings reason *"));
             Pick(activity, "Departure time");
-            for (var step = 0; step < 6; step++)
-            {
-                Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == (string)vm.ContinueButtonText));
-                System.Threading.Thread.Sleep(2000);
-                var top = Phone.CurrentPage(activity);
-                Console.WriteLine("TOP " + top?.GetType().Name + ": " + string.Join("|", Phone.Describe(top)).Replace("|  Label: |", "|"));
-                Console.WriteLine("ALERTS " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
-                if (top != checkout) break;
-                foreach (dynamic o in vm.SearchOptions.Value)
-                    foreach (var f in new[] { "MissedSavings", "PolicyBreach", "BaggageAccepted", "PenaltyAndChangeAccepted" })
-                    {
-                        dynamic v = ((object)o).GetType().GetProperty(f)?.GetValue(o);
-                        Console.WriteLine("FIELD " + f + " " + (v == null ? "null" : ((object)v).GetType().Name + " " + string.Join(",", ((System.Collections.IEnumerable)v.Errors).Cast<object>()) + " ph=" + (string)v.Placeholder));
-                    }
-                break;
-            }
+
+            // With the summary answered, Next leaves it for the compliance step.
+            var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => !Around(tripName).OfType<VisualElement>().All(v => v.IsVisible)), "the summary does not pass");
         }
 
         // A touch on an entry focuses it, as the platform's renderer does.
