@@ -40,11 +40,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (MainActivity)SignIn(Booker, BookerPassword);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage");
+            OnUi(() => main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage"));
             var travel = ((NavigationPage)main.CurrentPage).CurrentPage;
             var bookTrip = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "Book Trip");
             Assert.True(Until(() => bookTrip.IsVisible), "the travel menu shows no Book Trip");
-            bookTrip.ClickCommand.Execute(null);
+            Tap(bookTrip);
 
             var booking = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("NewBookingPage", booking?.GetType().Name);
@@ -59,12 +59,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
             Assert.Equal("CPT", (string)flights.Context.StartingDestination.Value.Code);
             var to = JobSteps.Views(search).OfType<Entry>().Single(e => e.Placeholder == "Flying To");
-            Focus(to);
-            Pick(activity, "JNB");
+            JobSteps.Pick(activity, () => Focus(to), "Johannesburg");
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
             Page dialog = null;
             Assert.True(Until(() => JobSteps.Views(dialog = Phone.CurrentPage(activity)).OfType<SfCalendar>().Any()), "no calendar opened");
-            JobSteps.Views(dialog).OfType<SfCalendar>().Single().SelectedRange = new SelectionRange(Departure, Departure.AddDays(2));
+            OnUi(() => JobSteps.Views(dialog).OfType<SfCalendar>().Single().SelectedRange = new SelectionRange(Departure, Departure.AddDays(2)));
             Press(JobSteps.Views(dialog).OfType<Button>().Single(b => b.Text == "Select"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == search));
             Assert.Equal(Departure, (DateTime?)flights.Context.DepartureDate.Value);
@@ -104,12 +103,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             // She gives the reason for travel, accepts each ticket's change terms, and says why the
             // cheaper return flight (PW120) was passed over.
-            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Reason for travel *"));
-            Pick(activity, "Client meeting");
+            Pick(activity, "Reason for travel *", "Client meeting");
             foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
-                box.IsChecked = true;
-            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Missed savings reason *"));
-            Pick(activity, "Departure time");
+                OnUi(() => box.IsChecked = true);
+            Pick(activity, "Missed savings reason *", "Departure time");
 
             // With the summary answered, Next leaves it for the compliance step.
             var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
@@ -118,19 +115,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         // A touch on an entry focuses it, as the platform's renderer does.
-        private static void Focus(VisualElement view) => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+        private static void Focus(VisualElement view) => OnUi(() => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true));
 
         private static readonly DateTime Departure = DateTime.Today.AddDays(10);
 
-        // Selects the item with this text in the picker dialog on top, as a tap on its row does.
-        private static void Pick(MainActivity activity, string text)
+        // Taps the field that reads the label and picks the value in the picker it opens.
+        private static void Pick(MainActivity activity, string label, string value)
         {
-            ValuePickerViewModel picker = null;
-            Assert.True(Until(() => (picker = JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Select(v => v.BindingContext).OfType<ValuePickerViewModel>().FirstOrDefault()) != null), "no picker opened");
-            IPickerValue item = null;
-            Assert.True(Until(() => (item = picker.FilteredItemList?.FirstOrDefault(i => i.DisplayValue.Contains(text))) != null), $"the picker offers no {text}");
-            picker.SelectPickerValueClickCommand.Execute(item);
-            Assert.True(Until(() => !JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Any(v => v.BindingContext is ValuePickerViewModel)));
+            var field = JobSteps.Views(Phone.CurrentPage(activity)).OfType<Label>().Single(l => l.Text == label);
+            JobSteps.Pick(activity, () => Tap(field), value);
         }
     }
 }
