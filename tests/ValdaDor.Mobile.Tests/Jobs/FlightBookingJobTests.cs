@@ -59,7 +59,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
             Assert.Equal("CPT", (string)flights.Context.StartingDestination.Value.Code);
             var to = JobSteps.Views(search).OfType<Entry>().Single(e => e.Placeholder == "Flying To");
-            JobSteps.Pick(activity, () => Focus(to), "Johannesburg");
+            JobSteps.Pick(activity, () => Focus(to), "O.R. Tambo International (JNB)");
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
             Page dialog = null;
             Assert.True(Until(() => JobSteps.Views(dialog = Phone.CurrentPage(activity)).OfType<SfCalendar>().Any()), "no calendar opened");
