@@ -50,6 +50,7 @@ namespace BackendServer
             CentralEndpoints.Map(app, store);
             ExpenseEndpoints.Map(app, store);
             TravelEndpoints.Map(app, store);
+            TravelEndpoints.BookSeedTrips(store);
             OldServiceEndpoints.Map(app, store);
             GoogleEndpoints.Map(app, store);
             app.MapHub<AirAvailabilityHub>("/Travel/Hubs/Air/Availability");

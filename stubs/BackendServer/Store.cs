@@ -44,6 +44,7 @@ namespace BackendServer
         public List<SeedAirport> Airports { get; set; }
         public List<SeedFlight> Schedule { get; set; }
         public List<SeedPlace> Places { get; set; }
+        public List<SeedTrip> Trips { get; set; } = new();
     }
 
     public class SeedCompany
@@ -175,6 +176,19 @@ namespace BackendServer
         public decimal Amount { get; set; }
         public int Seats { get; set; }
         public bool Refundable { get; set; }
+    }
+
+    /// <summary>A trip booked before the server starts: a scheduled flight some days ahead, a hotel stay on arrival and a transfer from the airport.</summary>
+    public class SeedTrip
+    {
+        public string Traveller { get; set; }
+        public string Name { get; set; }
+        public string Flight { get; set; }
+        public int DaysAhead { get; set; }
+        public string Hotel { get; set; }
+        public int Nights { get; set; }
+        public string TransferFrom { get; set; }
+        public string TransferTo { get; set; }
     }
 
     public class SeedPlace

@@ -477,11 +477,55 @@ namespace BackendServer
         }
 
         /// <summary>
+        /// Books the seed's trips as the booking would: the flight from a search for its route and
+        /// day, the hotel from the arrival for the nights asked, the transfer from the airport to the
+        /// place on arrival. They are ready to travel: they were approved before the server started.
+        /// </summary>
+        public static void BookSeedTrips(Store store)
+        {
+            foreach (var trip in store.Seed.Trips)
+            {
+                var user = store.FindUser(trip.Traveller);
+                var scheduled = store.Seed.Schedule.First(f => f.Carrier + f.FlightNumber == trip.Flight);
+                var day = DateTime.Today.AddDays(trip.DaysAhead);
+                var leg = new ValdaDor.Mobile.Services.Models.Travel.Search.Air.Leg { StartLocationCode = scheduled.From, EndLocationCode = scheduled.To, StartDate = day };
+                var search = new FlightSearch { SegmentGuid = Guid.NewGuid(), Trips = new List<Trip> { new Trip { TicketType = TicketType.OneWay, Flights = { leg } } } };
+                var result = Search(store, user, search).Results.First(r => r.TicketOptions.Any(t => t.Key.StartsWith(trip.Flight + "@")));
+                var link = result.TicketOptions.First(t => t.Key.StartsWith(trip.Flight + "@")).Fares[0];
+                var fare = result.Fares.First(f => f.Id == link.Id);
+                var flight = result.Flights.First(f => f.Id == link.Flights[0].Id);
+                var air = AirItem(flight, result.Classes.First(c => c.Id == link.Flights[0].ClassId), fare, new List<(Traveller, Total)> { (Traveller(store, user), fare.TotalFare) }, result.System);
+                var arrival = flight.Schedule.EndDate.Value;
+                var from = store.Seed.Places.First(p => p.PlaceId == trip.TransferFrom);
+                var to = store.Seed.Places.First(p => p.PlaceId == trip.TransferTo);
+                var hotel = new HotelCartItem
+                {
+                    Quantity = 1, Sector = new Sector { Type = SectorType.Hotel, Description = "Hotel" }, Description = $"{trip.Hotel}, {trip.Nights} nights",
+                    Hotel = new ValdaDor.Mobile.Services.Models.Travel.Cart.Hotel.Hotel { Name = trip.Hotel, Schedule = new Schedule { StartDate = arrival.Date, EndDate = arrival.Date.AddDays(trip.Nights), Duration = TimeSpan.FromDays(trip.Nights) } }
+                };
+                var transfer = new TransferCartItem
+                {
+                    Quantity = 1, Sector = new Sector { Type = SectorType.Transfer, Description = "Transfer" }, Description = $"{from.Name} to {to.Name}", MeetingPlace = "Arrivals hall",
+                    PickUpLocation = Address(from), DropOffLocation = Address(to), Date = arrival, PickUpDate = arrival.AddMinutes(30), DropOffDate = arrival.AddMinutes(75)
+                };
+                var (cart, _) = Book(store, user, new TravelCart { Name = trip.Name, Items = new List<TravelCartItem> { air, hotel, transfer } }, false, seeded: true);
+                cart.LastTravelDate = hotel.Hotel.Schedule.EndDate;
+            }
+        }
+
+        private static Address Address(SeedPlace place) => new Address
+        {
+            Name = place.Name, Address1 = place.Street, Address2 = place.Suburb, City = place.City, CountryCode = place.CountryCode, Country = place.Country,
+            Latitude = place.Latitude, Longitude = place.Longitude, GooglePlaceId = place.PlaceId
+        };
+
+        /// <summary>
         /// Books the cart: checks each flight against the schedule, numbers the items, issues the
         /// record locators and the trip reference, and keeps it as a trip of the user (waiting for
-        /// approval when the company asks for it).
+        /// approval when the company asks for it). A trip of the seed was approved and told of before
+        /// the server started.
         /// </summary>
-        public static (TravelCart Cart, List<ValidationError> Errors) Book(Store store, SeedUser user, TravelCart cart, bool validateOnly)
+        public static (TravelCart Cart, List<ValidationError> Errors) Book(Store store, SeedUser user, TravelCart cart, bool validateOnly, bool seeded = false)
         {
             var errors = new List<ValidationError>();
             var air = cart.Items?.OfType<AirCartItem>().ToList() ?? new List<AirCartItem>();
@@ -525,7 +569,7 @@ namespace BackendServer
             }
             cart.LastTravelDate = air.Select(a => a.Flight.Schedule.EndDate ?? a.Flight.Schedule.StartDate.Value).Max();
             cart.IsFutureTrip = cart.LastTravelDate >= DateTime.Today;
-            var needsApproval = store.Company.TravelNeedsApproval && user.ApproverIds.Count > 0;
+            var needsApproval = !seeded && store.Company.TravelNeedsApproval && user.ApproverIds.Count > 0;
             cart.Status = ExpenseEndpoints.Status(needsApproval ? CartStatusType.ApprovalTravel : CartStatusType.TripReadyTravel);
             store.TravelCarts.Add(cart);
             if (needsApproval)
@@ -534,6 +578,7 @@ namespace BackendServer
                 var approvers = store.Company.TravelFlows.Where(f => f.IsMandatory || chosen.Contains(f.Id)).SelectMany(f => f.ApproverIds).Concat(user.ApproverIds).Where(id => id != user.Id).Distinct().ToList();
                 cart.ApprovalGuid = Approvals.Start(store, user, cart.Id, true, approvers, cart.BookingSettings?.ApprovalComments).FlowGuid;
             }
+            if (seeded) return (cart, errors);
             var carrier = air[0].Flight.Carrier?.Name;
             var feedback = new Feedback { Id = store.NextId(), Guid = Guid.NewGuid(), CartId = cart.Id, ItemNumber = air[0].ItemNumber, UserId = user.Id, VendorName = carrier, Created = DateTime.Now };
             store.Feedbacks.Add(feedback);

@@ -1,0 +1,41 @@
+using System;
+using System.Linq;
+using PhoneHost;
+using ValdaDor.Mobile.Controls.Buttons;
+using ValdaDor.Mobile.Droid;
+using ValdaDor.Mobile.Tests.Server;
+using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ValdaDor.Mobile.Tests.Jobs
+{
+    /// <summary>
+    /// A traveller opens her trips from the travel menu; the upcoming tab lists the trip the server
+    /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary.
+    /// </summary>
+    [Collection("Server")]
+    public class MyTripsJobTests
+    {
+        [Fact]
+        public void A_traveller_opens_her_upcoming_trip_and_sees_its_itinerary()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var travel = TapThrough(activity, Phone.CurrentPage(activity), "TRAVEL");
+            var myTrips = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips");
+            Assert.True(Until(() => myTrips.IsVisible), "the travel menu shows no My Trips");
+            Tap(myTrips);
+            var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyTripsPage", trips?.GetType().Name);
+
+            var upcoming = JobSteps.Views(trips).OfType<CollectionView>().First();
+            object trip = null;
+            Assert.True(Until(() => (trip = OnUi(() => upcoming.ItemsSource?.Cast<dynamic>().FirstOrDefault(t => (string)t.CartName == "Cape Town client visit"))) != null), "the upcoming trips list no Cape Town client visit");
+            // A tap on the trip's row selects it.
+            OnUi(() => upcoming.SelectedItem = trip);
+            var itinerary = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
+            Console.WriteLine("ITIN " + string.Join("|", Phone.Describe(itinerary)));
+        }
+    }
+}
