@@ -6,13 +6,15 @@ using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Tests.Server;
 using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// A traveller opens her trips from the travel menu; the upcoming tab lists the trip the server
-    /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary.
+    /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary with a
+    /// row for each booked item.
     /// </summary>
     [Collection("Server")]
     public class MyTripsJobTests
@@ -35,7 +37,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             OnUi(() => upcoming.SelectedItem = trip);
             var itinerary = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
-            Console.WriteLine("ITIN " + string.Join("|", Phone.Describe(itinerary)));
+            var list = JobSteps.Views(itinerary).OfType<ListView>().Single();
+            Assert.True(Until(() => OnUi(() => list.TemplatedItems.Count) == 3), "the itinerary shows no flight, hotel and transfer");
+            // One row for each booked item, in the order of the trip: the hotel from the arrival day,
+            // the flight, the transfer from the airport.
+            var rows = OnUi(() => Enumerable.Range(0, list.TemplatedItems.Count).Select(i => ((object)((dynamic)list.TemplatedItems[i].BindingContext).Sector.Type).ToString()).ToList());
+            Assert.Equal(new[] { "Hotel", "Air", "Transfer" }, rows);
+            Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == itinerary);
         }
     }
 }
