@@ -203,7 +203,7 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 				"Travel/Itinerary/Transfer/Update", new AppLinkDetails
 				{
 					Type = AppLinkType.ValdaDorineraryTransferUpdate,
-					NavigationPath = "TripItineraryPage",
+					NavigationPath = "TransferProgressPage",
 					Properties = new List<AppLinkProperty>()
 					{
 						new AppLinkProperty() { Name = GuidKey, PayloadPropertyType = AppLinkPayloadPropertyType.CartGuid, Required = true }

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using PhoneHost;
+using Plugin.PushNotification;
 using ValdaDor.Mobile.Controls.Buttons;
 using ValdaDor.Mobile.Droid;
+using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
 using ValdaDor.Mobile.Tests.Server;
 using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
@@ -14,11 +18,16 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// <summary>
     /// A traveller opens her trips from the travel menu; the upcoming tab lists the trip the server
     /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary with a
-    /// row for each booked item.
+    /// row for each booked item. When the server tells her that the trip's transfer was updated, a
+    /// tap on the notification opens the transfer's progress, named after its drop-off.
     /// </summary>
     [Collection("Server")]
     public class MyTripsJobTests
     {
+        private readonly ServerFixture _server;
+
+        public MyTripsJobTests(ServerFixture server) => _server = server;
+
         [Fact]
         public void A_traveller_opens_her_upcoming_trip_and_sees_its_itinerary()
         {
@@ -44,6 +53,23 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var rows = OnUi(() => Enumerable.Range(0, list.TemplatedItems.Count).Select(i => ((object)((dynamic)list.TemplatedItems[i].BindingContext).Sector.Type).ToString()).ToList());
             Assert.Equal(new[] { "Hotel", "Air", "Transfer" }, rows);
             Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == itinerary);
+        }
+
+        [Fact]
+        public void A_tapped_transfer_update_opens_the_transfers_progress()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var trip = _server.Store.TravelCarts.Single(c => c.Name == "Cape Town client visit");
+            var transfer = trip.Items.OfType<TransferCartItem>().Single();
+            Assert.True(OnUi(() => PushNotificationManager.Open(new Dictionary<string, object>
+            {
+                ["Id"] = "8", ["category"] = "General", ["AppLink"] = "Travel/Itinerary/Transfer/Update?Guid=" + trip.Guid,
+                ["Properties"] = JsonConvert.SerializeObject(new { CartGuid = trip.Guid, CartItemNumber = (int)transfer.ItemNumber, TransferUpdateId = (int)transfer.ItemNumber })
+            })));
+            var progress = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
+            Assert.Equal("TransferProgressPage", progress?.GetType().Name);
+            Assert.True(Until(() => OnUi(() => progress.Title) == "Transfer to V&A Waterfront"), "the progress page names no drop-off");
+            Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == progress);
         }
     }
 }

@@ -61,6 +61,19 @@ namespace Prism.Common
 
                 var target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
                 var converter = TypeDescriptor.GetConverter(target);
+                // A number stored as one type is read as another (an int as a long).
+                if (entry.Value is IConvertible && typeof(IConvertible).IsAssignableFrom(target) && !(entry.Value is string))
+                {
+                    try
+                    {
+                        value = (T)Convert.ChangeType(entry.Value, target, System.Globalization.CultureInfo.InvariantCulture);
+                        return true;
+                    }
+                    catch (Exception)
+                    {
+                        return false;
+                    }
+                }
                 if (!converter.CanConvertFrom(entry.Value.GetType()))
                     return false;
                 try
