@@ -21,8 +21,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// business unit and cost centre, searches return flights from her home airport, and the ticket
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary and comes to its compliance
-    /// step. (The walk on to payment and the booking-success dialog stops there: the compliance step
-    /// offers no way yet to choose the travel approver that the company requires.)
+    /// step, which asks for her travel approver. (The walk on to payment and the booking-success
+    /// dialog stops there: the approver picker opens with no approver to choose.)
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -112,6 +112,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
             Assert.True(Until(() => !Around(tripName).OfType<VisualElement>().All(v => v.IsVisible)), "the summary does not pass");
+
+            // The compliance step asks for her travel approver.
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
+                .Any(l => l.Hint.StartsWith("Travel approver") && Around(l).OfType<VisualElement>().All(v => v.IsVisible))), "the compliance step asks for no approver");
         }
 
         // A touch on an entry focuses it, as the platform's renderer does.

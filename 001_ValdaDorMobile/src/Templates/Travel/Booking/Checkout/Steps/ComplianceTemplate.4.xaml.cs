@@ -98,9 +98,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.Steps
                     }
                 }
 
-                // Resources found in no ancestor fall back to the application dictionary; a key
-                // missing there too makes the indexer throw.
-                return Application.Current.Resources[key];
+                // Resources found in no ancestor fall back to the application dictionary and the
+                // dictionaries merged into it; a key missing there too throws.
+                return Application.Current.Resources.TryGetValue(key, out var appValue) ? appValue : throw new System.Collections.Generic.KeyNotFoundException(key);
             }
         }
     }

@@ -12,6 +12,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.Steps
         {
             // Builds the compiled XAML layout; named child elements are null before this call.
             InitializeComponent();
+            BindableLayout.SetItemTemplate(ApprovalFlows, new DataTemplate(new ApprovalFlowFieldTemplate { parentValues = new object[] { ApprovalFlows, this } }.LoadDataTemplate));
         }
 
         #endregion Constructor
