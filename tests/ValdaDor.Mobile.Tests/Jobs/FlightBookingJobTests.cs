@@ -22,7 +22,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary and comes to its compliance
     /// step, which asks for her travel approver. (The walk on to payment and the booking-success
-    /// dialog stops there: the approver picker opens with no approver to choose.)
+    /// dialog stops there: the approver picker opens with no approver to choose, as the value
+    /// picker sets up no list for the flow's approvers.)
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests

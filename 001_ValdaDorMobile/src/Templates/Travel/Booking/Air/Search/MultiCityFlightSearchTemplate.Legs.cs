@@ -25,7 +25,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
                 var leg = new StackLayout { Spacing = 5 };
                 leg.Children.Add(createField("From", "StartingDestination", "Value.DisplayValue", nameof(SearchFlightsViewModel.SelectAirportClickCommand)));
                 leg.Children.Add(createField("To", "EndingDestination", "Value.DisplayValue", nameof(SearchFlightsViewModel.SelectAirportClickCommand)));
-                leg.Children.Add(createField("Departure date", "DepartureDate", "Value", nameof(SearchFlightsViewModel.SelectTravelDateClickCommand)));
+                leg.Children.Add(createField("Departure date", "DepartureDate", "Value", nameof(SearchFlightsViewModel.SelectTravelDateClickCommand), "{0:dd MMM yyyy}"));
 
                 var removeButton = new Button { Text = "Remove leg" };
                 removeButton.SetBinding(Button.CommandProperty, viewModelBinding(nameof(SearchFlightsViewModel.RemoveMultiCityLegClickCommand)));
@@ -34,11 +34,11 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
                 return leg;
             }
 
-            private static View createField(string title, string fieldPath, string valuePath, string commandName)
+            private static View createField(string title, string fieldPath, string valuePath, string commandName, string format = null)
             {
                 var titleLabel = new Label { Text = title };
                 var valueLabel = new Label();
-                valueLabel.SetBinding(Label.TextProperty, $"{fieldPath}.{valuePath}");
+                valueLabel.SetBinding(Label.TextProperty, $"{fieldPath}.{valuePath}", stringFormat: format);
                 var tap = new TapGestureRecognizer();
                 tap.SetBinding(TapGestureRecognizer.CommandProperty, viewModelBinding(commandName));
                 tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, fieldPath);
