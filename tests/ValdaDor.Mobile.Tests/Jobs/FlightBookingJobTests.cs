@@ -20,10 +20,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// The booker opens the travel menu, starts a new booking with her profile's traveller,
     /// business unit and cost centre, searches return flights from her home airport, and the ticket
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
-    /// picks a flight and a fare on each leg, answers the checkout summary and comes to its compliance
-    /// step, which asks for her travel approver. (The walk on to payment and the booking-success
-    /// dialog stops there: the approver picker opens with no approver to choose, as the value
-    /// picker sets up no list for the flow's approvers.)
+    /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
+    /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
+    /// travel card and submits: the booking is made and waits for her approver.
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -32,7 +31,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private const string BookerPassword = "Booker#2026";
 
         [Fact]
-        public void A_booker_books_a_return_flight_from_search_through_fares_to_checkout()
+        public void A_booker_books_a_return_flight_from_search_through_fares_and_checkout()
         {
             Book();
         }
@@ -114,10 +113,25 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
             Assert.True(Until(() => !Around(tripName).OfType<VisualElement>().All(v => v.IsVisible)), "the summary does not pass");
 
-            // The compliance step asks for her travel approver.
+            // On the compliance step she chooses her travel approver; payment takes her travel card.
             Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
                 .Any(l => l.Hint.StartsWith("Travel approver") && Around(l).OfType<VisualElement>().All(v => v.IsVisible))), "the compliance step asks for no approver");
+            var approver = JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().Single(l => l.Hint.StartsWith("Travel approver"));
+            JobSteps.Pick(activity, () => Tap(approver), "Pieter van Wyk");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, "************5559")), "payment shows no travel card");
+
+            // The last step totals the trip (R 1 350 + R 1 450 + 15%), and Submit books it; the
+            // company's approval makes it wait for Pieter.
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
+            Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
+            Assert.Equal("TravelMenuPage", Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1))?.GetType().Name);
         }
+
+        private static bool Shown(Page page, string text) =>
+            JobSteps.Views(page).OfType<Label>().Any(l => l.Text == text && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
 
         // A touch on an entry focuses it, as the platform's renderer does.
         private static void Focus(VisualElement view) => OnUi(() => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true));

@@ -673,7 +673,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
         {
             #region Options Search
 
-            if (type == ValuePickerItemType.AddressType)
+            if (type == ValuePickerItemType.PopulatedApprovalUsers)
+            {
+                // The approvers of an approval flow come with the options, as its default list.
+                SearchType = PickerSearchType.None;
+                setPageTitle("Select an Approver");
+
+                _retrieveDefaultItemListFunction = () => Task.FromResult(PickerOptions.DefaultList);
+            }
+            else if (type == ValuePickerItemType.AddressType)
             {
                 SearchType = PickerSearchType.None;
                 setPageTitle("Select an Address Type");
