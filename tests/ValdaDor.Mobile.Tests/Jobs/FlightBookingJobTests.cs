@@ -22,7 +22,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
-    /// travel card and submits: the booking is made and waits for her approver.
+    /// travel card and submits: the booking is made, waits for her approver in her pending trips, and
+    /// its itinerary holds both flights.
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -127,7 +128,22 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
             Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
-            Assert.Equal("TravelMenuPage", Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1))?.GetType().Name);
+            var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TravelMenuPage", menu?.GetType().Name);
+
+            // The new trip waits in her pending trips, and its itinerary holds both flights.
+            Tap(JobSteps.Views(menu).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips"));
+            var trips = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyTripsPage", trips?.GetType().Name);
+            CollectionView pending = null;
+            object trip = null;
+            Assert.True(Until(() => (trip = OnUi(() => (pending = JobSteps.Views(trips).OfType<CollectionView>().ElementAt(1)).ItemsSource?.Cast<dynamic>()
+                .FirstOrDefault(t => (string)t.CartName == "Johannesburg visit"))) != null), "the pending trips list no Johannesburg visit");
+            OnUi(() => pending.SelectedItem = trip);
+            var itinerary = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
+            var list = JobSteps.Views(itinerary).OfType<ListView>().Single();
+            Assert.True(Until(() => OnUi(() => list.TemplatedItems.Count) == 2), "the itinerary shows not both flights");
         }
 
         private static bool Shown(Page page, string text) =>
