@@ -18,7 +18,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// The booker opens the travel menu, starts a new booking with her profile's traveller,
-    /// business unit and cost centre, searches return flights from her home airport, and the ticket
+    /// business unit and cost centre, searches return flights from her home airport (a search with no
+    /// destination first says what is missing), and the ticket
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
@@ -59,6 +60,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // From is the booker's home airport (CPT) from her profile; To and the dates she picks.
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
             Assert.Equal("CPT", (string)flights.Context.StartingDestination.Value.Code);
+            // A search with no destination says what is missing and stays on the search.
+            Press(JobSteps.Views(search).OfType<Button>().Single(b => b.Text == "Search"));
+            Assert.True(Until(() => Shown(search, "Select your destination Airport")), "a search with no destination shows no message");
+            Assert.Equal(search, Phone.CurrentPage(activity));
             var to = JobSteps.Views(search).OfType<Entry>().Single(e => e.Placeholder == "Flying To");
             JobSteps.Pick(activity, () => Focus(to), "O.R. Tambo International (JNB)");
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
