@@ -60,9 +60,11 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
             missedSavings.Children.Add(CreateLabel("MissedSavings.Placeholder"));
             missedSavings.Children.Add(CreateLabel("MissedSavings.Value.Value"));
             missedSavings.Children.Add(CreateLabel("MissedSavings.Errors[0]"));
-            var cheaperOptions = new Button { Text = "Cheaper options" };
-            cheaperOptions.SetBinding(Button.CommandProperty, CheckoutBinding("SelectMissedSavingsClickCommand"));
-            cheaperOptions.SetBinding(Button.CommandParameterProperty, ".");
+            var cheaperOptions = new Label { Text = "Cheaper options" };
+            var cheaperOptionsTap = new TapGestureRecognizer();
+            cheaperOptionsTap.SetBinding(TapGestureRecognizer.CommandProperty, CheckoutBinding("SelectMissedSavingsClickCommand"));
+            cheaperOptionsTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            cheaperOptions.GestureRecognizers.Add(cheaperOptionsTap);
             missedSavings.Children.Add(cheaperOptions);
             content.Children.Add(missedSavings);
 
