@@ -37,7 +37,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             dynamic page = trips.BindingContext;
             Assert.True(Until(() => (bool)page.IsContentVisible), "My Trips did not come to its content");
             Assert.Equal("My Trips", OnUi(() => trips.Title));
-            Assert.Contains(JobSteps.Views(trips).OfType<Button>(), b => b.Text == "Refresh Trips");
+            Assert.Contains(OnUi(() => trips.ToolbarItems.ToList()), t => t.Text == "Refresh");
             Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == trips);
         }
     }
