@@ -20,6 +20,12 @@ namespace Syncfusion.ListView.XForms
         Single
     }
 
+    public enum CachingStrategy
+    {
+        RecycleTemplate,
+        CreateNewTemplate
+    }
+
     public enum StickyPosition
     {
         Body,
@@ -64,6 +70,7 @@ namespace Syncfusion.ListView.XForms
     public class QueryItemSizeEventArgs : EventArgs
     {
         public object ItemData { get; set; }
+        public int ItemIndex { get; set; }
         public double ItemSize { get; set; }
         public bool Handled { get; set; }
     }
@@ -153,11 +160,18 @@ namespace Syncfusion.ListView.XForms
         public StickyPosition StickyFooterPosition { get => (StickyPosition)GetValue(StickyFooterPositionProperty); set => SetValue(StickyFooterPositionProperty, value); }
         public Thickness ItemSpacing { get => (Thickness)GetValue(ItemSpacingProperty); set => SetValue(ItemSpacingProperty, value); }
 
+        public bool IsStickyGroupHeader { get; set; }
+        public CachingStrategy CachingStrategy { get; set; }
+        public Color SelectionBackgroundColor { get; set; }
+
         /// <summary>The items as shown, group results included, in order.</summary>
         internal IReadOnlyList<object> DisplayedItems => _displayed;
 
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
         public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
+
+        /// <summary>Nothing is measured here, so no item asks for its size.</summary>
+        public event EventHandler<QueryItemSizeEventArgs> QueryItemSize;
 
         /// <summary>Raised when the list has been given a new size.</summary>
         public event EventHandler LayoutChanged;

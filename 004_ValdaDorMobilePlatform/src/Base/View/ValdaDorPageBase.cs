@@ -8,5 +8,7 @@ namespace ValdaDor.Mobile.Platform.Base.View
     /// </summary>
     public class ValdaDorPageBase : ContentPage
     {
+        /// <summary>Binds a property of the page to a path of its binding context, as pages built in code call it.</summary>
+        protected void SetBinding(BindableProperty targetProperty, string path) => SetBinding(targetProperty, new Binding(path));
     }
 }

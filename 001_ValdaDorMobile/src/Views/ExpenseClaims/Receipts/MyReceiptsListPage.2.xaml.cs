@@ -102,7 +102,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
             {
                 AllowGroupExpandCollapse = true,
                 IsStickyGroupHeader = true,
-                CachingStrategy = ListViewCachingStrategy.CreateNewTemplate
+                CachingStrategy = CachingStrategy.CreateNewTemplate
             };
             receiptsListView.SetBinding(VisualElement.IsVisibleProperty, "IsContentVisible");
             receiptsListView.SetBinding(SfListView.ItemsSourceProperty, "AttachmentsList");

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExpenseMenuListPage : ValdaDorPageBase<ExpenseMenuListViewModel>
     {
         /// <summary>

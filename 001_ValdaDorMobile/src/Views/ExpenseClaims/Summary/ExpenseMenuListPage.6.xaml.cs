@@ -1,14 +1,12 @@
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary;
-using ValdaDor.Mobile.Views.Controls.Sections.Conditional.Expense.Summary;
 using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExpenseMenuListPage : ValdaDorPageBase<ExpenseMenuListViewModel>
     {
         private DataTemplate CreateForexClaimSummaryTemplate()

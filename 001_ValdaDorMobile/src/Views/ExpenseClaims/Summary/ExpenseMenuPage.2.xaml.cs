@@ -4,7 +4,6 @@ using Prism.Mvvm;
 using Syncfusion.SfChart.XForms;
 using Syncfusion.XForms.Buttons;
 using ValdaDor.Mobile.Controls.Buttons;
-using ValdaDor.Mobile.Controls.DataModel.Chart;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Models.DataModels.Expense.Summary;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary;
@@ -22,7 +21,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
         {
             InitializeComponent();
 
-            BindingContext = ViewModel;
+            ViewModel = BindingContext as ExpenseMenuViewModel;
         }
 
         #endregion
@@ -34,9 +33,9 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
             // Legend clicks that resolve to no item report index -1 and are ignored. Other indexes
             // are used directly because the doughnut's legend items follow the order of the bound
             // SummaryList.
-            if (e.ItemIndex == -1) return;
+            if (e.LegendItem.Index == -1) return;
 
-            SummaryList[e.ItemIndex].UpdateSeriesVisibility();
+            ViewModel.SelectedChartIndex = e.LegendItem.Index;
         }
 
         #endregion

@@ -157,6 +157,9 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.Expense.Receipt
             get { return _fileBytes; }
             set { SetProperty(ref _fileBytes, value); }
         }
+        /// <summary>Whether the receipt is the one picked in the list.</summary>
+        public bool IsSelected { get; set; }
+
         public Guid OfflineSyncGuid
         {
             get { return _offlineSyncGuid; }
