@@ -48,6 +48,8 @@ namespace BackendServer
                     var cart = Claim(store, context.User(), cartId);
                     if (cart == null) return Http.Error(404, "No claim has this id.");
                     var copy = Copy(cart);
+                    var total = cart.Items.Sum(i => i.LocalAmount);
+                    copy.Total = new ValdaDor.Mobile.Services.Models.Travel.Shared.Total { TotalExcl = total, TotalIncl = total, CurrencyCode = store.Company.CurrencyCode };
                     if (itemNumber > 0) copy.Items = copy.Items.Where(i => i.ItemNumber == itemNumber).ToList();
                     return Http.Json(copy);
                 }

@@ -636,6 +636,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                 {
                     { ConstantHelper.NavigationParameters.DefaultCostCenters, ClaimDetails.DefaultAllocationSplit },
                     { ConstantHelper.NavigationParameters.Cart, ClaimDetails },
+                    { ConstantHelper.NavigationParameters.CartId, _cartId },
                     { ConstantHelper.NavigationParameters.Permissions, ClaimDetails.Permissions },
                     { "AddItem", true }
                 };
