@@ -58,6 +58,8 @@ namespace Syncfusion.XForms.TabView
             BindableProperty.Create(nameof(OverflowMode), typeof(OverflowMode), typeof(SfTabView), OverflowMode.Scroll);
         public static readonly BindableProperty VisibleHeaderCountProperty =
             BindableProperty.Create(nameof(VisibleHeaderCount), typeof(int), typeof(SfTabView), 0);
+        public static readonly BindableProperty SelectedIndexProperty =
+            BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(SfTabView), 0, BindingMode.TwoWay);
 
         private readonly StackLayout _panel = new StackLayout();
 
@@ -73,6 +75,9 @@ namespace Syncfusion.XForms.TabView
         public View CenterButtonView { get => (View)GetValue(CenterButtonViewProperty); set => SetValue(CenterButtonViewProperty, value); }
         public OverflowMode OverflowMode { get => (OverflowMode)GetValue(OverflowModeProperty); set => SetValue(OverflowModeProperty, value); }
         public int VisibleHeaderCount { get => (int)GetValue(VisibleHeaderCountProperty); set => SetValue(VisibleHeaderCountProperty, value); }
+
+        /// <summary>The tab on show; every tab's content stays in the panel.</summary>
+        public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
 
         private void arrange()
         {

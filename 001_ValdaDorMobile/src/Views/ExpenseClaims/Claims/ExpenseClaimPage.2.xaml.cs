@@ -72,7 +72,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
 
             PageScrollView = new ScrollView
             {
-                Content = new StackLayout { Children = { cardReconMessage, ExpenseCategory, SpecialInstructions } }
+                Content = new StackLayout { Children = { cardReconMessage, ExpenseCategory, SpecialInstructions, CreateClaimLineSection() } }
             };
             PageScrollView.SetBinding(VisualElement.IsVisibleProperty, "IsContentVisible");
 
