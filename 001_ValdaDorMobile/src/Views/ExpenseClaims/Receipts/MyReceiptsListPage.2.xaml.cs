@@ -179,7 +179,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value is OnPlatform<string> font ? (string)font : value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
 
         /// <summary>

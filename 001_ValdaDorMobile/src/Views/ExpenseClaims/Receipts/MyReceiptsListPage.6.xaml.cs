@@ -72,7 +72,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
 
             // The indexer throws KeyNotFoundException when the key is in neither dictionary, and
             // the casts at each call site throw if the entry has another type.
-            return Xamarin.Forms.Application.Current.Resources[key];
+            return Xamarin.Forms.Application.Current.Resources.TryGetValue(key, out value) ? value is Xamarin.Forms.OnPlatform<string> font ? (string)font : value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }

@@ -176,7 +176,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary {
                 return value;
             }
             if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value)) {
-                return value;
+                return value is OnPlatform<string> font ? (string)font : value;
             }
             throw new KeyNotFoundException("StaticResource not found for key " + key);
         }

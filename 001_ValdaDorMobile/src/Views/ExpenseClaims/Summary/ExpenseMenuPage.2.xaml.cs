@@ -46,7 +46,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
         {
             // A missing key or a resource of another type throws, so every key used here must
             // exist in the application resources.
-            return (T)Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out var value) ? value is OnPlatform<T> onPlatform ? onPlatform : (T)value : throw new KeyNotFoundException(key);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
             }
 
             // The indexer throws KeyNotFoundException when the key is in neither dictionary.
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }
