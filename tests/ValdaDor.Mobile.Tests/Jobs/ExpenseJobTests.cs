@@ -31,16 +31,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void A_receipt_is_captured_categorised_and_saved()
+        public async Task A_receipt_is_captured_categorised_and_saved()
         {
             MainActivity activity = null;
             try { activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword); }
             catch (Exception) { try { new ValdaDor.Mobile.Views.ExpenseClaims.Summary.ExpenseMenuPage(); } catch (Exception e) { _output.WriteLine("CTOR " + e); } foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} -> {d.Answer}"); throw; }
-            System.Threading.Thread.Sleep(5000);
-            foreach (var c in ((TabbedPage)activity.LoadedApplication.MainPage).Children) _output.WriteLine("TAB " + ((NavigationPage)c).RootPage.GetType().Name);
-            var r = Application.Current.Resources; _output.WriteLine($"APP {Application.Current.GetType().Name} merged={r.MergedDictionaries.Count} try={r.TryGetValue("ValdaDor.Mobile.Controls.Page.Form.BackgroundColor", out var _)} bg={r.TryGetValue("ValdaDor.Mobile.Controls.Page.BackgroundColor", out var _)}");
-            foreach (var md in r.MergedDictionaries) _output.WriteLine($"MD {md.Source} {md.Count} {md.ContainsKey("ValdaDor.Mobile.Controls.Page.Form.BackgroundColor")}");
-            try { new ValdaDor.Mobile.Views.ExpenseClaims.Summary.ExpenseMenuPage(); } catch (Exception e) { _output.WriteLine(e.ToString()); }
+
             var menu = ExpenseMenu(activity);
             Tap(JobSteps.Views(menu).OfType<Label>().First(l => l.Text == "Receipts"));
             var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
@@ -49,10 +45,21 @@ namespace ValdaDor.Mobile.Tests.Jobs
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
             CrossMedia.QueuePhoto(photo);
             PageDialogs.Clear();
+            PageDialogs.NextActionSheetAnswer = "Take a Photo";
             Press(JobSteps.Views(receipts).OfType<Button>().First(b => b.Text == "Add New Receipt"));
             Until(() => PageDialogs.Shown.Any());
             foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
             var next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Dump(next);
+            foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
+            await JobSteps.Views(next).OfType<Syncfusion.SfImageEditor.XForms.SfImageEditor>().Single().Save();
+            next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
+            Dump(next);
+            Label row = null;
+            Until(() => (row = JobSteps.Views(next).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Parent is StackLayout sl && sl.Children.OfType<Button>().Any(b => b.Text == "Select"))) != null);
+            Dump(next);
+            Tap(row);
+            next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
             Dump(next);
         }
 
