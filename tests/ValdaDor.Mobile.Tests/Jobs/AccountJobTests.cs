@@ -31,7 +31,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var feedback = OpenFromMenu(activity, "User Feedback");
             Assert.Equal("UserFeedbackPage", feedback.GetType().Name);
-            JobSteps.Views(feedback).OfType<SfRating>().Single().Value = 4;
+            OnUi(() => JobSteps.Views(feedback).OfType<SfRating>().Single().Value = 4);
             Type(JobSteps.Views(feedback).OfType<Editor>().Single(), "Booking was quick");
             PageDialogs.Clear();
             Press(JobSteps.Views(feedback).OfType<Button>().Single(b => b.Text == "Submit"));
@@ -57,7 +57,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // The pad's buttons show once a stroke is drawn.
             var add = JobSteps.Views(create).OfType<Button>().Single(b => b.Text == "Add Signature");
             Assert.False(add.IsVisible);
-            JobSteps.Views(create).OfType<SfSignaturePad>().Single().AddStroke(new[] { new Point(10, 10), new Point(80, 40), new Point(150, 20) });
+            OnUi(() => JobSteps.Views(create).OfType<SfSignaturePad>().Single().AddStroke(new[] { new Point(10, 10), new Point(80, 40), new Point(150, 20) }));
             Assert.True(Until(() => add.IsVisible), "the pad's buttons did not show");
             Press(add);
             Assert.Same(view, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
@@ -66,10 +66,37 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.NotEqual(Guid.Empty, saved.SignatureImageGuid);
         }
 
+        [Fact]
+        public async Task Support_signs_in_as_another_user_with_his_session()
+        {
+            var session = await _server.Session(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var loginAs = OpenFromMenu(activity, "Login As");
+            Assert.Equal("LoginAsPage", loginAs.GetType().Name);
+            var menu = Phone.CurrentPage(activity) == loginAs ? ((NavigationPage)loginAs.Parent).RootPage : null;
+            // Support types his session and his company's id, guid and name.
+            var company = _server.Store.Seed.Company;
+            var entries = JobSteps.Views(loginAs).OfType<Entry>().ToList();
+            Type(entries[0], session.ToString());
+            Type(entries[1], company.Id.ToString());
+            Type(entries[2], company.Guid.ToString());
+            Type(entries[3], company.Name);
+            Press(JobSteps.Views(loginAs).OfType<Button>().Single(b => b.Text == "Login"));
+            Assert.Same(menu, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+
+            // The profile now comes from his session.
+            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "My Profile"));
+            var profile = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => JobSteps.Views(profile).OfType<Label>().Any(l => l.Text == "Personal Details")), "no Personal Details entry");
+            Tap(JobSteps.Views(profile).OfType<Label>().First(l => l.Text == "Personal Details"));
+            var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => JobSteps.Views(details).OfType<Entry>().Any(e => e.Text == "Pieter")), "the profile is not his");
+        }
+
         private static Page OpenFromMenu(MainActivity activity, string item)
         {
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            main.CurrentPage = main.Children.Last();
+            OnUi(() => main.CurrentPage = main.Children.Last());
             var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
             Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
             Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == item));
