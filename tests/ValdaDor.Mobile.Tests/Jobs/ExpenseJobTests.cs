@@ -52,15 +52,38 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Dump(next);
             foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
-            await JobSteps.Views(next).OfType<Syncfusion.SfImageEditor.XForms.SfImageEditor>().Single().Save();
+            var editor = JobSteps.Views(next).OfType<Syncfusion.SfImageEditor.XForms.SfImageEditor>().Single();
+            await OnUi(() => editor.Save());
             next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
-            Dump(next);
             Label row = null;
             Until(() => (row = JobSteps.Views(next).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Parent is StackLayout sl && sl.Children.OfType<Button>().Any(b => b.Text == "Select"))) != null);
             Dump(next);
             Tap(row);
             next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
-            Dump(next);
+            Tap(JobSteps.Views(next).OfType<Label>().First(l => l.Text == "Expense category"));
+            var picker = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
+            Dump(picker);
+            foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
+        }
+
+        [Fact]
+        public void A_new_claim_is_made_with_two_lines()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var menu = ExpenseMenu(activity);
+            Tap(JobSteps.Views(menu).OfType<Label>().First(l => l.Text == "New Claim"));
+            var selector = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Label general = null;
+            Assert.True(Until(() => (general = JobSteps.Views(selector).OfType<Label>().FirstOrDefault(l => l.Text == "General Expense Claim")) != null));
+            Tap(general);
+            var claim = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Dump(claim);
+            var name = JobSteps.Views(claim).OfType<Entry>().Single();
+            Type(name, "Client visit");
+            Dump(claim);
+            Press(JobSteps.Views(claim).OfType<Button>().Single(b => b.Text == "Claims"));
+            var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Dump(line);
         }
 
         private void Dump(Element page)
@@ -79,7 +102,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
             Page tab = null;
             Assert.True(Until(() => (tab = main.Children.FirstOrDefault(c => ((NavigationPage)c).RootPage.GetType().Name == "ExpenseMenuPage")) != null), "no expense tab");
-            main.CurrentPage = tab;
+            OnUi(() => main.CurrentPage = tab);
             return ((NavigationPage)tab).CurrentPage;
         }
     }

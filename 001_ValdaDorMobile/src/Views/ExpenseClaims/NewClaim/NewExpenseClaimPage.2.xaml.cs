@@ -69,12 +69,12 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
                 return errorLabel;
             }));
 
-            // Entry, instructions and errors show only while StepOne.ShowOpenView is true.
+            // Entry, instructions and errors stay on show: the step completes as soon as the name is
+            // valid, and the name is edited nowhere else.
             var openView = new StackLayout
             {
                 Children = { nameEntry, nameInstructionsLabel, nameErrorsLayout }
             };
-            openView.SetBinding(VisualElement.IsVisibleProperty, "StepOne.ShowOpenView");
 
             // The claim step opens the claim line page; create saves the claim once it may be created.
             var editClaimButton = new Button { Text = "Claims" };

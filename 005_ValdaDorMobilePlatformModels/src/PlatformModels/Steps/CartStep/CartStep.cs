@@ -65,7 +65,7 @@ namespace ValdaDor.Mobile.Platform.Models.PlatformModels.Steps.CartStep
                     case CartStepStatusType.Error:
                         IsLocked = false;
                         ShowCompletedView = true;
-                        ShowOpenView = true;
+                        ShowOpenView = false;
                         break;
 
                     // Any value outside the four named statuses locks the step and hides both
