@@ -4,96 +4,239 @@ using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
 using Plugin.Media;
+using Syncfusion.SfImageEditor.XForms;
+using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
+using ValdaDor.Mobile.Services.Models.Enums.StatusTypes;
+using ValdaDor.Mobile.Services.ServiceClient.Expense;
 using ValdaDor.Mobile.Tests.Server;
 using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
-    /// Expenses as thandi does them from the expense tab: receipts, new and edited claims, and a
-    /// claim submitted for approval that her approver then sees.
+    /// Expenses as thandi does them from the expense tab: a receipt captured and filed, a new claim
+    /// of two lines, a line edited from the claim's overview, and a claim submitted for approval that
+    /// her approver pieter then finds among his non-travel approvals. The server holds each result.
     /// </summary>
     [Collection("Server")]
     public class ExpenseJobTests
     {
         private readonly ServerFixture _server;
-        private readonly ITestOutputHelper _output;
 
-        public ExpenseJobTests(ServerFixture server, ITestOutputHelper output)
+        public ExpenseJobTests(ServerFixture server) => _server = server;
+
+        [Fact]
+        public async Task A_receipt_is_captured_through_the_image_editor_categorised_and_saved()
         {
-            _server = server;
-            _output = output;
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var before = _server.Store.Receipts.Count;
+            Tap(Text(ExpenseMenu(activity), "Receipts"));
+            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyReceiptsListPage", receipts?.GetType().Name);
+            TakePhoto(() => Press(ButtonOn(receipts, "Add New Receipt")));
+
+            // The photo opens in the image editor; its save hands the image back to the list, which uploads it.
+            var editor = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ImageEditorPage", editor?.GetType().Name);
+            await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
+            Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
+            Label row = null;
+            Assert.True(Until(() => (row = JobSteps.Views(receipts).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)) != null), "the receipt is not listed");
+            Assert.True(Until(() => _server.Store.Receipts.Count > before), "the receipt did not reach the server");
+
+            Tap(row);
+            var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ReceiptDetailPage", detail?.GetType().Name);
+            Tap(Text(detail, "Expense category"));
+            Pick(activity, "Meals");
+            Tap(Text(detail, "Form of payment"));
+            Pick(activity, "Personal card");
+            Assert.Contains(JobSteps.Views(detail).OfType<Label>(), l => l.Text == "Meals");
+            Press(ButtonOn(detail, "Save"));
+
+            Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the receipt was not saved");
+            Assert.True(Until(() => _server.Store.Receipts.Any(r => r.Receipt.Category?.Id == 1)), "the server holds no categorised receipt");
         }
 
         [Fact]
-        public async Task A_receipt_is_captured_categorised_and_saved()
+        public async Task A_new_claim_is_made_with_two_lines_one_with_a_captured_receipt()
         {
-            MainActivity activity = null;
-            try { activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword); }
-            catch (Exception) { try { new ValdaDor.Mobile.Views.ExpenseClaims.Summary.ExpenseMenuPage(); } catch (Exception e) { _output.WriteLine("CTOR " + e); } foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} -> {d.Answer}"); throw; }
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var name = "Client visit " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var claim = StartClaim(activity, name);
 
-            var menu = ExpenseMenu(activity);
-            Tap(JobSteps.Views(menu).OfType<Label>().First(l => l.Text == "Receipts"));
-            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Dump(receipts);
+            // A line with its category left empty is not saved.
+            var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Press(ButtonOn(line, "Continue"));
+            Assert.True(Until(() => Field(line, "Category").HasError), "an empty category is accepted");
+            Assert.Same(line, Phone.CurrentPage(activity));
+            FillLine(activity, line, "Meals", "150", noReceiptReason: "Lost");
+            Press(ButtonOn(line, "Continue"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the first line did not come back to the claim");
+
+            // The second line's receipt is photographed from the line itself.
+            Press(ButtonOn(claim, "Claims"));
+            line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            FillLine(activity, line, "Taxi and ride share", "80");
+            TakePhoto(() => Tap(Text(line, "Tap to Update or View")));
+            Assert.True(Until(() => JobSteps.Views(line).OfType<Label>().Any(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)), "the photo is not on the line");
+            Press(ButtonOn(line, "Continue"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the second line did not come back to the claim");
+
+            var overview = CreateClaim(activity, claim);
+            Assert.True(Until(() => JobSteps.Views(overview).OfType<Label>().Any(l => l.Text == "230.00" || l.Text == "230")), "the overview shows another total");
+            var saved = await SavedClaim(name);
+            Assert.Equal(new[] { 150m, 80m }, saved.Items.Select(i => i.LocalAmount).OrderByDescending(a => a));
+            Assert.Single(saved.Items.Single(i => i.Category.Id == 2).Attachments);
+            Assert.Equal("Lost", saved.Items.Single(i => i.Category.Id == 1).NoReceiptReason);
+        }
+
+        [Fact]
+        public async Task A_line_is_edited_from_the_claims_overview()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var name = "Training " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var overview = NewClaimOfOneLine(activity, name, "95");
+
+            Tap(Text(overview, "List"));
+            Tap(JobSteps.Views(overview).OfType<Label>().First(l => l.IsVisible && l.Text == "Meals"));
+            var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ExpenseClaimPage", line?.GetType().Name);
+            Type((InputView)Field(line, "Total Incl. Tax").InputView, "120");
+            Press(ButtonOn(line, "Continue"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the edited line did not come back to the overview");
+
+            Assert.True(Until(() => SavedClaim(name).Result.Items.Single().LocalAmount == 120m), "the server holds the old amount");
+        }
+
+        [Fact]
+        public async Task A_claim_is_submitted_for_approval_and_the_approver_sees_it()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var name = "Conference " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var overview = NewClaimOfOneLine(activity, name, "300");
+
+            Press(ButtonOn(overview, "Submit for approval"));
+            var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
+            Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
+            // Without the acceptance the claim is not sent.
+            Press(ButtonOn(submit, "Submit"));
+            Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
+            Assert.Equal(CartStatusType.Open, (await SavedClaim(name)).Status.Type);
+            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
+            Press(ButtonOn(submit, "Submit"));
+            Assert.True(Until(() => SavedClaim(name).Result.Status.Type == CartStatusType.Approval), "the claim was not submitted");
+            var reference = (await SavedClaim(name)).Reference;
+
+            activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var home = Phone.CurrentPage(activity);
+            Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
+            Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
+            var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
+            OnUi(() => tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel"));
+            Assert.True(Until(() => JobSteps.Views(tabs.CurrentPage).OfType<Label>().Any(l => l.IsVisible && l.Text == reference)), "the approver does not see the claim");
+        }
+
+        // Expense tab → New Claim → general claim, named by the user; the claim line page opens.
+        private static Page StartClaim(MainActivity activity, string name)
+        {
+            Tap(Text(ExpenseMenu(activity), "New Claim"));
+            var selector = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Label general = null;
+            Assert.True(Until(() => (general = JobSteps.Views(selector).OfType<Label>().FirstOrDefault(l => l.Text == "General Expense Claim")) != null), "no general claim is offered");
+            Tap(general);
+            var claim = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("NewExpenseClaimPage", claim?.GetType().Name);
+            Type(JobSteps.Views(claim).OfType<Entry>().Single(), name);
+            Press(ButtonOn(claim, "Claims"));
+            return claim;
+        }
+
+        private static Page NewClaimOfOneLine(MainActivity activity, string name, string amount)
+        {
+            var claim = StartClaim(activity, name);
+            var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            FillLine(activity, line, "Meals", amount, noReceiptReason: "Lost");
+            Press(ButtonOn(line, "Continue"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the line did not come back to the claim");
+            return CreateClaim(activity, claim);
+        }
+
+        private static Page CreateClaim(MainActivity activity, Page claim)
+        {
+            var create = ButtonOn(claim, "Create Claim");
+            Assert.True(Until(() => create.IsVisible), "the claim cannot be created");
+            Press(create);
+            var overview = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ClaimDetailOverviewPage", overview?.GetType().Name);
+            return overview;
+        }
+
+        // Category and payment from their pickers, the supplier, reason and amount typed; without a
+        // receipt the switch is set and a reason typed.
+        private static void FillLine(MainActivity activity, Page line, string category, string amount, string noReceiptReason = null)
+        {
+            Tap(Field(line, "Category").InputView);
+            Pick(activity, category);
+            Tap(Field(line, "Form of Payment").InputView);
+            Pick(activity, "Personal card");
+            Type((InputView)Field(line, "Supplier").InputView, "Harbour Grill");
+            Type((InputView)Field(line, "Reason").InputView, "Client meeting");
+            Type((InputView)Field(line, "Total Incl. Tax").InputView, amount);
+            if (noReceiptReason == null)
+                return;
+            var noReceipt = JobSteps.Views(line).OfType<Switch>().Single(s => ((Layout<View>)s.Parent).Children.OfType<Label>().Any(l => l.Text == "Has No Receipt"));
+            OnUi(() => noReceipt.IsToggled = true);
+            var reasons = JobSteps.Views(line).OfType<SfTextInputLayout>().Where(f => f.Hint == "Reason" && f.IsVisible).ToList();
+            Assert.True(Until(() => JobSteps.Views(line).OfType<SfTextInputLayout>().Count(f => f.Hint == "Reason" && f.IsVisible) > reasons.Count), "no reason for the missing receipt is asked");
+            Type((InputView)JobSteps.Views(line).OfType<SfTextInputLayout>().Last(f => f.Hint == "Reason" && f.IsVisible).InputView, noReceiptReason);
+        }
+
+        // The camera takes the photo when the attachment menu offers it.
+        private static void TakePhoto(Action openMenu)
+        {
             var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
             File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
             CrossMedia.QueuePhoto(photo);
-            PageDialogs.Clear();
             PageDialogs.NextActionSheetAnswer = "Take a Photo";
-            Press(JobSteps.Views(receipts).OfType<Button>().First(b => b.Text == "Add New Receipt"));
-            Until(() => PageDialogs.Shown.Any());
-            foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
-            var next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Dump(next);
-            foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
-            var editor = JobSteps.Views(next).OfType<Syncfusion.SfImageEditor.XForms.SfImageEditor>().Single();
-            await OnUi(() => editor.Save());
-            next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
+            openMenu();
+        }
+
+        // A tap on the picker's row that shows this text.
+        private static void Pick(MainActivity activity, string text)
+        {
             Label row = null;
-            Until(() => (row = JobSteps.Views(next).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Parent is StackLayout sl && sl.Children.OfType<Button>().Any(b => b.Text == "Select"))) != null);
-            Dump(next);
+            Assert.True(Until(() => (row = JobSteps.Views(Phone.CurrentPage(activity)).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text == text)) != null), $"the picker offers no {text}");
+            var picker = Phone.CurrentPage(activity);
             Tap(row);
-            next = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
-            Tap(JobSteps.Views(next).OfType<Label>().First(l => l.Text == "Expense category"));
-            var picker = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(2));
-            Dump(picker);
-            foreach (var d in PageDialogs.Shown) _output.WriteLine($"DIALOG {d.Kind} {d.Title} {d.Message} [{string.Join("|", d.Buttons)}] -> {d.Answer}");
+            Assert.True(Until(() => Phone.CurrentPage(activity) != picker), $"{text} was not picked");
         }
 
-        [Fact]
-        public void A_new_claim_is_made_with_two_lines()
+        private async Task<ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart> SavedClaim(string name)
         {
-            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            var menu = ExpenseMenu(activity);
-            Tap(JobSteps.Views(menu).OfType<Label>().First(l => l.Text == "New Claim"));
-            var selector = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Label general = null;
-            Assert.True(Until(() => (general = JobSteps.Views(selector).OfType<Label>().FirstOrDefault(l => l.Text == "General Expense Claim")) != null));
-            Tap(general);
-            var claim = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Dump(claim);
-            var name = JobSteps.Views(claim).OfType<Entry>().Single();
-            Type(name, "Client visit");
-            Dump(claim);
-            Press(JobSteps.Views(claim).OfType<Button>().Single(b => b.Text == "Claims"));
-            var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Dump(line);
+            var expense = new ExpenseServiceClient(_server.Configuration);
+            var session = await _server.Session();
+            var summary = (await expense.GetClaimSummary(session)).ExpenseClaims.Single(c => c.Name == name);
+            return await expense.GetClaimDetail(session, summary.CartId, 0);
         }
 
-        private void Dump(Element page)
+        private static SfTextInputLayout Field(Page page, string hint) =>
+            JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
+
+        private static Button ButtonOn(Page page, string text) =>
+            JobSteps.Views(page).OfType<Button>().First(b => b.Text == text);
+
+        private static Label Text(Page page, string text)
         {
-            _output.WriteLine("PAGE " + page?.GetType().Name);
-            foreach (var v in JobSteps.Views(page))
-            {
-                var text = v switch { Label l => l.Text, Button b => b.Text, Entry e => "[" + e.Text + "]" + e.Placeholder, _ => null };
-                _output.WriteLine($"  {v.GetType().Name} {text} {(v is VisualElement ve && !ve.IsVisible ? "(hidden)" : "")}");
-            }
+            Label label = null;
+            Assert.True(Until(() => (label = JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && l.IsVisible)) != null), $"{page?.GetType().Name} shows no {text}");
+            return label;
         }
 
         // Opens the expense tab, which shows once the app has read the user's expense permissions.
