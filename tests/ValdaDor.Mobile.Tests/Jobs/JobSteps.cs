@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using PhoneHost;
+using ValdaDor.Mobile.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -87,5 +88,28 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 around.Add(element);
             return around;
         });
+
+        // Waits for a label that reads the text, taps it and returns the page the app comes to.
+        public static Page TapThrough(MainActivity activity, Page page, string text)
+        {
+            Xunit.Assert.True(Until(() => Views(page).OfType<Label>().Any(l => l.Text == text)), page.GetType().Name + " shows no " + text);
+            Tap(Views(page).OfType<Label>().First(l => l.Text == text));
+            return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+        }
+
+        // Opens a picker, taps the row whose text starts with the value and waits until the picker
+        // has closed back to the page.
+        public static void Pick(MainActivity activity, Action open, string value)
+        {
+            var page = Phone.CurrentPage(activity);
+            open();
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no picker for " + value);
+            var picker = Phone.CurrentPage(activity);
+            View Row() => Views(picker).OfType<View>().FirstOrDefault(v => ((v as Label)?.Text ?? (v as Button)?.Text)?.StartsWith(value) == true
+                && Around(v).OfType<VisualElement>().All(e => e.IsVisible));
+            Xunit.Assert.True(Until(() => Row() != null), "the picker shows no row that reads " + value);
+            Tap(Row());
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
+        }
     }
 }
