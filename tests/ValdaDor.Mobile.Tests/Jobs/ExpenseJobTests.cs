@@ -51,10 +51,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(row);
             var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("ReceiptDetailPage", detail?.GetType().Name);
-            Tap(Text(detail, "Expense category"));
-            Pick(activity, "Meals");
-            Tap(Text(detail, "Form of payment"));
-            Pick(activity, "Personal card");
+            Pick(activity, () => Tap(Text(detail, "Expense category")), "Meals");
+            Pick(activity, () => Tap(Text(detail, "Form of payment")), "Personal card");
             Assert.Contains(JobSteps.Views(detail).OfType<Label>(), l => l.Text == "Meals");
             Press(ButtonOn(detail, "Save"));
 
@@ -182,10 +180,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // receipt the switch is set and a reason typed.
         private static void FillLine(MainActivity activity, Page line, string category, string amount, string noReceiptReason = null)
         {
-            Tap(Field(line, "Category").InputView);
-            Pick(activity, category);
-            Tap(Field(line, "Form of Payment").InputView);
-            Pick(activity, "Personal card");
+            Pick(activity, () => Tap(Field(line, "Category").InputView), category);
+            Pick(activity, () => Tap(Field(line, "Form of Payment").InputView), "Personal card");
             Type((InputView)Field(line, "Supplier").InputView, "Harbour Grill");
             Type((InputView)Field(line, "Reason").InputView, "Client meeting");
             Type((InputView)Field(line, "Total Incl. Tax").InputView, amount);
@@ -206,16 +202,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
             CrossMedia.QueuePhoto(photo);
             PageDialogs.NextActionSheetAnswer = "Take a Photo";
             openMenu();
-        }
-
-        // A tap on the picker's row that shows this text.
-        private static void Pick(MainActivity activity, string text)
-        {
-            Label row = null;
-            Assert.True(Until(() => (row = JobSteps.Views(Phone.CurrentPage(activity)).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text == text)) != null), $"the picker offers no {text}");
-            var picker = Phone.CurrentPage(activity);
-            Tap(row);
-            Assert.True(Until(() => Phone.CurrentPage(activity) != picker), $"{text} was not picked");
         }
 
         private async Task<ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart> SavedClaim(string name)
