@@ -389,6 +389,12 @@ namespace BackendServer
             item.LastModified = DateTime.Now;
             item.CostCenterAllocations ??= cart.DefaultAllocationSplit;
             item.Attachments ??= new List<FileAttachmentOcrDetail>();
+            // A file sent with the line and not uploaded before is kept as a new attachment.
+            foreach (var sent in item.Attachments.Where(a => a.Guid == Guid.Empty && a.FileBytes?.Length > 0))
+            {
+                var stored = store.AddAttachment(cart.User.Id, sent.TypeId ?? 0, sent.FileName + (string.IsNullOrEmpty(sent.FileExt) ? "" : "." + sent.FileExt), sent.MimeType, sent.FileBytes);
+                (sent.Guid, sent.Id, sent.FileBytes) = (stored.Guid, stored.Id, null);
+            }
             foreach (var receipt in store.Receipts.Where(r => item.Attachments.Any(a => a.Guid == r.Receipt.Guid))) receipt.UsedInClaim = true;
             cart.Items.Add(item);
             cart.LastModified = DateTime.Now;

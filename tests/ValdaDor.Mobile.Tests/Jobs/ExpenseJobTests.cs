@@ -75,18 +75,18 @@ namespace ValdaDor.Mobile.Tests.Jobs
             FillLine(activity, line, "Meals", "150", noReceiptReason: "Lost");
             Press(ButtonOn(line, "Continue"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the first line did not come back to the claim");
+            var overview = CreateClaim(activity, claim);
 
-            // The second line's receipt is photographed from the line itself.
-            Press(ButtonOn(claim, "Claims"));
+            // The second line is added from the overview, its receipt photographed from the line itself.
+            Press(JobSteps.Views(overview).OfType<Syncfusion.XForms.Buttons.SfButton>().Single(b => ((b.Content as Image)?.Source as FontImageSource)?.Glyph == "+"));
             line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ExpenseClaimPage", line?.GetType().Name);
             FillLine(activity, line, "Taxi and ride share", "80");
             TakePhoto(() => Tap(Text(line, "Tap to Update or View")));
             Assert.True(Until(() => JobSteps.Views(line).OfType<Label>().Any(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)), "the photo is not on the line");
-            Press(ButtonOn(line, "Continue"));
-            Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the second line did not come back to the claim");
-
-            var overview = CreateClaim(activity, claim);
-            Assert.True(Until(() => JobSteps.Views(overview).OfType<Label>().Any(l => l.Text == "230.00" || l.Text == "230")), "the overview shows another total");
+            Press(ButtonOn(line, "Save"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the second line did not come back to the overview");
+            Assert.True(Until(() => JobSteps.Views(overview).OfType<Label>().Any(l => decimal.TryParse(l.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var total) && total == 230m)), "the overview shows another total");
             var saved = await SavedClaim(name);
             Assert.Equal(new[] { 150m, 80m }, saved.Items.Select(i => i.LocalAmount).OrderByDescending(a => a));
             Assert.Single(saved.Items.Single(i => i.Category.Id == 2).Attachments);
@@ -105,7 +105,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("ExpenseClaimPage", line?.GetType().Name);
             Type((InputView)Field(line, "Total Incl. Tax").InputView, "120");
-            Press(ButtonOn(line, "Continue"));
+            Press(ButtonOn(line, "Update"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the edited line did not come back to the overview");
 
             Assert.True(Until(() => SavedClaim(name).Result.Items.Single().LocalAmount == 120m), "the server holds the old amount");
@@ -188,8 +188,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             if (noReceiptReason == null)
                 return;
             var noReceipt = JobSteps.Views(line).OfType<Switch>().Single(s => ((Layout<View>)s.Parent).Children.OfType<Label>().Any(l => l.Text == "Has No Receipt"));
-            OnUi(() => noReceipt.IsToggled = true);
             var reasons = JobSteps.Views(line).OfType<SfTextInputLayout>().Where(f => f.Hint == "Reason" && f.IsVisible).ToList();
+            OnUi(() => noReceipt.IsToggled = true);
             Assert.True(Until(() => JobSteps.Views(line).OfType<SfTextInputLayout>().Count(f => f.Hint == "Reason" && f.IsVisible) > reasons.Count), "no reason for the missing receipt is asked");
             Type((InputView)JobSteps.Views(line).OfType<SfTextInputLayout>().Last(f => f.Hint == "Reason" && f.IsVisible).InputView, noReceiptReason);
         }

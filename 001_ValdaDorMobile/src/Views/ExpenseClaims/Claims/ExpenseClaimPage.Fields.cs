@@ -38,6 +38,8 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
             Reason = new SfTextInputLayout { InputView = new Entry() };
             InvoiceNumber = new SfTextInputLayout { InputView = new Entry() };
             BindClaimDetailFields();
+            // ExpenseClaimPage.5.xaml.cs leaves the supplier's hint to the field's layout, as ExpenseClaimPage.4.xaml.cs binds it.
+            SupplierName.SetBinding(SfTextInputLayout.HintProperty, "SupplierName.Placeholder");
             Quantity = new SfTextInputLayout { InputView = new SfNumericTextBox() };
             Rate = new SfTextInputLayout { InputView = new SfNumericTextBox() };
             BindClaimAmountFields();
