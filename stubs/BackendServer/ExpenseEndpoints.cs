@@ -78,6 +78,16 @@ namespace BackendServer
                 lock (store.Sync)
                 {
                     var cart = Claim(store, context.User(), cartId);
+                    if (cart != null && itemNumber == 0)
+                    {
+                        // Line 0 is the claim itself: its default split, which new lines take.
+                        var splitError = CheckAllocations(store, cart.BusinessUnit.Id, allocations, cart.Items.Sum(i => i.LocalAmount));
+                        if (splitError != null) return Http.Error(400, splitError, "CostCenterAllocations");
+                        allocations.ForEach(a => { a.CartId = cart.Id; a.ItemNumber = 0; });
+                        cart.DefaultAllocationSplit = allocations;
+                        cart.LastModified = DateTime.Now;
+                        return Results.Ok();
+                    }
                     var item = cart?.Items.FirstOrDefault(i => i.ItemNumber == itemNumber);
                     if (item == null) return Http.Error(404, "No claim line has this number.");
                     var error = CheckAllocations(store, cart.BusinessUnit.Id, allocations, item.LocalAmount);

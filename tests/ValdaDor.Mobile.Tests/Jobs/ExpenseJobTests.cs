@@ -100,15 +100,24 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var name = "Training " + Guid.NewGuid().ToString("N").Substring(0, 6);
             var overview = NewClaimOfOneLine(activity, name, "95");
 
-            Tap(Text(overview, "List"));
-            Tap(JobSteps.Views(overview).OfType<Label>().First(l => l.IsVisible && l.Text == "Meals"));
+            // The next day she finds the claim from the expense menu: its status slice, that status's list, the claim.
+            activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var menu = ExpenseMenu(activity);
+            Tap(Text(menu, "Open Expenses/Allowance"));
+            var view = ButtonOn(menu, "View Open Expenses/Allowance");
+            Assert.True(Until(() => view.IsVisible), "the slice offers no list");
+            Press(view);
+            var list = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            overview = TapThrough(activity, list, name);
+            Assert.Equal("ClaimDetailOverviewPage", overview?.GetType().Name);
+            Tap(Text(overview, "Category: Meals"));
             var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("ExpenseClaimPage", line?.GetType().Name);
             Type((InputView)Field(line, "Total Incl. Tax").InputView, "120");
             Press(ButtonOn(line, "Update"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the edited line did not come back to the overview");
 
-            Assert.True(Until(() => SavedClaim(name).Result.Items.Single().LocalAmount == 120m), "the server holds the old amount");
+            Assert.True(Until(() => Stored(name).Items.Single().LocalAmount == 120m), "the server holds the old amount");
         }
 
         [Fact]
@@ -128,7 +137,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal(CartStatusType.Open, (await SavedClaim(name)).Status.Type);
             OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
             Press(ButtonOn(submit, "Submit"));
-            Assert.True(Until(() => SavedClaim(name).Result.Status.Type == CartStatusType.Approval), "the claim was not submitted");
+            Assert.True(Until(() => Stored(name).Status.Type == CartStatusType.Approval), "the claim was not submitted");
             var reference = (await SavedClaim(name)).Reference;
 
             activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
@@ -212,6 +221,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return await expense.GetClaimDetail(session, summary.CartId, 0);
         }
 
+        // The claim as the server holds it now.
+        private ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart Stored(string name)
+        {
+            lock (_server.Store.Sync)
+                return _server.Store.ExpenseCarts.Single(c => c.Name == name);
+        }
+
         private static SfTextInputLayout Field(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
 
@@ -221,7 +237,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private static Label Text(Page page, string text)
         {
             Label label = null;
-            Assert.True(Until(() => (label = JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && l.IsVisible)) != null), $"{page?.GetType().Name} shows no {text}");
+            Assert.True(Until(() => (label = JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && l.IsVisible)) != null), $"{page?.GetType().Name} shows no {text}: " + string.Join("|", JobSteps.Views(page).OfType<Label>().Where(l => l.IsVisible).Select(l => l.Text)));
             return label;
         }
 
