@@ -135,6 +135,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(ButtonOn(submit, "Submit"));
             Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
             Assert.Equal(CartStatusType.Open, (await SavedClaim(name)).Status.Type);
+            Pick(activity, () => Tap(Field(submit, "Line manager *").InputView), "Pieter");
             OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
             Press(ButtonOn(submit, "Submit"));
             Assert.True(Until(() => Stored(name).Status.Type == CartStatusType.Approval), "the claim was not submitted");

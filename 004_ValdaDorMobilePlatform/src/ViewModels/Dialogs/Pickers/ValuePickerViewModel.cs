@@ -1311,16 +1311,16 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Name.ToLower().StartsWith(query?.ToLower() ?? "") || x.TripReference.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.CartApprovers)
+            else if (type == ValuePickerItemType.PopulatedApprovalUsers)
             {
                 SearchType = PickerSearchType.Filter;
                 setPageTitle("Select an Approver");
                 PlaceHolderText = "Filter by: Approver Name";
 
-                // Approver has no server call. The list comes only from the caller's FilterList,
+                // Approver has no server call. The list comes only from the caller's DefaultList,
                 // and an empty collection is used when none is given. No repository is resolved
                 // for this type in OnDialogOpened.
-                _retrieveItemListFunction = () => Task.FromResult(PickerOptions?.FilterList ?? new ObservableCollection<IPickerValue>());
+                _retrieveItemListFunction = () => Task.FromResult(PickerOptions?.DefaultList ?? new ObservableCollection<IPickerValue>());
 
                 _filterItemListFunction = (query) =>
                 {
