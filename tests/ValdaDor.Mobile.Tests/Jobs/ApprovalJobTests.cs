@@ -5,14 +5,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using PhoneHost;
 using ValdaDor.Mobile.Droid;
-using ValdaDor.Mobile.Services.Models.Approval;
-using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
-using ValdaDor.Mobile.Services.Models.Cart.CartType;
-using ValdaDor.Mobile.Services.Models.Category;
 using ValdaDor.Mobile.Services.Models.Enums.StatusTypes;
-using ValdaDor.Mobile.Services.Models.Shared;
-using ValdaDor.Mobile.Services.ServiceClient.Approvals;
-using ValdaDor.Mobile.Services.ServiceClient.Cart;
 using ValdaDor.Mobile.Services.ServiceClient.Expense;
 using ValdaDor.Mobile.Services.ServiceClient.Messages;
 using ValdaDor.Mobile.Tests.Server;
@@ -23,7 +16,7 @@ using Xunit;
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
-    /// Approvals: thandi submits two claims to her approver; pieter signs in, opens the approvals
+    /// Approvals: thandi submits two claims to her approver in the app; pieter signs in, opens the approvals
     /// from home, finds both on the non-travel tab, opens each on the server's approval page in the
     /// app's web view, approves one and declines the other, and the server holds both decisions.
     /// </summary>
@@ -68,19 +61,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 .Select(l => Around(l).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                 .Any(row => JobSteps.Views(row).OfType<Label>().Any(l => l.Text == status));
 
-        /// <summary>thandi builds a claim of one line and submits it to her approver, as the app's service clients do.</summary>
-        private async Task<string> SubmitClaim(string name, decimal amount)
-        {
-            var session = await _server.Session();
-            var cart = await new CartServiceClient<ExpenseCart>(_server.Configuration).CreateNewCart(new ExpenseCart
-            {
-                Name = name, BusinessUnit = new BusinessUnit { Id = 11 },
-                Items = new List<ExpenseCartItem> { new ExpenseCartItem { Category = new ExpenseCategoryRules { Id = 2 }, LocalAmount = amount, NoReceiptReason = "Lost", SlipDate = DateTime.Today } }
-            }, session);
-            var reference = (await new ExpenseServiceClient(_server.Configuration).GetClaimDetail(session, cart.Id, 0)).Reference;
-            await new ApprovalServiceClient(_server.Configuration).SubmitForApproval(session, reference, new ApprovalSubmission { NotesToApprover = name });
-            return reference;
-        }
+        /// <summary>thandi makes a claim of one line in the app and submits it to her approver.</summary>
+        private Task<string> SubmitClaim(string name, decimal amount) =>
+            Task.FromResult(ExpenseJobTests.SubmitInApp(_server, name, amount.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 
         /// <summary>
         /// Taps the claim on the tab, and in the web view the app opens presses the page's approve

@@ -117,31 +117,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(ButtonOn(line, "Update"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the edited line did not come back to the overview");
 
-            Assert.True(Until(() => Stored(name).Items.Single().LocalAmount == 120m), "the server holds the old amount");
+            Assert.True(Until(() => Stored(_server, name).Items.Single().LocalAmount == 120m), "the server holds the old amount");
         }
 
         [Fact]
-        public async Task A_claim_is_submitted_for_approval_and_the_approver_sees_it()
+        public void A_claim_is_submitted_for_approval_and_the_approver_sees_it()
         {
-            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            var name = "Conference " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            var overview = NewClaimOfOneLine(activity, name, "300");
+            var reference = SubmitInApp(_server, "Conference " + Guid.NewGuid().ToString("N").Substring(0, 6), "300");
 
-            Press(ButtonOn(overview, "Submit for approval"));
-            var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
-            Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
-            // Without the acceptance the claim is not sent.
-            Press(ButtonOn(submit, "Submit"));
-            Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
-            Assert.Equal(CartStatusType.Open, (await SavedClaim(name)).Status.Type);
-            Pick(activity, () => Tap(Field(submit, "Line manager *").InputView), "Pieter");
-            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
-            Press(ButtonOn(submit, "Submit"));
-            Assert.True(Until(() => Stored(name).Status.Type == CartStatusType.Approval), "the claim was not submitted");
-            var reference = (await SavedClaim(name)).Reference;
-
-            activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
             var home = Phone.CurrentPage(activity);
             Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
             Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
@@ -149,6 +133,28 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
             OnUi(() => tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel"));
             Assert.True(Until(() => JobSteps.Views(tabs.CurrentPage).OfType<Label>().Any(l => l.IsVisible && l.Text == reference)), "the approver does not see the claim");
+        }
+
+        /// <summary>
+        /// thandi signs in, makes a claim of one line and submits it to her line manager with a note,
+        /// first without accepting, which sends nothing; returns the claim's reference.
+        /// </summary>
+        internal static string SubmitInApp(ServerFixture server, string name, string amount)
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var overview = NewClaimOfOneLine(activity, name, amount);
+            Press(ButtonOn(overview, "Submit for approval"));
+            var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
+            Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
+            Press(ButtonOn(submit, "Submit"));
+            Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
+            Assert.Equal(CartStatusType.Open, Stored(server, name).Status.Type);
+            Pick(activity, () => Tap(Field(submit, "Line manager *").InputView), "Pieter");
+            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
+            Press(ButtonOn(submit, "Submit"));
+            Assert.True(Until(() => Stored(server, name).Status.Type == CartStatusType.Approval), "the claim was not submitted");
+            return Stored(server, name).Reference;
         }
 
         // Expense tab → New Claim → general claim, named by the user; the claim line page opens.
@@ -223,10 +229,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         // The claim as the server holds it now.
-        private ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart Stored(string name)
+        private static ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart Stored(ServerFixture server, string name)
         {
-            lock (_server.Store.Sync)
-                return _server.Store.ExpenseCarts.Single(c => c.Name == name);
+            lock (server.Store.Sync)
+                return server.Store.ExpenseCarts.Single(c => c.Name == name);
         }
 
         private static SfTextInputLayout Field(Page page, string hint) =>
