@@ -34,12 +34,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var declined = await SubmitClaim("Approval job dinner", 480);
 
             var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
-            var home = Phone.CurrentPage(activity);
-            Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
-            Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
-            // The approvals open on their travel tab.
-            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
-            var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
+            var tabs = OpenApprovals(activity);
             Assert.Equal(new[] { "Travel", "Non-Travel", "Super" }, tabs.Children.Select(c => c.Title));
             OnUi(() => tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel"));
             var nonTravel = tabs.CurrentPage;

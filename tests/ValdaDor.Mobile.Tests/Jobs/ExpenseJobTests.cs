@@ -126,11 +126,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var reference = SubmitInApp(_server, "Conference " + Guid.NewGuid().ToString("N").Substring(0, 6), "300");
 
             var activity = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
-            var home = Phone.CurrentPage(activity);
-            Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
-            Tap(JobSteps.Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
-            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
-            var tabs = (TabbedPage)Phone.CurrentPage(activity).Parent;
+            var tabs = OpenApprovals(activity);
             OnUi(() => tabs.CurrentPage = tabs.Children.Single(c => c.Title == "Non-Travel"));
             Assert.True(Until(() => JobSteps.Views(tabs.CurrentPage).OfType<Label>().Any(l => l.IsVisible && l.Text == reference)), "the approver does not see the claim");
         }

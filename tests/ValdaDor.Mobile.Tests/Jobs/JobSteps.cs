@@ -111,5 +111,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(Row());
             Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
         }
+
+        // From home the approvals open on their travel tab; returns their tabs.
+        public static TabbedPage OpenApprovals(MainActivity activity)
+        {
+            var home = Phone.CurrentPage(activity);
+            Xunit.Assert.True(Until(() => Views(home).OfType<Label>().Any(l => l.Text == "APPROVALS")), "home shows no approvals");
+            Tap(Views(home).OfType<Label>().First(l => l.Text == "APPROVALS"));
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "TravelApprovalTabPage"), "the approvals did not open");
+            return (TabbedPage)Phone.CurrentPage(activity).Parent;
+        }
     }
 }
