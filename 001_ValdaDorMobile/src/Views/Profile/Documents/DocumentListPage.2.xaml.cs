@@ -9,13 +9,13 @@ using ValdaDor.Mobile.Platform.Converters.Interactions;
 using ValdaDor.Mobile.Platform.Converters.Visibility;
 using ValdaDor.Mobile.Platform.TemplateSelectors;
 using ValdaDor.Mobile.Platform.ViewModels.Profile.Documents;
+using ValdaDor.Mobile.Platform.Models.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.Profile.Documents
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DocumentListPage : ValdaDorPageBase<DocumentListViewModel>
     {
         /// <summary>
@@ -67,7 +67,7 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
             refreshToolbarItem.SetBinding(MenuItem.CommandProperty, "RefreshListClickCommand");
             refreshToolbarItem.IconImageSource = new FontImageSource
             {
-                FontFamily = (string)GetStaticResource("ValdaDor.Mobile.Fonts.FontAwesome.Thin"),
+                FontFamily = (string)ResourceDictionaryHelper.GetResourceValue<OnPlatform<string>>("ValdaDor.Mobile.Fonts.FontAwesome.Thin"),
                 Glyph = "\uF2F9",
                 Color = (Color)GetStaticResource("ValdaDor.Color.Charcoal")
             };
@@ -167,6 +167,26 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
             Content = pullToRefresh;
         }
 
+        // The loaders that hand the list its views: a document of either kind is the card that
+        // DocumentListPage.4 builds, a swiped row offers the row's delete.
+        private class GeneralDocumentTemplateLoader
+        {
+            public object[] parentValues;
+            public DocumentListPage root;
+            public object LoadDataTemplate() => new DocumentCellTemplate().LoadDataTemplate();
+        }
+
+        private sealed class VaccinationDocumentTemplateLoader : GeneralDocumentTemplateLoader
+        {
+        }
+
+        private sealed class SwipeTemplateLoader
+        {
+            public object[] parentValues;
+            public DocumentListPage root;
+            public object LoadDataTemplate() => ProfileForm.SwipeDelete();
+        }
+
         /// <summary>
         /// Looks up a key in this page's resources first, then in the application's resources; a
         /// key missing from both makes the application dictionary indexer throw.
@@ -178,7 +198,7 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return ResourceDictionaryHelper.GetResourceValue<object>(key);
         }
     }
 }
