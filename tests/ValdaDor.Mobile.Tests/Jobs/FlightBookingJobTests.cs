@@ -11,14 +11,20 @@ using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketOption;
+using ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption;
 
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// The booker opens the travel menu, starts a new booking with her profile's traveller,
-    /// business unit and cost centre, searches return flights from her home airport, and the ticket
-    /// overview shows the seed's flights for each leg, which arrive over the availability hub.
-    /// (The walk on to fares, checkout and My Trips stops at the ticket option page; see the report.)
+    /// business unit and cost centre, searches return flights from her home airport (a search with no
+    /// destination first says what is missing), and the ticket
+    /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
+    /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
+    /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
+    /// travel card and submits: the booking is made, waits for her approver in her pending trips, and
+    /// its itinerary holds both flights.
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -27,7 +33,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private const string BookerPassword = "Booker#2026";
 
         [Fact]
-        public void A_booker_starts_a_booking_and_the_search_shows_the_seeds_flights_for_the_route()
+        public void A_booker_books_a_return_flight_from_search_through_fares_and_checkout()
         {
             Book();
         }
@@ -46,7 +52,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("NewBookingPage", booking?.GetType().Name);
             dynamic newBooking = booking.BindingContext;
             Assert.True(Until(() => (bool)newBooking.CanContinue), "the booking has no traveller, business unit or cost centre");
-            Press(JobSteps.Views(booking).OfType<Button>().Single(b => b.Text == "Add Flight"));
+            Tap(JobSteps.Views(booking).OfType<Label>().Single(l => l.Text == "Flight"));
 
             var search = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("SearchFlightsPage", search?.GetType().Name);
@@ -54,8 +60,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // From is the booker's home airport (CPT) from her profile; To and the dates she picks.
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
             Assert.Equal("CPT", (string)flights.Context.StartingDestination.Value.Code);
-            Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.EndingDestination)));
-            Pick(activity, "JNB");
+            // A search with no destination says what is missing and stays on the search.
+            Press(JobSteps.Views(search).OfType<Button>().Single(b => b.Text == "Search"));
+            Assert.True(Until(() => Shown(search, "Select your destination Airport")), "a search with no destination shows no message");
+            Assert.Equal(search, Phone.CurrentPage(activity));
+            var to = JobSteps.Views(search).OfType<Entry>().Single(e => e.Placeholder == "Flying To");
+            JobSteps.Pick(activity, () => Focus(to), "O.R. Tambo International (JNB)");
             Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.CommandParameter == flights.Context.DepartureDate)));
             Page dialog = null;
             Assert.True(Until(() => JobSteps.Views(dialog = Phone.CurrentPage(activity)).OfType<SfCalendar>().Any()), "no calendar opened");
@@ -77,25 +87,83 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("2 flights from ZAR 1552.50", (string)legs[0].SelectButtonText);
             Assert.Contains(JobSteps.Views(overview).OfType<Button>(), b => b.Text == "2 flights from ZAR 1552.50");
 
-            // The booker logs out from the app menu, so the next job starts at login.
-            OnUi(() => main.CurrentPage = main.Children.Last());
-            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            PageDialogs.NextAlertAnswer = true;
-            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout"));
-            Assert.Equal("LoginPage", Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1))?.GetType().Name);
+            // She picks a flight on each leg, and a fare for it; the second leg's flights follow the first's fare.
+            Press(JobSteps.Views(overview).OfType<Button>().First(b => b.Text == "2 flights from ZAR 1552.50"));
+            foreach (var flight in new[] { "PW127", "KR301" })
+            {
+                var options = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("TicketOptionSelectionPage", options?.GetType().Name);
+                Tap(Around(JobSteps.Views(options).OfType<Label>().First(l => l.Text == flight)).OfType<TicketOptionTemplate>().First());
+                var fares = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+                Assert.Equal("FareSelectionPage", fares?.GetType().Name);
+                Tap(JobSteps.Views(fares).OfType<Label>().First(l => l.Text == "Fare 1"));
+            }
+            var checkout = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("CheckoutTravelPage", checkout?.GetType().Name);
+            // The checkout summary asks for a trip name and shows both chosen flights.
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Entry>().Any(e => e.IsVisible && e.Placeholder == "Trip Name")), "checkout shows no trip name");
+            Type(JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name"), "Johannesburg visit");
+            var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
+            Assert.Contains("PW127", shown);
+            Assert.Contains("KR301", shown);
+
+            // She gives the reason for travel, accepts each ticket's change terms, and says why the
+            // cheaper return flight (PW120) was passed over.
+            Pick(activity, "Reason for travel *", "Client meeting");
+            foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
+                OnUi(() => box.IsChecked = true);
+            Pick(activity, "Missed savings reason *", "Departure time");
+
+            // With the summary answered, Next leaves it for the compliance step.
+            var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => !Around(tripName).OfType<VisualElement>().All(v => v.IsVisible)), "the summary does not pass");
+
+            // On the compliance step she chooses her travel approver; payment takes her travel card.
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
+                .Any(l => l.Hint.StartsWith("Travel approver") && Around(l).OfType<VisualElement>().All(v => v.IsVisible))), "the compliance step asks for no approver");
+            var approver = JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().Single(l => l.Hint.StartsWith("Travel approver"));
+            JobSteps.Pick(activity, () => Tap(approver), "Pieter van Wyk");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, "************5559")), "payment shows no travel card");
+
+            // The last step totals the trip (R 1 350 + R 1 450 + 15%), and Submit books it; the
+            // company's approval makes it wait for Pieter.
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
+            Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
+            var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TravelMenuPage", menu?.GetType().Name);
+
+            // The new trip waits in her pending trips, and its itinerary holds both flights.
+            Tap(JobSteps.Views(menu).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips"));
+            var trips = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyTripsPage", trips?.GetType().Name);
+            CollectionView pending = null;
+            object trip = null;
+            Assert.True(Until(() => (trip = OnUi(() => (pending = JobSteps.Views(trips).OfType<CollectionView>().ElementAt(1)).ItemsSource?.Cast<dynamic>()
+                .FirstOrDefault(t => (string)t.CartName == "Johannesburg visit"))) != null), "the pending trips list no Johannesburg visit");
+            OnUi(() => pending.SelectedItem = trip);
+            var itinerary = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
+            var list = JobSteps.Views(itinerary).OfType<ListView>().Single();
+            Assert.True(Until(() => OnUi(() => list.TemplatedItems.Count) == 2), "the itinerary shows not both flights");
         }
+
+        private static bool Shown(Page page, string text) =>
+            JobSteps.Views(page).OfType<Label>().Any(l => l.Text == text && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+
+        // A touch on an entry focuses it, as the platform's renderer does.
+        private static void Focus(VisualElement view) => OnUi(() => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true));
 
         private static readonly DateTime Departure = DateTime.Today.AddDays(10);
 
-        // Selects the item with this text in the picker dialog on top, as a tap on its row does.
-        private static void Pick(MainActivity activity, string text)
+        // Taps the field that reads the label and picks the value in the picker it opens.
+        private static void Pick(MainActivity activity, string label, string value)
         {
-            ValuePickerViewModel picker = null;
-            Assert.True(Until(() => (picker = JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Select(v => v.BindingContext).OfType<ValuePickerViewModel>().FirstOrDefault()) != null), "no picker opened");
-            IPickerValue item = null;
-            Assert.True(Until(() => (item = picker.FilteredItemList?.FirstOrDefault(i => i.DisplayValue.Contains(text))) != null), $"the picker offers no {text}");
-            OnUi(() => picker.SelectPickerValueClickCommand.Execute(item));
-            Assert.True(Until(() => !JobSteps.Views(Phone.CurrentPage(activity)).OfType<View>().Any(v => v.BindingContext is ValuePickerViewModel)));
+            var field = JobSteps.Views(Phone.CurrentPage(activity)).OfType<Label>().Single(l => l.Text == label);
+            JobSteps.Pick(activity, () => Tap(field), value);
         }
     }
 }

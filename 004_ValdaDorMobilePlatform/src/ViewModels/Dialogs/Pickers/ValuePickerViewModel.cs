@@ -673,7 +673,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
         {
             #region Options Search
 
-            if (type == ValuePickerItemType.AddressType)
+            if (type == ValuePickerItemType.PopulatedApprovalUsers)
+            {
+                // The approvers of an approval flow come with the options, as its default list.
+                SearchType = PickerSearchType.None;
+                setPageTitle("Select an Approver");
+
+                _retrieveDefaultItemListFunction = () => Task.FromResult(PickerOptions.DefaultList);
+            }
+            else if (type == ValuePickerItemType.AddressType)
             {
                 SearchType = PickerSearchType.None;
                 setPageTitle("Select an Address Type");
@@ -1311,16 +1319,16 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Name.ToLower().StartsWith(query?.ToLower() ?? "") || x.TripReference.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.PopulatedApprovalUsers)
+            else if (type == ValuePickerItemType.CartApprovers)
             {
                 SearchType = PickerSearchType.Filter;
                 setPageTitle("Select an Approver");
                 PlaceHolderText = "Filter by: Approver Name";
 
-                // Approver has no server call. The list comes only from the caller's DefaultList,
+                // Approver has no server call. The list comes only from the caller's FilterList,
                 // and an empty collection is used when none is given. No repository is resolved
                 // for this type in OnDialogOpened.
-                _retrieveItemListFunction = () => Task.FromResult(PickerOptions?.DefaultList ?? new ObservableCollection<IPickerValue>());
+                _retrieveItemListFunction = () => Task.FromResult(PickerOptions?.FilterList ?? new ObservableCollection<IPickerValue>());
 
                 _filterItemListFunction = (query) =>
                 {
