@@ -673,15 +673,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
         {
             #region Options Search
 
-            if (type == ValuePickerItemType.PopulatedApprovalUsers)
-            {
-                // The approvers of an approval flow come with the options, as its default list.
-                SearchType = PickerSearchType.None;
-                setPageTitle("Select an Approver");
-
-                _retrieveDefaultItemListFunction = () => Task.FromResult(PickerOptions.DefaultList);
-            }
-            else if (type == ValuePickerItemType.AddressType)
+            if (type == ValuePickerItemType.AddressType)
             {
                 SearchType = PickerSearchType.None;
                 setPageTitle("Select an Address Type");
@@ -1319,7 +1311,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                     return new ObservableCollection<IPickerValue>(e.Where(x => x.Name.ToLower().StartsWith(query?.ToLower() ?? "") || x.TripReference.ToLower().StartsWith(query?.ToLower() ?? "")));
                 };
             }
-            else if (type == ValuePickerItemType.CartApprovers)
+            else if (type == ValuePickerItemType.PopulatedApprovalUsers)
             {
                 SearchType = PickerSearchType.Filter;
                 setPageTitle("Select an Approver");
