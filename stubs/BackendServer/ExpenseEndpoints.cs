@@ -48,6 +48,8 @@ namespace BackendServer
                     var cart = Claim(store, context.User(), cartId);
                     if (cart == null) return Http.Error(404, "No claim has this id.");
                     var copy = Copy(cart);
+                    var total = cart.Items.Sum(i => i.LocalAmount);
+                    copy.Total = new ValdaDor.Mobile.Services.Models.Travel.Shared.Total { TotalExcl = total, TotalIncl = total, CurrencyCode = store.Company.CurrencyCode };
                     if (itemNumber > 0) copy.Items = copy.Items.Where(i => i.ItemNumber == itemNumber).ToList();
                     return Http.Json(copy);
                 }
@@ -76,6 +78,16 @@ namespace BackendServer
                 lock (store.Sync)
                 {
                     var cart = Claim(store, context.User(), cartId);
+                    if (cart != null && itemNumber == 0)
+                    {
+                        // Line 0 is the claim itself: its default split, which new lines take.
+                        var splitError = CheckAllocations(store, cart.BusinessUnit.Id, allocations, cart.Items.Sum(i => i.LocalAmount));
+                        if (splitError != null) return Http.Error(400, splitError, "CostCenterAllocations");
+                        allocations.ForEach(a => { a.CartId = cart.Id; a.ItemNumber = 0; });
+                        cart.DefaultAllocationSplit = allocations;
+                        cart.LastModified = DateTime.Now;
+                        return Results.Ok();
+                    }
                     var item = cart?.Items.FirstOrDefault(i => i.ItemNumber == itemNumber);
                     if (item == null) return Http.Error(404, "No claim line has this number.");
                     var error = CheckAllocations(store, cart.BusinessUnit.Id, allocations, item.LocalAmount);
@@ -387,6 +399,12 @@ namespace BackendServer
             item.LastModified = DateTime.Now;
             item.CostCenterAllocations ??= cart.DefaultAllocationSplit;
             item.Attachments ??= new List<FileAttachmentOcrDetail>();
+            // A file sent with the line and not uploaded before is kept as a new attachment.
+            foreach (var sent in item.Attachments.Where(a => a.Guid == Guid.Empty && a.FileBytes?.Length > 0))
+            {
+                var stored = store.AddAttachment(cart.User.Id, sent.TypeId ?? 0, sent.FileName + (string.IsNullOrEmpty(sent.FileExt) ? "" : "." + sent.FileExt), sent.MimeType, sent.FileBytes);
+                (sent.Guid, sent.Id, sent.FileBytes) = (stored.Guid, stored.Id, null);
+            }
             foreach (var receipt in store.Receipts.Where(r => item.Attachments.Any(a => a.Guid == r.Receipt.Guid))) receipt.UsedInClaim = true;
             cart.Items.Add(item);
             cart.LastModified = DateTime.Now;
