@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
+using Plugin.Media;
+using Syncfusion.SfCalendar.XForms;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
 using Xamarin.Forms;
@@ -165,6 +167,70 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => LabelOf(list, "Kestrel Air") == null), "the deleted loyalty card is still listed");
             var session = await _server.Session();
             Assert.DoesNotContain(await new MyProfileServiceClient(_server.Configuration).GetUserLoyalties(session), l => l.Number == "KR778899");
+        }
+
+        [Fact]
+        public async Task A_user_adds_a_passport_and_a_loyalty_card_with_a_photo()
+        {
+            var (activity, menu) = OpenProfileMenu();
+            var client = new MyProfileServiceClient(_server.Configuration);
+
+            // A passport: number, country and expiry, and a photo taken from the attachment tile.
+            var list = Open(activity, menu, "Passports", "DocumentListPage");
+            Press(ButtonOf(list, "Add Passport"));
+            var passport = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Type(Field(passport, "Passport Number"), "M9876543");
+            Pick(activity, () => Tap(ValueUnder(passport, "Country")), "South Africa");
+            Tap(ValueUnder(passport, "Expiry Date"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) != passport), "no calendar is shown");
+            var picker = Phone.CurrentPage(activity);
+            OnUi(() => JobSteps.Views(picker).OfType<SfCalendar>().Single().SelectedDate = DateTime.Today.AddYears(5));
+            Press(ButtonOf(picker, "Select"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == passport), "the calendar did not close");
+            TakePhoto(passport);
+            Press(ButtonOf(passport, "Save Document"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True(Until(() => LabelOf(list, "M9876543") != null), "the added passport is not listed");
+            var session = await _server.Session();
+            Assert.NotNull((await client.GetUserDocuments(session)).Single(d => d.Number == "M9876543").Attachment);
+            GoBack(activity, menu);
+
+            // A loyalty card added with its photo, then opened again and its number changed.
+            list = Open(activity, menu, "Loyalties", "LoyaltyListPage");
+            Press(ButtonOf(list, "Add Loyalty Card"));
+            var loyalty = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Pick(activity, () => Tap(Field(loyalty, "Loyalty Type")), "Fynbos");
+            Type(Field(loyalty, "Membership/Card Number"), "FH1001");
+            TakePhoto(loyalty);
+            Press(ButtonOf(loyalty, "Save"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            loyalty = Open(activity, list, "No.: FH1001", "LoyaltyDetailPage");
+            Assert.True(Until(() => Field(loyalty, "Membership/Card Number").Text == "FH1001"), "the loyalty card opens blank");
+            Type(Field(loyalty, "Membership/Card Number"), "FH2002");
+            Press(ButtonOf(loyalty, "Save"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            var card = (await client.GetUserLoyalties(session)).Single(l => l.VendorCode == "FH");
+            Assert.Equal("FH2002", card.Number);
+            Assert.NotNull(card.AttachmentGuid);
+        }
+
+        // The value a user taps under a field's caption.
+        private static Label ValueUnder(Page page, string caption) => OnUi(() =>
+        {
+            var label = JobSteps.Views(page).OfType<Label>().First(l => l.Text == caption);
+            var row = ((Layout<View>)label.Parent).Children;
+            return (Label)row[row.IndexOf(label) + 1];
+        });
+
+        // The attachment tile opens the menu, whose camera takes the photo.
+        private static void TakePhoto(Page page)
+        {
+            var photo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            System.IO.File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            CrossMedia.QueuePhoto(photo);
+            PageDialogs.NextActionSheetAnswer = "Take a Photo";
+            Tap(LabelOf(page, "Tap to Update or View"));
+            Assert.True(Until(() => JobSteps.Views(page).OfType<Label>().Any(l => l.Text?.StartsWith("Valdador") == true)), "the photo is not attached");
         }
     }
 }
