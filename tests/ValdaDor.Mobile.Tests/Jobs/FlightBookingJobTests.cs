@@ -112,6 +112,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Pick(activity, "Reason for travel *", "Client meeting");
             foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
                 OnUi(() => box.IsChecked = true);
+            // "Cheaper options" opens the missed savings, which list the cheaper PW120 (R 184.00 less); she closes them.
+            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && Around(l).OfType<VisualElement>().All(v => v.IsVisible)));
+            Page savings = null;
+            Assert.True(Until(() => JobSteps.Views(savings = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == "Missed Savings")), "no missed savings opened");
+            Assert.Contains("184.00", JobSteps.Views(savings).OfType<Label>().Select(l => l.Text));
+            Press(JobSteps.Views(savings).OfType<Button>().Single(b => b.Text == "Close"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == checkout), "the missed savings do not close");
             Pick(activity, "Missed savings reason *", "Departure time");
 
             // With the summary answered, Next leaves it for the compliance step.

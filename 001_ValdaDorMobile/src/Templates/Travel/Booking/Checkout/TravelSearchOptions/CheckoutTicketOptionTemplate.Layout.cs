@@ -62,7 +62,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
             missedSavings.Children.Add(CreateLabel("MissedSavings.Errors[0]"));
             var cheaperOptions = new Label { Text = "Cheaper options" };
             var cheaperOptionsTap = new TapGestureRecognizer();
-            cheaperOptionsTap.SetBinding(TapGestureRecognizer.CommandProperty, CheckoutBinding("SelectMissedSavingsClickCommand"));
+            cheaperOptionsTap.SetBinding(TapGestureRecognizer.CommandProperty, "SelectMissedSavingsClickCommand");
             cheaperOptionsTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
             cheaperOptions.GestureRecognizers.Add(cheaperOptionsTap);
             missedSavings.Children.Add(cheaperOptions);
