@@ -665,8 +665,13 @@ namespace BackendServer
     public class BookingHub : Hub
     {
         private readonly Store _store;
+        private readonly IHubContext<BookingHub> _hub;
 
-        public BookingHub(Store store) => _store = store;
+        public BookingHub(Store store, IHubContext<BookingHub> hub)
+        {
+            _store = store;
+            _hub = hub;
+        }
 
         private Session CurrentSession()
         {
@@ -715,9 +720,15 @@ namespace BackendServer
                 },
                 TimeCompleted = DateTime.Now
             };
+            // The booking is answered at once and its result follows, once the app has taken the answer.
+            var caller = _hub.Clients.Client(Context.ConnectionId);
             if (booked.Cart != null || booked.Errors.Count > 0)
             {
-                await Clients.Caller.SendAsync("ReceiveBookingResponse", update);
+                _ = Task.Run(async () =>
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(1));
+                    await caller.SendAsync("ReceiveBookingResponse", update);
+                });
             }
             return new RequestOutcome<TravelCartResponse>
             {

@@ -755,9 +755,9 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
 
                 await searchFlightService.Disconnect();
 
-                // BookingResponse is read at this point, so it must already be set when the
-                // message arrives.
-                var parameters = new DialogParameters {{"BookingResponse", BookingResponse}};
+                // The handler stores the response on the current booking, which is a new one once
+                // the submitted booking was cleared, so it is read from there.
+                var parameters = new DialogParameters {{"BookingResponse", BookingManager.Current.BookingResponse}};
 
                 // The dialog is started on the main thread and not awaited here, so errors inside
                 // it are only logged through result.Exception.

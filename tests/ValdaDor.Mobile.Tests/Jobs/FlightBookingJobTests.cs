@@ -23,7 +23,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
-    /// travel card and submits: the booking is made, waits for her approver in her pending trips, and
+    /// travel card and submits: the booking is made (the booking hub reports it in the booking-success
+    /// dialog; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
     /// its itinerary holds both flights.
     /// </summary>
     [Collection("Server")]
@@ -140,6 +141,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
             Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
+            // The booking hub then reports the trip booked, and the booking-success dialog says so; she closes it.
+            Page success = null;
+            Assert.True(Until(() => JobSteps.Views(success = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text != null && l.Text.StartsWith("Trip VT") && l.Text.EndsWith(" is booked"))), "no booking-success dialog");
+            Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Close"));
             var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TravelMenuPage", menu?.GetType().Name);
 

@@ -5,7 +5,7 @@ using Prism.Services.Dialogs;
 using ValdaDor.Mobile.Platform.Base.ViewModel;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
-using ValdaDor.Mobile.Services.Models.Cart.Response;
+using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Booking;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Travel
 {
@@ -15,7 +15,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Travel
     /// </summary>
     public class BookingSuccessViewModel : ValdaDorDialogViewModelBase
     {
-        private CorporateStatusUpdate _bookingResponse;
+        private BookingCompleteResponse _bookingResponse;
         private bool _hasItineraryAvailable;
 
         public BookingSuccessViewModel()
@@ -27,7 +27,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Travel
 
         public override void OnDialogOpened(IDialogParameters parameters)
         {
-            if (parameters.TryGetValue("BookingResponse", out CorporateStatusUpdate bookingResponse))
+            if (parameters.TryGetValue("BookingResponse", out BookingCompleteResponse bookingResponse))
             {
                 Title = bookingResponse.Message.Subject;
                 // Blank lines separate each message of the response, so every entry shows as its
@@ -46,7 +46,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Travel
 
         public override void OnDialogClosed() { }
 
-        public CorporateStatusUpdate BookingResponse
+        public BookingCompleteResponse BookingResponse
         {
             get => _bookingResponse;
             private set => SetProperty(ref _bookingResponse, value);
