@@ -23,9 +23,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
         /// <summary>
         /// Starts the app as the host does on a new install, signs the user in on the login page and
-        /// reads the site messages, and returns the activity once home is on screen.
+        /// reads the site messages, and returns the activity once home (or the page named) is on screen.
         /// </summary>
-        public static FormsAppCompatActivity SignIn(string email, string password)
+        public static FormsAppCompatActivity SignIn(string email, string password, string comesTo = "HomePage")
         {
             Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-job").FullName);
             Start.FreshStart.ForgetCachedSettings();
@@ -45,7 +45,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Press(Views(home).OfType<Button>().First(b => b.IsVisible));
                 home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             }
-            Xunit.Assert.Equal("HomePage", home?.GetType().Name);
+            Xunit.Assert.Equal(comesTo, home?.GetType().Name);
             return activity;
         }
 
@@ -61,6 +61,18 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var view = Around(element).OfType<View>().First(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
             view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         });
+
+        // A tap on a link that is a part of a label's text.
+        public static void Tap(Span span) => OnUi(() =>
+            span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(Around(span).OfType<View>().First()));
+
+        // Opens an item of the app menu (the main page's last tab) and returns the page it leads to.
+        public static Page OpenFromMenu(FormsAppCompatActivity activity, string item)
+        {
+            var main = (TabbedPage)activity.LoadedApplication.MainPage;
+            OnUi(() => main.CurrentPage = main.Children.Last());
+            return TapThrough((MainActivity)activity, OnUi(() => ((NavigationPage)main.CurrentPage).CurrentPage), item);
+        }
 
         public static void OnUi(Action work) => Phone.OnUi(work);
 

@@ -70,7 +70,7 @@ namespace ValdaDor.Mobile.Views.Auth
                 Keyboard = Keyboard.Email,
                 Style = (Style)FindStaticResource("ValdaDor.Mobile.Controls.TextInputLayout.Entry"),
             };
-            emailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress.Value", BindingMode.OneWay));
+            emailEntry.SetBinding(Entry.TextProperty, new Binding("EmailAddress.Value", BindingMode.TwoWay));
             var emailValidationBehavior = new EventToCommandBehavior { EventName = "TextChanged" };
             emailValidationBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("EmailAddress.ValidationCommand"));
             emailEntry.Behaviors.Add(emailValidationBehavior);
@@ -155,7 +155,7 @@ namespace ValdaDor.Mobile.Views.Auth
                 Keyboard = Keyboard.Email,
                 Style = (Style)FindStaticResource("ValdaDor.Mobile.Controls.TextInputLayout.Entry"),
             };
-            mobileNumberEntry.SetBinding(Entry.TextProperty, new Binding("MobileNumber.Value", BindingMode.OneWay));
+            mobileNumberEntry.SetBinding(Entry.TextProperty, new Binding("MobileNumber.Value", BindingMode.TwoWay));
             var mobileNumberValidationBehavior = new EventToCommandBehavior { EventName = "TextChanged" };
             mobileNumberValidationBehavior.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("MobileNumber.ValidationCommand"));
             mobileNumberEntry.Behaviors.Add(mobileNumberValidationBehavior);
@@ -268,8 +268,9 @@ namespace ValdaDor.Mobile.Views.Auth
             // application-wide entry.
             if (Resources != null && Resources.TryGetValue(key, out var value))
                 return value;
-            // The dictionary indexer throws if the key exists in neither dictionary.
-            return Application.Current.Resources[key];
+            // Throws if the key exists in neither dictionary; TryGetValue also searches the
+            // compiled merged dictionaries, which the indexer skips.
+            return Application.Current.Resources.TryGetValue(key, out value) ? value : throw new System.Collections.Generic.KeyNotFoundException(key);
         }
     }
 }
