@@ -23,7 +23,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// overview shows the seed's flights for each leg, which arrive over the availability hub; she
     /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
-    /// travel card and submits: the booking is made, waits for her approver in her pending trips, and
+    /// travel card and submits: the booking is made (the booking hub reports it in the booking-success
+    /// dialog; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
     /// its itinerary holds both flights.
     /// </summary>
     [Collection("Server")]
@@ -112,6 +113,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Pick(activity, "Reason for travel *", "Client meeting");
             foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
                 OnUi(() => box.IsChecked = true);
+            // "Cheaper options" opens the missed savings, which list the cheaper PW120 (R 184.00 less); she closes them.
+            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && Around(l).OfType<VisualElement>().All(v => v.IsVisible)));
+            Page savings = null;
+            Assert.True(Until(() => JobSteps.Views(savings = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == "Missed Savings")), "no missed savings opened");
+            Assert.Contains("184.00", JobSteps.Views(savings).OfType<Label>().Select(l => l.Text));
+            Press(JobSteps.Views(savings).OfType<Button>().Single(b => b.Text == "Close"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) == checkout), "the missed savings do not close");
             Pick(activity, "Missed savings reason *", "Departure time");
 
             // With the summary answered, Next leaves it for the compliance step.
@@ -133,6 +141,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
             Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
+            // The booking hub then reports the trip booked, and the booking-success dialog says so; she closes it.
+            Page success = null;
+            Assert.True(Until(() => JobSteps.Views(success = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text != null && l.Text.StartsWith("Trip VT") && l.Text.EndsWith(" is booked"))), "no booking-success dialog");
+            Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Close"));
             var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TravelMenuPage", menu?.GetType().Name);
 
