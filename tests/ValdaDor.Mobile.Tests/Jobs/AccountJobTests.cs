@@ -92,15 +92,5 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var details = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.True(Until(() => JobSteps.Views(details).OfType<Entry>().Any(e => e.Text == "Pieter")), "the profile is not his");
         }
-
-        private static Page OpenFromMenu(MainActivity activity, string item)
-        {
-            var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            OnUi(() => main.CurrentPage = main.Children.Last());
-            var menu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
-            Tap(JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == item));
-            return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-        }
     }
 }

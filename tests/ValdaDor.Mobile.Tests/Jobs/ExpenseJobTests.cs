@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
-using Plugin.Media;
 using Syncfusion.SfImageEditor.XForms;
 using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
@@ -204,16 +202,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
             OnUi(() => noReceipt.IsToggled = true);
             Assert.True(Until(() => JobSteps.Views(line).OfType<SfTextInputLayout>().Count(f => f.Hint == "Reason" && f.IsVisible) > reasons.Count), "no reason for the missing receipt is asked");
             Type((InputView)JobSteps.Views(line).OfType<SfTextInputLayout>().Last(f => f.Hint == "Reason" && f.IsVisible).InputView, noReceiptReason);
-        }
-
-        // The camera takes the photo when the attachment menu offers it.
-        private static void TakePhoto(Action openMenu)
-        {
-            var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
-            File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-            CrossMedia.QueuePhoto(photo);
-            PageDialogs.NextActionSheetAnswer = "Take a Photo";
-            openMenu();
         }
 
         private async Task<ValdaDor.Mobile.Services.Models.Cart.CartType.ExpenseCart> SavedClaim(string name)

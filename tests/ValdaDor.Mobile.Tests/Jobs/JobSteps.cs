@@ -124,6 +124,16 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
         }
 
+        // The camera takes the photo when the attachment menu that open shows offers it.
+        public static void TakePhoto(Action openMenu)
+        {
+            var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            Plugin.Media.CrossMedia.QueuePhoto(photo);
+            PageDialogs.NextActionSheetAnswer = "Take a Photo";
+            openMenu();
+        }
+
         // From home the approvals open on their travel tab; returns their tabs.
         public static TabbedPage OpenApprovals(MainActivity activity)
         {

@@ -26,9 +26,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         public async Task A_user_picks_her_meal_by_its_text_in_the_grouped_picker()
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            OnUi(() => main.CurrentPage = main.Children.Last());
-            var profileMenu = TapThrough(activity, ((NavigationPage)main.CurrentPage).CurrentPage, "My Profile");
+            var profileMenu = OpenFromMenu(activity, "My Profile");
             var form = TapThrough(activity, profileMenu, "Travel Preferences");
             Assert.Equal("TravelPreferencesPage", form?.GetType().Name);
 

@@ -105,12 +105,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         internal static (ValdaDor.Mobile.Droid.MainActivity, Page) OpenProfileMenu()
         {
             var activity = (ValdaDor.Mobile.Droid.MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            OnUi(() => main.CurrentPage = main.Children.Last());
-            var appMenu = ((NavigationPage)main.CurrentPage).CurrentPage;
-            Assert.True(Until(() => JobSteps.Views(appMenu).OfType<Label>().Any(l => l.Text == "My Profile")), "the menu shows no My Profile");
-            Tap(JobSteps.Views(appMenu).OfType<Label>().Single(l => l.Text == "My Profile"));
-            var menu = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var menu = OpenFromMenu(activity, "My Profile");
             Assert.Equal("ProfileMenuPage", menu?.GetType().Name);
             return (activity, menu);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
-using Plugin.Media;
 using Syncfusion.SfCalendar.XForms;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
@@ -225,11 +224,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // The attachment tile opens the menu, whose camera takes the photo.
         private static void TakePhoto(Page page)
         {
-            var photo = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".jpg");
-            System.IO.File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-            CrossMedia.QueuePhoto(photo);
-            PageDialogs.NextActionSheetAnswer = "Take a Photo";
-            Tap(LabelOf(page, "Tap to Update or View"));
+            JobSteps.TakePhoto(() => Tap(LabelOf(page, "Tap to Update or View")));
             Assert.True(Until(() => JobSteps.Views(page).OfType<Label>().Any(l => l.Text?.StartsWith("Valdador") == true)), "the photo is not attached");
         }
     }
