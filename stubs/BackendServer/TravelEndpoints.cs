@@ -42,6 +42,19 @@ namespace BackendServer
 
     public static class TravelEndpoints
     {
+        /// <summary>
+        /// Sends what follows a hub call's answer a moment after it, once the app has taken the
+        /// answer and subscribed to what follows.
+        /// </summary>
+        internal static void SendAfterAnswer(IClientProxy caller, Func<IClientProxy, Task> send)
+        {
+            _ = Task.Run(async () =>
+            {
+                await Task.Delay(TimeSpan.FromSeconds(1));
+                await send(caller);
+            });
+        }
+
         public static void Map(WebApplication app, Store store)
         {
             var api = app.MapGroup("/Travel/api").RequireSession(store);
@@ -624,10 +637,8 @@ namespace BackendServer
             }
             // The request is answered at once and the systems' results follow, as the app expects
             // once it shows the ticket overview.
-            var caller = _hub.Clients.Client(Context.ConnectionId);
-            _ = Task.Run(async () =>
+            TravelEndpoints.SendAfterAnswer(_hub.Clients.Client(Context.ConnectionId), async caller =>
             {
-                await Task.Delay(TimeSpan.FromSeconds(1));
                 await caller.SendAsync("ReceiveExpectedSystems", new AvailabilitySystems { Systems = _store.Seed.TravelSystems, TotalSystems = _store.Seed.TravelSystems.Count });
                 foreach (var system in _store.Seed.TravelSystems)
                 {
@@ -721,14 +732,9 @@ namespace BackendServer
                 TimeCompleted = DateTime.Now
             };
             // The booking is answered at once and its result follows, once the app has taken the answer.
-            var caller = _hub.Clients.Client(Context.ConnectionId);
             if (booked.Cart != null || booked.Errors.Count > 0)
             {
-                _ = Task.Run(async () =>
-                {
-                    await Task.Delay(TimeSpan.FromSeconds(1));
-                    await caller.SendAsync("ReceiveBookingResponse", update);
-                });
+                TravelEndpoints.SendAfterAnswer(_hub.Clients.Client(Context.ConnectionId), caller => caller.SendAsync("ReceiveBookingResponse", update));
             }
             return new RequestOutcome<TravelCartResponse>
             {
