@@ -208,13 +208,15 @@ namespace BackendServer
         private static TravelCartSummary Summary(TravelCart cart, TravelCartItem item)
         {
             var flight = (item as AirCartItem)?.Flight;
+            var hotel = (item as HotelCartItem)?.Hotel;
+            var schedule = flight?.Schedule ?? hotel?.Schedule;
             return new TravelCartSummary
             {
                 Id = cart.Id, CartStatus = cart.Status, CartGuid = cart.Guid, TripName = cart.Name, TripReference = cart.Reference, ApprovalGuid = cart.ApprovalGuid, LastTravelDate = cart.LastTravelDate ?? cart.DateCreated,
-                ItemNumber = item.ItemNumber, CartItemStatus = item.Status, Quantity = item.Quantity, SegmentGuid = item.SegmentGuid, Sector = item.Sector, Vendor = flight?.Carrier,
-                OrderNumber = item.OrderNumber, ConfirmationNumber = item.ConfirmationNumber, ItemStartDate = flight?.Schedule?.StartDate ?? cart.DateCreated, ItemEndDate = flight?.Schedule?.EndDate ?? cart.DateCreated,
+                ItemNumber = item.ItemNumber, CartItemStatus = item.Status, Quantity = item.Quantity, SegmentGuid = item.SegmentGuid, Sector = item.Sector, Vendor = flight?.Carrier ?? (hotel == null ? null : new Vendor { Name = hotel.Name }),
+                OrderNumber = item.OrderNumber, ConfirmationNumber = item.ConfirmationNumber, ItemStartDate = schedule?.StartDate ?? cart.DateCreated, ItemEndDate = schedule?.EndDate ?? cart.DateCreated,
                 TicketNumber = flight?.TicketNumber, StartLocationCode = flight?.StartLocation?.Code, StartLocationName = flight?.StartLocation?.Name, EndLocationCode = flight?.EndLocation?.Code,
-                EndLocationName = flight?.EndLocation?.Name, FlightNumber = flight?.FullFlightNumber, CheckInTerminal = flight?.CheckInTerminal, AircraftType = flight?.Aircraft?.Name, FlightRoute = flight?.Route,
+                EndLocationName = flight?.EndLocation?.Name, FlightNumber = flight?.FlightNumber, CheckInTerminal = flight?.CheckInTerminal, AircraftType = flight?.Aircraft?.Name, FlightRoute = flight?.Route,
                 CabinId = flight?.Fare?.Class?.Cabin?.Id ?? 0, CabinDescription = flight?.Fare?.Class?.Cabin?.Description,
                 Traveller = new User { Id = cart.User.Id, Guid = cart.User.Guid, Name = cart.User.Name }
             };

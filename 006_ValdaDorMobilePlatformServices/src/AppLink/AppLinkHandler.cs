@@ -206,7 +206,9 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 					NavigationPath = "TransferProgressPage",
 					Properties = new List<AppLinkProperty>()
 					{
-						new AppLinkProperty() { Name = GuidKey, PayloadPropertyType = AppLinkPayloadPropertyType.CartGuid, Required = true }
+						new AppLinkProperty() { Name = GuidKey, PayloadPropertyType = AppLinkPayloadPropertyType.CartGuid, Required = true },
+						new AppLinkProperty() { Name = ItemNumberKey, PayloadPropertyType = AppLinkPayloadPropertyType.CartItemNumber },
+						new AppLinkProperty() { Name = "TransferUpdateId", PayloadPropertyType = AppLinkPayloadPropertyType.TransferUpdateId }
 					}
 				}
 			},

@@ -64,6 +64,7 @@ namespace ValdaDor.Mobile.Platform.Services.Observers
             {
                 Success = value.Success,
                 CartId = value.CartId,
+                CartGuid = value.CartGuid,
                 TimeCompleted = value.TimeCompleted,
                 TimeReceived = value.TimeReceived,
                 TripName = value.TripName ?? "",

@@ -141,10 +141,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
             Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
-            // The booking hub then reports the trip booked, and the booking-success dialog says so; she closes it.
+            // The booking hub then reports the trip booked, and the booking-success dialog says so;
+            // its Go To Itinerary opens the booked trip with both flights.
             Page success = null;
             Assert.True(Until(() => JobSteps.Views(success = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text != null && l.Text.StartsWith("Trip VT") && l.Text.EndsWith(" is booked"))), "no booking-success dialog");
-            Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Close"));
+            Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Go To Itinerary"));
+            var booked = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TripItineraryPage", booked?.GetType().Name);
+            Assert.True(Until(() => OnUi(() => JobSteps.Views(booked).OfType<ListView>().Single().TemplatedItems.Count) == 2), "Go To Itinerary shows not the booked flights");
+            OnUi(() => booked.Navigation.PopAsync());
             var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TravelMenuPage", menu?.GetType().Name);
 

@@ -70,6 +70,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("TransferProgressPage", progress?.GetType().Name);
             Assert.True(Until(() => OnUi(() => progress.Title) == "Transfer to V&A Waterfront"), "the progress page names no drop-off");
             Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == progress);
+
+            // The same update as a link to the web server opens its progress too.
+            var link = $"{_server.Configuration.ValdaDorDomain}Travel/Itinerary/Transfer/Update?Guid={trip.Guid}&ItemNumber={transfer.ItemNumber}&TransferUpdateId={transfer.ItemNumber}";
+            OnUi(() => activity.LoadedApplication.SendOnAppLinkRequestReceived(new Uri(link)));
+            Page linked = null;
+            Assert.True(Until(() => (linked = Phone.CurrentPage(activity)) != progress && linked.Title == "Transfer to V&A Waterfront"), "the link opens no transfer progress");
+            Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == linked);
         }
     }
 }

@@ -155,6 +155,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Home shows the tiles whose flags the company's flag dashboard turns on.
             foreach (var tile in new[] { "NOTIFICATIONS", "APPROVALS", "MY PROFILE", "WEEXPENSE", "TRAVEL", "BOOK NOW" })
                 Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text?.ToUpperInvariant() == tile)), "home shows no " + tile);
+            // Her upcoming trips show the seeded flight and the hotel's two nights.
+            foreach (var card in new[] { "KR301", "2 nights" })
+                Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == card)), "home's upcoming trips show no " + card);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
             Assert.Equal("AppMainPage", main.GetType().Name);
 

@@ -68,7 +68,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Travel
             // throws, so the dialog does not close on that path.
             await NavigationService?.NavigateToPageAsync("TripItineraryPage", new NavigationParameters
             {
-                { "Guid", new Guid("D5BFD341-311B-45B8-BB47-5F41FFE148BB") }
+                { "Guid", BookingResponse.CartGuid }
             });
             // Closing runs only after navigation completes, so the dialog stays up while the
             // itinerary page loads.

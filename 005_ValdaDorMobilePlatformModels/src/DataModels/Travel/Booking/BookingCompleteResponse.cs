@@ -14,6 +14,7 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.Travel.Booking
         private BookingResponseType _responseType = BookingResponseType.Undefined;
         private BookingMessage _message = new BookingMessage();
         private int _cartId = -1;
+        private Guid _cartGuid;
         private string _tripName = "";
         private string _tripReference = "";
         /// <summary>
@@ -42,6 +43,11 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.Travel.Booking
         {
             get => _cartId;
             set => SetProperty(ref _cartId, value);
+        }
+        public Guid CartGuid
+        {
+            get => _cartGuid;
+            set => SetProperty(ref _cartGuid, value);
         }
         public string TripName
         {
