@@ -26,7 +26,7 @@ namespace Xamarin.Forms.Platform.Android
             Application.Current = application;
             AppLinks.AndroidAppLinks.GiveTo(application);
 
-            application.DescendantAdded += (sender, e) => { ShowOnPlatform(e.Element); RefreshOnScreen(); };
+            application.DescendantAdded += (sender, e) => { ShowOnPlatform(e.Element); ItemsViews.Show(e.Element); RefreshOnScreen(); };
             application.DescendantRemoved += (sender, e) => RefreshOnScreen();
             application.ModalPushing += (sender, e) => ShowOnPlatform(e.Modal);
             application.ModalPushed += (sender, e) => RefreshOnScreen();

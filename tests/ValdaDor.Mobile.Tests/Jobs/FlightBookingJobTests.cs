@@ -13,6 +13,8 @@ using Xamarin.Forms.Platform.Android;
 using Xunit;
 using ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketOption;
 using ValdaDor.Mobile.Templates.Travel.Booking.Air.FareOption;
+using ValdaDor.Mobile.Templates.Travel.Booking.Air.Search;
+using Syncfusion.XForms.Buttons;
 
 namespace ValdaDor.Mobile.Tests.Jobs
 {
@@ -25,7 +27,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
     /// travel card and submits: the booking is made (the booking hub reports it in the booking-success
     /// dialog; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
-    /// its itinerary holds both flights.
+    /// its itinerary holds both flights. A multi-city search (JNB to CPT, then on to DUR) comes to
+    /// the legs' ticket options.
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -39,24 +42,56 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Book();
         }
 
+        [Fact]
+        public void A_booker_searches_a_multi_city_trip_to_its_ticket_options()
+        {
+            var activity = (MainActivity)SignIn(Booker, BookerPassword);
+            var search = OpenSearch(activity);
+            var types = JobSteps.Views(search).OfType<SfSegmentedControl>().Single();
+            Assert.True(Until(() => types.ItemsSource?.Cast<SfSegmentItem>().Any(t => t.Text == "Multi City") == true), "the search offers no Multi City");
+            OnUi(() => types.SelectedIndex = types.ItemsSource.Cast<SfSegmentItem>().ToList().FindIndex(t => t.Text == "Multi City"));
+
+            // A tap on the value under a leg's title picks it: JNB to CPT, ADD LEG, then on to DUR
+            // (from CPT, where the first leg ends) on a day KR 611 flies.
+            Label Field(int leg, string title) => OnUi(() => (Label)((StackLayout)JobSteps.Views(search).OfType<Label>()
+                .Where(l => l.Text == title && Around(l).OfType<MultiCityFlightSearchTemplate>().Any()).ElementAt(leg).Parent).Children[1]);
+            void Leg(int leg, string from, string to, DateTime day)
+            {
+                if (from != null)
+                    JobSteps.Pick(activity, () => Tap(Field(leg, "From")), from);
+                JobSteps.Pick(activity, () => Tap(Field(leg, "To")), to);
+                Tap(Field(leg, "Departure date"));
+                Page dialog = null;
+                Assert.True(Until(() => JobSteps.Views(dialog = Phone.CurrentPage(activity)).OfType<SfCalendar>().Any()), "no calendar opened");
+                OnUi(() => JobSteps.Views(dialog).OfType<SfCalendar>().Single().SelectedDate = day);
+                Press(JobSteps.Views(dialog).OfType<Button>().Single(b => b.Text == "Select"));
+                Assert.True(Until(() => Phone.CurrentPage(activity) == search), "the calendar did not close");
+            }
+            var onward = Departure.AddDays(2);
+            while (onward.DayOfWeek != DayOfWeek.Monday && onward.DayOfWeek != DayOfWeek.Wednesday && onward.DayOfWeek != DayOfWeek.Friday)
+                onward = onward.AddDays(1);
+            Leg(0, "O.R. Tambo International (JNB)", "Cape Town International (CPT)", Departure);
+            Tap(JobSteps.Views(search).OfType<Label>().Single(l => l.Text == "ADD LEG"));
+            Assert.True(Until(() => Field(1, "From").Text == "Cape Town International (CPT)"), "the second leg does not start in Cape Town");
+            Leg(1, null, "King Shaka International (DUR)", onward);
+
+            // The ticket overview offers the legs' flights together, and its button leads to the
+            // ticket options: KR 301 on to KR 611.
+            Press(JobSteps.Views(search).OfType<Button>().Single(b => b.Text == "Search"));
+            var overview = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("FlightSelectionOverviewPage", overview?.GetType().Name);
+            dynamic tickets = overview.BindingContext;
+            Assert.True(Until(() => (string)tickets.HeadingText == "Pick a Flight"), "no flights came: " + (string)tickets.HeadingText);
+            Press(JobSteps.Views(overview).OfType<Button>().Single(b => b.Text?.Contains(" from ZAR ") == true));
+            var options = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TicketOptionSelectionPage", options?.GetType().Name);
+            Assert.True(Until(() => new[] { "KR301", "KR611" }.All(flight => JobSteps.Views(options).OfType<Label>().Any(l => l.Text == flight))), "the ticket options hold no KR301 on to KR611");
+        }
+
         private static void Book()
         {
             var activity = (MainActivity)SignIn(Booker, BookerPassword);
-            var main = (TabbedPage)activity.LoadedApplication.MainPage;
-            OnUi(() => main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage"));
-            var travel = ((NavigationPage)main.CurrentPage).CurrentPage;
-            var bookTrip = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "Book Trip");
-            Assert.True(Until(() => bookTrip.IsVisible), "the travel menu shows no Book Trip");
-            Tap(bookTrip);
-
-            var booking = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("NewBookingPage", booking?.GetType().Name);
-            dynamic newBooking = booking.BindingContext;
-            Assert.True(Until(() => (bool)newBooking.CanContinue), "the booking has no traveller, business unit or cost centre");
-            Tap(JobSteps.Views(booking).OfType<Label>().Single(l => l.Text == "Flight"));
-
-            var search = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("SearchFlightsPage", search?.GetType().Name);
+            var search = OpenSearch(activity);
             dynamic flights = search.BindingContext;
             // From is the booker's home airport (CPT) from her profile; To and the dates she picks.
             Assert.True(Until(() => (bool)flights.IsContentVisible && flights.Context.StartingDestination.Value != null), "the search shows no home airport");
@@ -152,15 +187,33 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(JobSteps.Views(menu).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips"));
             var trips = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("MyTripsPage", trips?.GetType().Name);
-            CollectionView pending = null;
-            object trip = null;
-            Assert.True(Until(() => (trip = OnUi(() => (pending = JobSteps.Views(trips).OfType<CollectionView>().ElementAt(1)).ItemsSource?.Cast<dynamic>()
-                .FirstOrDefault(t => (string)t.CartName == "Johannesburg visit"))) != null), "the pending trips list no Johannesburg visit");
-            OnUi(() => pending.SelectedItem = trip);
+            Assert.True(Until(() => JobSteps.Views(trips).OfType<Label>().Any(l => l.Text == "Johannesburg visit")), "the pending trips list no Johannesburg visit");
+            Tap(JobSteps.Views(trips).OfType<Label>().First(l => l.Text == "Johannesburg visit"));
             var itinerary = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
-            var list = JobSteps.Views(itinerary).OfType<ListView>().Single();
-            Assert.True(Until(() => OnUi(() => list.TemplatedItems.Count) == 2), "the itinerary shows not both flights");
+            Assert.True(Until(() => new[] { "PW127", "KR301" }.All(flight => JobSteps.Views(itinerary).OfType<Label>().Any(l => l.Text == flight))), "the itinerary shows not both flights");
+        }
+
+        // The travel menu's Book Trip starts a booking with her profile's traveller, business unit
+        // and cost centre, and its Flight opens the flight search.
+        private static Page OpenSearch(MainActivity activity)
+        {
+            var main = (TabbedPage)activity.LoadedApplication.MainPage;
+            OnUi(() => main.CurrentPage = main.Children.Single(c => ((NavigationPage)c).RootPage.GetType().Name == "TravelMenuPage"));
+            var travel = ((NavigationPage)main.CurrentPage).CurrentPage;
+            var bookTrip = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "Book Trip");
+            Assert.True(Until(() => bookTrip.IsVisible), "the travel menu shows no Book Trip");
+            Tap(bookTrip);
+
+            var booking = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("NewBookingPage", booking?.GetType().Name);
+            dynamic newBooking = booking.BindingContext;
+            Assert.True(Until(() => (bool)newBooking.CanContinue), "the booking has no traveller, business unit or cost centre");
+            Tap(JobSteps.Views(booking).OfType<Label>().Single(l => l.Text == "Flight"));
+
+            var search = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("SearchFlightsPage", search?.GetType().Name);
+            return search;
         }
 
         private static bool Shown(Page page, string text) =>

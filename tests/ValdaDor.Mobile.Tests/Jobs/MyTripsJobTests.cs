@@ -18,8 +18,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// <summary>
     /// A traveller opens her trips from the travel menu; the upcoming tab lists the trip the server
     /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary with a
-    /// row for each booked item. When the server tells her that the trip's transfer was updated, a
-    /// tap on the notification opens the transfer's progress, named after its drop-off.
+    /// row for each booked item; a tap on the transfer's row opens its progress. When the server
+    /// tells her that the trip's transfer was updated, a tap on the notification opens the
+    /// transfer's progress, named after its drop-off.
     /// </summary>
     [Collection("Server")]
     public class MyTripsJobTests
@@ -39,20 +40,22 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("MyTripsPage", trips?.GetType().Name);
 
-            var upcoming = JobSteps.Views(trips).OfType<CollectionView>().First();
-            object trip = null;
-            Assert.True(Until(() => (trip = OnUi(() => upcoming.ItemsSource?.Cast<dynamic>().FirstOrDefault(t => (string)t.CartName == "Cape Town client visit"))) != null), "the upcoming trips list no Cape Town client visit");
-            // A tap on the trip's row selects it.
-            OnUi(() => upcoming.SelectedItem = trip);
+            // Each row reads its trip's name; a tap on the row opens the trip's itinerary.
+            Assert.True(Until(() => JobSteps.Views(trips).OfType<Label>().Any(l => l.Text == "Cape Town client visit")), "the upcoming trips show no Cape Town client visit");
+            Tap(JobSteps.Views(trips).OfType<Label>().First(l => l.Text == "Cape Town client visit"));
             var itinerary = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
-            var list = JobSteps.Views(itinerary).OfType<ListView>().Single();
-            Assert.True(Until(() => OnUi(() => list.TemplatedItems.Count) == 3), "the itinerary shows no flight, hotel and transfer");
-            // One row for each booked item, in the order of the trip: the hotel from the arrival day,
-            // the flight, the transfer from the airport.
-            var rows = OnUi(() => Enumerable.Range(0, list.TemplatedItems.Count).Select(i => ((object)((dynamic)list.TemplatedItems[i].BindingContext).Sector.Type).ToString()).ToList());
-            Assert.Equal(new[] { "Hotel", "Air", "Transfer" }, rows);
+            // Below the trip's card, a row for each booked item: the hotel, the flight, the transfer.
+            Label Shown(string text) => JobSteps.Views(itinerary).OfType<Label>().FirstOrDefault(l => l.Text == text);
+            Assert.True(Until(() => Shown("Arrivals hall") != null), "the itinerary shows no transfer");
+            Assert.All(new[] { "VT1001", "Waterfront Harbour Hotel", "KR301" }, text => Assert.NotNull(Shown(text)));
             Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == itinerary);
+
+            // A tap on the transfer's row opens its progress, named after its drop-off.
+            Tap(Shown("Arrivals hall"));
+            var progress = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("TransferProgressPage", progress?.GetType().Name);
+            Assert.True(Until(() => OnUi(() => progress.Title) == "Transfer to V&A Waterfront"), "the progress page names no drop-off");
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.TabView;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary;
+using ValdaDor.Mobile.Templates.Travel.Itinerary.Cells;
 
 namespace ValdaDor.Mobile.Views.Travel.Itinerary
 {
@@ -77,7 +78,7 @@ namespace ValdaDor.Mobile.Views.Travel.Itinerary
 
         private View CreateTripsList(string tripsPath)
         {
-            var tripsList = new CollectionView { SelectionMode = SelectionMode.Single };
+            var tripsList = new CollectionView { SelectionMode = SelectionMode.Single, ItemTemplate = new DataTemplate(typeof(TripOverviewCell)) };
             tripsList.SetBinding(ItemsView.ItemsSourceProperty, tripsPath);
             tripsList.SetBinding(SelectableItemsView.SelectionChangedCommandProperty, nameof(MyTripsViewModel.SelectTripClickCommand));
             // The parameter is bound to this list's own SelectedItem rather than the

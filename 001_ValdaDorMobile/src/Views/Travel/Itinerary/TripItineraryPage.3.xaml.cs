@@ -2,13 +2,11 @@ using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Syncfusion.ListView.XForms;
-using Syncfusion.SfBusyIndicator.XForms;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
 using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Shared;
 using ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary;
 using ValdaDor.Mobile.Services;
-using ValdaDor.Mobile.Styles.Fonts;
 using ValdaDor.Mobile.Templates.Travel.Itinerary.Cells;
 using ValdaDor.Mobile.Templates.Travel.Itinerary.Cells.TripSectorCells;
 using Xamarin.Forms;
@@ -16,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Views.Travel.Itinerary
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TripItineraryPage : ValdaDorPageBase<TripItineraryViewModel>
     {
         // Trip sector templates

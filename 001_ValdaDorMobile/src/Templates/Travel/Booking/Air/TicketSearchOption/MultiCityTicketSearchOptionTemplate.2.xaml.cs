@@ -190,7 +190,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
 		private object FindStaticResource (string key)
 		{
 			if (Resources.TryGetValue (key, out var value) || Application.Current.Resources.TryGetValue (key, out value))
-				return value;
+				return value is OnPlatform<string> font ? (string)font : value;
 			throw new System.Collections.Generic.KeyNotFoundException (key);
 		}
 	}
