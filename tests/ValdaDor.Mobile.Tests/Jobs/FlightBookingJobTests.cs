@@ -183,7 +183,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Go To Itinerary"));
             var booked = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", booked?.GetType().Name);
-            Assert.True(Until(() => OnUi(() => JobSteps.Views(booked).OfType<ListView>().Single().TemplatedItems.Count) == 2), "Go To Itinerary shows not the booked flights");
+            Assert.True(Until(() => new[] { "PW127", "KR301" }.All(flight => JobSteps.Views(booked).OfType<Label>().Any(l => l.Text == flight))), "Go To Itinerary shows not the booked flights");
             OnUi(() => booked.Navigation.PopAsync());
             var menu = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TravelMenuPage", menu?.GetType().Name);
