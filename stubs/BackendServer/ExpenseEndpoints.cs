@@ -755,7 +755,6 @@ namespace BackendServer
             {
                 detail.Status = OcrStatusType.Failure;
                 detail.OcrDisplayStatus = OcrDisplayStatusType.InvalidReceipt;
-                detail.Reason = "No total could be read from the receipt.";
                 return;
             }
             var supplier = text.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0);
@@ -767,7 +766,6 @@ namespace BackendServer
             detail.OcrValues = new OcrValues { SupplierName = supplier, Amount = detail.Amount, InvoiceNo = detail.InvoiceNo, IsDuplicate = duplicate };
             detail.Status = duplicate ? OcrStatusType.Warning : OcrStatusType.Successful;
             detail.OcrDisplayStatus = duplicate ? OcrDisplayStatusType.PotentialDuplicateReceipt : OcrDisplayStatusType.Successful;
-            detail.Reason = duplicate ? "A receipt with this invoice number was already captured." : null;
         }
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Threading.Tasks;
 using Prism.Common;
@@ -273,7 +274,10 @@ namespace Prism.Navigation
 
             var navigationPage = getNavigationPage(from);
             if (useModalNavigation != true && navigationPage != null && !(page is NavigationPage))
+            {
+                watchSystemPops(navigationPage);
                 await navigationPage.PushAsync(page, animated);
+            }
             else
                 await mainPage.Navigation.PushModalAsync(page, animated);
         }
@@ -290,6 +294,7 @@ namespace Prism.Navigation
                 {
                     if (navigationPage.Navigation.NavigationStack.Count > 1)
                     {
+                        poppedByService.Add(navigationPage.CurrentPage);
                         removed.Add(await navigationPage.PopAsync(animated));
                         return PageUtilities.GetShownPage(navigationPage.CurrentPage);
                     }
@@ -302,6 +307,31 @@ namespace Prism.Navigation
 
             removed.Add(await mainPage.Navigation.PopModalAsync(animated));
             return PageUtilities.GetCurrentPage(mainPage);
+        }
+
+        private static readonly HashSet<Page> poppedByService = new HashSet<Page>();
+
+        private static readonly ConditionalWeakTable<NavigationPage, object> watched = new ConditionalWeakTable<NavigationPage, object>();
+
+        /// <summary>
+        /// A page that the system pops (the back key, the navigation bar's arrow) is left as
+        /// GoBackAsync leaves it: its view models are told OnNavigatedFrom, those of the page now
+        /// shown OnNavigatedTo with the same parameters, and it is destroyed.
+        /// </summary>
+        private static void watchSystemPops(NavigationPage navigationPage)
+        {
+            if (watched.TryGetValue(navigationPage, out _))
+                return;
+            watched.Add(navigationPage, null);
+            navigationPage.Popped += (sender, e) =>
+            {
+                if (poppedByService.Remove(e.Page))
+                    return;
+                var parameters = new NavigationParameters();
+                notify<INavigatedAware>(PageUtilities.GetShownContexts(e.Page), vm => vm.OnNavigatedFrom(parameters));
+                notify<INavigatedAware>(PageUtilities.GetShownContexts(PageUtilities.GetShownPage(navigationPage.CurrentPage)), vm => vm.OnNavigatedTo(parameters));
+                destroy(new[] { e.Page });
+            };
         }
 
         /// <summary>The page itself when it is a NavigationPage, else the nearest one around it.</summary>

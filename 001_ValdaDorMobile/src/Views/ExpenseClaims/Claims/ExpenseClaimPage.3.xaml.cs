@@ -64,7 +64,15 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
             FormOfPayment.GestureRecognizers.Add(selectPaymentTap);
 
             // Linked trip
-            var linkedTripLayout = new SfTextInputLayout();
+            // Read-only like the payment field: the trip is set only through the picker that the
+            // tap on the layout opens.
+            var linkedTripEntry = new Entry { IsReadOnly = true };
+            linkedTripEntry.SetBinding(Entry.TextProperty, "LinkedTrip.Value.TripReference");
+            var linkedTripTap = new TapGestureRecognizer();
+            linkedTripTap.SetBinding(TapGestureRecognizer.CommandProperty, "SelectLinkedTripClickCommand");
+            var linkedTripLayout = new SfTextInputLayout { InputView = linkedTripEntry };
+            linkedTripLayout.SetBinding(VisualElement.IsEnabledProperty, "IsClaimEditable");
+            linkedTripLayout.GestureRecognizers.Add(linkedTripTap);
             linkedTripLayout.SetBinding(SfTextInputLayout.ErrorTextProperty, "LinkedTrip.Errors", converter: errorsConverter);
             linkedTripLayout.SetBinding(SfTextInputLayout.HasErrorProperty, "LinkedTrip.HasErrors");
             linkedTripLayout.SetBinding(SfTextInputLayout.HelperTextProperty, "LinkedTrip.Instructions");

@@ -1,3 +1,4 @@
+using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ValdaDor.Mobile.Platform.Base.View;
@@ -53,6 +54,9 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
             // Two-way so typing pushes the value back to Name.Value, where validation can refill
             // Name.Errors.
             nameEntry.SetBinding(Entry.TextProperty, "Name.Value", BindingMode.TwoWay);
+            var nameValidation = new EventToCommandBehavior { EventName = nameof(Entry.TextChanged) };
+            nameValidation.SetBinding(EventToCommandBehavior.CommandProperty, "Name.ValidationCommand");
+            nameEntry.Behaviors.Add(nameValidation);
 
             var nameInstructionsLabel = new Label();
             nameInstructionsLabel.SetBinding(Label.TextProperty, "Name.Instructions");

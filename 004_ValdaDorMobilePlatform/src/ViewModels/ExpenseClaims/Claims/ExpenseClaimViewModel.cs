@@ -175,7 +175,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 {
                     // Only items that are still in the cart and are not card reconciliations can
                     // be edited.
-                    IsClaimEditable = selectedItem.Status?.Type == CartItemStatusType.OpenCartItem && selectedItem.IsCardRecon == false;
+                    IsClaimEditable = selectedItem.Status?.Type == CartItemStatusType.ItemOpen && selectedItem.IsCardRecon == false;
                     IsAttachmentsEditable = IsClaimEditable;
                     IsCategoryEditable = false;
                     IsDeleteVisible = IsClaimEditable;
