@@ -17,8 +17,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
     /// Expenses as thandi does them from the expense tab: a receipt captured and filed, a new claim
-    /// of two lines, a line edited from the claim's overview, and a claim submitted for approval that
-    /// her approver pieter then finds among his non-travel approvals. The server holds each result.
+    /// of two lines of which one is deleted, a line edited and linked to her trip from the claim's
+    /// overview, and a claim submitted for approval that her approver pieter then finds among his
+    /// non-travel approvals. The server holds each result.
     /// </summary>
     [Collection("Server")]
     public class ExpenseJobTests
@@ -59,10 +60,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public async Task A_new_claim_is_made_with_two_lines_one_with_a_captured_receipt()
+        public async Task A_new_claim_is_made_with_two_lines_one_with_a_captured_receipt_and_one_deleted()
         {
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var name = "Client visit " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            var menu = ExpenseMenu(activity);
+            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => OnScreen(l) && (l.Text == "Tap a segment to view" || l.Text == "You have no claims, add one below"))), "the expense menu did not load");
+            var menuBefore = JobSteps.Views(menu).ToList();
             var claim = StartClaim(activity, name);
 
             // A line with its category left empty is not saved.
@@ -73,6 +77,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             FillLine(activity, line, "Meals", "150", noReceiptReason: "Lost");
             Press(ButtonOn(line, "Continue"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the first line did not come back to the claim");
+
+            // A cleared name is asked for again and the claim cannot be created until it is typed.
+            var nameEntry = JobSteps.Views(claim).OfType<Entry>().Single();
+            Type(nameEntry, "");
+            Assert.True(Until(() => JobSteps.Views(claim).OfType<Label>().Any(l => l.Text == "Enter a Claim Name" && OnScreen(l)) && !ButtonOn(claim, "Create Claim").IsVisible), "a claim without a name can be created");
+            Type(nameEntry, name);
             var overview = CreateClaim(activity, claim);
 
             // The second line is added from the overview, its receipt photographed from the line itself.
@@ -82,6 +92,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             FillLine(activity, line, "Taxi and ride share", "80");
             TakePhoto(() => Tap(Text(line, "Tap to Update or View")));
             Assert.True(Until(() => JobSteps.Views(line).OfType<Label>().Any(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)), "the photo is not on the line");
+            Assert.Equal("Client meeting", ((Entry)Field(line, "Reason").InputView).Text);
             Press(ButtonOn(line, "Save"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the second line did not come back to the overview");
             Assert.True(Until(() => JobSteps.Views(overview).OfType<Label>().Any(l => decimal.TryParse(l.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out var total) && total == 230m)), "the overview shows another total");
@@ -89,6 +100,20 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal(new[] { 150m, 80m }, saved.Items.Select(i => i.LocalAmount).OrderByDescending(a => a));
             Assert.Single(saved.Items.Single(i => i.Category.Id == 2).Attachments);
             Assert.Equal("Lost", saved.Items.Single(i => i.Category.Id == 1).NoReceiptReason);
+            Assert.Equal("Client meeting", saved.Items.Single(i => i.Category.Id == 2).Reason);
+
+            // The first line is deleted from its own page; back on the menu the claim is shown.
+            Tap(Text(overview, "Category: Meals"));
+            line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var delete = ButtonOn(line, "Delete Item");
+            Assert.True(Until(() => OnScreen(delete)), "the line offers no delete");
+            PageDialogs.NextAlertAnswer = true;
+            Press(delete);
+            Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the deleted line did not come back to the overview");
+            Assert.True(Until(() => Stored(_server, name).Items.Select(i => i.LocalAmount).SequenceEqual(new[] { 80m })), "the server still holds the deleted line");
+            OnUi(() => activity.LoadedApplication.MainPage.SendBackButtonPressed());
+            Assert.True(Until(() => Phone.CurrentPage(activity) == menu), "the back key did not return to the menu");
+            Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == "Open Expenses/Allowance" && OnScreen(l) && !menuBefore.Contains(l))), "the menu does not show the new claim");
         }
 
         [Fact]
@@ -110,12 +135,16 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("ClaimDetailOverviewPage", overview?.GetType().Name);
             Tap(Text(overview, "Category: Meals"));
             var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("ExpenseClaimPage", line?.GetType().Name);
-            Type((InputView)Field(line, "Total Incl. Tax").InputView, "120");
+            var total = (InputView)Field(line, "Total Incl. Tax").InputView;
+            Assert.True(Until(() => line.Title == "Edit Expense Item" && Around(total).OfType<VisualElement>().All(v => v.IsEnabled)), "the line cannot be edited");
+            Type(total, "120");
+            Pick(activity, () => Tap(Field(line, "Linked Trip").InputView), "Cape Town client visit");
             Press(ButtonOn(line, "Update"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == overview), "the edited line did not come back to the overview");
 
             Assert.True(Until(() => Stored(_server, name).Items.Single().LocalAmount == 120m), "the server holds the old amount");
+            lock (_server.Store.Sync)
+                Assert.Equal(_server.Store.TravelCarts.Single(c => c.Name == "Cape Town client visit").Reference, Stored(_server, name).Items.Single().LinkedTrip?.TripReference);
         }
 
         [Fact]
@@ -190,7 +219,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
         // receipt the switch is set and a reason typed.
         private static void FillLine(MainActivity activity, Page line, string category, string amount, string noReceiptReason = null)
         {
-            Pick(activity, () => Tap(Field(line, "Category").InputView), category);
+            Pick(activity, () =>
+            {
+                Tap(Field(line, "Category").InputView);
+                Assert.True(Until(() => new[] { "Office", "Subsistence", "Transport" }.All(g => JobSteps.Views(Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == g && OnScreen(l)))), "the categories are not shown under their groups");
+            }, category);
             Pick(activity, () => Tap(Field(line, "Form of Payment").InputView), "Personal card");
             Type((InputView)Field(line, "Supplier").InputView, "Harbour Grill");
             Type((InputView)Field(line, "Reason").InputView, "Client meeting");
@@ -221,6 +254,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
         private static SfTextInputLayout Field(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
+
+        private static bool OnScreen(Element element) => Around(element).OfType<VisualElement>().All(v => v.IsVisible);
 
         private static Button ButtonOn(Page page, string text) =>
             JobSteps.Views(page).OfType<Button>().First(b => b.Text == text);
