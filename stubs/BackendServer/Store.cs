@@ -353,13 +353,20 @@ namespace BackendServer
             user.Changed[serviceName] = DateTime.UtcNow;
         }
 
+        /// <summary>Adds a notification with the app link of what it is about: a request waiting for the user
+        /// opens that approval, a decision opens the claim or trip it decided, a booking opens its trip.</summary>
         public void Notify(SeedUser user, string subject, string body, PushPayload payload)
         {
+            var approval = Approvals.FirstOrDefault(a => a.FlowGuid == payload.ApprovalGuid);
+            var trip = TravelCarts.FirstOrDefault(c => c.Id == payload.CartId && (approval == null || approval.IsTravel));
+            var claim = ExpenseCarts.FirstOrDefault(c => c.Id == payload.CartId && approval != null && !approval.IsTravel);
             user.Notifications.Add(new PushNotification
             {
                 Id = NextId(),
                 Subject = subject,
                 Body = body,
+                AppLink = approval != null && approval.Decision == null ? $"Approval/View?Guid={approval.FlowGuid}"
+                    : claim != null ? $"Expense/Claim/View?Guid={claim.Guid}" : trip != null ? $"Travel/Itinerary?Guid={trip.Guid}" : null,
                 DateCreated = DateTime.Now,
                 LastUpdated = DateTime.Now,
                 Category = new PushCategory { Id = 1, Name = "General" },

@@ -173,7 +173,7 @@ namespace Syncfusion.ListView.XForms
         /// <summary>Nothing is measured here, so no item asks for its size.</summary>
         public event EventHandler<QueryItemSizeEventArgs> QueryItemSize;
 
-        /// <summary>Raised when the list has been given a new size.</summary>
+        /// <summary>Raised when the list has been given a new size, or has laid out its rows anew.</summary>
         public event EventHandler LayoutChanged;
 
         /// <summary>Brings a displayed item into view: nothing moves, but the scroll states are raised.</summary>
@@ -282,6 +282,7 @@ namespace Syncfusion.ListView.XForms
 
             if (FooterTemplate != null)
                 _panel.Children.Add(inheritingView(FooterTemplate));
+            LayoutChanged?.Invoke(this, EventArgs.Empty);
         }
 
         // Header and footer bind against the list's own BindingContext.

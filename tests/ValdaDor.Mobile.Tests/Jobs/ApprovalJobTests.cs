@@ -48,6 +48,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var claims = (await new ExpenseServiceClient(_server.Configuration).GetClaimSummary(session)).ExpenseClaims;
             Assert.Equal(CartStatusType.Verified, claims.Single(c => c.Reference == approved).Status.Type);
             Assert.Equal(CartStatusType.Rejected, claims.Single(c => c.Reference == declined).Status.Type);
+
+            // The notification of a request, tapped, opens that approval.
+            var messages = TapThrough(activity, OpenFromMenu(activity, "Notifications"), "General");
+            Assert.True(Until(() => ProfileJobTests.LabelOf(messages, "Approval needed") != null), "the request's notification is not listed");
+            Tap(ProfileJobTests.LabelOf(messages, "Approval needed"));
+            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "ApprovalWebPage"), "the notification did not open the approval");
+            var web = JobSteps.Views(Phone.CurrentPage(activity)).OfType<WebView>().Single();
+            Assert.True(Until(() => web.Source is UrlWebViewSource { Url: not null }));
+            Assert.Contains(_server.Store.Approvals, a => ((UrlWebViewSource)web.Source).Url.Contains("flowGuid=" + a.FlowGuid));
         }
 
         /// <summary>Whether the tab's list shows the approval's row with this status.</summary>

@@ -34,6 +34,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Addresses: two added, the first edited, the second deleted.
             var list = Open(activity, menu, "Addresses", "AddressListPage");
             Label Row(string street) => JobSteps.Views(list).OfType<Label>().FirstOrDefault(l => l.FormattedText?.ToString().Contains(street) == true || l.Text?.Contains(street) == true);
+            Assert.True(Until(() => Row("12 Jacaranda Street") != null), "the seeded address is not listed");
+            Tap(Row("12 Jacaranda Street"));
+            var seeded = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => Field(seeded, "Street Address").Text == "12 Jacaranda Street" && LabelOf(seeded, "Home") != null), "the seeded address opens without its street or type");
+            Press(ButtonOf(seeded, "Save Address"));
+            Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             foreach (var (street, type) in new[] { ("7 Bree Street", "Work"), ("3 Loop Street", "Home") })
             {
                 Press(ButtonOf(list, "Add Address"));
@@ -124,6 +130,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
                 Assert.True(Until(() => LabelOf(list, holder) != null), holder + "'s card is not listed");
                 Assert.NotNull(LabelOf(list, new string('*', number.Length - 4) + number.Substring(number.Length - 4)));
+                Assert.Null(LabelOf(list, "Deactivated"));
             }
 
             // The second card is opened, shown as saved, and deactivated: it leaves the list of
@@ -136,6 +143,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             Assert.True(Until(() => LabelOf(list, "T M Mokoena") == null), "the deactivated card is still listed as active");
             Assert.NotNull(LabelOf(list, "Thandi Mokoena"));
+            OnUi(() => JobSteps.Views(list).OfType<CheckBox>().Single().IsChecked = true);
+            Assert.True(Until(() => LabelOf(list, "T M Mokoena") != null), "the deactivated card is not listed among all cards");
+            Assert.Single(JobSteps.Views(list).OfType<Label>(), l => l.Text == "Deactivated" && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
             var session = await _server.Session();
             var cards = await new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration).GetCardList(session, false);
             Assert.False(cards.Single(c => c.HolderName == "T M Mokoena").IsActive);
@@ -186,6 +196,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
             OnUi(() => JobSteps.Views(picker).OfType<SfCalendar>().Single().SelectedDate = DateTime.Today.AddYears(5));
             Press(ButtonOf(picker, "Select"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == passport), "the calendar did not close");
+            Press(ButtonOf(passport, "Save Document"));
+            Assert.True(Until(() => LabelOf(passport, "At least 1 attachment is required") != null), "a passport without a photo is saved or refused without a message");
+            Assert.Same(passport, Phone.CurrentPage(activity));
             TakePhoto(passport);
             Press(ButtonOf(passport, "Save Document"));
             Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));

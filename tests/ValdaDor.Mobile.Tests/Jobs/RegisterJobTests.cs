@@ -67,9 +67,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var pin = Regex.Match(outbox.ToString(), @"\[outbox\] one-time PIN for sipho@valdademo\.test \([^)]*\): (\S+)").Groups[1].Value;
             Assert.NotEmpty(pin);
 
-            // A wrong PIN is refused and the screen stays.
+            // No PIN is refused with the field's message, and a wrong PIN with an alert; the screen stays.
             var pinEntry = JobSteps.Views(otp).OfType<Entry>().Single();
             var otpSubmit = JobSteps.Views(otp).OfType<Button>().Single(b => b.Text == "Submit");
+            var pinLayout = Around(pinEntry).OfType<SfTextInputLayout>().First();
+            Press(otpSubmit);
+            Assert.True(Until(() => pinLayout.HasError), "no message for an empty PIN");
+            Assert.Equal("Please enter the OTP you received", pinLayout.ErrorText);
             Type(pinEntry, pin == "000000" ? "111111" : "000000");
             Press(otpSubmit);
             Assert.True(Until(() => PageDialogs.Shown.Any()), "no message for a wrong PIN");

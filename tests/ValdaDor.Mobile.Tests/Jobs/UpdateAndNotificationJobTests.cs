@@ -47,12 +47,17 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var groups = OpenFromMenu(activity, "Notifications");
             Assert.Equal("NotificationGroupPage", groups?.GetType().Name);
             Assert.True(Until(() => JobSteps.Views(groups).OfType<Label>().Any(l => l.Text == "Pieter van Wyk approved trip VD-1001.")), "the message is not listed");
+            Assert.DoesNotContain(JobSteps.Views(groups).OfType<Label>(), l => l.Text == "0 unread");
 
             Tap(JobSteps.Views(groups).OfType<Label>().Single(l => l.Text == "General"));
             var messages = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("NotificationDetailListPage", messages?.GetType().Name);
             Assert.Equal("General", messages.Title);
             Assert.True(Until(() => JobSteps.Views(messages).OfType<Label>().Any(l => l.Text == "Trip approved")), "the category does not show the message");
+
+            // Once shown on the screen, its messages are read, and the category counts none unread.
+            ProfileJobTests.GoBack(activity, groups);
+            Assert.True(Until(() => JobSteps.Views(groups).OfType<Label>().Any(l => l.Text == "0 unread")), "the read category still counts unread messages");
         }
     }
 }

@@ -472,6 +472,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     // The expense entry adds its own breadcrumb before navigating.
                     LoggingManager.Current.AddActionBreadcrumb("Expense Menu");
                     await NavigationHandler.NavigateToPageAsync(NavigationService, "ExpenseMenuPage");
+                    return;
                 }
 
                 // Records which page was opened, for diagnostics.

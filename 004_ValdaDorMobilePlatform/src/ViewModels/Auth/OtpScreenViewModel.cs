@@ -73,6 +73,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 if (NavigationParameters["OtpContext"] is RegisterOtpContext context)
                 {
                     _context = context;
+                    RaisePropertyChanged(nameof(OneTimePassword));
                     // Validations are added to the received context here because the PIN check in
                     // submitAction depends on them.
                     _context.AddValidations();
@@ -109,8 +110,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
 
         public ValidatableObject<string> OneTimePassword
         {
-            // Reads through to the current context, so after viewSetup swaps the context the
-            // binding points at the received one.
+            // Reads through to the current context; viewSetup raises its change when it swaps the
+            // context, so the binding points at the received one.
             get => _context.OneTimePassword;
             set
             {

@@ -209,8 +209,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
             // The selection is also stored on the context. The group-read message updates
             // UnReadCount on this object only.
             get => this._context.SelectedPushMessageGroup;
-            // Bound two-way by the view in the usual Prism pattern. When it is null, the unread
-            // update below changes only the app badge.
+            // Set when a group is opened. When it is null, the unread update below changes only
+            // the app badge.
             set => this.SetProperty(ref this._context.SelectedPushMessageGroup, value);
         }
 
@@ -225,6 +225,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
         /// <param name="selectedPushGroup"></param>
         private async void selectNotificationGroupAction(PushNotificationGroup selectedPushGroup)
         {
+            SelectedPushMessageGroup = selectedPushGroup;
+
             //Create nav parameters with selected group
             var navParameters = new NavigationParameters()
             {
