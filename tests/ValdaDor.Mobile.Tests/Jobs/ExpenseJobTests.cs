@@ -255,8 +255,6 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private static SfTextInputLayout Field(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
 
-        private static bool OnScreen(Element element) => Around(element).OfType<VisualElement>().All(v => v.IsVisible);
-
         private static Button ButtonOn(Page page, string text) =>
             JobSteps.Views(page).OfType<Button>().First(b => b.Text == text);
 

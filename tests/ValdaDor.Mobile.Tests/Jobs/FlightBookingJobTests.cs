@@ -149,7 +149,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
                 OnUi(() => box.IsChecked = true);
             // "Cheaper options" opens the missed savings, which list the cheaper PW120 (R 184.00 less); she closes them.
-            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && Around(l).OfType<VisualElement>().All(v => v.IsVisible)));
+            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && OnScreen(l)));
             Page savings = null;
             Assert.True(Until(() => JobSteps.Views(savings = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == "Missed Savings")), "no missed savings opened");
             Assert.Contains("184.00", JobSteps.Views(savings).OfType<Label>().Select(l => l.Text));
@@ -160,11 +160,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // With the summary answered, Next leaves it for the compliance step.
             var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
-            Assert.True(Until(() => !Around(tripName).OfType<VisualElement>().All(v => v.IsVisible)), "the summary does not pass");
+            Assert.True(Until(() => !OnScreen(tripName)), "the summary does not pass");
 
             // On the compliance step she chooses her travel approver; payment takes her travel card.
             Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
-                .Any(l => l.Hint.StartsWith("Travel approver") && Around(l).OfType<VisualElement>().All(v => v.IsVisible))), "the compliance step asks for no approver");
+                .Any(l => l.Hint.StartsWith("Travel approver") && OnScreen(l))), "the compliance step asks for no approver");
             var approver = JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().Single(l => l.Hint.StartsWith("Travel approver"));
             JobSteps.Pick(activity, () => Tap(approver), "Pieter van Wyk");
             Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
@@ -222,7 +222,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         private static bool Shown(Page page, string text) =>
-            JobSteps.Views(page).OfType<Label>().Any(l => l.Text == text && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+            JobSteps.Views(page).OfType<Label>().Any(l => l.Text == text && OnScreen(l));
 
         // A touch on an entry focuses it, as the platform's renderer does.
         private static void Focus(VisualElement view) => OnUi(() => view.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true));

@@ -36,7 +36,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var loginButton = Views(login).OfType<Button>().Single(b => b.Text == "Login");
             Type(entries.Single(e => !e.IsPassword), email);
             Press(loginButton);
-            Until(() => Around(entries.Single(e => e.IsPassword)).OfType<VisualElement>().All(v => v.IsVisible) && loginButton.IsVisible);
+            Until(() => OnScreen(entries.Single(e => e.IsPassword)) && loginButton.IsVisible);
             Type(entries.Single(e => e.IsPassword), password);
             Press(loginButton);
             var home = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
@@ -100,6 +100,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 around.Add(element);
             return around;
         });
+
+        // Whether the element and every view around it are visible, so the user sees it.
+        public static bool OnScreen(Element element) => Around(element).OfType<VisualElement>().All(v => v.IsVisible);
 
         // Waits for a label that reads the text, taps it and returns the page the app comes to.
         public static Page TapThrough(MainActivity activity, Page page, string text)

@@ -42,7 +42,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no user picker is shown");
             var users = Phone.CurrentPage(activity);
             Type(JobSteps.Views(users).OfType<Entry>().Single(), "Pieter");
-            Label Pieter() => JobSteps.Views(users).OfType<Label>().FirstOrDefault(l => l.Text?.StartsWith("Pieter") == true && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+            Label Pieter() => JobSteps.Views(users).OfType<Label>().FirstOrDefault(l => l.Text?.StartsWith("Pieter") == true && OnScreen(l));
             Assert.True(Until(() => Pieter() != null), "the user search finds no Pieter");
             Tap(Pieter());
             Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the user picker did not close");

@@ -31,7 +31,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("TravelPreferencesPage", form?.GetType().Name);
 
             var meal = JobSteps.Views(form).OfType<SfTextInputLayout>().Single(l => l.Hint == "Meal");
-            Assert.True(Until(() => meal.IsVisible && Around(meal).OfType<VisualElement>().All(v => v.IsVisible)), "the form is not shown");
+            Assert.True(Until(() => meal.IsVisible && OnScreen(meal)), "the form is not shown");
             Pick(activity, () => Tap(meal), "Halaal");
             Assert.Equal("Halaal", JobSteps.Views(meal).OfType<Entry>().Single().Text);
 

@@ -127,7 +127,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Same(to, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
         }
 
-        internal static Label LabelOf(Page page, string text) => JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+        internal static Label LabelOf(Page page, string text) => JobSteps.Views(page).OfType<Label>().FirstOrDefault(l => l.Text == text && OnScreen(l));
 
         internal static Button ButtonOf(Page page, string text) => JobSteps.Views(page).OfType<Button>().Single(b => b.Text == text);
 

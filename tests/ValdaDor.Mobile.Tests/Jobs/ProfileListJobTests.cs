@@ -145,7 +145,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.NotNull(LabelOf(list, "Thandi Mokoena"));
             OnUi(() => JobSteps.Views(list).OfType<CheckBox>().Single().IsChecked = true);
             Assert.True(Until(() => LabelOf(list, "T M Mokoena") != null), "the deactivated card is not listed among all cards");
-            Assert.Single(JobSteps.Views(list).OfType<Label>(), l => l.Text == "Deactivated" && Around(l).OfType<VisualElement>().All(v => v.IsVisible));
+            Assert.Single(JobSteps.Views(list).OfType<Label>(), l => l.Text == "Deactivated" && OnScreen(l));
             var session = await _server.Session();
             var cards = await new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration).GetCardList(session, false);
             Assert.False(cards.Single(c => c.HolderName == "T M Mokoena").IsActive);
