@@ -127,9 +127,7 @@ namespace Prism.Navigation
                 var removed = new List<Page>();
                 var current = await popAsync(from, useModalNavigation, animated, removed);
 
-                notify<INavigatedAware>(left, vm => vm.OnNavigatedFrom(parameters));
-                notify<INavigatedAware>(PageUtilities.GetShownContexts(current), vm => vm.OnNavigatedTo(parameters));
-                destroy(removed);
+                leave(left, current, parameters, removed);
                 return new NavigationResult();
             }
             catch (Exception ex)
@@ -154,9 +152,7 @@ namespace Prism.Navigation
                 var left = PageUtilities.GetShownContexts(from);
                 await navigationPage.PopToRootAsync();
 
-                notify<INavigatedAware>(left, vm => vm.OnNavigatedFrom(parameters));
-                notify<INavigatedAware>(PageUtilities.GetShownContexts(navigationPage.CurrentPage), vm => vm.OnNavigatedTo(parameters));
-                destroy(removed);
+                leave(left, navigationPage.CurrentPage, parameters, removed);
                 return new NavigationResult();
             }
             catch (Exception ex)
@@ -327,10 +323,7 @@ namespace Prism.Navigation
             {
                 if (poppedByService.Remove(e.Page))
                     return;
-                var parameters = new NavigationParameters();
-                notify<INavigatedAware>(PageUtilities.GetShownContexts(e.Page), vm => vm.OnNavigatedFrom(parameters));
-                notify<INavigatedAware>(PageUtilities.GetShownContexts(PageUtilities.GetShownPage(navigationPage.CurrentPage)), vm => vm.OnNavigatedTo(parameters));
-                destroy(new[] { e.Page });
+                leave(PageUtilities.GetShownContexts(e.Page), PageUtilities.GetShownPage(navigationPage.CurrentPage), new NavigationParameters(), new[] { e.Page });
             };
         }
 
@@ -344,6 +337,17 @@ namespace Prism.Navigation
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// The end of every way back: the view models of the page left are told OnNavigatedFrom,
+        /// those of the page now shown OnNavigatedTo, and the pages taken off are destroyed.
+        /// </summary>
+        private static void leave(IEnumerable<object> left, Page shown, INavigationParameters parameters, IEnumerable<Page> removed)
+        {
+            notify<INavigatedAware>(left, vm => vm.OnNavigatedFrom(parameters));
+            notify<INavigatedAware>(PageUtilities.GetShownContexts(shown), vm => vm.OnNavigatedTo(parameters));
+            destroy(removed);
         }
 
         private static void notify<T>(IEnumerable<object> contexts, Action<T> action)
