@@ -43,17 +43,27 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("ImageEditorPage", editor?.GetType().Name);
             await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
             Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
-            Label row = null;
-            Assert.True(Until(() => (row = JobSteps.Views(receipts).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)) != null), "the receipt is not listed");
+            Assert.True(Until(() => JobSteps.Views(receipts).OfType<Label>().Any(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)), "the receipt is not listed");
             Assert.True(Until(() => _server.Store.Receipts.Count > before), "the receipt did not reach the server");
+
+            // Opened again once uploaded, the list holds the server's copy, which she opens.
+            var menu = receipts.Navigation.NavigationStack[0];
+            ProfileJobTests.GoBack(activity, menu);
+            Tap(Text(menu, "Receipts"));
+            receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Label row = null;
+            Assert.True(Until(() => (row = JobSteps.Views(receipts).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)) != null), "the uploaded receipt is not listed");
 
             Tap(row);
             var detail = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("ReceiptDetailPage", detail?.GetType().Name);
+            // The form is filled from the stored receipt while it loads; its Save button shows once it has.
+            Button save = null;
+            Assert.True(Until(() => (save = JobSteps.Views(detail).OfType<Button>().FirstOrDefault(b => b.Text == "Save")) != null), "the receipt's form did not load");
             Pick(activity, () => Tap(Text(detail, "Expense category")), "Meals");
             Pick(activity, () => Tap(Text(detail, "Form of payment")), "Personal card");
             Assert.Contains(JobSteps.Views(detail).OfType<Label>(), l => l.Text == "Meals");
-            Press(ButtonOn(detail, "Save"));
+            Press(save);
 
             Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the receipt was not saved");
             Assert.True(Until(() => _server.Store.Receipts.Any(r => r.Receipt.Category?.Id == 1)), "the server holds no categorised receipt");
