@@ -2,7 +2,8 @@
 // (Xamarin.Forms.Platform.Android) shows for Page.DisplayAlert and Page.DisplayActionSheet, and for
 // the browser that Device.OpenUri starts. Nothing is shown on a headless host: each dialog is
 // recorded in Shown and answered at once, as a user who dismisses it would (an alert gives false,
-// an action sheet gives its cancel text), unless a test or host has set the next answer.
+// an action sheet gives its cancel text), unless a test or host has set the next answer or the
+// text of the next button to press.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,7 @@ namespace Xamarin.Forms.Platform.Android
         private static readonly object Subscriber = new object();
         private static bool _subscribed;
         private static bool? _nextAlertAnswer;
+        private static string _nextAlertButton;
         private static string _nextActionSheetAnswer;
         private static bool _hasNextActionSheetAnswer;
 
@@ -60,6 +62,13 @@ namespace Xamarin.Forms.Platform.Android
         {
             get { lock (Gate) return _nextAlertAnswer; }
             set { lock (Gate) _nextAlertAnswer = value; }
+        }
+
+        /// <summary>Text of the button to press on the next alert only: its accept button gives true, any other false.</summary>
+        public static string NextAlertButton
+        {
+            get { lock (Gate) return _nextAlertButton; }
+            set { lock (Gate) _nextAlertButton = value; }
         }
 
         /// <summary>Text of the button to press on the next action sheet only; setting it overrides the dismissing user.</summary>
@@ -86,6 +95,7 @@ namespace Xamarin.Forms.Platform.Android
                 ShownList.Clear();
                 OpenedUriList.Clear();
                 _nextAlertAnswer = null;
+                _nextAlertButton = null;
                 _nextActionSheetAnswer = null;
                 _hasNextActionSheetAnswer = false;
             }
@@ -118,8 +128,9 @@ namespace Xamarin.Forms.Platform.Android
             ShownDialog shown;
             lock (Gate)
             {
-                answer = _nextAlertAnswer ?? false;
+                answer = _nextAlertButton != null ? _nextAlertButton == args.Accept : _nextAlertAnswer ?? false;
                 _nextAlertAnswer = null;
+                _nextAlertButton = null;
                 shown = new ShownDialog
                 {
                     Kind = ShownDialogKind.Alert,

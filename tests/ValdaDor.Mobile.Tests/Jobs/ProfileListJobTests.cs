@@ -133,12 +133,21 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Assert.Null(LabelOf(list, "Deactivated"));
             }
 
-            // The second card is opened, shown as saved, and deactivated: it leaves the list of
-            // active cards and shows as deactivated among all cards.
+            // The second card is opened, shown as saved, and its deactivation cancelled: it stays
+            // open and active. Then it is deactivated: it leaves the list of active cards and
+            // shows as deactivated among all cards.
             Tap(LabelOf(list, "T M Mokoena"));
             var card = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.True(Until(() => Field(card, "Alias").Text == "Card of T M Mokoena"), "the card opens blank");
-            PageDialogs.NextAlertAnswer = true;
+            var session = await _server.Session();
+            var client = new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration);
+            var warned = PageDialogs.Shown.Count;
+            PageDialogs.NextAlertButton = "Cancel";
+            Press(ButtonOf(card, "De-Activate Card"));
+            Assert.True(Until(() => PageDialogs.Shown.Count > warned), "no warning before deactivating");
+            Assert.Same(card, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
+            Assert.True((await client.GetCardList(session, false)).Single(c => c.HolderName == "T M Mokoena").IsActive, "Cancel changed the card");
+            PageDialogs.NextAlertButton = "Confirm";
             Press(ButtonOf(card, "De-Activate Card"));
             Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             Assert.True(Until(() => LabelOf(list, "T M Mokoena") == null), "the deactivated card is still listed as active");
@@ -146,9 +155,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             OnUi(() => JobSteps.Views(list).OfType<CheckBox>().Single().IsChecked = true);
             Assert.True(Until(() => LabelOf(list, "T M Mokoena") != null), "the deactivated card is not listed among all cards");
             Assert.Single(JobSteps.Views(list).OfType<Label>(), l => l.Text == "Deactivated" && OnScreen(l));
-            var session = await _server.Session();
-            var cards = await new ValdaDor.Mobile.Services.ServiceClient.CreditCard.CreditCardServiceClient(_server.Configuration).GetCardList(session, false);
-            Assert.False(cards.Single(c => c.HolderName == "T M Mokoena").IsActive);
+            Assert.False((await client.GetCardList(session, false)).Single(c => c.HolderName == "T M Mokoena").IsActive);
         }
 
         [Fact]
@@ -185,9 +192,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var client = new MyProfileServiceClient(_server.Configuration);
 
             // A passport: number, country and expiry, and a photo taken from the attachment tile.
+            // The new passport has its default row, no visa's row and no delete.
             var list = Open(activity, menu, "Passports", "DocumentListPage");
             Press(ButtonOf(list, "Add Passport"));
             var passport = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.True(Until(() => LabelOf(passport, "Is Default") != null), "a passport has no default row");
+            Assert.Null(LabelOf(passport, "Is Multi Entry Visa"));
+            Assert.False(OnScreen(ButtonOf(passport, "Delete Document")), "a passport not yet saved can be deleted");
             Type(Field(passport, "Passport Number"), "M9876543");
             Pick(activity, () => Tap(ValueUnder(passport, "Country")), "South Africa");
             Tap(ValueUnder(passport, "Expiry Date"));
@@ -203,6 +214,14 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(ButtonOf(passport, "Save Document"));
             Assert.Same(list, Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1)));
             Assert.True(Until(() => LabelOf(list, "M9876543") != null), "the added passport is not listed");
+
+            // Opened again, it shows its status on a banner and can be deleted.
+            passport = Open(activity, list, "M9876543", "DocumentDetailPage");
+            Assert.True(Until(() => LabelOf(passport, "Valid") != null), "the saved passport shows no status");
+            Assert.Equal(Color.FromHex("#00A88F"), ((View)LabelOf(passport, "Valid").Parent).BackgroundColor);
+            Assert.True(OnScreen(ButtonOf(passport, "Delete Document")), "the saved passport cannot be deleted");
+            Assert.Null(LabelOf(passport, "Is Multi Entry Visa"));
+            GoBack(activity, list);
             var session = await _server.Session();
             Assert.NotNull((await client.GetUserDocuments(session)).Single(d => d.Number == "M9876543").Attachment);
             GoBack(activity, menu);

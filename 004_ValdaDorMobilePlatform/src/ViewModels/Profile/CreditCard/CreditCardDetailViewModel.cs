@@ -321,12 +321,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
             // the card unchanged and no request is made.
             if (IsCardActive.Value)
             {
-                var mustDeactivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.DeactivateCreditCard.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.Confirm.Localize());
+                var mustDeactivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.DeactivateCreditCard.Localize(), LocalizationKey.Confirm.Localize(), LocalizationKey.Cancel.Localize());
                 if(!mustDeactivate) return;
             }
             else
             {
-                var shouldReActivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.ReActivateCreditCard.Localize(), LocalizationKey.Cancel.Localize(), LocalizationKey.Confirm.Localize());
+                var shouldReActivate = await PageDialogService.DisplayAlertAsync(LocalizationKey.System_Warning.Localize(), LocalizationKey.ReActivateCreditCard.Localize(), LocalizationKey.Confirm.Localize(), LocalizationKey.Cancel.Localize());
                 if(!shouldReActivate) return;
             }
 
