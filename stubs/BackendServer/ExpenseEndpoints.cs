@@ -636,12 +636,14 @@ namespace BackendServer
             approval.DecidedBy = approver.Id;
             var requester = store.UserById(approval.RequesterId);
             string reference;
+            Guid? tripGuid = null;
             if (approval.IsTravel)
             {
                 var trip = store.TravelCarts.First(c => c.Id == approval.CartId);
                 trip.Status = ExpenseEndpoints.Status(approve ? CartStatusType.TripReadyTravel : CartStatusType.RejectedTravel);
                 trip.LastModified = DateTime.Now;
                 reference = trip.Reference;
+                tripGuid = trip.Guid;
             }
             else
             {
@@ -650,7 +652,7 @@ namespace BackendServer
                 claim.LastModified = DateTime.Now;
                 reference = claim.Reference;
             }
-            store.Notify(requester, approve ? "Approved" : "Declined", $"{approver.FullName} {approval.Decision.ToLowerInvariant()} {reference}." + (string.IsNullOrWhiteSpace(comment) ? "" : " " + comment), new PushPayload { CartId = approval.CartId, ApprovalGuid = approval.FlowGuid });
+            store.Notify(requester, approve ? "Approved" : "Declined", $"{approver.FullName} {approval.Decision.ToLowerInvariant()} {reference}." + (string.IsNullOrWhiteSpace(comment) ? "" : " " + comment), new PushPayload { CartId = approval.CartId, CartGuid = tripGuid, ApprovalGuid = approval.FlowGuid });
             store.Touch(requester, approval.IsTravel ? "Trips" : "Expenses");
             store.Touch(approver, "Approvals");
             return null;

@@ -178,7 +178,7 @@ namespace BackendServer
         public bool Refundable { get; set; }
     }
 
-    /// <summary>A trip booked before the server starts: a scheduled flight some days ahead, a hotel stay on arrival and a transfer from the airport.</summary>
+    /// <summary>A trip booked before the server starts: a scheduled flight some days ahead, a hotel stay on arrival, a transfer from the airport, and the reason for travel given at checkout.</summary>
     public class SeedTrip
     {
         public string Traveller { get; set; }
@@ -189,6 +189,7 @@ namespace BackendServer
         public int Nights { get; set; }
         public string TransferFrom { get; set; }
         public string TransferTo { get; set; }
+        public Comment ReasonForTravel { get; set; }
     }
 
     public class SeedPlace

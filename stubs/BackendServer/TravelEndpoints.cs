@@ -209,6 +209,7 @@ namespace BackendServer
         {
             var flight = (item as AirCartItem)?.Flight;
             var hotel = (item as HotelCartItem)?.Hotel;
+            var transfer = item as TransferCartItem;
             var schedule = flight?.Schedule ?? hotel?.Schedule;
             return new TravelCartSummary
             {
@@ -218,6 +219,9 @@ namespace BackendServer
                 TicketNumber = flight?.TicketNumber, StartLocationCode = flight?.StartLocation?.Code, StartLocationName = flight?.StartLocation?.Name, EndLocationCode = flight?.EndLocation?.Code,
                 EndLocationName = flight?.EndLocation?.Name, FlightNumber = flight?.FlightNumber, CheckInTerminal = flight?.CheckInTerminal, AircraftType = flight?.Aircraft?.Name, FlightRoute = flight?.Route,
                 CabinId = flight?.Fare?.Class?.Cabin?.Id ?? 0, CabinDescription = flight?.Fare?.Class?.Cabin?.Description,
+                TransferMeetingPlace = transfer?.MeetingPlace, InboundFlight = transfer?.InboundFlight, TransferPickUpLocation = transfer?.PickUpLocation, TransferDropOffLocation = transfer?.DropOffLocation,
+                TransferPickUpDate = transfer?.PickUpDate.ToString("dd MMM yyyy", CultureInfo.InvariantCulture), TransferPickUpTime = transfer?.PickUpDate.ToString("HH:mm", CultureInfo.InvariantCulture),
+                TransferDropOffDate = transfer?.DropOffDate.ToString("dd MMM yyyy", CultureInfo.InvariantCulture), TransferDropOffTime = transfer?.DropOffDate.ToString("HH:mm", CultureInfo.InvariantCulture),
                 Traveller = new User { Id = cart.User.Id, Guid = cart.User.Guid, Name = cart.User.Name }
             };
         }
@@ -478,7 +482,7 @@ namespace BackendServer
         {
             return new AirCartItem
             {
-                Quantity = 1, SegmentGuid = Guid.NewGuid(), Sector = new Sector { Type = SectorType.Air, Description = "Flight" }, Description = $"{flight.FullFlightNumber} {flight.Route} {flight.Schedule.StartDate:yyyy-MM-dd HH:mm}",
+                Quantity = 1, SegmentGuid = Guid.NewGuid(), Sector = new Sector { Type = SectorType.Air, Description = "Flight" },
                 System = system, Locality = flight.StartLocation.Locality,
                 Flight = new CartFlight
                 {
@@ -523,7 +527,7 @@ namespace BackendServer
                     Quantity = 1, Sector = new Sector { Type = SectorType.Transfer, Description = "Transfer" }, Description = $"{from.Name} to {to.Name}", MeetingPlace = "Arrivals hall",
                     PickUpLocation = Address(from), DropOffLocation = Address(to), Date = arrival, PickUpDate = arrival.AddMinutes(30), DropOffDate = arrival.AddMinutes(75)
                 };
-                var (cart, _) = Book(store, user, new TravelCart { Name = trip.Name, Items = new List<TravelCartItem> { air, hotel, transfer } }, false, seeded: true);
+                var (cart, _) = Book(store, user, new TravelCart { Name = trip.Name, ReasonForTravel = trip.ReasonForTravel, Items = new List<TravelCartItem> { air, hotel, transfer } }, false, seeded: true);
                 cart.LastTravelDate = hotel.Hotel.Schedule.EndDate;
             }
         }
@@ -535,10 +539,10 @@ namespace BackendServer
         };
 
         /// <summary>
-        /// Books the cart: checks each flight against the schedule, numbers the items, issues the
-        /// record locators and the trip reference, and keeps it as a trip of the user (waiting for
-        /// approval when the company asks for it). A trip of the seed was approved and told of before
-        /// the server started.
+        /// Books the cart: checks each flight against the schedule, numbers the items, describes the
+        /// flights (number, route, departure), issues the record locators and the trip reference,
+        /// and keeps it as a trip of the user (waiting for approval when the company asks for it). A
+        /// trip of the seed was approved and told of before the server started.
         /// </summary>
         public static (TravelCart Cart, List<ValidationError> Errors) Book(Store store, SeedUser user, TravelCart cart, bool validateOnly, bool seeded = false)
         {
@@ -580,7 +584,11 @@ namespace BackendServer
                 item.OrderNumber = cart.Reference + "-" + number;
                 item.OrderTimeStamp = DateTime.Now;
                 item.Status = new Status<CartItemStatusType> { Type = CartItemStatusType.ItemApproved, Description = "Booked" };
-                if (item is AirCartItem a) a.Flight.TicketNumber = $"{store.Seed.Carriers.FirstOrDefault(c => c.Code == a.Flight.Carrier?.Code)?.CompanyId ?? 0:000}{cart.Id:0000000}{number}";
+                if (item is AirCartItem a)
+                {
+                    a.Flight.TicketNumber = $"{store.Seed.Carriers.FirstOrDefault(c => c.Code == a.Flight.Carrier?.Code)?.CompanyId ?? 0:000}{cart.Id:0000000}{number}";
+                    a.Description = $"{a.Flight.FullFlightNumber} {a.Flight.Route} {a.Flight.Schedule.StartDate:yyyy-MM-dd HH:mm}";
+                }
             }
             cart.LastTravelDate = air.Select(a => a.Flight.Schedule.EndDate ?? a.Flight.Schedule.StartDate.Value).Max();
             cart.IsFutureTrip = cart.LastTravelDate >= DateTime.Today;

@@ -73,7 +73,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         /// Taps the claim on the tab, and in the web view the app opens presses the page's approve
         /// or decline button; the page then sends the web view back to the app's approval list.
         /// </summary>
-        private static async Task Decide(MainActivity activity, Page tab, string reference, string decision)
+        internal static async Task Decide(MainActivity activity, Page tab, string reference, string decision)
         {
             Assert.True(Until(() => Row(tab, reference, "Awaiting approval")), $"{reference} does not wait on the tab");
             Tap(JobSteps.Views(tab).OfType<Label>().First(l => l.Text == reference));

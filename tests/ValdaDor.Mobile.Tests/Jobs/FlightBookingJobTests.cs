@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using PhoneHost;
 using ValdaDor.Mobile.Droid;
 using Syncfusion.SfCalendar.XForms;
@@ -26,8 +27,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// picks a flight and a fare on each leg, answers the checkout summary (reason for travel, change
     /// terms, why the cheaper return flight was passed over), chooses her approver, pays with her
     /// travel card and submits: the booking is made (the booking hub reports it in the booking-success
-    /// dialog; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
-    /// its itinerary holds both flights. A multi-city search (JNB to CPT, then on to DUR) comes to
+    /// dialog, a line for each flight; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
+    /// its itinerary holds both flights. Her approver approves it, and the notification of his decision
+    /// opens its itinerary. A multi-city search (JNB to CPT, then on to DUR) comes to
     /// the legs' ticket options.
     /// </summary>
     [Collection("Server")]
@@ -37,9 +39,21 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private const string BookerPassword = "Booker#2026";
 
         [Fact]
-        public void A_booker_books_a_return_flight_from_search_through_fares_and_checkout()
+        public async Task A_booker_books_a_return_flight_from_search_through_fares_and_checkout()
         {
-            Book();
+            var reference = Book();
+
+            // Her approver approves the trip on his travel tab; the notification of his decision,
+            // tapped, opens the trip's itinerary.
+            var approver = (MainActivity)SignIn(ServerFixture.Approver, ServerFixture.ApproverPassword);
+            var tabs = OpenApprovals(approver);
+            await ApprovalJobTests.Decide(approver, tabs.Children.Single(c => c.Title == "Travel"), reference, "approve");
+            var booker = (MainActivity)SignIn(Booker, BookerPassword);
+            var messages = TapThrough(booker, OpenFromMenu(booker, "Notifications"), "General");
+            Assert.True(Until(() => ProfileJobTests.LabelOf(messages, "Approved") != null), "the decision's notification is not listed");
+            Tap(ProfileJobTests.LabelOf(messages, "Approved"));
+            Assert.True(Until(() => Phone.CurrentPage(booker)?.GetType().Name == "TripItineraryPage"), "the decision's notification did not open the trip");
+            Assert.True(Until(() => JobSteps.Views(Phone.CurrentPage(booker)).OfType<Label>().Any(l => l.Text == reference)), "the itinerary is not the approved trip's");
         }
 
         [Fact]
@@ -88,7 +102,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => new[] { "KR301", "KR611" }.All(flight => JobSteps.Views(options).OfType<Label>().Any(l => l.Text == flight))), "the ticket options hold no KR301 on to KR611");
         }
 
-        private static void Book()
+        /// <summary>Books the trip and returns its reference.</summary>
+        private static string Book()
         {
             var activity = (MainActivity)SignIn(Booker, BookerPassword);
             var search = OpenSearch(activity);
@@ -180,6 +195,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // its Go To Itinerary opens the booked trip with both flights.
             Page success = null;
             Assert.True(Until(() => JobSteps.Views(success = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text != null && l.Text.StartsWith("Trip VT") && l.Text.EndsWith(" is booked"))), "no booking-success dialog");
+            // Under the title, a line for each booked flight: its number, route and departure, then its record locator.
+            var texts = JobSteps.Views(success).OfType<Label>().Select(l => l.Text).SkipWhile(t => t?.StartsWith("Trip VT") != true).ToList();
+            var reference = texts[0].Split(' ')[1];
+            Assert.Equal(new[] { $"PW127 CPT-JNB {Departure:yyyy-MM-dd} 18:45", $"KR301 JNB-CPT {Departure.AddDays(2):yyyy-MM-dd} 06:00" },
+                texts[1].Split("\r\n\r\n").Select(line => line.Substring(0, line.LastIndexOf(": ", StringComparison.Ordinal))));
             Press(JobSteps.Views(success).OfType<Button>().Single(b => b.Text == "Go To Itinerary"));
             var booked = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", booked?.GetType().Name);
@@ -197,6 +217,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var itinerary = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
             Assert.True(Until(() => new[] { "PW127", "KR301" }.All(flight => JobSteps.Views(itinerary).OfType<Label>().Any(l => l.Text == flight))), "the itinerary shows not both flights");
+            return reference;
         }
 
         // The travel menu's Book Trip starts a booking with her profile's traveller, business unit

@@ -45,10 +45,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Tap(JobSteps.Views(trips).OfType<Label>().First(l => l.Text == "Cape Town client visit"));
             var itinerary = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
-            // Below the trip's card, a row for each booked item: the hotel, the flight, the transfer.
+            // The trip's card reads its reference and reason for travel; below it, a row for each
+            // booked item: the hotel, the flight, the transfer.
             Label Shown(string text) => JobSteps.Views(itinerary).OfType<Label>().FirstOrDefault(l => l.Text == text);
             Assert.True(Until(() => Shown("Arrivals hall") != null), "the itinerary shows no transfer");
-            Assert.All(new[] { "VT1001", "Waterfront Harbour Hotel", "KR301" }, text => Assert.NotNull(Shown(text)));
+            Assert.All(new[] { "VT1001", "Client meeting", "Waterfront Harbour Hotel", "KR301" }, text => Assert.NotNull(Shown(text)));
             Assert.DoesNotContain(PageDialogs.Shown, d => d.Page == itinerary);
 
             // A tap on the transfer's row opens its progress, named after its drop-off.

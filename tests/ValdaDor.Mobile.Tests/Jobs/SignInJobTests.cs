@@ -158,6 +158,9 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Her upcoming trips show the seeded flight and the hotel's two nights.
             foreach (var card in new[] { "KR301", "2 nights" })
                 Assert.True(Until(() => JobSteps.Views(home).OfType<Label>().Any(l => l.Text == card)), "home's upcoming trips show no " + card);
+            // The transfer's card reads where and when she is picked up: half an hour after KR301 lands (08:10).
+            var pickUp = OnUi(() => ((StackLayout)JobSteps.Views(home).OfType<Label>().First(l => l.Text == "Pick-up Point:").Parent).Children.OfType<Label>().Skip(1).Select(l => l.Text).ToList());
+            Assert.Equal(new[] { "Cape Town International Airport", "Arrivals hall", "08:40", DateTime.Today.AddDays(14).ToString("dd MMM yyyy", System.Globalization.CultureInfo.InvariantCulture) }, pickUp);
             var main = (TabbedPage)activity.LoadedApplication.MainPage;
             Assert.Equal("AppMainPage", main.GetType().Name);
 
