@@ -121,7 +121,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) != page), "no picker for " + value);
             var picker = Phone.CurrentPage(activity);
             View Row() => Views(picker).OfType<View>().FirstOrDefault(v => ((v as Label)?.Text ?? (v as Button)?.Text)?.StartsWith(value) == true
-                && Around(v).OfType<VisualElement>().All(e => e.IsVisible));
+                && OnScreen(v));
             Xunit.Assert.True(Until(() => Row() != null), "the picker shows no row that reads " + value);
             Tap(Row());
             Xunit.Assert.True(Until(() => Phone.CurrentPage(activity) == page), "the picker did not close on " + value);
