@@ -50,10 +50,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal(CartStatusType.Rejected, claims.Single(c => c.Reference == declined).Status.Type);
 
             // The notification of a request, tapped, opens that approval.
-            var messages = TapThrough(activity, OpenFromMenu(activity, "Notifications"), "General");
-            Assert.True(Until(() => ProfileJobTests.LabelOf(messages, "Approval needed") != null), "the request's notification is not listed");
-            Tap(ProfileJobTests.LabelOf(messages, "Approval needed"));
-            Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == "ApprovalWebPage"), "the notification did not open the approval");
+            TapNotification(activity, "Approval needed", "ApprovalWebPage");
             var web = JobSteps.Views(Phone.CurrentPage(activity)).OfType<WebView>().Single();
             Assert.True(Until(() => web.Source is UrlWebViewSource { Url: not null }));
             Assert.Contains(_server.Store.Approvals, a => ((UrlWebViewSource)web.Source).Url.Contains("flowGuid=" + a.FlowGuid));

@@ -49,10 +49,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var tabs = OpenApprovals(approver);
             await ApprovalJobTests.Decide(approver, tabs.Children.Single(c => c.Title == "Travel"), reference, "approve");
             var booker = (MainActivity)SignIn(Booker, BookerPassword);
-            var messages = TapThrough(booker, OpenFromMenu(booker, "Notifications"), "General");
-            Assert.True(Until(() => ProfileJobTests.LabelOf(messages, "Approved") != null), "the decision's notification is not listed");
-            Tap(ProfileJobTests.LabelOf(messages, "Approved"));
-            Assert.True(Until(() => Phone.CurrentPage(booker)?.GetType().Name == "TripItineraryPage"), "the decision's notification did not open the trip");
+            TapNotification(booker, "Approved", "TripItineraryPage");
             Assert.True(Until(() => JobSteps.Views(Phone.CurrentPage(booker)).OfType<Label>().Any(l => l.Text == reference)), "the itinerary is not the approved trip's");
         }
 

@@ -112,6 +112,16 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
         }
 
+        // Opens the menu's notifications in their General category, taps the message with this
+        // subject and waits until the app has come to the page the message opens.
+        public static void TapNotification(MainActivity activity, string subject, string comesTo)
+        {
+            var messages = TapThrough(activity, OpenFromMenu(activity, "Notifications"), "General");
+            Xunit.Assert.True(Until(() => ProfileJobTests.LabelOf(messages, subject) != null), $"no {subject} notification is listed");
+            Tap(ProfileJobTests.LabelOf(messages, subject));
+            Xunit.Assert.True(Until(() => Phone.CurrentPage(activity)?.GetType().Name == comesTo), $"the {subject} notification did not open {comesTo}");
+        }
+
         // Opens a picker, taps the row whose text starts with the value and waits until the picker
         // has closed back to the page.
         public static void Pick(MainActivity activity, Action open, string value)
