@@ -173,7 +173,7 @@ namespace ValdaDor.Mobile
             }
 
             // Setup the service clients for the app
-            RestServiceFactory.EnableConsoleLogging = isProductionEnvironment;
+            RestServiceFactory.EnableConsoleLogging = !isProductionEnvironment;
 
             //Create Cache
             var appCacheManager = new CacheManager(AppSettingsManager.Settings["AppSettings:Cache:Name"], Convert.ToInt32(
