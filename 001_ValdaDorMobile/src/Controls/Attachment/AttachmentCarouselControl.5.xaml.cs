@@ -206,13 +206,15 @@ namespace ValdaDor.Mobile.Controls.Attachment
                     {
                         return;
                     }
-                    // A position change only refreshes the label. Button visibility is handled by
-                    // the click handlers.
+                    // A position change refreshes the label and the button visibility, so a swipe
+                    // keeps both in step with the item shown.
                     PageCountLabel.BindingContext = new
                     {
                         Value = AttachmentCollectionView.Position + 1,
                         Count = itemsSource.Count
                     };
+                    DecreaseButton.IsVisible = AttachmentCollectionView.Position > 0;
+                    IncreaseButton.IsVisible = AttachmentCollectionView.Position < itemsSource.Count - 1;
                 }
             }
         }
@@ -239,7 +241,7 @@ namespace ValdaDor.Mobile.Controls.Attachment
                     {
                         item.BindingContext = new
                         {
-                            FileName = $"{currentPosition.CleanName} ({newPosition + 1} of {itemsSource.Count})",
+                            FileName = $"{nextItem.CleanName} ({newPosition + 1} of {itemsSource.Count})",
                             LocalPath = nextItem.LocalPath
                         };
                         // The ClassId is rewritten to the new item and position so the next click
@@ -252,14 +254,16 @@ namespace ValdaDor.Mobile.Controls.Attachment
                     var increaseButtonBinding = new Binding(IncreaseButton.GetType().GetProperty("IsVisible")?.Name, BindingMode.OneWay, null, null, null, new
                     {
                         Value = AttachmentCollectionView.Position,
-                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count
+                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count,
+                        IsVisible = newPosition < itemsSource.Count - 1
                     });
                     IncreaseButton.SetBinding(Button.IsVisibleProperty, increaseButtonBinding);
 
                     var decreaseButtonBinding = new Binding(DecreaseButton.GetType().GetProperty("IsVisible")?.Name, BindingMode.OneWay, null, null, null, new
                     {
                         Value = AttachmentCollectionView.Position,
-                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count
+                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count,
+                        IsVisible = newPosition > 0
                     });
                     DecreaseButton.SetBinding(Button.IsVisibleProperty, decreaseButtonBinding);
                 }
@@ -287,7 +291,7 @@ namespace ValdaDor.Mobile.Controls.Attachment
                     {
                         item.BindingContext = new
                         {
-                            FileName = $"{currentPosition.CleanName} ({newPosition + 1} of {itemsSource.Count})",
+                            FileName = $"{previousItem.CleanName} ({newPosition + 1} of {itemsSource.Count})",
                             LocalPath = previousItem.LocalPath
                         };
                         // Keeps the ClassId in step with the item now shown, so the next lookup
@@ -299,14 +303,16 @@ namespace ValdaDor.Mobile.Controls.Attachment
                     var increaseButtonBinding = new Binding(IncreaseButton.GetType().GetProperty("IsVisible")?.Name, BindingMode.OneWay, null, null, null, new
                     {
                         Value = AttachmentCollectionView.Position,
-                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count
+                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count,
+                        IsVisible = newPosition < itemsSource.Count - 1
                     });
                     IncreaseButton.SetBinding(Button.IsVisibleProperty, increaseButtonBinding);
 
                     var decreaseButtonBinding = new Binding(DecreaseButton.GetType().GetProperty("IsVisible")?.Name, BindingMode.OneWay, null, null, null, new
                     {
                         Value = AttachmentCollectionView.Position,
-                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count
+                        Count = (AttachmentCollectionView.ItemsSource as List<ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment>).Count,
+                        IsVisible = newPosition > 0
                     });
                     DecreaseButton.SetBinding(Button.IsVisibleProperty, decreaseButtonBinding);
                 }
