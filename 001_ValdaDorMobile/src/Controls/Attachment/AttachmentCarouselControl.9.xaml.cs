@@ -4,6 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ValdaDor.Mobile.Controls.Attachment
 {
+	using Attachment = global::ValdaDor.Mobile.Platform.Models.DataModels.Attachments.Attachment;
+
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class AttachmentCarouselControl : ContentView
 	{
