@@ -7,6 +7,7 @@ namespace ValdaDor.Mobile
     {
         public MainPage()
         {
+            InitializeComponent();
         }
     }
 }
