@@ -81,9 +81,9 @@ namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details.Cells
 
             var totalLabel = new Label();
             totalLabel.Padding = new Thickness(0);
-            totalLabel.SetBinding(VisualElement.IsVisibleProperty, "ForeignCurrencyAmount", converter: showAmountValueConverter);
+            totalLabel.SetBinding(VisualElement.IsVisibleProperty, "LocalAmount", converter: showAmountValueConverter);
             totalLabel.Style = FindStyle("ValdaDor.Mobile.Controls.Cells.Default.SmallDetail");
-            totalLabel.SetBinding(Label.TextColorProperty, "ForeignCurrencyAmount", converter: moneyColourConverter);
+            totalLabel.SetBinding(Label.TextColorProperty, "LocalAmount", converter: moneyColourConverter);
             var totalText = new FormattedString();
             var currencySpan = new Span();
             currencySpan.SetBinding(Span.TextProperty, "CurrencyCode", stringFormat: "Total: {0}");
