@@ -71,15 +71,14 @@ namespace ValdaDor.Mobile.Templates.ExpenseClaims.Details {
 
                 var percentageBox = new ValdaDorNumericTextBox();
                 percentageBox.SetValue(SfNumericTextBox.FormatStringProperty, "p");
-                // The limits are passed as strings and set with SetValue, so no type checking
-                // happens at compile time. Edits are clamped to the 1 to 100 range.
-                percentageBox.SetValue(SfNumericTextBox.MaximumProperty, "100");
+                // The limits are set with SetValue, so no type checking happens at compile time.
+                // Edits are clamped to the 1 to 100 range.
+                percentageBox.SetValue(SfNumericTextBox.MaximumProperty, 100d);
                 percentageBox.SetValue(SfNumericTextBox.MaximumNumberDecimalDigitsProperty, 2);
-                percentageBox.SetValue(SfNumericTextBox.MinimumProperty, "1");
-                // Compute mode treats the bound Percentage as a fraction and shows it multiplied
-                // by 100 under the "p" format. Changing this alters how the stored value relates
-                // to what the user sees.
-                percentageBox.SetValue(SfNumericTextBox.PercentDisplayModeProperty, PercentDisplayMode.Compute);
+                percentageBox.SetValue(SfNumericTextBox.MinimumProperty, 1d);
+                // Value mode shows the bound Percentage, a whole percentage, as it is under the
+                // "p" format: 25 shows as 25%.
+                percentageBox.SetValue(SfNumericTextBox.PercentDisplayModeProperty, PercentDisplayMode.Value);
                 percentageBox.Style = (Style)FindResource("ValdaDor.Mobile.Controls.TextInputLayout.NumericTextBox");
                 percentageBox.SetBinding(SfNumericTextBox.ValueProperty, new Binding("Percentage", BindingMode.TwoWay));
                 splitLayout.InputView = percentageBox;
