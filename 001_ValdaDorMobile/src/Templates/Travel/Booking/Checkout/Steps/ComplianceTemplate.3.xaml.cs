@@ -79,11 +79,11 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.Steps
                 {
                     FormatString = "p",
                     MaximumNumberDecimalDigits = 2,
-                    PercentDisplayMode = PercentDisplayMode.Compute
+                    PercentDisplayMode = PercentDisplayMode.Value
                 };
                 // The 1–100 bounds clamp the value that is two-way bound to Percentage.
-                percentageBox.SetValue(SfNumericTextBox.MaximumProperty, "100");
-                percentageBox.SetValue(SfNumericTextBox.MinimumProperty, "1");
+                percentageBox.SetValue(SfNumericTextBox.MaximumProperty, 100d);
+                percentageBox.SetValue(SfNumericTextBox.MinimumProperty, 1d);
                 percentageBox.SetDynamicResource(VisualElement.StyleProperty, "ValdaDor.Mobile.Controls.TextInputLayout.NumericTextBox");
                 // Two-way, so edits in the box are written back to the row's Percentage.
                 percentageBox.SetBinding(SfNumericTextBox.ValueProperty, new Binding("Percentage", BindingMode.TwoWay));
