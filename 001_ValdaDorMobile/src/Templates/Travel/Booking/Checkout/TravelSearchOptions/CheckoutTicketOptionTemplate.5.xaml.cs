@@ -48,7 +48,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 						var imgURL = String.IsNullOrEmpty(leg?.Carrier?.Logo) ? ApiAWSServer.GetD2FLogoDefault(78, 78) : leg?.Carrier.Logo;
 						control.VendorImageImage.Source = ImageSource.FromUri(new Uri(imgURL));
 					}
-					if (oldValue is Leg legOldValue)
+					else if (oldValue is Leg legOldValue)
 					{
 						control.VendorNameLabel.Text = string.Empty;
 						control.JourneyNumberLabel.Text = string.Empty;
@@ -100,7 +100,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 							var duration = $"{(int)timeSpan.TotalHours}h {timeSpan.Minutes}m";
 							control.MainFlightTotalDurationLable.Text = duration;
 						}
-						if (oldValue is Leg legOldValue)
+						else if (oldValue is Leg legOldValue)
 						{
 							control.MainVendorNameLabel.Text = string.Empty;
 							control.MainJourneyNumberLabel.Text = string.Empty;
