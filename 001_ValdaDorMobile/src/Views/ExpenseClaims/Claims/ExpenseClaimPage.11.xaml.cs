@@ -87,7 +87,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
                 nameLabel.SetDynamicResource(VisualElement.StyleProperty, "ValdaDor.Mobile.Controls.Label.Paragraph.Bold");
                 grid.Children.Add(nameLabel);
 
-                // With PercentDisplayMode.Compute the value is treated as a whole percentage: a
+                // With PercentDisplayMode.Value the value is treated as a whole percentage: a
                 // bound value of 25 is shown as 25%, not 2500%. Values are clamped between 1 and
                 // 100, so a split can never be entered as zero.
                 var percentageBox = new ValdaDorNumericTextBox
@@ -96,7 +96,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
                     Maximum = "100",
                     MaximumNumberDecimalDigits = 2,
                     Minimum = "1",
-                    PercentDisplayMode = PercentDisplayMode.Compute
+                    PercentDisplayMode = PercentDisplayMode.Value
                 };
                 percentageBox.SetDynamicResource(VisualElement.StyleProperty, "ValdaDor.Mobile.Controls.TextInputLayout.NumericTextBox");
                 percentageBox.SetBinding(SfNumericTextBox.ValueProperty, new Binding("Percentage", BindingMode.TwoWay));
