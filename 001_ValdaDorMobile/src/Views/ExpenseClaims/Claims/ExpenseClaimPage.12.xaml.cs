@@ -19,7 +19,10 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
             AllocationListPlaceholder.IsVisible = allocationsCollection == null || !allocationsCollection.Any();
 
             if (GuardHelpers.IsNull(allocationsCollection))
+            {
+                await base.OnAppearingSetupAsync();
                 return;
+            }
 
             // Clearing first makes the list rebind even when the same collection instance is
             // assigned again.
