@@ -16,6 +16,8 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
     {
         #region Navigation
 
+        private bool _expanderIconFixed;
+
         protected override void OnAppearing()
         {
             // The layout fixes run only once the view model has finished its first load.
@@ -36,8 +38,12 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
 
             // correct additional fields expander icon
             var b = AdditionalFields;
-            // Drops the last child of the additional fields layout.
-            b.Children.Remove(b.Children.Last());
+            // Drops the last child of the additional fields layout, on the first load only.
+            if (!_expanderIconFixed)
+            {
+                _expanderIconFixed = true;
+                b.Children.Remove(b.Children.Last());
+            }
 
             ViewModel.PageLoading();
         }
