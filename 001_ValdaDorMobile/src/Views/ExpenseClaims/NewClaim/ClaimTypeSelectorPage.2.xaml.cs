@@ -23,7 +23,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.NewClaim
             }
             catch (Exception ex)
             {
-
+                throw;
             }
         }
     }
