@@ -69,7 +69,7 @@ namespace Syncfusion.ListView.XForms
 
     public class QueryItemSizeEventArgs : EventArgs
     {
-        public object ItemData { get; set; }
+        public object DataItem { get; set; }
         public int ItemIndex { get; set; }
         public double ItemSize { get; set; }
         public bool Handled { get; set; }

@@ -183,15 +183,18 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
         }
 
         /// <summary>
-        /// Runs for every item as the list sizes it. For item 3, the entry at index 2 (item 2) is
-        /// deselected, so a row is cleared only when the next one is sized. Item 0 has no
-        /// predecessor and is skipped.
+        /// Runs for every row as the list sizes it. A receipt row deselects its own receipt; a group
+        /// header row is not in the list and is skipped.
         /// </summary>
         private void SfListView_OnQueryItemSize(object sender, QueryItemSizeEventArgs e)
         {
-            if (e.ItemIndex > 0 && BindingContext is MyReceiptsListViewModel viewModel && viewModel.AttachmentsList is { })
+            if (BindingContext is MyReceiptsListViewModel viewModel && viewModel.AttachmentsList is System.Collections.IList attachments)
             {
-                viewModel.AttachmentsList[e.ItemIndex - 1].IsSelected = false;
+                var index = attachments.IndexOf(e.DataItem);
+                if (index >= 0)
+                {
+                    viewModel.AttachmentsList[index].IsSelected = false;
+                }
             }
         }
     }
