@@ -2,6 +2,7 @@ using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts;
 using Xamarin.CommunityToolkit.Behaviors;
+using Xamarin.CommunityToolkit.Converters;
 using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
@@ -20,14 +21,16 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
             Reason.SetBinding(IsVisibleProperty, "ExpenseCategory.Value.ShowReason");
             BindInput(Reason, "Reason");
 
-            InvoiceNumber.SetBinding(SfTextInputLayout.ErrorTextProperty, "InvoiceNumber.Errors");
+            InvoiceNumber.SetBinding(SfTextInputLayout.ErrorTextProperty,
+                new Binding("InvoiceNumber.Errors", converter: new ListToStringConverter { Separator = "\n" }));
             InvoiceNumber.SetBinding(SfTextInputLayout.HasErrorProperty, "InvoiceNumber.HasErrors");
             InvoiceNumber.SetBinding(SfTextInputLayout.HelperTextProperty, "InvoiceNumber.Instructions");
             InvoiceNumber.SetBinding(SfTextInputLayout.HintProperty, "InvoiceNumber.Placeholder");
             InvoiceNumber.SetBinding(IsVisibleProperty, "ExpenseCategory.Value.ShowInvoiceNo");
             BindInput(InvoiceNumber, "InvoiceNumber");
 
-            ForeignAmount.SetBinding(SfTextInputLayout.ErrorTextProperty, "ForeignAmount.Errors");
+            ForeignAmount.SetBinding(SfTextInputLayout.ErrorTextProperty,
+                new Binding("ForeignAmount.Errors", converter: new ListToStringConverter { Separator = "\n" }));
             ForeignAmount.SetBinding(SfTextInputLayout.HasErrorProperty, "ForeignAmount.HasErrors");
             ForeignAmount.SetBinding(SfTextInputLayout.HelperTextProperty, "ForeignAmount.Instructions");
             ForeignAmount.SetBinding(SfTextInputLayout.HintProperty, "ForeignAmount.Placeholder");
