@@ -22,7 +22,7 @@ namespace ValdaDor.Mobile.Views.General
         /// always its negative.
         /// </summary>
         double _currentPostionY, _valueY, _y, _yFullPosition, _yZeroPosition;
-        bool _up, _down, _isTurnY;
+        bool _up, _down, _isTurnY, _isViewModelWatched;
         /// <summary>
         /// 0 means lowered, 1 means the initial rest position, and 2 means fully raised.
         /// </summary>
@@ -43,8 +43,10 @@ namespace ValdaDor.Mobile.Views.General
         {
             base.OnAppearing();
             // Positions depend on TripLayoutPercentage, so they are recomputed each time it
-            // changes.
-            if (ViewModel != null)
+            // changes. The handler is added on the first appearance only.
+            if (ViewModel != null && !_isViewModelWatched)
+            {
+                _isViewModelWatched = true;
                 ViewModel.PropertyChanged += (sender, e) =>
                 {
                     if (e.PropertyName == "TripLayoutPercentage")
@@ -52,6 +54,7 @@ namespace ValdaDor.Mobile.Views.General
                         viewInitialPosition();
                     }
                 };
+            }
         }
         private void viewInitialPosition()
         {

@@ -11,6 +11,8 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
 
     public partial class ExpenseClaimPage : ValdaDorPageBase<ExpenseClaimViewModel>
     {
+        private bool _isViewModelWatched;
+
         public ExpenseClaimPage ()
         {
             InitializeComponent ();
@@ -19,6 +21,11 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // The handler is added on the first appearance only, so a return to the page adds
+            // no second one.
+            if (_isViewModelWatched)
+                return;
+            _isViewModelWatched = true;
             // The handler is async void in effect, so an exception thrown by an animation is not
             // returned to the code that raised PropertyChanged.
             this.ViewModel.PropertyChanged += async (sender, e) =>

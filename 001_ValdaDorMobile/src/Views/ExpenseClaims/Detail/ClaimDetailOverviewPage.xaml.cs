@@ -9,6 +9,8 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Detail
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ClaimDetailOverviewPage : ValdaDorPageBase<ClaimDetailOverviewViewModel>
     {
+        private bool _isViewModelWatched;
+
         public ClaimDetailOverviewPage()
         {
             InitializeComponent();
@@ -18,8 +20,11 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Detail
         {
             base.OnAppearing();
 
-            // A new handler is added on every appearance and never removed, so handlers
-            // accumulate; each one only sets the same overflow mode, so repeats are harmless.
+            // The handler is added on the first appearance only, so a return to the page adds
+            // no second one.
+            if (_isViewModelWatched)
+                return;
+            _isViewModelWatched = true;
             ViewModel.PropertyChanged += (sender, e) =>
             {
                 switch (e.PropertyName)

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using ValdaDor.Mobile.Platform.Base.View;
 using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts;
 using Xamarin.Essentials;
@@ -22,21 +23,29 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
         {
             base.OnAppearing();
 
-            // Subscribes on every appearance and never unsubscribes here, so each return to this
-            // page adds another handler, and one IsFormValid change can run FocusOnError several
-            // times.
-            ViewModel.PropertyChanged += async (sender, e) =>
+            // Subscribes on every appearance and unsubscribes on disappearance, so only one
+            // handler is attached while the page is shown.
+            ViewModel.PropertyChanged += this.OnViewModelPropertyChanged;
+        }
+
+        /// <inheritdoc/>
+        protected override void OnDisappearing()
+        {
+            ViewModel.PropertyChanged -= this.OnViewModelPropertyChanged;
+            base.OnDisappearing();
+        }
+
+        private async void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (string.Equals(e.PropertyName, nameof(ViewModel.IsFormValid)))
             {
-                if (string.Equals(e.PropertyName, nameof(ViewModel.IsFormValid)))
+                // Focus moves only when the form turns invalid while idle, leaving focus alone
+                // during busy work.
+                if (!this.ViewModel.IsFormValid && !this.ViewModel.IsBusy)
                 {
-                    // Focus moves only when the form turns invalid while idle, leaving focus alone
-                    // during busy work.
-                    if (!this.ViewModel.IsFormValid && !this.ViewModel.IsBusy)
-                    {
-                        await this.FocusOnError();
-                    }
+                    await this.FocusOnError();
                 }
-            };
+            }
         }
     }
 }
