@@ -202,6 +202,7 @@ namespace ValdaDor.Mobile.Views.General
                     // Cleared so the next gesture starts with no direction.
                     _up = false;
                     _down = false;
+                    _isTurnY = false;
                     break;
             }
 
