@@ -15,14 +15,15 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
     public partial class LoyaltyListPage : ValdaDorPageBase<LoyaltyListViewModel>
     {
         /// <summary>
-        /// Not assigned in this file; it must be set by the generated partial class through a
-        /// matching x:Name in the XAML, or line 27 throws a null reference.
+        /// Looked up by name in the constructor after InitializeComponent, so the XAML must
+        /// give the list view a matching name.
         /// </summary>
         SfListView memberListSfListView;
 
         public LoyaltyListPage()
         {
             InitializeComponent();
+            memberListSfListView = this.FindByName<SfListView>("memberListSfListView");
 
             // Runs after InitializeComponent, since that call is what creates the list view; any
             // template set in the XAML is replaced here.
