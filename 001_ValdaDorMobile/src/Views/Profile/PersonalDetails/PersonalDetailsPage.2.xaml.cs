@@ -52,9 +52,8 @@ namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
 
             // Validation runs when the control loses focus, not on every change.
             var validation = new EventToCommandBehavior { EventName = "Unfocused" };
-            // Because of source: this, this path resolves against the page itself rather than the
-            // inherited binding context.
-            validation.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("Title.ValidationCommand", source: this));
+            // This path resolves against the inherited binding context.
+            validation.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("Title.ValidationCommand"));
             selector.Behaviors.Add(validation);
 
             var instructions = new Label();
@@ -75,7 +74,7 @@ namespace ValdaDor.Mobile.Views.Profile.PersonalDetails
             entry.SetBinding(Entry.TextProperty, "FirstName.Value");
 
             var validation = new EventToCommandBehavior { EventName = "Unfocused" };
-            validation.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("FirstName.ValidationCommand", source: this));
+            validation.SetBinding(EventToCommandBehavior.CommandProperty, new Binding("FirstName.ValidationCommand"));
             entry.Behaviors.Add(validation);
 
             var instructions = new Label();
