@@ -26,7 +26,7 @@ namespace ValdaDor.Mobile.Models.Old.Models.Inbound.Feedback
         public DateTime? cf_RatingTimestamp { get; set; }
         private string _name;
         /// <summary>
-        /// The getter returns the stored value wrapped in a rating prompt. For example, setting "X"
+        /// The setter stores the value wrapped in a rating prompt. For example, setting "X"
         /// makes it return "Please rate your interaction with X?".
         /// </summary>
         public string VendorName
@@ -34,10 +34,10 @@ namespace ValdaDor.Mobile.Models.Old.Models.Inbound.Feedback
             get => _name;
             set
             {
-                // The change notice is raised here with the raw value, before the prompt text is
+                // The change notice is raised here once the prompt text is
                 // put in place.
-                SetProperty(ref _name, value);
-                _name = $"Please rate your interaction with {_name}?";
+                var prompt = $"Please rate your interaction with {value}?";
+                SetProperty(ref _name, prompt);
             }
         }
         public string ConsultantName { get; set; }
