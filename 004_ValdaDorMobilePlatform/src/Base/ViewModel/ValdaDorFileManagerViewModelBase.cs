@@ -255,7 +255,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
         await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.SelectAction), buttons.ToArray());
 
         // If a handler returns without completing the task, this await never finishes. That
-        // happens when the user cancels the picker, or a receipt is chosen.
+        // happens when a receipt is chosen.
         return await _tcs.Task;
     }
 
@@ -635,13 +635,15 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
     }
 
     /// <summary>
-    /// This removes the item at SelectedIndex, not the attachment passed in. The argument is only
-    /// used for the removed callback when nothing is left to select. With index 0 the selection
+    /// This removes the attachment passed in when it is in the list, otherwise the item at
+    /// SelectedIndex. The argument is also used for the removed callback when nothing is left to
+    /// select. With index 0 the selection
     /// stays at 0, otherwise it moves back by one; for example, removing item 2 of 3 selects item
     /// 1.
     /// </summary>
     private async Task removeAttachment(TAttachmentType attachment)
     {
+        if (attachment != null && AttachmentsList.Contains(attachment)) SelectedIndex = AttachmentsList.IndexOf(attachment);
         if (SelectedIndex < 0) return;
 
         AttachmentsList.RemoveAt(SelectedIndex);
@@ -754,7 +756,11 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 PickerTitle = "Please select a document"
             });
             
-            if (file == null) return;
+            if (file == null)
+            {
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
+                return;
+            }
 
             var stream = await file.OpenReadAsync();
 
@@ -809,7 +815,11 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
                 Title = $"ValdaDor_{DateTime.Now:yyyy-MM-dd hh:mm:ss:zz}"
             });
 
-            if (file == null) return;
+            if (file == null)
+            {
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
+                return;
+            }
 
             var stream = await file.OpenReadAsync();
 
@@ -873,7 +883,11 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
             var file = await media.TakePhotoAsync(options);
 
-            if (file == null) return;
+            if (file == null)
+            {
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
+                return;
+            }
 
             var stream = file.GetStreamWithImageRotatedForExternalStorage();
 
