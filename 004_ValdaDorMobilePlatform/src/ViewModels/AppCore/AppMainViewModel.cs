@@ -335,6 +335,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
 
                     await NavigationHandler.NavigateToPageAsync(NavigationService,
                         "NavigationPage/ExpenseMenuPage");
+                    return;
                 }
                 
                 // This is where the action is handled for most of the app menu items
@@ -487,7 +488,17 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
 
                     // imageStream.Length is read while the stream is still open inside the using
                     // block. Moving this call after the block would read a disposed stream.
-                    await addNewAttachment(savePath, Path.GetFileName(file.Path), imageStream.Length);
+                    try
+                    {
+                        await addNewAttachment(savePath, Path.GetFileName(file.Path), imageStream.Length);
+                    }
+                    catch (Exception)
+                    {
+                        await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
+                            LocalizationHelper.Localize(LocalizationKey.RepositoryUnexpectedErrorOccured),
+                            LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                        return;
+                    }
 
                     var viewReceipts = await PageDialogService.DisplayAlertAsync(
                        LocalizationHelper.Localize(LocalizationKey.Confirm),
@@ -544,7 +555,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
                     attachment.SyncStatus = SyncStatusType.Successful;
 
                     // The OCR outcome is not inspected. SyncStatus is set to Success before and
-                    // after the call whatever the result, and a thrown exception is only logged.
+                    // after the call whatever the result, and a thrown exception is logged and rethrown.
                     var attachmentOcrOutcome =
                         await _expenseRepository.SyncReceipts(new List<ReceiptAttachment> {attachment});
 
@@ -554,6 +565,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             catch (Exception e)
             {
                 LogException(e, $"{nameof(AppMainViewModel)} - Add new Receipt");
+                throw;
             }
         }
 
