@@ -13,7 +13,10 @@ namespace Plugin.Fingerprint.Abstractions
     public enum FingerprintAvailability
     {
         Available,
-        NoSensor
+        NoSensor,
+        NoApi,
+        NoImplementation,
+        NoFingerprint
     }
 
     public enum AuthenticationType

@@ -244,7 +244,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels
                 return false;
             }
 
-            return true;
+            return availability == FingerprintAvailability.NoSensor
+                || availability == FingerprintAvailability.NoApi
+                || availability == FingerprintAvailability.NoImplementation
+                || availability == FingerprintAvailability.NoFingerprint;
         }
         #endregion
         
