@@ -183,8 +183,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals
             finally
             {
                 // The loading state is skipped for about:blank, so a blank load does not leave the
-                // spinner showing. A null Url would throw here, outside the try.
-                if (!navEventArgs.Url.Equals("about:blank"))
+                // spinner showing. A null Url is skipped in the same way.
+                if (navEventArgs.Url != null && !navEventArgs.Url.Equals("about:blank"))
                 {
                     if (CurrentStatus != LoadingStatus.Loading)
                         ChangeContentStatus(LoadingStatus.Loading);

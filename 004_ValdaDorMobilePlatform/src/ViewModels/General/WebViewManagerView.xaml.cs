@@ -151,7 +151,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             {
                  // Shows the loading state for every real navigation except about:blank; the check
                  // on the current status avoids setting Loading twice.
-                 if (navEventArgs?.Url.Equals("about:blank") == false && CurrentStatus != LoadingStatus.Loading)
+                 if (navEventArgs?.Url?.Equals("about:blank") == false && CurrentStatus != LoadingStatus.Loading)
                     ChangeContentStatus(LoadingStatus.Loading);
             }
         }
