@@ -14,6 +14,7 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Approvals;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
+using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 {
@@ -27,6 +28,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
         private string _placeHolderText;
         private bool _isClearVisible;
         private readonly Subject<string> _searchTypingSubject = new Subject<string>();
+        private IDisposable _searchTypingSubscription;
         private bool _shouldLogEvent = true;
 
         /// <summary>
@@ -122,8 +124,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                // AllApprovals is only set here and not in the refresh action, so after a
-                // pull-to-refresh the search still runs over the data from the last setup.
                 AllApprovals = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals
                                                                     .Concat(approvalDataResult.Data.NonTravelApprovals)
                                                                     .Concat(approvalDataResult.Data.SuperApprovals));
@@ -132,11 +132,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.NonTravelApprovals);
             }
 
-            // Every call to viewSetup adds one more subscription to the same subject, and none is
-            // ever disposed, so after several setups each typed value triggers the filter once per
-            // subscription. With DebounceDuration at 0 the throttle passes every value straight
-            // through.
-            _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(filterApprovalsAction);
+            // Every call to viewSetup replaces the previous subscription to the subject, so each
+            // typed value triggers the filter once. With DebounceDuration at 0 the throttle passes
+            // every value straight through, and results are delivered on the main thread.
+            _searchTypingSubscription?.Dispose();
+            _searchTypingSubscription = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(q => Device.BeginInvokeOnMainThread(() => filterApprovalsAction(q)));
 
             // Both of these propery checks need to be done after a refresh - you may refresh from no approvals to having one.
             if (ApprovalList.Count > 0)
@@ -304,7 +304,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             if (!string.IsNullOrEmpty(query))
             {
                 //Enumerate through master list of Approvals
-                var filteredList = new ObservableCollection<Approval>(AllApprovals.Where(x => x.TripReference.ToLower().Contains(query)    // E.g. ABC955
+                var filteredList = new ObservableCollection<Approval>(ApprovalList.Where(x => x.TripReference.ToLower().Contains(query)    // E.g. ABC955
                                                                                       || x.Travellers.Any(t => t.Name.ToLower().Contains(query))
                                                                                       || x.TripName.ToLower().Contains(query)));     // E.g. Corporate Off-Site Costs - Budget Costs
                 FilteredApprovalList = new ObservableCollection<Approval>(filteredList);
