@@ -16,6 +16,7 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Approvals;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
 using ValdaDor.Mobile.Platform.Services.Localization;
+using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 {
@@ -28,6 +29,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
         private bool _isClearVisible;
         private bool _shouldLogEvent = true;
         private readonly Subject<string> _searchTypingSubject = new Subject<string>();
+        private IDisposable _searchSubscription;
 
         private int DebounceDuration = 0;
         public SuperApprovalTabViewModel(INavigationService navigationService,
@@ -170,11 +172,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.SuperApprovals);
             }
 
-            // Each run of setup adds another Throttle subscription to the same subject and never
-            // disposes it, so after several setups one keystroke runs the filter several times.
-            // With DebounceDuration at 0 the throttle waits no time, and the results arrive on a
-            // scheduler thread, not the UI thread.
-            _ = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(filterApprovalsAction);
+            // Each run of setup disposes the previous Throttle subscription before adding a new one,
+            // so one keystroke runs the filter once.
+            // With DebounceDuration at 0 the throttle waits no time, and the results arrive on the
+            // main thread.
+            _searchSubscription?.Dispose();
+            _searchSubscription = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(q => Device.BeginInvokeOnMainThread(() => filterApprovalsAction(q)));
 
             // If Data is null, ApprovalList keeps its earlier value, or the empty collection made
             // by setupDefaultContext, so Count never meets a null here.
@@ -242,8 +245,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                // Refresh replaces ApprovalList and FilteredApprovalList but keeps AllApprovals,
-                // so later searches still match the data from the last setup.
+                // Refresh replaces ApprovalList and FilteredApprovalList, so later searches match
+                // the refreshed data.
                 ApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.SuperApprovals);
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.SuperApprovals);
             }
@@ -259,11 +262,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             query = query.ToLower();
             if (!string.IsNullOrEmpty(query))
             {
-                // The search runs over AllApprovals, which holds travel, non-travel and super
-                // approvals, so typed results can include items that the unfiltered list never
-                // shows. A null TripReference, TripName, Travellers or traveller Name makes this
-                // throw.
-                var searchedTravelList = new ObservableCollection<Approval>(AllApprovals.Where(x => x.TripReference.ToLower().Contains(query) || x.Travellers.Any(t => t.Name.ToLower().Contains(query)) || x.TripName.ToLower().Contains(query)));
+                // The search runs over ApprovalList, which holds only super approvals, so typed
+                // results match what the unfiltered list shows. A null TripReference, TripName,
+                // Travellers or traveller Name makes this throw.
+                var searchedTravelList = new ObservableCollection<Approval>(ApprovalList.Where(x => x.TripReference.ToLower().Contains(query) || x.Travellers.Any(t => t.Name.ToLower().Contains(query)) || x.TripName.ToLower().Contains(query)));
                 FilteredApprovalList = new ObservableCollection<Approval>(searchedTravelList);
             }
             else
