@@ -15,6 +15,7 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Approvals;
 using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Services.Logging;
 using ValdaDor.Mobile.Platform.Services.Navigation;
+using Xamarin.Forms;
 
 namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 {
@@ -29,6 +30,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
         private bool _isClearVisible;
 
         private readonly Subject<string> _searchTypingSubject = new Subject<string>();
+
+        private IDisposable _searchSubscription;
 
         private int DebounceDuration = 0;
 
@@ -117,8 +120,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                // Searching covers travel, non-travel and super approvals, but the unfiltered list
-                // shows only travel approvals.
                 AllApprovals = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals
                 .Concat(approvalDataResult.Data.NonTravelApprovals)
                 .Concat(approvalDataResult.Data.SuperApprovals));
@@ -127,9 +128,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             }
 
             // Throttle only passes on a value once typing pauses for DebounceDuration; at 0 ms
-            // nearly every keystroke gets through. The filter then runs on the Rx scheduler thread
-            // rather than the caller's.
-            _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(filterApprovalsAction);
+            // nearly every keystroke gets through. The filter then runs on the main thread.
+            _searchSubscription?.Dispose();
+            _searchSubscription = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(DebounceDuration)).Subscribe(q => Device.BeginInvokeOnMainThread(() => filterApprovalsAction(q)));
 
             // If Data was null, this keeps whatever ApprovalList already held, which on first load
             // is the empty collection from setupDefaultContext.
@@ -258,8 +259,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                // A refresh replaces only the travel lists. AllApprovals, which the search reads,
-                // keeps what viewSetup last loaded.
                 ApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals);
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals);
             }
@@ -283,14 +282,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             {
                 // A match on reference, any traveller's name or trip name includes the approval. A
                 // null TripReference, TripName or traveller Name here would throw.
-                var results = new ObservableCollection<Approval>(AllApprovals.Where(x =>
+                var results = new ObservableCollection<Approval>(ApprovalList.Where(x =>
                         x.TripReference.ToLower().Contains(query) || x.Travellers.Any(t => t.Name.ToLower().Contains(query)) || x.TripName.ToLower().Contains(query)));
 
                 FilteredApprovalList = new ObservableCollection<Approval>(results);
             }
             else
             {
-                // An empty query restores the full travel list rather than AllApprovals.
+                // An empty query restores the full travel list.
                 FilteredApprovalList = new ObservableCollection<Approval>(ApprovalList);
             }
         }
