@@ -177,10 +177,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                         if (NavigationParameters.ContainsKey("ReLoginRequired"))
                         {
                             IsBiometricLoginAvailable = false;
-                            return;
                         }
-
-                        IsBiometricLoginAvailable = true;
+                        else
+                        {
+                            IsBiometricLoginAvailable = true;
+                        }
                     }
                 }
 
@@ -190,7 +191,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Auth
                 {
                     var canContinue = await checkAppVersion();
                     if (!canContinue) return;
-                    return;
                 }
 
                 ChangeContentStatus(LoadingStatus.ShowContent);
