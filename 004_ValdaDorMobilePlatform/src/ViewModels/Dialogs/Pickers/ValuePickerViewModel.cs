@@ -331,7 +331,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Dialogs.Pickers
                 }
 
                 //Debounce the Search, so we don't query every letter typed
-                _searchTypingSequenceEvent = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(_debounceDuration)).Subscribe(retrieveItemsAction);
+                _searchTypingSequenceEvent = _searchTypingSubject.Throttle(TimeSpan.FromMilliseconds(_debounceDuration)).Subscribe(q => Device.BeginInvokeOnMainThread(() => retrieveItemsAction(q)));
 
                 //Call General retrieve action - Empty or data  will be returned based on SearchType
                 retrieveItemsAction("");
