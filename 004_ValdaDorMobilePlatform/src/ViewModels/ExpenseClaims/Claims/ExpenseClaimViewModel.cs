@@ -111,9 +111,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
 
             //Setup Cart
             NavigationParameters.TryGetValue("SelectedItem", out ExpenseCartItem selectedItem);
-            // With no selected item the screen starts in ZAR. An edited item with a null foreign
-            // currency code skips all of the setup inside the currency check.
-            string currencyCode = selectedItem != null ? selectedItem.ForeignCurrencyCode : "ZAR";
+            // With no selected item, or an edited item with no foreign currency code, the screen
+            // starts in ZAR.
+            string currencyCode = selectedItem != null ? selectedItem.ForeignCurrencyCode ?? "ZAR" : "ZAR";
 
             if (NavigationParameters.TryGetValue("CartId", out int cartId))
             {
@@ -963,9 +963,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                 return;
             }
 
-            // Runs before the save so the allocations are split or balanced. A null result does
-            // not stop the save here.
-            await calculateCostCenters();
+            // Runs before the save so the allocations are split or balanced. A null result stops
+            // the save here.
+            if (await calculateCostCenters() == null) return;
 
             ChangeContentStatus(LoadingStatus.Loading);
 
