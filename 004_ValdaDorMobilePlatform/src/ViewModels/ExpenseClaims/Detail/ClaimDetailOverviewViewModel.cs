@@ -57,6 +57,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
         /// the previous page learns that this claim changed.
         /// </summary>
         private bool _requiresRefresh = false;
+
+        /// <summary>
+        /// Set once a receipt handed to this screen has opened the add-item page, so that later
+        /// reloads do not open it again.
+        /// </summary>
+        private bool _receiptNavigationDone = false;
         #region Public Properties
         public ExpenseCart ClaimDetails
         {
@@ -291,6 +297,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                 {
                     if (ClaimDetails != null)
                     {
+                        _receiptNavigationDone = true;
                         var navigationParams = new NavigationParameters
                         {
                             { ConstantHelper.NavigationParameters.Cart, ClaimDetails },
@@ -354,7 +361,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
         /// <summary>
         /// Reloads the claim with the stored _cartId. The parameter picks the loading indicator, so
         /// a pull-to-refresh and a full reload look different. This mirrors the first load, except
-        /// that there is no card reconciliation lock here and IsClaimApproved is not updated.
+        /// that IsClaimApproved is not updated.
         /// </summary>
         private async void refreshDataAction(LoadingStatus? status = LoadingStatus.PullToRefresh)
         {
@@ -413,9 +420,18 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                 }
             }
 
+            if (ClaimDetails is { IsCardReconClaim: true })
+            {
+                ShowCardReconMessage = true;
+                IsEditingEnabled = false;
+                AddButtonVisible = false;
+                IsCostCenterSaveEnabled = false;
+                IsCostCenterAddEnabled = false;
+            }
+
             handlePermissions();
 
-            if (AddButtonVisible)
+            if (AddButtonVisible && !_receiptNavigationDone)
             {
                 var isReceiptNavigation =
                     NavigationParameters.TryGetValue(ConstantHelper.NavigationParameters.ReceiptNavigation,
@@ -424,6 +440,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
                 {
                     if (ClaimDetails != null)
                     {
+                        _receiptNavigationDone = true;
                         var navigationParams = new NavigationParameters
                         {
                             { ConstantHelper.NavigationParameters.Cart, ClaimDetails },
