@@ -210,9 +210,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
                         return;
                     }
 
-                    // Leaves early with the page still in the Loading state. The step objects and
+                    // Leaves early and shows the no-content state. The step objects and
                     // the cart are not created on this path.
-                    if (costCenterResponse.Data == null) return;
+                    if (costCenterResponse.Data == null)
+                    {
+                        ChangeContentStatus(LoadingStatus.NoContent);
+                        return;
+                    }
 
                     // When the search by name finds nothing, the first cost centre of the business
                     // unit is used as a fallback. If that second search also fails or comes back
@@ -586,8 +590,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
             {
                 var item = _cart.Items.FirstOrDefault();
 
-                // There is nothing to save without a receipt item. This return and the two below
-                // leave the page in the Loading state.
+                // There is nothing to save without a receipt item. This return leaves the page
+                // in the Loading state.
                 if (item == null) return;
 
                 var formOfPaymentTask = _expenseRepository.GetFormOfPayment(true);
@@ -600,11 +604,25 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.NewClaim
 
                 var formOfPaymentResponse = await formOfPaymentTask;
 
-                if (formOfPaymentResponse is { HasFailed: true } && !formOfPaymentResponse.HasCachedData) return;
+                if (formOfPaymentResponse is { HasFailed: true } && !formOfPaymentResponse.HasCachedData)
+                {
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
+                                                              formOfPaymentResponse.UserMessage,
+                                                              LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                    ChangeContentStatus(LoadingStatus.ShowContent);
+                    return;
+                }
 
                 var exchangeRateResponse = await exchangeRateTask;
 
-                if (exchangeRateResponse is { HasFailed: true } && !exchangeRateResponse.HasCachedData) return;
+                if (exchangeRateResponse is { HasFailed: true } && !exchangeRateResponse.HasCachedData)
+                {
+                    await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.System_Warning),
+                                                              exchangeRateResponse.UserMessage,
+                                                              LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                    ChangeContentStatus(LoadingStatus.ShowContent);
+                    return;
+                }
 
                 var claimContext = new ExpenseClaimContext();
 
