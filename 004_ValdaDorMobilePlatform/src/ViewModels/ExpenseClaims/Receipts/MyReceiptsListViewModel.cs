@@ -208,6 +208,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
         /// </summary>
         private async void selectItemAction(ReceiptAttachment receipt)
         {
+            if (_receiptNavigation != null)
+                _receiptNavigation.IsSelected = true;
+
             try
             {
                 _receiptNavigation?.SelectReceiptTask?.SetResult(receipt);
