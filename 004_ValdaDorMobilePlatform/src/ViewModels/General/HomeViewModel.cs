@@ -475,9 +475,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                     return;
                 }
 
-                // With Data present, the list is cleared and the empty state shown unless
-                // HasCachedData is true and Data has items.
-                if (output.Data != null && (!output.HasCachedData || !output.Data.Any()))
+                // With Data present but empty, the list is cleared and the empty state shown.
+                if (output.Data != null && !output.Data.Any())
                 {
                     TripLayoutPercentage = MaxTripLayoutPercentage;
                     updateConstraints();
