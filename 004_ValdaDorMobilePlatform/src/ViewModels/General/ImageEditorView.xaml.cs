@@ -109,11 +109,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             {
                 if (_receipt?.LocalPath != null)
                 {
-                    if (_receipt != null && _fileManager.CheckIfFileExists( _receipt.LocalPath))
+                    if (_receipt != null && newFile != null && _fileManager.CheckIfFileExists( _receipt.LocalPath))
                     {
-                        // The old file is deleted before the null check on newFile, so a null
-                        // stream leaves the attachment's LocalPath pointing at a file that no
-                        // longer exists.
+                        // The old file is deleted only when a new stream is present, so a null
+                        // stream leaves the existing file in place.
                         _fileManager.DeleteFile(_receipt.LocalPath);
                     }
                 }
@@ -142,7 +141,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
             {
                 if (_travelAttachment?.LocalPath != null)
                 {
-                    if (_travelAttachment != null && _fileManager.CheckIfFileExists( _travelAttachment.LocalPath))
+                    if (_travelAttachment != null && newFile != null && _fileManager.CheckIfFileExists( _travelAttachment.LocalPath))
                     {
                         _fileManager.DeleteFile(_travelAttachment.LocalPath);
                     }
