@@ -24,6 +24,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
         private readonly IAuthRepository _authRepository;
         private string _webUrl;
         private bool _isSsoLogout;
+        private bool _ssoLogoutStarted;
 
         public WebViewManagerViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IAuthRepository authRepository) : base(navigationService, pageDialogService)
         {
@@ -96,6 +97,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.General
                 // wait, an expired-SSO logout and a return to the login page.
                 if (IsSsoLogout)
                 {
+                    if (_ssoLogoutStarted)
+                        return;
+                    _ssoLogoutStarted = true;
                     await Task.Delay(2000);
                     await _authRepository.Logout(true);
                     LoggingManager.Current.AddActionBreadcrumb("Login");
