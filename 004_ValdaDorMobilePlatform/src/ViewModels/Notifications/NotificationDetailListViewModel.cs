@@ -181,9 +181,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Notifications
                     pushMessageResult.UserMessage,
                     LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
-            // The refresh keeps only the first returned group, whatever group was opened.
-            // PushMessageList is not replaced here.
-            SelectedPushMessageGroup = pushMessageResult.Data?.FirstOrDefault();
+            // The refresh keeps the returned group of the same category as the opened group,
+            // and the list shows that group's notifications.
+            var openedCategoryType = SelectedPushMessageGroup?.Category?.Type;
+            SelectedPushMessageGroup = pushMessageResult.Data?.FirstOrDefault(g => g.Category?.Type == openedCategoryType);
+
+            if (SelectedPushMessageGroup != null)
+            {
+                PushMessageList = SelectedPushMessageGroup.Notifications;
+            }
 
             if (SelectedPushMessageGroup != null && SelectedPushMessageGroup.Notifications.Count > 0)
             {
