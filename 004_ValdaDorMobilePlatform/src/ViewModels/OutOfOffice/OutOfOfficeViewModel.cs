@@ -35,6 +35,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
 
         private readonly IDialogService _dialogService;
 
+        private bool _profileLoaded;
+
         #region Context Properties
 
         private readonly UserCompanyProfileContext _context;
@@ -121,7 +123,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                     businessUnitResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
-                // Each early return leaves the context without a profile, yet viewSetup still sets
+                // Each early return leaves the context without a profile, so viewSetup does not set
                 // ShowContent once this method returns.
                 ChangeContentStatus(LoadingStatus.NoContent);
                 return;
@@ -160,6 +162,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             // call, so the context is filled in one step.
             _context.SetProfile(profile, businessUnitResponse.Data,
                 costCenterResponse.Data, userResponse?.Data);
+            _profileLoaded = true;
         }
 
 
@@ -195,7 +198,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.OutOfOffice
             //Builds context
             await setupDefaultContext(profileResponse.Data);
 
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            if (_profileLoaded)
+                ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
         #endregion
