@@ -70,7 +70,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             if (response.HasFailed && response.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Notice), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
-            // When the list comes back empty, AddressList keeps its previous value and only the
+            // When the list comes back empty, AddressList is swapped for an empty one and the
             // content status changes to NoContent.
             if (response.Data.Any())
             {
@@ -87,6 +87,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             }
 
             ChangeContentStatus(LoadingStatus.NoContent);
+            AddressList = new ObservableCollection<UserAddress>();
         }
 
         /// <summary>
@@ -147,6 +148,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
             }
 
             ChangeContentStatus(LoadingStatus.NoContent);
+            AddressList = new ObservableCollection<UserAddress>();
         }
 
 
