@@ -229,7 +229,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.CreditCard
         private void filterCardList(List<CreditCard> cards)
         {
             if (!ShowDeactivatedOrExpiredCards)
-                cards = cards.Where(x => !x.IsExpired || !x.IsActive).ToList();
+                cards = cards.Where(x => !x.IsExpired && x.IsActive).ToList();
 
             // On an empty result only the status changes, and CreditCardList keeps its previous
             // contents.
