@@ -224,8 +224,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             }
 
             var mustDelete = await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error),
-                DocumentOptions?.DeleteDocumentText, LocalizationHelper.Localize(LocalizationKey.Close),
-                LocalizationHelper.Localize(LocalizationKey.Delete));
+                DocumentOptions?.DeleteDocumentText, LocalizationHelper.Localize(LocalizationKey.Delete),
+                LocalizationHelper.Localize(LocalizationKey.Close));
             // Deletion goes ahead only when the confirmation dialog returns true.
             if (!mustDelete) return;
 
