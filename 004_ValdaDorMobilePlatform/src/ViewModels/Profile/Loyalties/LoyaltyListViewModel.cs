@@ -203,7 +203,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), saveResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 ChangeContentStatus(LoadingStatus.ShowContent);
-                LoyaltyList = new ObservableCollection<UserLoyalty>();
+                LoyaltyList = new ObservableCollection<UserLoyalty>(LoyaltyList);
                 return;
             }
 
