@@ -32,6 +32,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
         private readonly ITravelRepository _travelRepository;
         private readonly IDialogService _dialogService;
         private readonly UserProfileAdditionalContext _context;
+        private bool _contextReady;
 
         public TravelPreferencesViewModel(
             INavigationService navigationService,
@@ -119,6 +120,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             var preferredDepartureAirport = searchAirportsResult.Data?.Where(x => x.Code == additionalProfile.DepartureAirport && x.Type == Models.Enums.LocationType.Airport).FirstOrDefault();
 
             _context.SetProfile(additionalProfile, seats, mealResponse.Data, times, preferredDepartureAirport);
+            _contextReady = true;
         }
 
         private async Task viewSetup()
@@ -145,8 +147,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // Runs after the cached or fresh profile is known, because the saved departure airport
             // code drives the airport search.
             await setupDefaultContext(profileResponse.Data);
-            // The screen is set to ShowContent even when setupDefaultContext returned early after
-            // setting NoContent, so that earlier status does not remain.
+            // When setupDefaultContext returned early after setting NoContent, that status remains.
+            if (!_contextReady)
+                return;
             ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
