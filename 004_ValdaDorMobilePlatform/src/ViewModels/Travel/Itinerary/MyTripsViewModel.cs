@@ -37,6 +37,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
         private bool _hasCancelledTrips;
         private bool _hasPastTrips;
 
+        private bool _tripListFailed;
+
         public MyTripsViewModel(INavigationService navigationService,
             IPageDialogService pageDialogService,
             ITripItineraryRepository tripItineraryRepository) : base(navigationService, pageDialogService)
@@ -63,7 +65,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             
             await getTripList();
         
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            if (!_tripListFailed)
+                ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
         public override void SetPageTitle(string pageTitle = "")
@@ -140,6 +143,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
         private async Task getTripList()
         {
+            _tripListFailed = false;
             var tripList = await _tripItineraryRepository.GetTripList(
                 true, true, 90
             );
@@ -156,6 +160,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                         tripList.UserMessage,
                         LocalizationHelper.Localize(LocalizationKey.System_Ok));
                     ChangeContentStatus(LoadingStatus.NoContent);
+                    _tripListFailed = true;
                     return;
                 }
 
@@ -238,7 +243,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             // again.
             ChangeContentStatus(LoadingStatus.PullToRefresh);
             await getTripList();
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            if (!_tripListFailed)
+                ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
         #endregion
