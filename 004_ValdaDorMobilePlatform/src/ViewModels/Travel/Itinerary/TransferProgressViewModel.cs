@@ -301,7 +301,15 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
 
             // This is only reached when no driver route update exists. A null result from
             // Geolocation just leaves the user marker out.
-            var location = await Geolocation.GetLocationAsync();
+            Xamarin.Essentials.Location location = null;
+            try
+            {
+                location = await Geolocation.GetLocationAsync();
+            }
+            catch (Exception)
+            {
+                // Location services off or lookup failed; the user marker is left out.
+            }
                 
             if (location != null)
             {
