@@ -473,6 +473,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
             {
                 await refreshDocumentsList(travelAttachment.ItemNumber, getFilePayload: true);
             }
+            else
+            {
+                await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                ChangeContentStatus(LoadingStatus.ShowContent);
+            }
 
             // The stream is disposed whether or not the upload succeeded. It is released only
             // after AddTripDocument has completed.
