@@ -16,7 +16,7 @@ namespace ValdaDor.Mobile.Platform.Models.Comparer
 
         public int GetHashCode(MasterLocation obj)
         {
-            return obj.GetHashCode();
+            return obj.Id.GetHashCode();
         }
     }
 }
