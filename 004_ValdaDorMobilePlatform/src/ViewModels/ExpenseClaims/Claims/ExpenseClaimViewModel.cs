@@ -479,7 +479,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             if (attachment.Amount > 0)
             {
                 _ocrAmount = attachment.Amount;
-                LocalAmount.Value = attachment.Amount;
+                if (IsForeignCurrency)
+                    ForeignAmount.Value = attachment.Amount;
+                else
+                    LocalAmount.Value = attachment.Amount;
             }
 
             return Task.FromResult(0);

@@ -271,11 +271,13 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims
             {
                 // OCR values override the receipt's typed values only when they are present: a
                 // positive amount, or a non-empty supplier or invoice number. The OCR amount
-                // always goes to LocalAmount, even when the currency is foreign and the typed
-                // amount was placed in ForeignAmount.
+                // goes to the same field as the typed amount above, by currency.
                 if (item.OcrValues.Amount > 0)
                 {
-                    LocalAmount.Value = item.OcrValues.Amount;
+                    if (Currency.Value?.CurrencyCode == "ZAR")
+                        LocalAmount.Value = item.OcrValues.Amount;
+                    else
+                        ForeignAmount.Value = item.OcrValues.Amount;
                 }
 
                 if (!string.IsNullOrEmpty(item.OcrValues.SupplierName))
