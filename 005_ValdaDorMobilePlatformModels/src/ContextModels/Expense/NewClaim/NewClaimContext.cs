@@ -148,7 +148,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.NewClaim
 
         public bool ValidateLocalityAction()
         {
-            return CostCenters.Validate();
+            return Locality.Value != null;
         }
 
         public bool ValidateCostCentersAction()
