@@ -63,6 +63,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Pick(activity, () => Tap(Text(detail, "Expense category")), "Meals");
             Pick(activity, () => Tap(Text(detail, "Form of payment")), "Personal card");
             Assert.Contains(JobSteps.Views(detail).OfType<Label>(), l => l.Text == "Meals");
+            // The photo gave no supplier or total, so they and the reason that Meals asks for are typed.
+            Type(EntryUnder(detail, "Supplier name"), "Harbour Grill");
+            Type(EntryUnder(detail, "Reason"), "Client lunch");
+            Type(EntryUnder(detail, "Amount, notes and attachments"), "150");
             Press(save);
 
             Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the receipt was not saved");
@@ -264,6 +268,15 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
         private static SfTextInputLayout Field(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
+
+        // The entry that the label reading this text heads, also in the rows of a table, which a
+        // table holds apart from its children.
+        private static Entry EntryUnder(Page page, string label)
+        {
+            var rows = JobSteps.Views(page).OfType<TableView>().SelectMany(t => OnUi(() => t.Root.SelectMany(s => s).OfType<ViewCell>().Select(c => c.View).ToList()));
+            var heading = JobSteps.Views(page).Concat(rows.SelectMany(JobSteps.Views)).OfType<Label>().First(l => l.Text == label && l.IsVisible);
+            return JobSteps.Views(heading.Parent).OfType<Entry>().First();
+        }
 
         private static Button ButtonOn(Page page, string text) =>
             JobSteps.Views(page).OfType<Button>().First(b => b.Text == text);

@@ -207,17 +207,17 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Receipts
 
         public bool ValidateSupplierNameAction()
         {
-            return string.IsNullOrEmpty(SupplierName.Value) || ExpenseCategory.Value?.ShowSupplier == false || SupplierName.Validate();
+            return ExpenseCategory.Value?.ShowSupplier == false || SupplierName.Validate();
         }
 
         public bool ValidateReasonAction()
         {
-            return string.IsNullOrEmpty(Reason.Value) || ExpenseCategory.Value?.ShowReason == false || Reason.Validate();
+            return ExpenseCategory.Value?.ShowReason == false || Reason.Validate();
         }
 
         public bool ValidateInvoiceNoAction()
         {
-            return string.IsNullOrEmpty(InvoiceNo.Value) || ExpenseCategory.Value?.ShowInvoiceNo == false || InvoiceNo.Validate();
+            return ExpenseCategory.Value?.ShowInvoiceNo == false || InvoiceNo.Validate();
         }
 
         public bool ValidateCurrencyAction()
@@ -227,7 +227,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Receipts
 
         public bool ValidateLocalAmountAction()
         {
-            return LocalAmount.Value < decimal.One || LocalAmount.Validate();
+            return LocalAmount.Validate();
         }
 
         public bool ValidateForeignAmountAction()
