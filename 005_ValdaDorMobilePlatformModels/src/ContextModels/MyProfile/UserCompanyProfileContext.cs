@@ -165,7 +165,7 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.MyProfile
             var isValid5 = ValidateEmployeeNumberAction();
             var isValid6 = ValidateCompanyAction();
 
-            var isValid = isValid1 && isValid2 && isValid4 && isValid6;
+            var isValid = isValid1 && isValid2 && isValid4 && isValid5 && isValid6;
             var isValid7 = true;
             // With delegation off, isValid7 stays true and the delegate and dates are never
             // checked.
