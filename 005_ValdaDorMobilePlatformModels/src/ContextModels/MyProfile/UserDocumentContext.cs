@@ -97,7 +97,8 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.MyProfile
         {
             if (options == null)
             {
-                setupDefaultProperties();
+                if (Number == null)
+                    setupDefaultProperties();
                 return;
             }
 
