@@ -229,14 +229,15 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Travel.Booking.Booking
 
 		/// <summary>
 		/// Every validator runs, none short-circuits, so each field shows its own error message at
-		/// once. The local names are shifted against the calls they hold, but all results are
-		/// ANDed, so the outcome is the same.
+		/// once. The local names are shifted against the calls they hold, and all results,
+		/// including the traveller check, are ANDed.
 		/// </summary>
 		public override bool Validate()
 		{
             var travellersValid = ValidationSearchOptionsAction();
             var searchOptionsValid = ValidationTripNameAction();
 			var tripNameValid = ValidateTestBookingAction();
+			var travellerListValid = ValidationTravellersAction();
 			var isTestBookingValid = ValidateBusinessUnitAction();
 			var businessUnitValid = ValidateCostCentersAction();
             var costCentersValid = ValidateCommentAction(ReasonForTravel);
@@ -257,7 +258,8 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Travel.Booking.Booking
 						&& notesToApproverValid
 						&& covidAndVisaTermsValid
 						&& settlementCardValid
-						&& commentsValid;
+						&& commentsValid
+						&& travellerListValid;
 
 			
 			return valid;
