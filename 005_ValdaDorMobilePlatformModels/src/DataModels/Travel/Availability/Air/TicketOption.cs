@@ -159,6 +159,7 @@ namespace ValdaDor.Mobile.Platform.Models.DataModels.Travel.Availability.Air
 			// The same total object is shared with oldOption, so changing its contents affects
 			// both options.
 			CheapestFare = oldOption.CheapestFare;
+			CheapestDiscountedFare = oldOption.CheapestDiscountedFare;
 
 			//New collections, but the items themselves are shared (shallow copy)
 			Legs = new ObservableCollection<Leg>(oldOption.Legs.Select(x => x).ToList());
