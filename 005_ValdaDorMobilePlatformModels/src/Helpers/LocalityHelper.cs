@@ -36,7 +36,7 @@ namespace ValdaDor.Mobile.Platform.Models.Helpers
                 case Locality.Regional when endLocality == Locality.International:
                     return Locality.International;
                 case Locality.International when endLocality == Locality.Local:
-                    return Locality.Regional;
+                    return Locality.International;
                 case Locality.International when endLocality == Locality.Regional || endLocality == Locality.International:
                     return Locality.International;
                 // Any pair not matched above, such as an enum value other than these three, falls
