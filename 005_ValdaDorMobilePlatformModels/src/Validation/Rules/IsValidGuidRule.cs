@@ -14,8 +14,8 @@ namespace ValdaDor.Mobile.Platform.Models.Validation.Rules
                 return false;
             }
 
-            // A non-string value throws InvalidCastException here rather than returning false.
-            if (!Guid.TryParse((string) value, out Guid guidValue))
+            // A non-string value is parsed from its text form.
+            if (!Guid.TryParse(value.ToString(), out Guid guidValue))
             {
                 return false;
             }
