@@ -56,6 +56,7 @@ namespace ValdaDor.Mobile.Platform.Services.BackgroundProcessing
 
                 // First tick fires one full interval after subscribing; with Initialize(0.5) the
                 // task first runs after 30 minutes.
+                Rx_Subscription?.Dispose();
                 Rx_Subscription = new CompositeDisposable
                 {
                     Observable.Interval(_intervalTimeSpan)
