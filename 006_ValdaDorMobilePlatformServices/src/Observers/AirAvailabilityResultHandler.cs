@@ -566,12 +566,13 @@ namespace ValdaDor.Mobile.Platform.Services.Observers
 
         public void OnAvailableFlights(AvailableFlights flight)
         {
+            var decremented = false;
             try
             {
                 // Any exception thrown while mapping or storing (a First with no match, a null
                 // nested object, an empty Legs list) is swallowed. When that happens the counter
-                // for this system is not decremented and checkIfComplete is not called for this
-                // result.
+                // for this system is still decremented and checkIfComplete is still called for
+                // this result.
                 var tickets = mapTicketOptions(flight, flight.TicketOptions);
                 // Options are stored before the counter changes, so by the time the completed
                 // message goes out the options from the last result are already held by the
@@ -580,17 +581,22 @@ namespace ValdaDor.Mobile.Platform.Services.Observers
 
                 //Decrement total counter by 1
 
-                _systemsProcessing.TryGetValue(flight.System.Id, out var responseCount);
-                // Sets the counter to one less than the value read just above, so a missing system
-                // id is stored as -1. The read and the write are two separate calls, so two
-                // results for the same system arriving together can both read the same count and
-                // only one decrement is kept.
-                _systemsProcessing.AddOrUpdate(flight.System.Id, responseCount - 1,
-                    (key, oldValue) => responseCount - 1);
+                // Sets the counter to one less than its current value, so a missing system
+                // id is stored as -1. The update is applied to the stored value, so two
+                // results for the same system arriving together both keep their decrement.
+                _systemsProcessing.AddOrUpdate(flight.System.Id, -1,
+                    (key, oldValue) => oldValue - 1);
+                decremented = true;
                 checkIfComplete();
             }
             catch (Exception)
             {
+                if (!decremented)
+                {
+                    _systemsProcessing.AddOrUpdate(flight.System.Id, -1,
+                        (key, oldValue) => oldValue - 1);
+                    checkIfComplete();
+                }
             }
         }
     }
