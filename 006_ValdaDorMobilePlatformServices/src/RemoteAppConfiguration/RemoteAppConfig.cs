@@ -39,15 +39,25 @@ namespace ValdaDor.Mobile.Platform.Services.RemoteAppConfiguration
         /// </summary>
         private List<ConfigChangedEvent> OnConfigChangedEvents { get; set; } = new List<ConfigChangedEvent>();
 
+        /// <summary>
+        /// Whether the connectivity and flag-change handlers are already attached
+        /// </summary>
+        private bool _clientChangesSetup;
+
 
         /// <summary>
         /// Setup callback for when the network connection status changes
         /// </summary>
         private void setupClientChanges()
         {
-            // Each call adds another connectivity and flag-change handler. Initialise calls this
-            // on every login or identify, so handlers pile up and one flag change reaches a
-            // subscriber several times.
+            // Initialise calls this on every login or identify, but the connectivity and
+            // flag-change handlers are attached only once.
+            if (_clientChangesSetup)
+            {
+                return;
+            }
+            _clientChangesSetup = true;
+
             Connectivity.ConnectivityChanged += async (sender, args) =>
             {
 
