@@ -145,8 +145,7 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
 
         /// <summary>
         /// Timer.Elapsed fires on a thread-pool thread, not the UI thread. Each tick takes one
-        /// second off. When it reaches exactly 0 the timer stops and expiry runs once. A negative
-        /// count does nothing, so no tick stops the timer.
+        /// second off. When it reaches exactly 0 the timer stops and expiry runs once.
         /// </summary>
         private void BookingTimerOnElapsed(object sender, ElapsedEventArgs e)
         {
@@ -167,11 +166,12 @@ namespace ValdaDor.Mobile.Platform.Services.StateManagers
         /// <summary>
         /// Resyncs the counter with the wall clock, for cases where ticks were missed. Example: if
         /// the deadline is 300.7 s away, the counter becomes 300, because the cast drops the
-        /// fraction. If the deadline has passed, the value is negative.
+        /// fraction. If the deadline has passed, the counter becomes 0.
         /// </summary>
         public void ForceUpdateTimer()
         {
-            _timeDuration = (int) (_bookingStartTime - DateTime.Now).TotalSeconds;
+            _timeDuration = Math.Max(0, (int) (_bookingStartTime - DateTime.Now).TotalSeconds);
+            RemainingTime = TimeSpan.FromSeconds(_timeDuration);
         }
 
         /// <summary>
