@@ -13,8 +13,8 @@ namespace ValdaDor.Mobile.Repository.Factories
     public class LeisureBookingFactory
     {
         /// <summary>
-        /// Accumulated by mapBookingSectors and never reset, so a second GetBookingRequest call on
-        /// the same instance adds the fares again on top of the earlier total.
+        /// Accumulated by mapBookingSectors and reset at the start of each GetBookingRequest call,
+        /// so every request carries only its own fares.
         /// </summary>
         public decimal TotalCost { get; set; }
 
@@ -23,6 +23,7 @@ namespace ValdaDor.Mobile.Repository.Factories
 
             // Must run before the request is built, because mapping the sectors is what fills
             // TotalCost for the card amount.
+            TotalCost = 0;
             List<SectorRequest> bookingSectors = mapBookingSectors(context);
 
             BookingRequest request = new BookingRequest
