@@ -383,14 +383,12 @@ namespace ValdaDor.Mobile.Repository.Factories
                 // context.
                 var lastContext = contexts.First();
 
-                // DepartureDate.Value.Value throws InvalidOperationException when the first
-                // context has no departure date. In that case the multi-city options cannot be
-                // built.
+                // When the first context has no departure date, DateTime.Now is used instead.
                 var multiCityAirTicketSearchOption = new MultiCityAirTicketSearchOption
                 {
                     SectorGuid = firstContext.SectorGuid,
                     SegmentGuid = firstContext.SegmentGuid,
-                    DepartureDate = firstContext.DepartureDate.Value.Value,
+                    DepartureDate = firstContext.DepartureDate.Value ?? DateTime.Now,
                     ReturnDate = lastContext.ReturnDate.Value,
                     TicketGroup = firstContext.TicketGroup.Value
                 };
