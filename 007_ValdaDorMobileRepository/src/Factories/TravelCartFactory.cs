@@ -196,8 +196,8 @@ namespace ValdaDor.Mobile.Repository.Factories
             return new Total
             {
                 TotalIncl = total,
-                TotalExcl = total - total * (taxRate / 100),
-                Tax = total * (taxRate / 100),
+                TotalExcl = total / (1 + taxRate / 100),
+                Tax = total - total / (1 + taxRate / 100),
                 CurrencyCode = currencyCode
             };
         }
@@ -431,8 +431,8 @@ namespace ValdaDor.Mobile.Repository.Factories
                                 Id = fareOption.Id,
                                 Class = new()
                                 {
-                                    Code = firstFlight.Class?.Code,
-                                    FareBasisCode = firstFlight.Class?.FareBasisCode
+                                    Code = x.Class?.Code,
+                                    FareBasisCode = x.Class?.FareBasisCode
                                 }
                             }
                         }).ToList()
@@ -553,10 +553,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                         ? null
                         : new DiscountedTotal
                         {
-                            TotalIncl = fareCostBreakdown.TotalFare.TotalIncl,
-                            TotalExcl = fareCostBreakdown.TotalFare.TotalExcl,
-                            Tax = fareCostBreakdown.TotalFare.Tax,
-                            CurrencyCode = fareCostBreakdown.TotalFare.CurrencyCode,
+                            TotalIncl = fareCostBreakdown.DiscountedFare.TotalIncl,
+                            TotalExcl = fareCostBreakdown.DiscountedFare.TotalExcl,
+                            Tax = fareCostBreakdown.DiscountedFare.Tax,
+                            CurrencyCode = fareCostBreakdown.DiscountedFare.CurrencyCode,
                         },
                     DiscountKey = fareCostBreakdown.Key,
                     Ancillaries = new List<Travel.Cart.Air.Ancillary>()
