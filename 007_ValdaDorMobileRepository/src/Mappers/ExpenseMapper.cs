@@ -277,10 +277,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
             };
 
             //  Sum of item amounts
-            var itemsTotal = response.Items.Sum(item => item.LocalAmount);
+            var itemsTotal = response.Items?.Sum(item => item.LocalAmount) ?? 0;
 
-            // When a total is present, Items is read without a null check, so a cart that has a
-            // Total but no Items list throws here.
+            // A cart that has a Total but no Items list is treated as having no items, so its
+            // items total is zero.
             if (itemsTotal != total.TotalIncl)
             {
                 total.TotalIncl = itemsTotal;
