@@ -1271,9 +1271,10 @@ namespace ValdaDor.Mobile.Repository.Mappers
                 return result;
 
 
-            // The variable is reassigned on every pass, so the result is the traveller list of the
-            // last room in the list; earlier rooms are not merged in.
-            foreach (var room in hotelRooms) result = mapTravellers(room.Travellers);
+            // Travellers of every room are added to the result, in room order.
+            foreach (var room in hotelRooms)
+                foreach (var traveller in mapTravellers(room.Travellers))
+                    result.Add(traveller);
 
 
             return result;
