@@ -1076,7 +1076,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     // The finally block runs on every return inside the try, including failures. A
                     // new session guid from the server therefore replaces the cached user's
                     // session even when the outcome was not success.
-                    if (serviceResponse != null && serviceResponse.Data.SessionGuid != Guid.Empty)
+                    if (serviceResponse != null && serviceResponse.Data != null && serviceResponse.Data.SessionGuid != Guid.Empty)
                     {
                         currentUser.SessionUid = serviceResponse.Data.SessionGuid;
                         // The user is re-cached with no expiry, so later calls through
@@ -1173,7 +1173,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 {
                     // The session guid is saved even for a failed outcome when the server returned
                     // a non-empty one.
-                    if (serviceResponse != null && serviceResponse.Data.SessionGuid != Guid.Empty)
+                    if (serviceResponse != null && serviceResponse.Data != null && serviceResponse.Data.SessionGuid != Guid.Empty)
                     {
                         currentUser.SessionUid = serviceResponse.Data.SessionGuid;
                         await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser, CacheStoreExpiryTimeType.Permanent, currentUser);
