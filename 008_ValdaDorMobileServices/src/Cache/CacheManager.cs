@@ -98,7 +98,7 @@ namespace ValdaDor.Mobile.Services.Cache
                 {
                     valueToStore = await GetStoredObject<TValue>(storageType, key, uniqueKey);
 
-                    if (valueToStore != null && EqualityComparer<TValue>.Default.Equals(valueToStore, default))
+                    if (valueToStore == null || EqualityComparer<TValue>.Default.Equals(valueToStore, default))
                     {
                         valueToStore = value;
                     }
@@ -112,8 +112,17 @@ namespace ValdaDor.Mobile.Services.Cache
                                 $"Unable to create a generic list for value {valueToStore?.GetType()}");
                         }
 
-                        newList.Add(value);
-                        valueToStore = value;
+                        foreach (var item in (ICollection)valueToStore)
+                        {
+                            newList.Add(item);
+                        }
+
+                        foreach (var item in (ICollection)value)
+                        {
+                            newList.Add(item);
+                        }
+
+                        valueToStore = newList as TValue;
                     }
                 }
                 else
