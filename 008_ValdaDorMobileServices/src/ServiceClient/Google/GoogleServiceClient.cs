@@ -125,8 +125,8 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
                     var parameters = new List<RestServiceClient.QueryStringParam>
                     {
                         new RestServiceClient.QueryStringParam("key", "YOUR_GOOGLE_API_KEY"),
-                        new RestServiceClient.QueryStringParam("location", latitude.ToString("0.00", CultureInfo.InvariantCulture) + "," +
-                                                                longitude.ToString("0.00", CultureInfo.InvariantCulture))
+                        new RestServiceClient.QueryStringParam("location", latitude.ToString("0.000000", CultureInfo.InvariantCulture) + "," +
+                                                                longitude.ToString("0.000000", CultureInfo.InvariantCulture))
                     };
 
                     // This request goes to the same autocomplete route as GetSearchResults, and
