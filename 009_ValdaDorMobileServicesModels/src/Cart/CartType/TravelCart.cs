@@ -38,6 +38,8 @@ namespace ValdaDor.Mobile.Services.Models.Cart.CartType
             Locality = cart.Locality;
             Currency = cart.Currency;
             Locality = cart.Locality;
+            ApprovalGuid = cart.ApprovalGuid;
+            Total = cart.Total;
             User = cart.User;
             BusinessUnit = cart.BusinessUnit;
             DefaultAllocationSplit = cart.DefaultAllocationSplit;
