@@ -49,7 +49,7 @@ namespace ValdaDor.Shared.ServiceClient.Rest.Common
             if (isJsonOrXml(responseContent))
             {
                 requestAndResponse.AppendLine("----------------------- Response Content -----------------------");
-                requestAndResponse.AppendLine(responseContent);
+                requestAndResponse.AppendLine($"[{responseContent.Length} characters not logged]");
             }
 
             requestAndResponse.AppendLine("----------------------- Service Request End -----------------------");
