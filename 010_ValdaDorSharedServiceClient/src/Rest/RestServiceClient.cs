@@ -145,7 +145,7 @@ namespace ValdaDor.Shared.ServiceClient.Rest
                 if (CookieContainer != null)
                 {
                     _clientHandler.CookieContainer = CookieContainer;
-                    _clientHandler.UseCookies = false;
+                    _clientHandler.UseCookies = true;
                 }
 
                 if (_requireGzipDecoding)
@@ -543,7 +543,7 @@ namespace ValdaDor.Shared.ServiceClient.Rest
                 if (_useCookies)
                 {
                     string requestCookies = string.Empty;
-                    foreach (Cookie cookie in CookieContainer.GetCookies(new Uri(_baseUrl)))
+                    foreach (Cookie cookie in CookieContainer.GetCookies(new Uri(url)))
                     {
                         requestCookies += cookie.Name + '=' + cookie.Value + ';';
                     }
@@ -614,16 +614,21 @@ namespace ValdaDor.Shared.ServiceClient.Rest
                     fileStreamResponse.MimeType = response.Content.Headers.GetValues("Content-Type").FirstOrDefault();
                     var fileInfo = contentDisposition.FileName;
                     var indexOfExtension = fileInfo.LastIndexOf(".", StringComparison.Ordinal) + 1;
-                    fileStreamResponse.FileName = fileInfo.Substring(0, indexOfExtension - 1);
-                    fileStreamResponse.FileExt = fileInfo.Substring(indexOfExtension, fileInfo.Length - indexOfExtension);
+                    fileStreamResponse.FileName = indexOfExtension > 0 ? fileInfo.Substring(0, indexOfExtension - 1) : fileInfo;
+                    fileStreamResponse.FileExt = indexOfExtension > 0 ? fileInfo.Substring(indexOfExtension, fileInfo.Length - indexOfExtension) : string.Empty;
                     fileStreamResponse.IsSuccess = true;
                 }
                 else
                 {
-                    var fileInfo = (response.Content.Headers.ContentDisposition.FileName);
+                    var fileInfo = (response.Content.Headers.ContentDisposition?.FileName)?.Trim('"');
+                    if (string.IsNullOrEmpty(fileInfo))
+                    {
+                        fileStreamResponse.IsSuccess = false;
+                        return fileStreamResponse;
+                    }
                     var indexOfExtension = fileInfo.LastIndexOf(".", StringComparison.Ordinal) + 1;
-                    fileStreamResponse.FileName = fileInfo.Substring(0, indexOfExtension - 1);
-                    fileStreamResponse.FileExt = fileInfo.Substring(indexOfExtension, fileInfo.Length - indexOfExtension);
+                    fileStreamResponse.FileName = indexOfExtension > 0 ? fileInfo.Substring(0, indexOfExtension - 1) : fileInfo;
+                    fileStreamResponse.FileExt = indexOfExtension > 0 ? fileInfo.Substring(indexOfExtension, fileInfo.Length - indexOfExtension) : string.Empty;
                     fileStreamResponse.IsSuccess = true;
                 }
 
@@ -640,6 +645,7 @@ namespace ValdaDor.Shared.ServiceClient.Rest
                 using (var httpFile = await response.Content.ReadAsStreamAsync())
                 {
                     await httpFile.CopyToAsync(dataResponse.Stream);
+                    dataResponse.Stream.Position = 0;
                 }
                 return dataResponse;
             }
