@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PhoneHost;
@@ -63,6 +64,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Pick(activity, () => Tap(Text(detail, "Expense category")), "Meals");
             Pick(activity, () => Tap(Text(detail, "Form of payment")), "Personal card");
             Assert.Contains(JobSteps.Views(detail).OfType<Label>(), l => l.Text == "Meals");
+            // The photo gave no supplier or total: saved without them, it stays and asks for them.
+            Press(save);
+            Assert.True(Until(() => new[] { "Enter a supplier name", "Enter slip total" }.All(m => WithRows(detail).OfType<Label>().Any(l => l.Text == m && OnScreen(l)))), "a receipt without a supplier or total is accepted");
+            Assert.Same(detail, Phone.CurrentPage(activity));
             // The photo gave no supplier or total, so they and the reason that Meals asks for are typed.
             Type(EntryUnder(detail, "Supplier name"), "Harbour Grill");
             Type(EntryUnder(detail, "Reason"), "Client lunch");
@@ -269,14 +274,17 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private static SfTextInputLayout Field(Page page, string hint) =>
             JobSteps.Views(page).OfType<SfTextInputLayout>().First(f => f.Hint == hint && f.IsVisible);
 
-        // The entry that the label reading this text heads, also in the rows of a table, which a
-        // table holds apart from its children.
-        private static Entry EntryUnder(Page page, string label)
+        // The views of the page with those in the rows of its tables, which a table holds apart
+        // from its children.
+        private static List<Element> WithRows(Page page)
         {
             var rows = JobSteps.Views(page).OfType<TableView>().SelectMany(t => OnUi(() => t.Root.SelectMany(s => s).OfType<ViewCell>().Select(c => c.View).ToList()));
-            var heading = JobSteps.Views(page).Concat(rows.SelectMany(JobSteps.Views)).OfType<Label>().First(l => l.Text == label && l.IsVisible);
-            return JobSteps.Views(heading.Parent).OfType<Entry>().First();
+            return JobSteps.Views(page).Concat(rows.SelectMany(JobSteps.Views)).ToList();
         }
+
+        // The entry that the label reading this text heads.
+        private static Entry EntryUnder(Page page, string label) =>
+            JobSteps.Views(WithRows(page).OfType<Label>().First(l => l.Text == label && l.IsVisible).Parent).OfType<Entry>().First();
 
         private static Button ButtonOn(Page page, string text) =>
             JobSteps.Views(page).OfType<Button>().First(b => b.Text == text);
