@@ -38,10 +38,20 @@ namespace ValdaDor.Mobile.Tests.Jobs
         private const string Booker = "anna@valdademo.test";
         private const string BookerPassword = "Booker#2026";
 
+        private readonly ServerFixture _server;
+
+        public FlightBookingJobTests(ServerFixture server) => _server = server;
+
         [Fact]
         public async Task A_booker_books_a_return_flight_from_search_through_fares_and_checkout()
         {
             var reference = Book();
+            // The booked trip's total of R 3 220.00 holds its 15% VAT: R 2 800.00 and R 420.00 tax.
+            lock (_server.Store.Sync)
+            {
+                var total = _server.Store.TravelCarts.Single(c => c.Reference == reference).Total;
+                Assert.Equal((3220m, 2800m, 420m), (total.TotalIncl, total.TotalExcl, total.Tax));
+            }
 
             // Her approver approves the trip on his travel tab; the notification of his decision,
             // tapped, opens the trip's itinerary.
