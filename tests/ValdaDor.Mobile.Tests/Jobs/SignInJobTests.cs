@@ -20,7 +20,7 @@ using Xunit;
 namespace ValdaDor.Mobile.Tests.Jobs
 {
     /// <summary>
-    /// Issue 15: from the host's start to the login page, a sign-in with an empty and a wrong
+    /// From the host's start to the login page, a sign-in with an empty and a wrong
     /// password, a good sign-in to home, and logout back to the login page, against the stand-in
     /// server.
     /// </summary>
