@@ -8,7 +8,7 @@ namespace ValdaDor.Mobile.Views.Approvals.Submit
 {
     /// <summary>
     /// The name the page gives itself and the loader of one approval flow row (the approver is
-    /// picked by a tap and can be cleared), used by the code build in SubmitForApprovalPage.2.xaml.cs;
+    /// picked by a tap and can be cleared), used by the code build in SubmitForApprovalPage.Layout.cs;
     /// the row is laid out as SubmitForApprovalPage.xaml lays it out.
     /// </summary>
     public partial class SubmitForApprovalPage : ValdaDorPageBase<SubmitForApprovalViewModel>

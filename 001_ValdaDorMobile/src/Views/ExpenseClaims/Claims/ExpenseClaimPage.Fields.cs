@@ -9,10 +9,12 @@ using Xamarin.Forms;
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
 {
     /// <summary>
-    /// The named fields of the code build in ExpenseClaimPage.2.xaml.cs and the rest of the claim
-    /// line below its category: the payment section of ExpenseClaimPage.3.xaml.cs, the fields that
-    /// ExpenseClaimPage.5.xaml.cs and ExpenseClaimPage.6.xaml.cs bind, and those no piece lays out
-    /// (slip date, currency and amounts, receipts, no-receipt and duplicate reasons, save and delete).
+    /// The named fields of the code build in ExpenseClaimPage.Layout.cs and the rest of the claim
+    /// line below its category: the payment section of
+    /// ExpenseClaimPage.SpecialInstructionAndPayment.cs, the fields that
+    /// ExpenseClaimPage.ClaimDetailFields.cs and ExpenseClaimPage.ClaimAmountFields.cs bind, and
+    /// those no piece lays out (slip date, currency and amounts, receipts, no-receipt and duplicate
+    /// reasons, save and delete).
     /// </summary>
     public partial class ExpenseClaimPage : ValdaDorPageBase<ExpenseClaimViewModel>
     {
@@ -38,7 +40,8 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Claims
             Reason = new SfTextInputLayout { InputView = new Entry() };
             InvoiceNumber = new SfTextInputLayout { InputView = new Entry() };
             BindClaimDetailFields();
-            // ExpenseClaimPage.5.xaml.cs leaves the supplier's hint to the field's layout, as ExpenseClaimPage.4.xaml.cs binds it.
+            // ExpenseClaimPage.ClaimDetailFields.cs leaves the supplier's hint to the field's layout,
+            // as ExpenseClaimPage.4.xaml.cs binds it.
             SupplierName.SetBinding(SfTextInputLayout.HintProperty, "SupplierName.Placeholder");
             Quantity = new SfTextInputLayout { InputView = new SfNumericTextBox() };
             Rate = new SfTextInputLayout { InputView = new SfNumericTextBox() };

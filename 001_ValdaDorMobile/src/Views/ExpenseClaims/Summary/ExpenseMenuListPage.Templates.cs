@@ -7,7 +7,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
     /// <summary>
     /// The names the page gives itself and its search entry, and the loaders of its two claim row
     /// templates, used by the code build in ExpenseMenuListPage.cs; the rows are those that
-    /// ExpenseMenuListPage.4.xaml.cs and ExpenseMenuListPage.6.xaml.cs build.
+    /// ExpenseMenuListPage.ClaimSummary.cs and ExpenseMenuListPage.ForexClaimSummary.cs build.
     /// </summary>
     public partial class ExpenseMenuListPage : ValdaDorPageBase<ExpenseMenuListViewModel>
     {

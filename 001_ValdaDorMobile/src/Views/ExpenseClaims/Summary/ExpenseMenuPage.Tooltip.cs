@@ -4,8 +4,8 @@ using ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Summary;
 namespace ValdaDor.Mobile.Views.ExpenseClaims.Summary
 {
     /// <summary>
-    /// The chart's tooltip for the code build in ExpenseMenuPage.2.xaml.cs: a slice's total, as
-    /// ExpenseMenuPage.3.xaml.cs lays it out.
+    /// The chart's tooltip for the code build in ExpenseMenuPage.Layout.cs: a slice's total, as
+    /// ExpenseMenuPage.TotalItemTemplate.cs lays it out.
     /// </summary>
     public partial class ExpenseMenuPage : ValdaDorPageBase<ExpenseMenuViewModel>
     {

@@ -6,9 +6,10 @@ namespace ValdaDor.Mobile.Views.Travel.Booking.NewBooking
 {
     /// <summary>
     /// Lays out the new booking from the pieces that build it in code: the travellers step
-    /// (NewBookingPage.2.xaml.cs, names from NewBookingPage.4.xaml.cs), the business unit step, the cost
-    /// centres step (NewBookingPage.5.xaml.cs), and the booking type cards (NewBookingPage.6.xaml.cs),
-    /// whose tap adds a flight, hotel, car or transfer to the booking.
+    /// (NewBookingPage.Steps.cs, names from NewBookingPage.TravellerTemplate.cs), the business unit
+    /// step, the cost centres step (NewBookingPage.CostCenterAllocationTemplate.cs), and the booking
+    /// type cards (NewBookingPage.BookingTypeStep.cs), whose tap adds a flight, hotel, car or
+    /// transfer to the booking.
     /// </summary>
     public partial class NewBookingPage
     {

@@ -5,7 +5,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
 {
     /// <summary>
     /// The name the template gives itself and the loader of one leg of a multi-city search, both
-    /// used by the code build in MultiCityFlightSearchTemplate.2.xaml.cs.
+    /// used by the code build in MultiCityFlightSearchTemplate.Layout.cs.
     /// </summary>
     public partial class MultiCityFlightSearchTemplate
     {

@@ -4,8 +4,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
 {
     /// <summary>
     /// Lays out the search of one-way and return flights from the fields of
-    /// NormalFlightSearchTemplate.2.xaml.cs and the bindings of NormalFlightSearchTemplate.3.xaml.cs;
-    /// the return date shows only while the search has a return leg.
+    /// NormalFlightSearchTemplate.DestinationFields.cs and the bindings of
+    /// NormalFlightSearchTemplate.Bindings.cs; the return date shows only while the search has a
+    /// return leg.
     /// </summary>
     public partial class NormalFlightSearchTemplate
     {

@@ -2,8 +2,9 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
 {
     /// <summary>
     /// The fields of the ticket option loader that the code build in
-    /// MultiCityTicketSearchOptionTemplate.2.xaml.cs sets and MultiCityTicketSearchOptionTemplate.4.xaml.cs
-    /// reads: the enclosing views whose resources it looks keys up in, and the template itself.
+    /// MultiCityTicketSearchOptionTemplate.Layout.cs sets and
+    /// MultiCityTicketSearchOptionTemplate.TicketOption.cs reads: the enclosing views whose
+    /// resources it looks keys up in, and the template itself.
     /// </summary>
     public partial class MultiCityTicketOptionGroupTemplate
     {

@@ -1,8 +1,9 @@
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.Steps
 {
     /// <summary>
-    /// The views whose resources the approval flow loader of ComplianceTemplate.4.xaml.cs looks its
-    /// keys up in: the approval flows list and the compliance step.
+    /// The views whose resources the approval flow loader of
+    /// ComplianceTemplate.ApprovalFlowField.cs looks its keys up in: the approval flows list and the
+    /// compliance step.
     /// </summary>
     public partial class ComplianceTemplate
     {

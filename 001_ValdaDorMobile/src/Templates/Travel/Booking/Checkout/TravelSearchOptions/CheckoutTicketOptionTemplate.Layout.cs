@@ -9,7 +9,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
     /// <summary>
     /// Lays out the views that CheckoutTicketOptionTemplate.5.xaml.cs fills from the chosen
     /// ticket's first (outbound) and second (inbound) leg, and lists every leg of the ticket with the
-    /// leg loader of CheckoutTicketOptionTemplate.4.xaml.cs.
+    /// leg loader of CheckoutTicketOptionTemplate.Leg.cs.
     /// </summary>
     public partial class CheckoutTicketOptionTemplate
     {

@@ -175,8 +175,8 @@ namespace ValdaDor.Mobile.Views.Profile.Loyalties
             Content = pullToRefresh;
         }
 
-        // The loaders that hand the list its views: a row is the card that LoyaltyListPage.5
-        // builds, a swiped row offers the row's delete.
+        // The loaders that hand the list its views: a row is the card that
+        // LoyaltyListPage.LoyaltyCard.cs builds, a swiped row offers the row's delete.
         private sealed class ItemTemplateLoader
         {
             public object[] parentValues;

@@ -168,7 +168,7 @@ namespace ValdaDor.Mobile.Views.Profile.Documents
         }
 
         // The loaders that hand the list its views: a document of either kind is the card that
-        // DocumentListPage.4 builds, a swiped row offers the row's delete.
+        // DocumentListPage.DocumentCell.cs builds, a swiped row offers the row's delete.
         private class GeneralDocumentTemplateLoader
         {
             public object[] parentValues;
