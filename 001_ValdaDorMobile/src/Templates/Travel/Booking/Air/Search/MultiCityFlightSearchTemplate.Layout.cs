@@ -32,7 +32,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
             // Legs of the multi-city search
             var legsLayout = new StackLayout { Spacing = 20 };
             legsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("MultiCitySearches"));
-            var legTemplateLoader = new cw { root = this };
+            var legTemplateLoader = new LegTemplateLoader { root = this };
             var legTemplate = new DataTemplate(legTemplateLoader.LoadDataTemplate);
             legTemplateLoader.parentValues = new object[] { legTemplate, legsLayout, this };
             BindableLayout.SetItemTemplate(legsLayout, legTemplate);

@@ -15,7 +15,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.Search
         /// Builds the view of one leg; its binding context is the leg's SearchFlightsContext and its
         /// commands come from the SearchFlightsViewModel of the page.
         /// </summary>
-        private sealed class cw
+        private sealed class LegTemplateLoader
         {
             internal MultiCityFlightSearchTemplate root;
             internal object[] parentValues;

@@ -170,7 +170,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
 			// the list stays below the header and selection area.
 			ticketOptionsLayout.SetBinding (BindableLayout.ItemsSourceProperty, new Binding ("TicketSearchOption"));
 			var itemTemplate = new DataTemplate ();
-			var templateLoader = new cu ();
+			var templateLoader = new TicketOptionTemplateLoader ();
 			templateLoader.parentValues = new object[] { itemTemplate, ticketOptionsLayout, contentLayout, border, this };
 			templateLoader.root = this;
 			((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = templateLoader.LoadDataTemplate;

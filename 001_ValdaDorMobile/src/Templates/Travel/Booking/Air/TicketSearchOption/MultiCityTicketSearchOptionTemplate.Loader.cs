@@ -8,7 +8,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
     /// </summary>
     public partial class MultiCityTicketOptionGroupTemplate
     {
-        private sealed partial class cu
+        private sealed partial class TicketOptionTemplateLoader
         {
             internal object[] parentValues;
             internal MultiCityTicketOptionGroupTemplate root;

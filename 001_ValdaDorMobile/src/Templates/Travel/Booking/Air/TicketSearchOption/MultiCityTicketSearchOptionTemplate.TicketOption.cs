@@ -7,7 +7,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Air.TicketSearchOption
 {
     public partial class MultiCityTicketOptionGroupTemplate : ContentView
     {
-        private sealed partial class cu
+        private sealed partial class TicketOptionTemplateLoader
         {
             internal object LoadDataTemplate()
             {

@@ -19,7 +19,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
         private Image VendorImageImage;
         private HorizontalLineControl BottomBorderLine;
 
-        private sealed partial class cc
+        private sealed partial class LegTemplateLoader
         {
             internal object[] parentValues;
         }
@@ -45,7 +45,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 
             var legs = new StackLayout();
             legs.SetBinding(BindableLayout.ItemsSourceProperty, "SelectedTicket.Legs");
-            var loader = new cc { parentValues = new object[] { legs, content, this } };
+            var loader = new LegTemplateLoader { parentValues = new object[] { legs, content, this } };
             BindableLayout.SetItemTemplate(legs, new DataTemplate(loader.LoadDataTemplate));
             content.Children.Add(legs);
 

@@ -10,7 +10,7 @@ namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 {
 	public partial class CheckoutTicketOptionTemplate : global::Syncfusion.XForms.Border.SfBorder
 	{
-		private sealed partial class cc
+		private sealed partial class LegTemplateLoader
 		{
 			/// <summary>
 			/// Builds a single leg card. Six rows: a 10-unit row holding only the connecting-leg
