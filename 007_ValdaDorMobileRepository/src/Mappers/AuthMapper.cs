@@ -18,7 +18,7 @@ using SsoSettings = ValdaDor.Mobile.Platform.Models.DataModels.Auth.Login.SsoSet
 using User = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.User;
 using CurrentLoggedInUser = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.CurrentLoggedInUser;
 using Company = ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld.Company;
-using UserLoginResponseModelBood = ValdaDor.Mobile.Models.Old.Models.Inbound.Login.UserLoginResponseModel;
+using OldUserLoginResponseModel = ValdaDor.Mobile.Models.Old.Models.Inbound.Login.UserLoginResponseModel;
 
 namespace ValdaDor.Mobile.Repository.Mappers
 {
@@ -178,7 +178,7 @@ namespace ValdaDor.Mobile.Repository.Mappers
         /// </summary>
         /// <param name="response">Users logged in details</param>
         /// <returns></returns>
-        public static LoginResult UserLoginResponseModelToSuccess(UserLoginResponseModelBood? response)
+        public static LoginResult UserLoginResponseModelToSuccess(OldUserLoginResponseModel? response)
         {
             // An empty reply is reported before any parsing, because the parsing below throws on
             // bad or missing values and does not fall back.
