@@ -92,7 +92,7 @@ namespace BackendServer
                 lock (store.Sync)
                 {
                     var policies = store.Company.PolicyGroups.Where(p => p.IsActive).ToList();
-                    var chosen = travellers.Select(t => store.UserById(t.Id)?.Profile.PolicyGroupId ?? (t.PolicyGroupId > 0 ? t.PolicyGroupId : (int?)null))
+                    var chosen = travellers.Select(t => store.UserById(t.Id)?.Profile.PolicyGroupId ?? (t.PolicyGroupId > 0 ? t.PolicyGroupId : null))
                         .Select(id => policies.FirstOrDefault(p => p.Id == id) ?? policies.First(p => p.IsDefault))
                         .DefaultIfEmpty(policies.First(p => p.IsDefault))
                         .OrderBy(p => p.Rank).First();

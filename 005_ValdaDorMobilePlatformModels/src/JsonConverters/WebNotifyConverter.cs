@@ -28,7 +28,7 @@ namespace ValdaDor.Mobile.Platform.Models.JsonConverters
             var json = JObject.Load(reader);
             IWebNotifyAction notification = json.GetValue(nameof(DownloadAttachmentWebNotify.AttachmentGuid), StringComparison.OrdinalIgnoreCase) != null
                 ? new DownloadAttachmentWebNotify()
-                : (IWebNotifyAction)new GeneralWebNotify();
+                : new GeneralWebNotify();
 
             serializer.Populate(json.CreateReader(), notification);
             return notification;

@@ -21,7 +21,7 @@ namespace ValdaDor.Mobile.Platform.Services.RemoteAppConfiguration
 
         static IRemoteAppConfig init()
         {
-            return (IRemoteAppConfig) new RemoteAppConfig();
+            return new RemoteAppConfig();
         }
     
     }

@@ -33,7 +33,7 @@ namespace ValdaDor.Shared.ServiceClient.Base
                         return new OAuthException(httpException, requestPayload);
                     }
 
-                    return (int)httpException.StatusCode >= 500 ? new ServerException(httpException, requestPayload) : (Exception)new ClientException(httpException, requestPayload);
+                    return (int)httpException.StatusCode >= 500 ? new ServerException(httpException, requestPayload) : new ClientException(httpException, requestPayload);
                 case TaskCanceledException _:
                 case TimeoutException _:
                     // HttpClient reports its own timeout as a cancelled task.

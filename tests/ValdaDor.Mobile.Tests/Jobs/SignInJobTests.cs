@@ -171,8 +171,8 @@ namespace ValdaDor.Mobile.Tests.Jobs
             foreach (var item in new[] { "My Profile", "Approval", "Notifications", "Contact Us", "Out Of Office", "User Feedback", "My Trips", "weExpense", "Login As", "Logout" })
                 Assert.True(Until(() => JobSteps.Views(menu).OfType<Label>().Any(l => l.Text == item)), "the menu shows no " + item);
             // weExpense opens the expense menu once: one back returns to the menu.
-            Assert.Equal("ExpenseMenuPage", TapThrough((MainActivity)activity, menu, "weExpense")?.GetType().Name);
-            ProfileJobTests.GoBack((MainActivity)activity, menu);
+            Assert.Equal("ExpenseMenuPage", TapThrough(activity, menu, "weExpense")?.GetType().Name);
+            ProfileJobTests.GoBack(activity, menu);
             var logout = JobSteps.Views(menu).OfType<Label>().Single(l => l.Text == "Logout");
             PageDialogs.NextAlertAnswer = true;
             Tap(logout);

@@ -38,7 +38,7 @@ namespace ValdaDor.Mobile.Platform.Base.ViewModel
             // Requires Application.Current.MainPage to be set when the dialog is constructed; the
             // current page is read to borrow its navigation service.
             var page = PageUtilities.GetCurrentPage(Application.Current.MainPage);
-            var viewModelObject = ((BindableObject)page).BindingContext;
+            var viewModelObject = page.BindingContext;
             // When the current page's BindingContext is not a ValdaDorViewModelBase,
             // NavigationService stays null.
             if (viewModelObject is ValdaDorViewModelBase viewModel)

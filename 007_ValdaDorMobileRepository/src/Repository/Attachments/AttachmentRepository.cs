@@ -193,7 +193,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Attachments
                     var currentUser = await GetCurrentLoggedInUser(true);
 
                     var serviceResponse = await _attachmentServiceClient.UploadAttachment(currentUser.SessionUid,
-                        (int) attachment.TypeId, stream,isOcrRequired);
+                        attachment.TypeId, stream,isOcrRequired);
 
                     var result = AttachmentMapper.AttachmentInsertResponseToSuccess(serviceResponse, attachment);
 

@@ -476,8 +476,8 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                         AlternateUserId = request.AlternateUserId,
                         DelegateUserId = request.DelegationOn.Value == false ? 0 : request.DelegateUserId.Value?.Id,
                         EmployeeGroupId = request.EmployeeGroupId,
-                        DelegationEndDate = request.DelegationOn.Value ? (DateTime?)request.DelegationEndDate.Value : null,
-                        DelegationStartDate = request.DelegationOn.Value ? (DateTime?)request.DelegationStartDate.Value : null,
+                        DelegationEndDate = request.DelegationOn.Value ? request.DelegationEndDate.Value : null,
+                        DelegationStartDate = request.DelegationOn.Value ? request.DelegationStartDate.Value : null,
                         DelegationOn = request.DelegationOn.Value
                     });
                     
@@ -503,8 +503,8 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                         AlternateUserId = request.AlternateUserId,
                         DelegateUserId = request.DelegationOn.Value == false ? 0 : request.DelegateUserId.Value?.Id,
                         EmployeeGroupId = request.EmployeeGroupId,
-                        DelegationEndDate = request.DelegationOn.Value ? (DateTime?)request.DelegationEndDate.Value : null,
-                        DelegationStartDate = request.DelegationOn.Value ? (DateTime?)request.DelegationStartDate.Value : null,
+                        DelegationEndDate = request.DelegationOn.Value ? request.DelegationEndDate.Value : null,
+                        DelegationStartDate = request.DelegationOn.Value ? request.DelegationStartDate.Value : null,
                         DelegationOn = request.DelegationOn.Value
                     };
                     // Written only after a successful save. A thrown service error skips this, and
@@ -1266,7 +1266,7 @@ namespace ValdaDor.Mobile.Repository.Repository.MyProfile
                         Address3 = null,
                         CountryCode = request.Country.Value?.Code,
                         City = request.City.Value,
-                        CompanyId = request.LinkToCompany.Value == false ? (int?)null : request.CompanyId,
+                        CompanyId = request.LinkToCompany.Value == false ? null : request.CompanyId,
                         IsDefault = request.IsDefault.Value,
                         Latitude = request.Latitude,
                         Longitude = request.Longitude,

@@ -375,7 +375,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                 var divider = CostCenters.Value.Count;
                 while (divider > 0)
                 {
-                    decimal amount = Math.Round((total / (decimal)divider), 2);
+                    decimal amount = Math.Round((total / divider), 2);
                     var cc = CostCenters.Value[divider - 1];
                     cc.Percentage = amount;
                     total -= amount;
@@ -601,7 +601,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
                     var divider = costCenters.Count;
                     while (divider > 0)
                     {
-                        decimal amount = Math.Round((total / (decimal)divider), 2);
+                        decimal amount = Math.Round((total / divider), 2);
                         var cc = costCenters[divider - 1];
                         cc.Percentage = amount;
                         total -= amount;
