@@ -6,7 +6,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
 {
     /// <summary>
     /// The loaders of the receipt row, its group header and its swipe view, used by the code build in
-    /// MyReceiptsListPage.2.xaml.cs. A tapped row opens the receipt, or is picked while a claim line
+    /// MyReceiptsListPage.Layout.cs. A tapped row opens the receipt, or is picked while a claim line
     /// is choosing its receipt; the swipe view is the one MyReceiptsListPage.SwipeTemplate.cs builds.
     /// </summary>
     public partial class MyReceiptsListPage : ValdaDorPageBase<MyReceiptsListViewModel>

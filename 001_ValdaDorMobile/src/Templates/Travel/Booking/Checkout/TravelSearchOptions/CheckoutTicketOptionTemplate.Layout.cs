@@ -7,7 +7,7 @@ using Xamarin.Forms;
 namespace ValdaDor.Mobile.Templates.Travel.Booking.Checkout.TravelSearchOptions
 {
     /// <summary>
-    /// Lays out the views that CheckoutTicketOptionTemplate.5.xaml.cs fills from the chosen
+    /// Lays out the views that CheckoutTicketOptionTemplate.Legs.cs fills from the chosen
     /// ticket's first (outbound) and second (inbound) leg, and lists every leg of the ticket with the
     /// leg loader of CheckoutTicketOptionTemplate.Leg.cs.
     /// </summary>
