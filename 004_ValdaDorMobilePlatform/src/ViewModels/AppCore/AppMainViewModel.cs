@@ -191,10 +191,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.AppCore
             // Remove the center menu item if there is no action for it
             if (leftButton is null && middleButton is null && rightButton is null)
             {
-                // The number 2000 is compared against the raw MenuType value of the placeholder
-                // entry, which sits at index 2 of the initial menu. If that value changes, the
-                // placeholder stays in the bar even when no floating action exists.
-                var menuOption = NavigationMenuItems.FirstOrDefault(x => (int) x.MenuType == 2000);
+                var menuOption = NavigationMenuItems.FirstOrDefault(x => x.MenuType == MainMenuItemType.CenterActionButton);
 
                 if (!(menuOption is null))
                 {
