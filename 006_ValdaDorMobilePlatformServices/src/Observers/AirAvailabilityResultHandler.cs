@@ -409,10 +409,9 @@ namespace ValdaDor.Mobile.Platform.Services.Observers
         DiscountedTotal mapCheapestDiscountedFare(AvailableFlights availableFlights, int fareId)
         {
             var fare = availableFlights.Fares.First(x => x.Id == fareId);
-            // The cast gives the conditional a type; without a discounted price the ticket carries
-            // null rather than a zero total.
+            // Without a discounted price the ticket carries null rather than a zero total.
             return fare.DiscountedFare == null
-                ? (DiscountedTotal) null
+                ? null
                 : new DiscountedTotal
                 {
                     CurrencyCode = fare.DiscountedFare.CurrencyCode,

@@ -11,7 +11,6 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Shared;
 using ValdaDor.Mobile.Platform.Models.Enums.Flight;
 using ValdaDor.Mobile.Platform.Models.Helpers.Enums;
 using ValdaDor.Mobile.Services.Models.Travel.Search.Air;
-using LocationType = ValdaDor.Mobile.Services.Models.Enums.LocationType;
 using ServiceFlightConnectionType = ValdaDor.Mobile.Services.Models.Enums.FlightConnectionType;
 using ServiceTicketType = ValdaDor.Mobile.Services.Models.Enums.TicketType;
 
@@ -79,10 +78,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                             StartTime = "",
                             StartCountryCode = firstContext.StartingDestination.Value?.CountryCode,
                             StartLocationCode = firstContext.StartingDestination.Value?.Code,
-                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : (LocationType?)null,
+                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : null,
                             EndCountryCode = firstContext.EndingDestination.Value?.CountryCode,
                             EndLocationCode = firstContext.EndingDestination.Value?.Code,
-                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : (LocationType?)null,
+                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : null,
                             FlightConnection = (ServiceFlightConnectionType)(firstContext.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(firstContext.FlightConnection.Value.Type) : 0)
                         },
                         new Leg
@@ -96,10 +95,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                             StartTime = "",
                             StartCountryCode = firstContext.EndingDestination.Value?.CountryCode,
                             StartLocationCode = firstContext.EndingDestination.Value?.Code,
-                            StartLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : (LocationType?)null,
+                            StartLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : null,
                             EndCountryCode = firstContext.StartingDestination.Value?.CountryCode,
                             EndLocationCode = firstContext.StartingDestination.Value?.Code,
-                            EndLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : (LocationType?)null,
+                            EndLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : null,
                             FlightConnection = (ServiceFlightConnectionType)(firstContext.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(firstContext.FlightConnection.Value.Type) : 0)
                         }
                     };
@@ -128,10 +127,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                             StartTime = "",
                             StartCountryCode = firstContext.StartingDestination.Value?.CountryCode,
                             StartLocationCode = firstContext.StartingDestination.Value?.Code,
-                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : (LocationType?)null,
+                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : null,
                             EndCountryCode = firstContext.EndingDestination.Value?.CountryCode,
                             EndLocationCode = firstContext.EndingDestination.Value?.Code,
-                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : (LocationType?)null,
+                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : null,
                             FlightConnection = (ServiceFlightConnectionType)(firstContext.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(firstContext.FlightConnection.Value.Type) : 0)
                         }
                     };
@@ -159,10 +158,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                             StartTime = "",
                             StartCountryCode = firstContext.EndingDestination.Value?.CountryCode,
                             StartLocationCode = firstContext.EndingDestination.Value?.Code,
-                            StartLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : (LocationType?)null,
+                            StartLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : null,
                             EndCountryCode = firstContext.StartingDestination.Value?.CountryCode,
                             EndLocationCode = firstContext.StartingDestination.Value?.Code,
-                            EndLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : (LocationType?)null,
+                            EndLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : null,
                             FlightConnection = (ServiceFlightConnectionType)(firstContext.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(firstContext.FlightConnection.Value.Type) : 0)
                         }
                     };
@@ -189,10 +188,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                             StartTime = "",
                             StartCountryCode = firstContext.StartingDestination.Value?.CountryCode,
                             StartLocationCode = firstContext.StartingDestination.Value?.Code,
-                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : (LocationType?)null,
+                            StartLocationType = firstContext.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.StartingDestination.Value.Type) : null,
                             EndCountryCode = firstContext.EndingDestination.Value?.CountryCode,
                             EndLocationCode = firstContext.EndingDestination.Value?.Code,
-                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : (LocationType?)null,
+                            EndLocationType = firstContext.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(firstContext.EndingDestination.Value.Type) : null,
                             FlightConnection = (ServiceFlightConnectionType)(firstContext.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(firstContext.FlightConnection.Value.Type) : 0)
                         }
                     };
@@ -227,10 +226,10 @@ namespace ValdaDor.Mobile.Repository.Factories
                         StartTime = "",
                         StartCountryCode = context.StartingDestination.Value?.CountryCode,
                         StartLocationCode = context.StartingDestination.Value?.Code,
-                        StartLocationType = context.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(context.StartingDestination.Value.Type) : (LocationType?)null,
+                        StartLocationType = context.StartingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(context.StartingDestination.Value.Type) : null,
                         EndCountryCode = context.EndingDestination.Value?.CountryCode,
                         EndLocationCode = context.EndingDestination.Value?.Code,
-                        EndLocationType = context.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(context.EndingDestination.Value.Type) : (LocationType?)null,
+                        EndLocationType = context.EndingDestination.Value != null ? TravelEnumConversion.LocationTypeToService(context.EndingDestination.Value.Type) : null,
                         FlightConnection = (ServiceFlightConnectionType)(context.FlightConnection.Value != null ? (int)TravelEnumConversion.FlightConnectionTypeToService(context.FlightConnection.Value.Type) : 0)
                     });
                 }

@@ -31,7 +31,6 @@ using CDM = ValdaDor.Mobile.Platform.Models.DataModels.Shared;
 using Comment = ValdaDor.Mobile.Services.Models.Comments.Comment;
 using ConnectingFlight = ValdaDor.Mobile.Services.Models.Travel.Cart.Air.ConnectingFlight;
 using CostCenterAllocation = ValdaDor.Mobile.Services.Models.Shared.CostCenterAllocation;
-using Locality = ValdaDor.Mobile.Services.Models.Enums.Locality;
 using MasterLocation = ValdaDor.Mobile.Services.Models.Master.MasterLocation;
 using SectorType = ValdaDor.Mobile.Services.Models.Enums.SectorType;
 using SettlementCard = ValdaDor.Mobile.Services.Models.Payment.SettlementCard;
@@ -82,7 +81,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                 Guid = Guid.Empty,
                 Currency = context.TravelSession?.CurrencyCode,
                 //Set to Air as default, as it won't matter..?,
-                Locality = (Locality)TravelEnumConversion.LocalityToService(
+                Locality = TravelEnumConversion.LocalityToService(
                     Platform.Models.Enums.Locality.Local),
                 Name = context.TripName.Value,
                 Reference = "",

@@ -1049,7 +1049,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             if (_context.Cart != null)
             {
                 ResultBase response =
-                    await _expenseRepository.DeleteCartItem(_context.Cart.Id, (int)_context.ItemNumber, receiptReAdd);
+                    await _expenseRepository.DeleteCartItem(_context.Cart.Id, _context.ItemNumber, receiptReAdd);
                 if (response.HasFailed)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),

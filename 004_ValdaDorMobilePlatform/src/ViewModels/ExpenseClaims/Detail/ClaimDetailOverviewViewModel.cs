@@ -354,7 +354,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
 
                 LoggingManager.Current.AddActionBreadcrumb("Expense Claim");
 
-                await NavigationHandler.NavigateToPageAsync(NavigationService, ConstantHelper.NavigationUriPath.ExpenseClaimPage, (INavigationParameters)navigationParams, false, true);
+                await NavigationHandler.NavigateToPageAsync(NavigationService, ConstantHelper.NavigationUriPath.ExpenseClaimPage, navigationParams, false, true);
             }
         }
 
@@ -719,7 +719,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Detail
 
                 LoggingManager.Current.AddActionBreadcrumb("Submit For Approval");
 
-                await NavigationHandler.NavigateToPageAsync(NavigationService, ConstantHelper.NavigationUriPath.SubmitForApprovalPage, (INavigationParameters)navigationParams, false, true);
+                await NavigationHandler.NavigateToPageAsync(NavigationService, ConstantHelper.NavigationUriPath.SubmitForApprovalPage, navigationParams, false, true);
             }
         }
 

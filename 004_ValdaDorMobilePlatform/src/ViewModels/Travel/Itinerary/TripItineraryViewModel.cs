@@ -428,7 +428,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Itinerary
                     CartId = Trip.Id,
                     CanDelete = actionResult.Attachment.CanDelete,
                     CategoryType = actionResult.Attachment.CategoryType,
-                    ItemNumber = actionResult.Attachment.ItemNumber is 0 ? (short)-1 : actionResult.Attachment.ItemNumber
+                    ItemNumber = actionResult.Attachment.ItemNumber is 0 ? -1 : actionResult.Attachment.ItemNumber
                 };
 
                 await SetAttachment(travelAttachment);
