@@ -20,8 +20,8 @@ namespace ValdaDor.Mobile.Platform.Models.ContextModels.Approvals
 		}
 
 		/// <summary>
-		/// AllApprovals is the full set; FilteredApprovalList presumably shows the subset matching
-		/// SearchTerm, but nothing here filters it.
+		/// Nothing fills AllApprovals: each tab searches its own ApprovalList. FilteredApprovalList
+		/// shows the subset matching SearchTerm, which the tab filters, not this context.
 		/// </summary>
 		public ObservableCollection<Approval> AllApprovals = new ObservableCollection<Approval>();
 		public ObservableCollection<Approval> ApprovalList = new ObservableCollection<Approval>();

@@ -124,10 +124,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                AllApprovals = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals
-                                                                    .Concat(approvalDataResult.Data.NonTravelApprovals)
-                                                                    .Concat(approvalDataResult.Data.SuperApprovals));
-
                 ApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.NonTravelApprovals);
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.NonTravelApprovals);
             }
@@ -194,12 +190,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
                 // reactive extension.
                 if (value != null) _searchTypingSubject.OnNext(value.Trim());
             }
-        }
-
-        private ObservableCollection<Approval> AllApprovals // TravelApprovals + NonTravelApprovals + SuperApprovals
-        {
-            get => _context.AllApprovals;
-            set => SetProperty(ref _context.AllApprovals, value);
         }
 
         private ObservableCollection<Approval> ApprovalList

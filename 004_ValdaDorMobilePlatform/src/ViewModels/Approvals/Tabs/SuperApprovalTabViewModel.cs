@@ -106,12 +106,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             }
         }
 
-        private ObservableCollection<Approval> AllApprovals
-        {
-            get => _context.AllApprovals;
-            set => SetProperty(ref _context.AllApprovals, value);
-        }
-
         private ObservableCollection<Approval> ApprovalList
         {
             get => _context.ApprovalList;
@@ -167,7 +161,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
             if (approvalDataResult.Data != null)
             {
 
-                AllApprovals = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals.Concat(approvalDataResult.Data.NonTravelApprovals).Concat(approvalDataResult.Data.SuperApprovals));
                 ApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.SuperApprovals);
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.SuperApprovals);
             }

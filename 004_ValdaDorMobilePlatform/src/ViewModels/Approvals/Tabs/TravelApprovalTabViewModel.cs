@@ -120,9 +120,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
 
             if (approvalDataResult.Data != null)
             {
-                AllApprovals = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals
-                .Concat(approvalDataResult.Data.NonTravelApprovals)
-                .Concat(approvalDataResult.Data.SuperApprovals));
                 ApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals);
                 FilteredApprovalList = new ObservableCollection<Approval>(approvalDataResult.Data.TravelApprovals);
             }
@@ -175,12 +172,6 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Tabs
                 // stored term and clear button but sends nothing to the filter.
                 if (value != null) _searchTypingSubject.OnNext(value.Trim());
             }
-        }
-
-        private ObservableCollection<Approval> AllApprovals
-        {
-            get => _context.AllApprovals;
-            set => SetProperty(ref _context.AllApprovals, value);
         }
 
         private ObservableCollection<Approval> ApprovalList
