@@ -49,11 +49,10 @@ namespace ValdaDor.Mobile.Repository.Repository.Approvals
                         return ApprovalsMapper.ApprovalListResponseModelListToFailure(Platform.Models.PlatformModels.Enums.FailureType.ServerOfflineException, null, serverOffline.Message);
 
                     var currentUser = await GetCurrentLoggedInUser(true);
-                    // Every required flow is sent. Optional flows are sent only when IsShowing is
-                    // false. Each flow's value is the selected user's id as a string. A flow whose
-                    // SelectedUser is null throws here and is reported as an unknown error by the
-                    // final catch.
-                    var flows = context.RequiredFlows.Select(x => new FlowType { Id = x.Value.Id, Value = x.Value.SelectedUser.Id.ToString() }).Concat(context.OptionalFlows.Where(f => !f.Value.IsShowing).Select(x => new FlowType { Id = x.Value.Id, Value = x.Value.SelectedUser.Id.ToString() })).ToList();
+                    // Every showing required flow is sent. Optional flows are sent only when they
+                    // are showing and an approver was chosen. Each flow's value is the selected
+                    // user's id as a string.
+                    var flows = context.RequiredFlows.Where(f => f.Value.IsShowing).Select(x => new FlowType { Id = x.Value.Id, Value = x.Value.SelectedUser.Id.ToString() }).Concat(context.OptionalFlows.Where(f => f.Value.IsShowing && f.Value.SelectedUser != null).Select(x => new FlowType { Id = x.Value.Id, Value = x.Value.SelectedUser.Id.ToString() })).ToList();
 
                     // When there is no trip reference, nothing is submitted, yet the method still
                     // returns the success result below.
