@@ -447,9 +447,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
                             }
                         }
 
-                        // When an audit is called for, the audit flow is hidden from both lists'
+                        // When no audit is called for, the audit flow is hidden from both lists'
                         // visibility checks but still added, so it is not shown on screen.
-                        if (shouldHaveAuditApproval)
+                        if (!shouldHaveAuditApproval)
                             type.IsShowing = false;
                     }
 
