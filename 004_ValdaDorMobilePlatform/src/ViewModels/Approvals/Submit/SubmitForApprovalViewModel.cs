@@ -160,7 +160,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Approvals.Submit
             if (response.HasFailed)
             {
                 await PageDialogService.DisplayAlertAsync(
-                    LocalizationHelper.Localize(LocalizationKey.Success),
+                    LocalizationHelper.Localize(LocalizationKey.Oops),
                     response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
                 return;
             }
