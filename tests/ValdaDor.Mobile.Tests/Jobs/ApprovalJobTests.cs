@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using PhoneHost;
+using Syncfusion.XForms.TextInputLayout;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Services.Models.Enums.StatusTypes;
 using ValdaDor.Mobile.Services.ServiceClient.Expense;
@@ -11,6 +12,7 @@ using ValdaDor.Mobile.Services.ServiceClient.Messages;
 using ValdaDor.Mobile.Tests.Server;
 using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace ValdaDor.Mobile.Tests.Jobs
@@ -55,6 +57,79 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.True(Until(() => web.Source is UrlWebViewSource { Url: not null }));
             Assert.Contains(_server.Store.Approvals, a => ((UrlWebViewSource)web.Source).Url.Contains("flowGuid=" + a.FlowGuid));
         }
+
+        [Fact]
+        public void An_audit_approver_is_asked_for_only_when_a_line_needs_audit()
+        {
+            var company = _server.Store.Company;
+            var meals = company.ExpenseCategories.Single(c => c.Code == "MEAL");
+            var anna = _server.Store.FindUser("anna@valdademo.test");
+            company.ExpenseFlows.Add(new BackendServer.SeedFlow { Id = 66, FlowTypeName = "Audit approval", IsActive = true, ApproverIds = new List<int> { anna.Id } });
+            meals.AlwaysAudit = true;
+            try
+            {
+                // Under the audit value no audit approver is asked, and the claim goes to her line manager.
+                var (activity, submit) = OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job lunch", "300");
+                Assert.Null(FlowField(submit, "Audit approval"));
+                Assert.DoesNotContain(anna.Id, Submit(activity, submit, "Audit job lunch").ApproverIds);
+
+                // At the audit value she picks the audit approver, who gets the request too.
+                (activity, submit) = OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job banquet", "900");
+                Assert.True(Until(() => FlowField(submit, "Audit approval") != null), "no audit approver is asked");
+                Pick(activity, () => Tap(FlowField(submit, "Audit approval").InputView), "Anna");
+                Assert.Contains(anna.Id, Submit(activity, submit, "Audit job banquet").ApproverIds);
+            }
+            finally
+            {
+                company.ExpenseFlows.RemoveAll(f => f.Id == 66);
+                meals.AlwaysAudit = false;
+            }
+        }
+
+        [Fact]
+        public void A_refused_submission_is_not_reported_as_a_success()
+        {
+            // pieter approves for himself alone, so the server refuses his own claim.
+            var (activity, submit) = OpenSubmit(ServerFixture.Approver, ServerFixture.ApproverPassword, "Own claim dinner", "200");
+            Pick(activity, () => Tap(FlowField(submit, "Line manager *").InputView), "Pieter");
+            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
+            Press(JobSteps.Views(submit).OfType<Button>().First(b => b.Text == "Submit"));
+            Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Page == submit)), "the refusal is not shown");
+            Assert.NotEqual("Success", PageDialogs.Shown.Single(d => d.Page == submit).Title);
+            lock (_server.Store.Sync)
+                Assert.Equal(CartStatusType.Open, _server.Store.ExpenseCarts.Single(c => c.Name == "Own claim dinner").Status.Type);
+        }
+
+        /// <summary>The user makes a claim of one Meals line and opens its submission page, with a note typed.</summary>
+        private static (MainActivity, Page) OpenSubmit(string email, string password, string name, string amount)
+        {
+            var activity = (MainActivity)SignIn(email, password);
+            var overview = ExpenseJobTests.NewClaimOfOneLine(activity, name, amount);
+            Press(JobSteps.Views(overview).OfType<Button>().First(b => b.Text == "Submit for approval"));
+            var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
+            Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
+            Assert.True(Until(() => FlowField(submit, "Line manager *") != null), "no line manager is asked");
+            return (activity, submit);
+        }
+
+        /// <summary>Picks her line manager, accepts, submits and returns the approval that the server started.</summary>
+        private BackendServer.ApprovalRequest Submit(MainActivity activity, Page submit, string name)
+        {
+            Pick(activity, () => Tap(FlowField(submit, "Line manager *").InputView), "Pieter");
+            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
+            Press(JobSteps.Views(submit).OfType<Button>().First(b => b.Text == "Submit"));
+            Assert.True(Until(() => Phone.CurrentPage(activity) != submit), "the claim was not submitted: " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
+            lock (_server.Store.Sync)
+            {
+                var claim = _server.Store.ExpenseCarts.Single(c => c.Name == name);
+                return _server.Store.Approvals.Single(a => !a.IsTravel && a.CartId == claim.Id);
+            }
+        }
+
+        /// <summary>The approval flow field with this hint that the user sees, or null.</summary>
+        private static SfTextInputLayout FlowField(Page page, string hint) =>
+            JobSteps.Views(page).OfType<SfTextInputLayout>().FirstOrDefault(f => f.Hint == hint && OnScreen(f));
 
         /// <summary>Whether the tab's list shows the approval's row with this status.</summary>
         private static bool Row(Page tab, string reference, string status) =>

@@ -214,7 +214,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return claim;
         }
 
-        private static Page NewClaimOfOneLine(MainActivity activity, string name, string amount)
+        internal static Page NewClaimOfOneLine(MainActivity activity, string name, string amount)
         {
             var claim = StartClaim(activity, name);
             var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
