@@ -508,8 +508,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking
             var shouldRemove = await PageDialogService.DisplayAlertAsync(
                 LocalizationHelper.Localize(LocalizationKey.Alert),
                 LocalizationHelper.Localize(LocalizationKey.RemoveCostCentersQuestion),
-                LocalizationHelper.Localize(LocalizationKey.No),
-                LocalizationHelper.Localize(LocalizationKey.Yes));
+                LocalizationHelper.Localize(LocalizationKey.Yes),
+                LocalizationHelper.Localize(LocalizationKey.No));
 
             if (!shouldRemove) return;
 
