@@ -177,11 +177,9 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     ServerStatusConfig serverOffline = this.FetchServerConfig();
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        // This read uses the same cache key as GetTripList and
-                        // GetFutureTripDetails, but asks for a List of TravelCart. What comes back
-                        // therefore depends on which type the cache manager can produce from the
-                        // entry stored under that key.
-                        List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
+                        // The key suffix is the cart guid, so each cart's details have their own
+                        // entry, apart from the lists that GetTripList and GetFutureTripDetails read.
+                        List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList, cartGuids.ToString());
                         if (cachedResult != null)
                         {
                             return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trips", FailureType.Default, null);
@@ -229,7 +227,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                 {
                     // Same timeout rule as the trip list: the cache is tried first, and the
                     // timeout is logged only when the cache is empty.
-                    List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
+                    List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList, cartGuids.ToString());
                     if (cachedResult != null)
                     {
                         return new Result<List<TravelCart>>(true, true, cachedResult, "Service call timed out, retrieved cached data", FailureType.Default, null);
@@ -247,7 +245,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
             else
             {
                 // Offline path with no service call. A cache miss yields DeviceOffline.
-                List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
+                List<TravelCart> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCart>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList, cartGuids.ToString());
                 if (cachedResult != null)
                 {
                     return new Result<List<TravelCart>>(true, true, cachedResult, "Retrieved cached Trip Itinerary List", FailureType.Default, null);
@@ -275,7 +273,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     if (getCached || !serverOffline.IsOnline)
                     {
                         // Reads the shared trip itinerary cache key as a List of
-                        // TravelCartSummary, the third element type used with that key in this
+                        // TravelCartSummary, the second element type used with that key in this
                         // class.
                         List<TravelCartSummary> cachedResult = await this.CacheManager.GetStoredObject<List<TravelCartSummary>>(CacheStorageType.Local, CacheStorageKeyType.TripItineraryList);
                         if (cachedResult != null)
