@@ -576,8 +576,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
         }
 
         /// <summary>
-        /// Returns true when the receipt was saved and the caller may continue. With isSaveAndAdd
-        /// the screen stays in Loading and does not navigate back, leaving both to the caller.
+        /// Returns true when the receipt was saved and the caller may continue. With isSaveAndAdd a
+        /// save that returns true leaves the screen in Loading and does not navigate back, leaving
+        /// both to the caller.
         /// </summary>
         private async Task<bool> saveReceiptAction(bool isSaveAndAdd = false)
         {
@@ -633,6 +634,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
                 if (response.FailureType == FailureType.Offline)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.AreYouSure), response.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                    ChangeContentStatus(LoadingStatus.ShowContent);
                     return false;
                 }
 
