@@ -424,6 +424,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
             if (summaryResult.HasFailed && !summaryResult.HasCachedData)
             {
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Error), summaryResult.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
+                ChangeContentStatus(LoadingStatus.ShowContent);
                 return;
             }
 
