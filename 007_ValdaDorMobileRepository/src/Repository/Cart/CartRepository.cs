@@ -110,11 +110,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 }
                 catch (ServerException ex)
                 {
-                    // The failed request's payload is parsed into a response so the finally block
-                    // can still pick up its session id; if the payload is not valid JSON this
-                    // throws from inside the catch and the method exits with that exception
-                    // instead of a failure result.
-                    serviceResponse = JsonConvert.DeserializeObject<CartResponse>(ex.RequestPayload);
+                    // The server's answer to the failed call is parsed into a response so the
+                    // finally block can still pick up its session id; an empty answer gives no
+                    // response, and if the answer is not valid JSON this throws from inside the
+                    // catch and the method exits with that exception instead of a failure result.
+                    serviceResponse = JsonConvert.DeserializeObject<CartResponse>(((HttpClientException)ex.InnerException).Content);
 
                     LogServiceClientException(ex);
                     return CartMapper.CartResponseModelToFailure(FailureType.ServerException, ex,
@@ -148,8 +148,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Cart
                 finally
                 {
                     // Refreshes the cached session whenever a response was deserialized, on
-                    // success and on a ServerException carrying a payload, so the next call sends
-                    // the session id the server just issued.
+                    // success and on a ServerException whose answer is a response, so the next
+                    // call sends the session id the server just issued.
                     if (serviceResponse != null)
                     {
                         currentUser.SessionUid = serviceResponse.SessionGuid;
