@@ -861,11 +861,19 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         return result;
                     }
 
-                    // A single receipt is written under the same Receipt key that the list methods
-                    // read as List<ReceiptAttachment>. The list lookups above depend on that key
-                    // holding a list.
-                    await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
-                        CacheStoreExpiryTimeType.OneDay, result.Data);
+                    // The receipt replaces its own entry in the cached Receipt list, which the list
+                    // methods and the lookups above read as List<ReceiptAttachment>. A receipt not
+                    // in that list, or no list at all, leaves the cache as it is.
+                    var cachedReceipts =
+                        await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
+                            CacheStorageType.Local, CacheStorageKeyType.Receipts, null);
+                    var cachedIndex = cachedReceipts?.FindIndex(x => x.Id == result.Data.Id) ?? -1;
+                    if (cachedIndex >= 0)
+                    {
+                        cachedReceipts[cachedIndex] = result.Data;
+                        await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
+                            CacheStoreExpiryTimeType.OneDay, cachedReceipts);
+                    }
                     return result;
                 }
                 catch (OAuthException ex)
