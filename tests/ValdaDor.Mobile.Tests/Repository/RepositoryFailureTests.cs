@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -9,10 +11,21 @@ using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cache;
 using ValdaDor.Mobile.Platform.Models.PlatformModels.Enums;
 using ValdaDor.Mobile.Platform.Services.Localization;
+using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims;
+using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.NewClaim;
+using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
+using ValdaDor.Mobile.Repository.Repository.Cart;
+using ValdaDor.Mobile.Repository.Repository.Expense;
 using ValdaDor.Mobile.Repository.Repository.SiteMessage;
+using ValdaDor.Mobile.Services.Models.Attachment;
+using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
+using ValdaDor.Mobile.Services.Models.Cart.CartType;
+using ValdaDor.Mobile.Services.Models.Cart.Response;
 using ValdaDor.Shared.ServiceClient.Exceptions;
 using Xunit;
 using WireSiteMessage = ValdaDor.Mobile.Services.Models.Messages.SiteMessage;
+using Receipt = ValdaDor.Mobile.Platform.Models.DataModels.Expense.Receipt.ReceiptAttachment;
+using WireReceipt = ValdaDor.Mobile.Services.Models.Expense.Receipt.ReceiptAttachment;
 
 namespace ValdaDor.Mobile.Tests.Repository
 {
@@ -126,6 +139,69 @@ namespace ValdaDor.Mobile.Tests.Repository
             }
 
             public Task Flush() => Task.CompletedTask;
+        }
+
+        [Fact]
+        public async Task A_server_error_on_a_new_claim_keeps_the_signed_in_session()
+        {
+            var cache = FakeCache.WithLoggedInUser();
+            var session = (await cache.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser)).SessionUid;
+            var repository = new CartRepository<AttachmentOcr, ExpenseCart, ExpenseCartItem, FileAttachmentOcrDetail>(cache, new ServerErrorCartClient(), null);
+
+            var result = await repository.CreateNewCart(new NewClaimContext(), new ExpenseClaimContext(), new ObservableCollection<AttachmentOcr>());
+
+            Assert.Equal(FailureType.ServerException, result.FailureType);
+            Assert.Equal(LocalizationHelper.Localize(LocalizationKey.RepositoryServerException), result.UserMessage);
+            Assert.Equal(session, (await cache.GetStoredObject<CurrentLoggedInUser>(CacheStorageType.Local, CacheStorageKeyType.CurrentLoggedInUser)).SessionUid);
+        }
+
+        [Fact]
+        public async Task A_receipt_fetched_by_id_is_kept_in_the_cached_receipt_list()
+        {
+            var cache = FakeCache.WithLoggedInUser();
+            await cache.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts, CacheStoreExpiryTimeType.OneDay,
+                new List<Receipt> { new Receipt { Id = 1, SupplierName = "Harbour Grill" }, new Receipt { Id = 2, SupplierName = "" } });
+            var repository = new ExpenseRepository(cache, new ReceiptByIdClient(), null);
+
+            var fetched = await repository.GetReceiptById(2);
+            var cached = await repository.GetReceipts(true);
+
+            Assert.True(fetched.IsSuccess);
+            Assert.True(cached.IsSuccess);
+            Assert.Equal(new[] { "Harbour Grill", "Cape Cabs" }, cached.Data.Select(r => r.SupplierName));
+        }
+
+        // Answers a new claim as the cart service does when the server fails with 500 and no body;
+        // the exception carries the request it was sent.
+        private class ServerErrorCartClient : ICartServiceClient<ExpenseCart>
+        {
+            public Task<CartResponse> CreateNewCart(ExpenseCart request, Guid sessionUid) =>
+                throw new ServerException(new HttpClientException("Request failed.", "http://127.0.0.1:5080/Cart/Expense/Create", HttpMethod.Post, "", HttpStatusCode.InternalServerError, "Internal Server Error"),
+                    Newtonsoft.Json.JsonConvert.SerializeObject(request));
+
+            public Task<CartResponse> AddCartItem(ExpenseCart request, Guid sessionUid) => throw new NotSupportedException();
+            public Task<CartResponse> UpdateCartItem(ExpenseCart request, Guid sessionUid) => throw new NotSupportedException();
+        }
+
+        // Serves receipt 2, now with its supplier; every other call fails.
+        private class ReceiptByIdClient : IExpenseServiceClient
+        {
+            public Task<WireReceipt> GetReceiptById(Guid sessionUid, int receiptId) =>
+                Task.FromResult(new WireReceipt { Id = receiptId, Supplier = "Cape Cabs" });
+
+            public Task<ValdaDor.Mobile.Services.Models.Expense.Summary.ExpenseSummaryOverview> GetClaimSummary(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Category.ExpenseCategoryRules>> GetExpenseCategories(Guid sessionUid, int businessUnitId, string filter, bool isAdvance, bool isAllowance, bool isTripExpense, bool isGeneralExpense) => throw new NotSupportedException();
+            public Task<ExpenseCart> GetClaimDetail(Guid sessionUid, int cartId, int itemNumber) => throw new NotSupportedException();
+            public Task UpdateCostCenters(Guid sessionUid, List<ValdaDor.Mobile.Services.Models.Shared.CostCenterAllocation> costCenters, int cartId, short itemNumber) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Expense.Trip.ExpenseLinkedTrip>> GetTripList(Guid sessionUid, int companyId, int userId) => throw new NotSupportedException();
+            public Task<ValdaDor.Mobile.Services.Models.Permissions.ExpensePermissions> GetExpensePermissions(Guid sessionUid) => throw new NotSupportedException();
+            public Task DeleteCartItem(Guid sessionUid, int cartId, int itemNumber, bool reAddToReceipts) => throw new NotSupportedException();
+            public Task<List<WireReceipt>> GetReceipts(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<WireReceipt>> SyncReceipts(Guid sessionUid, List<WireReceipt> receipts) => throw new NotSupportedException();
+            public Task<List<WireReceipt>> SyncReceiptsFromLastDate(Guid sessionUid, DateTime lastSyncDate) => throw new NotSupportedException();
+            public Task DeleteManyReceipts(Guid sessionUid, List<WireReceipt> deleteReceipts) => throw new NotSupportedException();
+            public Task DeleteReceiptById(Guid sessionUid, int receiptId) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Payment.FormOfPayment>> GetFormOfPayment(Guid sessionUid) => throw new NotSupportedException();
         }
     }
 }
