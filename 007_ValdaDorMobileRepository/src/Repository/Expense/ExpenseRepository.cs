@@ -1425,10 +1425,10 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
             var returnList = new List<ReceiptAttachment>();
             // Merge of server and offline lists when both are non-empty. The inner loop runs once
             // per server receipt, so an offline receipt with no ReceiptId is met again on each
-            // outer pass. The first pass adds it, and every later pass sees it already in
-            // returnList and calls removeOfflineReceipt on it. Example: with 3 server receipts and
-            // 1 unsynced local one, the local one is added on pass 1 and removed from the
-            // OfflineReceipt cache on passes 2 and 3. It still stays in the returned list.
+            // outer pass. The first pass adds it, and a later pass removes it from the
+            // OfflineReceipt cache only once the server list holds it, matched by OfflineSyncGuid.
+            // Example: with 3 server receipts and 1 unsynced local one, the local one is added on
+            // pass 1 and stays queued until a sync makes the server return it.
             foreach (var sRec in serviceList)
             {
                 foreach (var cRec in offlineCached)
@@ -1438,7 +1438,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                         // no receipt id
                         if (!returnList.Any(x =>
                             x.OfflineSyncGuid == cRec.OfflineSyncGuid)) returnList.Add(cRec);
-                        else
+                        else if (serviceList.Any(x => x.OfflineSyncGuid == cRec.OfflineSyncGuid))
                         {
                             // we should have a record in there now, and everything is probably fine, delete the cache
                             await removeOfflineReceipt(new List<ReceiptAttachment>(){cRec});
