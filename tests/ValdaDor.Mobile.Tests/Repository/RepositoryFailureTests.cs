@@ -161,7 +161,7 @@ namespace ValdaDor.Mobile.Tests.Repository
             var cache = FakeCache.WithLoggedInUser();
             await cache.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts, CacheStoreExpiryTimeType.OneDay,
                 new List<Receipt> { new Receipt { Id = 1, SupplierName = "Harbour Grill" }, new Receipt { Id = 2, SupplierName = "" } });
-            var repository = new ExpenseRepository(cache, new ReceiptByIdClient(), null);
+            var repository = new ExpenseRepository(cache, new ReceiptClient(), null);
 
             var fetched = await repository.GetReceiptById(2);
             var cached = await repository.GetReceipts(true);
@@ -169,6 +169,20 @@ namespace ValdaDor.Mobile.Tests.Repository
             Assert.True(fetched.IsSuccess);
             Assert.True(cached.IsSuccess);
             Assert.Equal(new[] { "Harbour Grill", "Cape Cabs" }, cached.Data.Select(r => r.SupplierName));
+        }
+
+        [Fact]
+        public async Task A_receipt_captured_offline_stays_queued_while_the_list_is_refreshed()
+        {
+            var cache = FakeCache.WithLoggedInUser();
+            await cache.InsertObject(CacheStorageType.Local, CacheStorageKeyType.OfflineReceipts, CacheStoreExpiryTimeType.Default,
+                new List<Receipt> { new Receipt { OfflineSyncGuid = Guid.NewGuid(), SupplierName = "Harbour Grill" } });
+            var repository = new ExpenseRepository(cache, new ReceiptClient(), null);
+
+            await repository.GetReceipts();
+            var refreshed = await repository.GetReceipts();
+
+            Assert.Equal(new[] { "Cape Cabs", "Harbour Grill", "Waterfront Parking" }, refreshed.Data.Select(r => r.SupplierName).OrderBy(n => n));
         }
 
         // Answers a new claim as the cart service does when the server fails with 500 and no body;
@@ -183,11 +197,19 @@ namespace ValdaDor.Mobile.Tests.Repository
             public Task<CartResponse> UpdateCartItem(ExpenseCart request, Guid sessionUid) => throw new NotSupportedException();
         }
 
-        // Serves receipt 2, now with its supplier; every other call fails.
-        private class ReceiptByIdClient : IExpenseServiceClient
+        // Serves a receipt by id, now with its supplier, and a list of two receipts; every other
+        // call fails.
+        private class ReceiptClient : IExpenseServiceClient
         {
             public Task<WireReceipt> GetReceiptById(Guid sessionUid, int receiptId) =>
                 Task.FromResult(new WireReceipt { Id = receiptId, Supplier = "Cape Cabs" });
+
+            public Task<List<WireReceipt>> GetReceipts(Guid sessionUid) =>
+                Task.FromResult(new List<WireReceipt>
+                {
+                    new WireReceipt { Id = 1, ReceiptId = 1, OfflineSyncGuid = Guid.NewGuid(), Supplier = "Cape Cabs" },
+                    new WireReceipt { Id = 2, ReceiptId = 2, OfflineSyncGuid = Guid.NewGuid(), Supplier = "Waterfront Parking" }
+                });
 
             public Task<ValdaDor.Mobile.Services.Models.Expense.Summary.ExpenseSummaryOverview> GetClaimSummary(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<ValdaDor.Mobile.Services.Models.Category.ExpenseCategoryRules>> GetExpenseCategories(Guid sessionUid, int businessUnitId, string filter, bool isAdvance, bool isAllowance, bool isTripExpense, bool isGeneralExpense) => throw new NotSupportedException();
@@ -196,7 +218,6 @@ namespace ValdaDor.Mobile.Tests.Repository
             public Task<List<ValdaDor.Mobile.Services.Models.Expense.Trip.ExpenseLinkedTrip>> GetTripList(Guid sessionUid, int companyId, int userId) => throw new NotSupportedException();
             public Task<ValdaDor.Mobile.Services.Models.Permissions.ExpensePermissions> GetExpensePermissions(Guid sessionUid) => throw new NotSupportedException();
             public Task DeleteCartItem(Guid sessionUid, int cartId, int itemNumber, bool reAddToReceipts) => throw new NotSupportedException();
-            public Task<List<WireReceipt>> GetReceipts(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<WireReceipt>> SyncReceipts(Guid sessionUid, List<WireReceipt> receipts) => throw new NotSupportedException();
             public Task<List<WireReceipt>> SyncReceiptsFromLastDate(Guid sessionUid, DateTime lastSyncDate) => throw new NotSupportedException();
             public Task DeleteManyReceipts(Guid sessionUid, List<WireReceipt> deleteReceipts) => throw new NotSupportedException();
