@@ -142,11 +142,11 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
                     LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
             // This runs only after any warning alert is closed, because the alert is awaited. Its
-            // own failure path sets NoContent, but the next line then replaces that with
-            // ShowContent.
+            // own failure path sets NoContent, which then stays.
             await setupDefaultContext(response.Data);
 
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            if (CurrentStatus != LoadingStatus.NoContent)
+                ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
         /// <summary>
