@@ -159,9 +159,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             // Setup view defaults with context
             await setupDefaultContext(profileResponse.Data, additionalResponse.Data);
 
-            // The content is shown even if setupDefaultContext returned early and set NoContent,
-            // because this status change comes after it.
-            ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
+            // The content is shown unless setupDefaultContext returned early and set NoContent.
+            if (CurrentStatus != Base.ViewModel.Enums.LoadingStatus.NoContent)
+                ChangeContentStatus(Base.ViewModel.Enums.LoadingStatus.ShowContent);
         }
 
         /// <summary>
