@@ -125,11 +125,12 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.PersonalDetails
             if (profileResponse.HasFailed && profileResponse.HasCachedData)
                 await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.MyProfile_CachedData_Heading), profileResponse.UserMessage, LocalizationHelper.Localize(LocalizationKey.System_Ok));
 
-            // setupDefaultContext can set NoContent and return early, but the next line still
-            // switches to ShowContent, so a failed lookup ends up showing the page anyway.
+            // setupDefaultContext can set NoContent and return early; a failed lookup then keeps
+            // that status instead of showing the unfilled page.
             await setupDefaultContext(profileResponse.Data);
 
-            ChangeContentStatus(LoadingStatus.ShowContent);
+            if (CurrentStatus != LoadingStatus.NoContent)
+                ChangeContentStatus(LoadingStatus.ShowContent);
         }
 
         /// <summary>
