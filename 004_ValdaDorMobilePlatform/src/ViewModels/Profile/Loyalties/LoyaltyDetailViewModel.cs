@@ -113,9 +113,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
 
                 await setupDefaultContext(loyalty);
 
-                // Runs even when setupDefaultContext returned early with NoContent, so that status
-                // is replaced by ShowContent.
-                ChangeContentStatus(LoadingStatus.ShowContent);
+                // Skipped when setupDefaultContext returned early with NoContent, so that status
+                // stays.
+                if (CurrentStatus != LoadingStatus.NoContent)
+                    ChangeContentStatus(LoadingStatus.ShowContent);
             }
             else
             {
