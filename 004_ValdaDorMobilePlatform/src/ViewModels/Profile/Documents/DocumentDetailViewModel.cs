@@ -437,9 +437,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
                 if (currentAttachment.LocalPath != null)
                     fileStream = _fileManager.ReadFileFromPath(currentAttachment.LocalPath);
 
-                // An empty file is rejected with an invalid-PDF message and the spinner is
-                // cleared, so nothing is uploaded and the user stays on the page.
-                if (fileStream != null && fileStream.Length <= 0)
+                // A missing or empty file is rejected with an invalid-PDF message and the spinner
+                // is cleared, so nothing is uploaded and the user stays on the page.
+                if (fileStream == null || fileStream.Length <= 0)
                 {
                     await PageDialogService.DisplayAlertAsync(LocalizationHelper.Localize(LocalizationKey.Oops),
                        LocalizationHelper.Localize(LocalizationKey.Dialog_InvalidPdfSelected),
@@ -453,8 +453,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Documents
             }
 
             // SaveUserDocument is only called when a file stream was opened. With no current
-            // attachment or no local path, nothing is sent to the repository, yet the save-success
-            // dialog still shows and the page navigates back.
+            // attachment, nothing is sent to the repository, yet the save-success dialog still
+            // shows and the page navigates back.
             if (fileStream != null)
             {
                 var saveResponse = await _myProfileRepository.SaveUserDocument(_context, fileStream);

@@ -187,9 +187,9 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                         if (attachment.LocalPath != null)
                             fileStream = _fileManager.ReadFileFromPath(attachment.LocalPath);
 
-                        // A zero-length file is rejected before upload, and the page leaves the
-                        // loading state so the user can pick another scan.
-                        if (fileStream != null && fileStream.Length <= 0)
+                        // A missing or zero-length file is rejected before upload, and the page
+                        // leaves the loading state so the user can pick another scan.
+                        if (fileStream == null || fileStream.Length <= 0)
                         {
                             await PageDialogService.DisplayAlertAsync(
                                     LocalizationHelper.Localize(LocalizationKey.Error),
@@ -206,8 +206,8 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Loyalties
                     if (attachment != null)
                         _context.Attachment.Value = attachment;
 
-                    // The repository call sits inside this check, so without a readable local file
-                    // nothing is sent, yet the success alert and navigation below still run.
+                    // The repository call sits inside this check; an attachment without a local file
+                    // was refused above.
                     if (fileStream != null)
                     {
                         var saveResponse = await _myProfileRepository.SaveUserLoyalty(_context, fileStream);
