@@ -343,7 +343,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
                     await PageDialogService.DisplayAlertAsync(
                         LocalizationHelper.Localize(LocalizationKey.Oops), countriesResponse.UserMessage,
                         LocalizationHelper.Localize(LocalizationKey.Close));
-                    ChangeContentStatus(LoadingStatus.NoContent);
+                    ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
                 var provinceResponse = await _searchMasterRepository.GetProvinces(true);
@@ -352,7 +352,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile.Address
                     await PageDialogService.DisplayAlertAsync(
                         LocalizationHelper.Localize(LocalizationKey.Oops), provinceResponse.UserMessage,
                         LocalizationHelper.Localize(LocalizationKey.Close));
-                    ChangeContentStatus(LoadingStatus.NoContent);
+                    ChangeContentStatus(LoadingStatus.ShowContent);
                     return;
                 }
 
