@@ -500,14 +500,14 @@ namespace ValdaDor.Mobile.Platform.ViewModels.Profile
                 {
                     { "DocumentTypeOptions",new DocumentTypeOptions
                         {
-                            DocumentType  = "GENERALPROFILE",
-                            DocumentTypeName = "Document",
+                            DocumentType  = "Visa",
+                            DocumentTypeName = "Visa",
                             DeleteDocumentText = LocalizationHelper.Localize(LocalizationKey.DeleteThisDocument),
-                            IsGeneralType = true,
-                            ListAddButtonText = "ADD DOCUMENT",
-                            NoContentText = "You have no Documents, add one below",
-                            SaveButtonText = "SAVE DOCUMENT",
-                            ListPageTitle = "My Documents"
+                            IsVisa = true,
+                            ListAddButtonText = "ADD VISA",
+                            NoContentText = "You have no Visas, add one below",
+                            SaveButtonText = "SAVE VISA",
+                            ListPageTitle = "My Visas"
                         }
                     }
                 }),
