@@ -1,8 +1,12 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Client;
 using PhoneHost;
+using Syncfusion.SfAutoComplete.XForms;
 using Syncfusion.SfCalendar.XForms;
+using ValdaDor.Mobile.Platform.Models.DataModels.Misc;
 using ValdaDor.Mobile.Services.ServiceClient.MyProfile;
 using ValdaDor.Mobile.Tests.Server;
 using Xamarin.Forms;
@@ -163,6 +167,13 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var (activity, menu) = OpenProfileMenu();
 
+            // The profile search's Visas result opens the visas, not the general documents.
+            var search = JobSteps.Views(menu).OfType<SfAutoComplete>().Single();
+            OnUi(() => { search.Text = "Visa"; search.SelectedItem = search.DataSource.Cast<AppSearch>().Single(s => s.Name == "Visas"); });
+            var visas = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal(("DocumentListPage", "My Visas"), (visas?.GetType().Name, visas?.Title));
+            GoBack(activity, menu);
+
             // Passports: the saved passport is listed and opens with its number and country.
             var list = Open(activity, menu, "Passports", "DocumentListPage");
             Assert.Equal("My Passports", list.Title);
@@ -175,6 +186,24 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // Loyalties: the card shows its programme and number, opens filled in, and is deleted.
             list = Open(activity, menu, "Loyalties", "LoyaltyListPage");
             Assert.True(Until(() => LabelOf(list, "No.: KR778899") != null), "the loyalty card is not listed with its number");
+
+            // With the server down and no programmes at hand, the card opens to the no-content
+            // state, not to a form that a save would send without them.
+            var shown = PageDialogs.Shown.Count;
+            LdClient.SetJsonFlag("current-server-status", LdValue.Parse("{ \"IsOnline\": false, \"Message\": \"Down for maintenance\" }"));
+            try
+            {
+                var offline = Open(activity, list, "Kestrel Air", "LoyaltyDetailPage");
+                Assert.True(Until(() => PageDialogs.Shown.Skip(shown).Any(d => d.Message == "Down for maintenance")), "the server being down is not shown");
+                System.Threading.Thread.Sleep(500);
+                Assert.False(OnScreen(ButtonOf(offline, "Save")), "the card without its programmes can be saved");
+            }
+            finally
+            {
+                LdClient.SetJsonFlag("current-server-status", LdValue.Null);
+            }
+            GoBack(activity, list);
+
             var loyalty = Open(activity, list, "Kestrel Air", "LoyaltyDetailPage");
             Assert.True(Until(() => Field(loyalty, "Membership/Card Number").Text == "KR778899"), "the loyalty card opens blank");
             PageDialogs.NextAlertAnswer = true;
