@@ -506,8 +506,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
         /// <summary>
         /// Returns a single rate from fromCurrency to toCurrency, which defaults to "ZAR". Both
-        /// currencies are passed to the service. The cache holds one ExchangeRate under a key that
-        /// does not include either currency.
+        /// currencies are passed to the service. The cache holds one ExchangeRate per currency
+        /// pair, keyed by both currencies.
         /// </summary>
         public async Task<Result<ExchangeRate>> GetExchangeRate(string fromCurrency, string toCurrency = "ZAR", 
                                                                         bool getCached = false)
@@ -518,11 +518,11 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 {
                     var serverConfig = FetchServerConfig();
 
-                    // An explicit cache request or a server reported as offline returns the one
-                    // cached rate if it exists.
+                    // An explicit cache request or a server reported as offline returns the
+                    // cached rate of this pair if it exists.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate);
+                        var cache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate, fromCurrency + toCurrency);
 
                         if (cache != null)
                             return new Result<ExchangeRate>(true, true, cache, "Retrieved cached values");
@@ -547,7 +547,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // A single rate is kept for only five minutes. For example, a rate stored at
                     // 10:00 stops answering from the cache after 10:05.
                     await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate, 
-                                                    CacheStoreExpiryTimeType.FiveMinutes, result.Data);
+                                                    CacheStoreExpiryTimeType.FiveMinutes, result.Data, fromCurrency + toCurrency);
 
 
                     return result;
@@ -601,8 +601,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                 }
             }
 
-            // Offline path: the one cached rate is returned if it has not expired.
-            var offlineCache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate);
+            // Offline path: the cached rate of this pair is returned if it has not expired.
+            var offlineCache = await CacheManager.GetStoredObject<ExchangeRate>(CacheStorageType.Local, CacheStorageKeyType.ExchangeRate, fromCurrency + toCurrency);
 
             if (offlineCache != null)
                 return new Result<ExchangeRate>(true, true, offlineCache, "Retrieved cached exchange rate");
