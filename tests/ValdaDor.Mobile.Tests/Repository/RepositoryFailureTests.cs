@@ -16,13 +16,17 @@ using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.NewClaim;
 using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
 using ValdaDor.Mobile.Repository.Repository.Cart;
 using ValdaDor.Mobile.Repository.Repository.Expense;
+using ValdaDor.Mobile.Repository.Repository.Search;
 using ValdaDor.Mobile.Repository.Repository.SiteMessage;
 using ValdaDor.Mobile.Services.Models.Attachment;
 using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
 using ValdaDor.Mobile.Services.Models.Cart.CartType;
 using ValdaDor.Mobile.Services.Models.Cart.Response;
+using ValdaDor.Mobile.Services.Models.Generic;
+using ValdaDor.Mobile.Services.Models.Master;
 using ValdaDor.Shared.ServiceClient.Exceptions;
 using Xunit;
+using WireExchangeRate = ValdaDor.Mobile.Services.Models.Expense.Currency.ExchangeRate;
 using WireSiteMessage = ValdaDor.Mobile.Services.Models.Messages.SiteMessage;
 using Receipt = ValdaDor.Mobile.Platform.Models.DataModels.Expense.Receipt.ReceiptAttachment;
 using WireReceipt = ValdaDor.Mobile.Services.Models.Expense.Receipt.ReceiptAttachment;
@@ -223,6 +227,33 @@ namespace ValdaDor.Mobile.Tests.Repository
             public Task DeleteManyReceipts(Guid sessionUid, List<WireReceipt> deleteReceipts) => throw new NotSupportedException();
             public Task DeleteReceiptById(Guid sessionUid, int receiptId) => throw new NotSupportedException();
             public Task<List<ValdaDor.Mobile.Services.Models.Payment.FormOfPayment>> GetFormOfPayment(Guid sessionUid) => throw new NotSupportedException();
+        }
+
+        [Fact]
+        public async Task A_cached_exchange_rate_answers_only_for_its_own_currency_pair()
+        {
+            var repository = new SearchMasterRepository(FakeCache.WithLoggedInUser(), new RateClient());
+            Assert.Equal(18.25m, (await repository.GetExchangeRate("USD", "ZAR")).Data.ExchangeRateValue);
+
+            var result = await repository.GetExchangeRate("EUR", "ZAR", true);
+
+            Assert.True(result.IsSuccess);
+            Assert.Equal(19.75m, result.Data.ExchangeRateValue);
+        }
+
+        private class RateClient : ISearchMasterServiceClient
+        {
+            public Task<WireExchangeRate> GetExchangeRate(Guid sessionUid, string fromCurrency, string toCurrency) =>
+                Task.FromResult(new WireExchangeRate { ExchangeRateValue = fromCurrency == "USD" ? 18.25m : 19.75m });
+
+            public Task<List<MasterCountry>> GetCountries() => throw new NotSupportedException();
+            public Task<List<KeyValueIntStr>> GetCompanyTypes(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<MasterBank>> GetBanks(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<MasterExchangeRate>> GetExchangeRates(Guid sessionUid, string filter) => throw new NotSupportedException();
+            public Task<List<KeyValueIntStr>> GetCardTypes(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<MasterLoyaltyType>> GetLoyaltyTypes(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<MasterIdCodeValue>> GetMealTypes(Guid sessionUid) => throw new NotSupportedException();
+            public Task<List<MasterProvince>> GetProvinces(Guid sessionUid) => throw new NotSupportedException();
         }
     }
 }
