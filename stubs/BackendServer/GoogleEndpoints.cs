@@ -1,6 +1,6 @@
-// Stand-in for the maps place service (place/autocomplete/json and place/details/json under
-// maps/api/): matches the seed's places by name and address, and finds the nearest place to a
-// position. It checks no API key.
+// Stand-in for the maps place and geocode services (place/autocomplete/json, place/details/json
+// and geocode/json under maps/api/): matches the seed's places by name and address, and finds the
+// nearest place to a position. It checks no API key.
 using ValdaDor.Mobile.Services.Models.Google.PlaceSearch;
 using Details = ValdaDor.Mobile.Services.Models.Google.PlaceDetails;
 using Geocode = ValdaDor.Mobile.Services.Models.Google.Geocode;
@@ -13,21 +13,22 @@ namespace BackendServer
         {
             var api = app.MapGroup("/maps/api/place");
 
+            app.MapGet("/maps/api/geocode/json", (string latlng) =>
+            {
+                if (!TryPosition(latlng, out var lat, out var lng)) return Http.Json(new Geocode.GoogleGeocodeResult { Status = "INVALID_REQUEST", Results = new List<Geocode.Result>() });
+                var nearest = store.Seed.Places.OrderBy(p => Distance(lat, lng, p.Latitude, p.Longitude)).Take(1).Where(p => Distance(lat, lng, p.Latitude, p.Longitude) < 50);
+                var results = nearest.Select(p => new Geocode.Result
+                {
+                    FormattedAddress = p.Address, PlaceId = p.PlaceId, Types = p.Types,
+                    AddressComponents = Components(p).Select(c => new Geocode.AddressComponent { LongName = c.Long, ShortName = c.Short, Types = c.Types }).ToList(),
+                    Geometry = new Geocode.Geometry { Location = new Geocode.Location { Lat = p.Latitude, Lng = p.Longitude }, LocationType = "ROOFTOP" }
+                }).ToList();
+                return Http.Json(new Geocode.GoogleGeocodeResult { Status = results.Count == 0 ? "ZERO_RESULTS" : "OK", Results = results });
+            });
+
             api.MapGet("/autocomplete/json", (string input, string location) =>
             {
-                // The app also asks this path with a location and no input for the address at a position.
-                if (string.IsNullOrWhiteSpace(input))
-                {
-                    if (!TryPosition(location, out var lat, out var lng)) return Http.Json(new Geocode.GoogleGeocodeResult { Status = "INVALID_REQUEST", Results = new List<Geocode.Result>() });
-                    var nearest = store.Seed.Places.OrderBy(p => Distance(lat, lng, p.Latitude, p.Longitude)).Take(1).Where(p => Distance(lat, lng, p.Latitude, p.Longitude) < 50);
-                    var results = nearest.Select(p => new Geocode.Result
-                    {
-                        FormattedAddress = p.Address, PlaceId = p.PlaceId, Types = p.Types,
-                        AddressComponents = Components(p).Select(c => new Geocode.AddressComponent { LongName = c.Long, ShortName = c.Short, Types = c.Types }).ToList(),
-                        Geometry = new Geocode.Geometry { Location = new Geocode.Location { Lat = p.Latitude, Lng = p.Longitude }, LocationType = "ROOFTOP" }
-                    }).ToList();
-                    return Http.Json(new Geocode.GoogleGeocodeResult { Status = results.Count == 0 ? "ZERO_RESULTS" : "OK", Results = results });
-                }
+                if (string.IsNullOrWhiteSpace(input)) return Http.Json(new GooglePlaceSearchResult { Status = "INVALID_REQUEST", Predictions = new List<Prediction>() });
                 var origin = TryPosition(location, out var oLat, out var oLng);
                 var matches = store.Seed.Places.Where(p => Http.Matches(input, p.Name, p.Address))
                     .OrderBy(p => origin ? Distance(oLat, oLng, p.Latitude, p.Longitude) : 0).ToList();

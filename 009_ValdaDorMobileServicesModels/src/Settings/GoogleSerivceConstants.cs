@@ -1,8 +1,8 @@
 namespace ValdaDor.Mobile.Services.Models.Settings
 {
     /// <summary>
-    /// Paths of the maps place service, relative to the configured maps domain (which ends in a
-    /// slash).
+    /// Paths of the maps place and geocode services, relative to the configured maps domain (which
+    /// ends in a slash).
     /// </summary>
     public static class GoogleSerivceConstants
     {
@@ -14,6 +14,11 @@ namespace ValdaDor.Mobile.Services.Models.Settings
         public static string AutoCompleteSearchPlacesUrl()
         {
             return "place/autocomplete/json";
+        }
+
+        public static string GeocodeUrl()
+        {
+            return "geocode/json";
         }
     }
 }

@@ -107,7 +107,7 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
         }
 
         /// <summary>
-        /// Both coordinates are required here, so the location parameter is always sent.
+        /// Both coordinates are required here, so the latlng parameter is always sent.
         /// </summary>
         public async Task<GoogleGeocodeResult> GetAddressByPosition(double latitude, double longitude)
         {
@@ -125,13 +125,11 @@ namespace ValdaDor.Mobile.Services.ServiceClient.Google
                     var parameters = new List<RestServiceClient.QueryStringParam>
                     {
                         new RestServiceClient.QueryStringParam("key", "YOUR_GOOGLE_API_KEY"),
-                        new RestServiceClient.QueryStringParam("location", latitude.ToString("0.000000", CultureInfo.InvariantCulture) + "," +
+                        new RestServiceClient.QueryStringParam("latlng", latitude.ToString("0.000000", CultureInfo.InvariantCulture) + "," +
                                                                 longitude.ToString("0.000000", CultureInfo.InvariantCulture))
                     };
 
-                    // This request goes to the same autocomplete route as GetSearchResults, and
-                    // its body is read as a geocode result.
-                    var rawResult = await restClient.SendRequestAsync(GoogleSerivceConstants.AutoCompleteSearchPlacesUrl(), RestServiceClient.RequestMethod.GET, parameters: parameters.ToArray());
+                    var rawResult = await restClient.SendRequestAsync(GoogleSerivceConstants.GeocodeUrl(), RestServiceClient.RequestMethod.GET, parameters: parameters.ToArray());
 
                     var data = JsonConvert.DeserializeObject<GoogleGeocodeResult>(rawResult);
 
