@@ -1,7 +1,7 @@
 namespace ValdaDor.Mobile.Services.Models.Enums
 {
     /// <summary>
-    /// Most values are distinct bits, so matched fields can be combined in one value.
+    /// Each value is a distinct bit, so matched fields can be combined in one value.
     /// </summary>
     public enum UserSearchMatchedStatus : short
     { 
@@ -17,6 +17,6 @@ namespace ValdaDor.Mobile.Services.Models.Enums
 		MobileNoStart = 1024,
 		FirstNameStart = 2048,
 		SurnameStart = 4096,
-		EmployeeNoStart = 8096,
+		EmployeeNoStart = 8192,
 	}
 }
