@@ -69,12 +69,12 @@ namespace ValdaDor.Mobile.Tests.Jobs
             try
             {
                 // Under the audit value no audit approver is asked, and the claim goes to her line manager.
-                var (activity, submit) = OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job lunch", "300");
+                var (activity, submit) = ExpenseJobTests.OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job lunch", "300");
                 Assert.Null(FlowField(submit, "Audit approval"));
                 Assert.DoesNotContain(anna.Id, Submit(activity, submit, "Audit job lunch").ApproverIds);
 
                 // At the audit value she picks the audit approver, who gets the request too.
-                (activity, submit) = OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job banquet", "900");
+                (activity, submit) = ExpenseJobTests.OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, "Audit job banquet", "900");
                 Assert.True(Until(() => FlowField(submit, "Audit approval") != null), "no audit approver is asked");
                 Pick(activity, () => Tap(FlowField(submit, "Audit approval").InputView), "Anna");
                 Assert.Contains(anna.Id, Submit(activity, submit, "Audit job banquet").ApproverIds);
@@ -90,35 +90,18 @@ namespace ValdaDor.Mobile.Tests.Jobs
         public void A_refused_submission_is_not_reported_as_a_success()
         {
             // pieter approves for himself alone, so the server refuses his own claim.
-            var (activity, submit) = OpenSubmit(ServerFixture.Approver, ServerFixture.ApproverPassword, "Own claim dinner", "200");
-            Pick(activity, () => Tap(FlowField(submit, "Line manager *").InputView), "Pieter");
-            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
-            Press(JobSteps.Views(submit).OfType<Button>().First(b => b.Text == "Submit"));
+            var (activity, submit) = ExpenseJobTests.OpenSubmit(ServerFixture.Approver, ServerFixture.ApproverPassword, "Own claim dinner", "200");
+            ExpenseJobTests.PickManagerAndSubmit(activity, submit);
             Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Page == submit)), "the refusal is not shown");
             Assert.NotEqual("Success", PageDialogs.Shown.Single(d => d.Page == submit).Title);
             lock (_server.Store.Sync)
                 Assert.Equal(CartStatusType.Open, _server.Store.ExpenseCarts.Single(c => c.Name == "Own claim dinner").Status.Type);
         }
 
-        /// <summary>The user makes a claim of one Meals line and opens its submission page, with a note typed.</summary>
-        private static (MainActivity, Page) OpenSubmit(string email, string password, string name, string amount)
-        {
-            var activity = (MainActivity)SignIn(email, password);
-            var overview = ExpenseJobTests.NewClaimOfOneLine(activity, name, amount);
-            Press(JobSteps.Views(overview).OfType<Button>().First(b => b.Text == "Submit for approval"));
-            var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
-            Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
-            Assert.True(Until(() => FlowField(submit, "Line manager *") != null), "no line manager is asked");
-            return (activity, submit);
-        }
-
         /// <summary>Picks her line manager, accepts, submits and returns the approval that the server started.</summary>
         private BackendServer.ApprovalRequest Submit(MainActivity activity, Page submit, string name)
         {
-            Pick(activity, () => Tap(FlowField(submit, "Line manager *").InputView), "Pieter");
-            OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
-            Press(JobSteps.Views(submit).OfType<Button>().First(b => b.Text == "Submit"));
+            ExpenseJobTests.PickManagerAndSubmit(activity, submit);
             Assert.True(Until(() => Phone.CurrentPage(activity) != submit), "the claim was not submitted: " + string.Join("|", PageDialogs.Shown.Select(d => d.Title + ": " + d.Message)));
             lock (_server.Store.Sync)
             {

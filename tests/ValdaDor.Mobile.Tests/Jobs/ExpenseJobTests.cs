@@ -183,20 +183,34 @@ namespace ValdaDor.Mobile.Tests.Jobs
         /// </summary>
         internal static string SubmitInApp(ServerFixture server, string name, string amount)
         {
-            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var (activity, submit) = OpenSubmit(ServerFixture.Traveller, ServerFixture.TravellerPassword, name, amount);
+            Press(ButtonOn(submit, "Submit"));
+            Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
+            Assert.Equal(CartStatusType.Open, Stored(server, name).Status.Type);
+            PickManagerAndSubmit(activity, submit);
+            Assert.True(Until(() => Stored(server, name).Status.Type == CartStatusType.Approval), "the claim was not submitted");
+            return Stored(server, name).Reference;
+        }
+
+        /// <summary>The user signs in, makes a claim of one Meals line and opens its submission page, with a note typed.</summary>
+        internal static (MainActivity, Page) OpenSubmit(string email, string password, string name, string amount)
+        {
+            var activity = (MainActivity)SignIn(email, password);
             var overview = NewClaimOfOneLine(activity, name, amount);
             Press(ButtonOn(overview, "Submit for approval"));
             var submit = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("SubmitForApprovalPage", submit?.GetType().Name);
             Type(JobSteps.Views(submit).OfType<Editor>().Single(), "Client workshop in Durban");
-            Press(ButtonOn(submit, "Submit"));
-            Assert.True(Until(() => JobSteps.Views(submit).OfType<Label>().Any(l => l.IsVisible && !string.IsNullOrEmpty(l.Text) && l.TextColor != Color.Default && l.Text.Contains("accept", StringComparison.OrdinalIgnoreCase))), "no acceptance error is shown");
-            Assert.Equal(CartStatusType.Open, Stored(server, name).Status.Type);
+            Assert.True(Until(() => JobSteps.Views(submit).OfType<SfTextInputLayout>().Any(f => f.Hint == "Line manager *" && f.IsVisible)), "no line manager is asked");
+            return (activity, submit);
+        }
+
+        /// <summary>Picks pieter as line manager, ticks the acceptance and presses Submit.</summary>
+        internal static void PickManagerAndSubmit(MainActivity activity, Page submit)
+        {
             Pick(activity, () => Tap(Field(submit, "Line manager *").InputView), "Pieter");
             OnUi(() => JobSteps.Views(submit).OfType<CheckBox>().Single(c => c.IsVisible).IsChecked = true);
             Press(ButtonOn(submit, "Submit"));
-            Assert.True(Until(() => Stored(server, name).Status.Type == CartStatusType.Approval), "the claim was not submitted");
-            return Stored(server, name).Reference;
         }
 
         // Expense tab → New Claim → general claim, named by the user; the claim line page opens.
@@ -214,7 +228,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             return claim;
         }
 
-        internal static Page NewClaimOfOneLine(MainActivity activity, string name, string amount)
+        private static Page NewClaimOfOneLine(MainActivity activity, string name, string amount)
         {
             var claim = StartClaim(activity, name);
             var line = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
