@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Client;
 using PhoneHost;
 using Syncfusion.SfImageEditor.XForms;
 using Syncfusion.XForms.TextInputLayout;
@@ -76,6 +78,33 @@ namespace ValdaDor.Mobile.Tests.Jobs
 
             Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the receipt was not saved");
             Assert.True(Until(() => _server.Store.Receipts.Any(r => r.Receipt.Category?.Id == 1)), "the server holds no categorised receipt");
+        }
+
+        [Fact]
+        public async Task A_receipt_captured_while_the_server_is_down_is_uploaded_when_the_receipts_are_opened_again()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var before = _server.Store.Receipts.Count;
+            Tap(Text(ExpenseMenu(activity), "Receipts"));
+            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            LdClient.SetJsonFlag("current-server-status", LdValue.Parse("{ \"IsOnline\": false, \"Message\": \"Down for maintenance\" }"));
+            try
+            {
+                TakePhoto(() => Press(ButtonOn(receipts, "Add New Receipt")));
+                var editor = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
+                Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
+                System.Threading.Thread.Sleep(500);
+            }
+            finally
+            {
+                LdClient.SetJsonFlag("current-server-status", LdValue.Null);
+            }
+
+            var menu = receipts.Navigation.NavigationStack[0];
+            ProfileJobTests.GoBack(activity, menu);
+            Tap(Text(menu, "Receipts"));
+            Assert.True(Until(() => _server.Store.Receipts.Count > before), "the receipt captured while the server was down never reached it");
         }
 
         [Fact]

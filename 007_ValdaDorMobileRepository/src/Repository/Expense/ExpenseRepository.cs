@@ -944,8 +944,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
         public async Task<Result<List<ReceiptAttachment>>> SyncReceipts(
             List<ReceiptAttachment> receipts)
         {
-            // didFail is set in every catch so that the finally block can queue the receipts. The
-            // early ServerOffline return does not set it, so receipts are not queued in that case.
+            // didFail is set in every catch and on the early ServerOffline return, so that the
+            // finally block can queue the receipts.
             var didFail = false;
             if (IsDeviceOnline())
                 try
@@ -953,6 +953,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var serverOffline = FetchServerConfig();
                     if (!serverOffline.IsOnline)
                     {
+                        didFail = true;
                         return ExpenseMapper.ReceiptAttachmentListToFailure(FailureType.ServerOfflineException, null,
                                 serverOffline.Message);
                     }
