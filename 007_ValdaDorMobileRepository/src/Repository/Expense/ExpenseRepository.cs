@@ -1040,8 +1040,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
 
         /// <summary>
         /// Delta fetch since lastSyncDate. The result is merged with offline receipts and replaces
-        /// the whole Receipt cache, so receipts older than lastSyncDate that the server does not
-        /// return drop out of the cache unless they are in the offline queue.
+        /// only its own receipts in the Receipt cache, so older receipts that the server does not
+        /// return again stay cached.
         /// </summary>
         public async Task<Result<List<ReceiptAttachment>>> SyncReceiptsFromLastDate(DateTime lastSyncDate,
             bool getCached = false)
@@ -1068,8 +1068,12 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     var serviceResponse = await _expenseServiceClient.SyncReceiptsFromLastDate(currentUser.SessionUid, lastSyncDate);
                     var result = ExpenseMapper.ReceiptAttachmentListToSuccess(serviceResponse);
                     result.Data = await getOfflineReceipts(result.Data);
+                    var cachedReceipts =
+                        await CacheManager.GetStoredObject<List<ReceiptAttachment>>(
+                            CacheStorageType.Local, CacheStorageKeyType.Receipts, null) ?? new List<ReceiptAttachment>();
                     await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.Receipts,
-                        CacheStoreExpiryTimeType.OneDay, result.Data);
+                        CacheStoreExpiryTimeType.OneDay, cachedReceipts.Where(x => result.Data.All(y => y.Id != x.Id
+                            && (y.OfflineSyncGuid == Guid.Empty || y.OfflineSyncGuid != x.OfflineSyncGuid))).Concat(result.Data).ToList());
                     return result;
                 }
                 catch (OAuthException ex)
