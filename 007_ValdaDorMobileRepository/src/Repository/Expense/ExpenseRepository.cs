@@ -450,13 +450,13 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
         }
 
         /// <summary>
-        /// The category cache key does not include businessUnitId, filter or the type flags. A
-        /// cached list from one query is returned for any other when getCached is true, on a
-        /// timeout or offline, and each fresh fetch overwrites it.
+        /// The categories are cached per query, keyed by businessUnitId, filter and the type flags,
+        /// so a cached list answers only the query that fetched it.
         /// </summary>
         public async Task<CartCategoryRulesResult> GetExpenseCategories(int businessUnitId, string filter,
             bool isAdvance, bool isAllowance, bool isTripExpense, bool isGeneralExpense, bool getCached = false)
         {
+            var cacheKey = string.Join("|", businessUnitId, filter, isAdvance, isAllowance, isTripExpense, isGeneralExpense);
             if (IsDeviceOnline())
                 try
                 {
@@ -465,7 +465,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     {
                         var cached =
                             await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                                CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
+                                CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, cacheKey);
                         if (cached != null)
                             return new ExpenseCategoryResult(true, true, cached,
                                 "Retrieved cached Expense categories rules List", FailureType.Default, null);
@@ -489,7 +489,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                     }
 
                     await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList,
-                        CacheStoreExpiryTimeType.OneHour, result.Data);
+                        CacheStoreExpiryTimeType.OneHour, result.Data, cacheKey);
                     return result;
                 }
                 catch (OAuthException ex)
@@ -525,7 +525,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
                 {
                     var timeoutCache =
                         await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                            CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
+                            CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, cacheKey);
                     if (timeoutCache != null)
                         return new ExpenseCategoryResult(true, true, timeoutCache,
                             "Service call timed out, retrieved cached data", FailureType.Default, null);
@@ -542,7 +542,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Expense
 
             var offlineCache =
                 await CacheManager.GetStoredObject<List<ValdaDor.Mobile.Platform.Models.DataModels.Category.ExpenseCategoryRules>>(
-                    CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, null);
+                    CacheStorageType.Local, CacheStorageKeyType.ExpenseCategoryRulesList, cacheKey);
             if (offlineCache != null)
                 return new ExpenseCategoryResult(true, true, offlineCache,
                     "Retrieved cached form of payment", FailureType.Default, null);
