@@ -189,6 +189,29 @@ namespace ValdaDor.Mobile.Tests.Repository
             Assert.Equal(new[] { "Cape Cabs", "Harbour Grill", "Waterfront Parking" }, refreshed.Data.Select(r => r.SupplierName).OrderBy(n => n));
         }
 
+        [Fact]
+        public async Task A_delta_sync_keeps_the_older_receipts_in_the_cached_list()
+        {
+            var repository = new ExpenseRepository(FakeCache.WithLoggedInUser(), new ReceiptClient(), null);
+
+            await repository.GetReceipts();
+            await repository.SyncReceiptsFromLastDate(DateTime.Now.AddMinutes(-1));
+            var cached = await repository.GetReceipts(true);
+
+            Assert.Equal(new[] { "Cape Cabs", "Harbour Grill", "Waterfront Parking" }, cached.Data.Select(r => r.SupplierName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public async Task Categories_cached_for_one_filter_do_not_answer_another_after_a_timeout()
+        {
+            var repository = new ExpenseRepository(FakeCache.WithLoggedInUser(), new ReceiptClient(), null);
+            Assert.True((await repository.GetExpenseCategories(11, "taxi", false, false, true, true)).IsSuccess);
+
+            var result = await repository.GetExpenseCategories(11, "meal", false, false, true, true);
+
+            Assert.Equal(FailureType.ServiceTimeoutException, result.FailureType);
+        }
+
         // Answers a new claim as the cart service does when the server fails with 500 and no body;
         // the exception carries the request it was sent.
         private class ServerErrorCartClient : ICartServiceClient<ExpenseCart>
@@ -201,8 +224,9 @@ namespace ValdaDor.Mobile.Tests.Repository
             public Task<CartResponse> UpdateCartItem(ExpenseCart request, Guid sessionUid) => throw new NotSupportedException();
         }
 
-        // Serves a receipt by id, now with its supplier, and a list of two receipts; every other
-        // call fails.
+        // Serves a receipt by id, now with its supplier, a list of two receipts, one receipt as
+        // the recent change and the categories for "taxi"; any other filter times out and every
+        // other call fails.
         private class ReceiptClient : IExpenseServiceClient
         {
             public Task<WireReceipt> GetReceiptById(Guid sessionUid, int receiptId) =>
@@ -216,14 +240,16 @@ namespace ValdaDor.Mobile.Tests.Repository
                 });
 
             public Task<ValdaDor.Mobile.Services.Models.Expense.Summary.ExpenseSummaryOverview> GetClaimSummary(Guid sessionUid) => throw new NotSupportedException();
-            public Task<List<ValdaDor.Mobile.Services.Models.Category.ExpenseCategoryRules>> GetExpenseCategories(Guid sessionUid, int businessUnitId, string filter, bool isAdvance, bool isAllowance, bool isTripExpense, bool isGeneralExpense) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Category.ExpenseCategoryRules>> GetExpenseCategories(Guid sessionUid, int businessUnitId, string filter, bool isAdvance, bool isAllowance, bool isTripExpense, bool isGeneralExpense) =>
+                filter == "taxi" ? Task.FromResult(new List<ValdaDor.Mobile.Services.Models.Category.ExpenseCategoryRules> { new() { Id = 2, Description = "Taxi" } }) : throw new ServiceTimeoutException("timed out", null);
             public Task<ExpenseCart> GetClaimDetail(Guid sessionUid, int cartId, int itemNumber) => throw new NotSupportedException();
             public Task UpdateCostCenters(Guid sessionUid, List<ValdaDor.Mobile.Services.Models.Shared.CostCenterAllocation> costCenters, int cartId, short itemNumber) => throw new NotSupportedException();
             public Task<List<ValdaDor.Mobile.Services.Models.Expense.Trip.ExpenseLinkedTrip>> GetTripList(Guid sessionUid, int companyId, int userId) => throw new NotSupportedException();
             public Task<ValdaDor.Mobile.Services.Models.Permissions.ExpensePermissions> GetExpensePermissions(Guid sessionUid) => throw new NotSupportedException();
             public Task DeleteCartItem(Guid sessionUid, int cartId, int itemNumber, bool reAddToReceipts) => throw new NotSupportedException();
             public Task<List<WireReceipt>> SyncReceipts(Guid sessionUid, List<WireReceipt> receipts) => throw new NotSupportedException();
-            public Task<List<WireReceipt>> SyncReceiptsFromLastDate(Guid sessionUid, DateTime lastSyncDate) => throw new NotSupportedException();
+            public Task<List<WireReceipt>> SyncReceiptsFromLastDate(Guid sessionUid, DateTime lastSyncDate) =>
+                Task.FromResult(new List<WireReceipt> { new WireReceipt { Id = 3, ReceiptId = 3, OfflineSyncGuid = Guid.NewGuid(), Supplier = "Harbour Grill" } });
             public Task DeleteManyReceipts(Guid sessionUid, List<WireReceipt> deleteReceipts) => throw new NotSupportedException();
             public Task DeleteReceiptById(Guid sessionUid, int receiptId) => throw new NotSupportedException();
             public Task<List<ValdaDor.Mobile.Services.Models.Payment.FormOfPayment>> GetFormOfPayment(Guid sessionUid) => throw new NotSupportedException();
