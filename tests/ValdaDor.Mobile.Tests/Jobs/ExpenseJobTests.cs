@@ -73,7 +73,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             // The photo gave no supplier or total, so they and the reason that Meals asks for are typed.
             Type(EntryUnder(detail, "Supplier name"), "Harbour Grill");
             Type(EntryUnder(detail, "Reason"), "Client lunch");
-            Type(EntryUnder(detail, "Amount, notes and attachments"), "150");
+            // 1200 is above Stationery's limit of 1000 but within that of Meals, chosen again after it.
+            Pick(activity, () => Tap(Text(detail, "Expense category")), "Stationery");
+            Type(EntryUnder(detail, "Amount, notes and attachments"), "1200");
+            Pick(activity, () => Tap(Text(detail, "Expense category")), "Meals");
             Press(save);
 
             Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the receipt was not saved");
@@ -122,6 +125,10 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Press(ButtonOn(line, "Continue"));
             Assert.True(Until(() => Field(line, "Category").HasError), "an empty category is accepted");
             Assert.Same(line, Phone.CurrentPage(activity));
+            // A total typed before its category is held to that category's limit once it is chosen.
+            Type((InputView)Field(line, "Total Incl. Tax").InputView, "2000");
+            Pick(activity, () => Tap(Field(line, "Category").InputView), "Meals");
+            Assert.True(Until(() => JobSteps.Views(line).OfType<Label>().Any(l => l.Text == "The amount is above the allowed maximum" && OnScreen(l))), "a total above the category's limit is not flagged");
             FillLine(activity, line, "Meals", "150", noReceiptReason: "Lost");
             Press(ButtonOn(line, "Continue"));
             Assert.True(Until(() => Phone.CurrentPage(activity) == claim), "the first line did not come back to the claim");

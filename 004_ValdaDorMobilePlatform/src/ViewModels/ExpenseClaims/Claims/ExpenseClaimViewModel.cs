@@ -330,8 +330,10 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
                         LocalAmount.Value = _ocrAmount;
                     }
 
-                    // A MaxValue of zero or less means there is no limit for the category.
+                    // A MaxValue of zero or less means there is no limit for the category. The
+                    // amount already entered is checked again against this limit.
                     HasMaxValue = ExpenseCategory.Value.MaxValue > 0;
+                    validateMaxValues(d);
 
                     SpecialInstruction.Value = ExpenseCategory.Value.Instruction;
                     AttachmentRequired = _context.ExpenseCategory.Value?.AttachmentRequired ?? false;

@@ -221,11 +221,13 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Receipts
 
         private void setPropertyChangeNotifications()
         {
-            // HasMaxValue is left unchanged when the category is cleared to null.
+            // HasMaxValue is left unchanged when the category is cleared to null. The amount
+            // already entered is checked again against the new category's limit.
             _context.ExpenseCategory.OnValueChangeEvent = d =>
             {
                 if (ExpenseCategory.Value != null)
                     HasMaxValue = ExpenseCategory.Value.MaxValue > 0;
+                validateMaxValues(d);
             };
 
             // Shared by the currency selection and by rate changes on the selected currency. It
