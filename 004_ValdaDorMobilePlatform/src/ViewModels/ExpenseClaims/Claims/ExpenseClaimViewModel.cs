@@ -85,7 +85,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             DeleteItemClickCommand = new DelegateCommand(deleteItemAction);
             SelectCostCentersClickCommand = new DelegateCommand(editCostCentersAction);
             DeleteCostCentersClickCommand = new DelegateCommand<CostCenterAllocation>(deleteCostCentersAction);
-            SaveCostCentersClickCommand = new DelegateCommand<bool?>(saveCostCentersAction);
+            SaveCostCentersClickCommand = new DelegateCommand<bool?>(async (isItemSave) => await saveCostCentersAction(isItemSave));
             ClearLinkToTripValueClickCommand = new DelegateCommand(clearLinkToTripValueAction);
             OnCostCenterPercentageModifiedCommand = new DelegateCommand<CostCenterAllocation>(onCostCenterPercentageModifiedAction);
             OnCostCenterAmountModifiedCommand = new DelegateCommand<CostCenterAllocation>(onCostCenterAmountModifiedAction);
@@ -1005,7 +1005,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             }
 
             //Cost Centers
-            saveCostCentersAction(true);
+            await saveCostCentersAction(true);
             ChangeContentStatus(LoadingStatus.ShowContent);
 
             if(_isAddClaim)
@@ -1175,7 +1175,7 @@ namespace ValdaDor.Mobile.Platform.ViewModels.ExpenseClaims.Claims
             }
         }
 
-        private async void saveCostCentersAction(bool? isItemSave = false)
+        private async Task saveCostCentersAction(bool? isItemSave = false)
         {
             try
             {
