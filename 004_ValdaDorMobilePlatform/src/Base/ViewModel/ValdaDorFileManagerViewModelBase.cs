@@ -254,8 +254,7 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
         await PageDialogService.DisplayActionSheetAsync(LocalizationHelper.Localize(LocalizationKey.SelectAction), buttons.ToArray());
 
-        // If a handler returns without completing the task, this await never finishes. That
-        // happens when a receipt is chosen.
+        // If a handler returns without completing the task, this await never finishes.
         return await _tcs.Task;
     }
 
@@ -925,11 +924,15 @@ public abstract class ValdaDorFileManagerViewModelBase<TAttachmentType> : ValdaD
 
             var receipt = await tcs.Task;
 
-            // A non-null receipt leaves the menu task pending. A null receipt completes it with
-            // Success.
+            // A chosen receipt completes the menu task as SelectReceipt. A null receipt completes
+            // it as Cancelled.
             if (receipt == null)
             {
                 _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(AttachmentStatusType.Cancelled));
+            }
+            else
+            {
+                _tcs?.TrySetResult(new AttachmentActionResult<TAttachmentType>(receipt as TAttachmentType, AttachmentStatusType.SelectReceipt));
             }
         });
     }
