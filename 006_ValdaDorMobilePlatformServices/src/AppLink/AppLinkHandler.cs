@@ -713,7 +713,11 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			//Claims - Claim - Details
 			if (appLink.Type == AppLinkType.ExpenseClaimView)
 			{
-				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
+				var navigationParams = new NavigationParameters();
+				navigationParams.Add("CartId", pushDataPayload == null ? appLink.Payload.CartId : pushDataPayload?.Properties?.CartId); //Key
+				navigationParams.Add(GuidKey, pushDataPayload == null ? appLink.Payload.CartGuid : pushDataPayload?.Properties?.CartGuid); //Guid
+
+				var navigation = new AppLinkNavigation(appLink, navigationParams);
 
 				return navigation;
 			}
@@ -721,7 +725,11 @@ namespace ValdaDor.Mobile.Platform.Services.AppLink
 			//Claims - Claim - Item Details
 			if (appLink.Type == AppLinkType.ExpenseClaimItemView)
 			{
-				var navigation = new AppLinkNavigation(appLink, new NavigationParameters());
+				var navigationParams = new NavigationParameters();
+				navigationParams.Add("CartId", pushDataPayload == null ? appLink.Payload.CartId : pushDataPayload?.Properties?.CartId); //Key
+				navigationParams.Add(ItemNumberKey, pushDataPayload == null ? appLink.Payload.CartItemNumber : pushDataPayload?.Properties?.CartItemNumber); //Int
+
+				var navigation = new AppLinkNavigation(appLink, navigationParams);
 
 				return navigation;
 			}
