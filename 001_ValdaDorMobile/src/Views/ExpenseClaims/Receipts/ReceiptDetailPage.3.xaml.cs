@@ -28,6 +28,7 @@ namespace ValdaDor.Mobile.Views.ExpenseClaims.Receipts
 
             // Field bindings run after InitializeComponent, because the named layouts are only
             // assigned there and would be null before it.
+            ApplyPageAndPaymentBindings();
             ApplyFieldBindings();
         }
 
