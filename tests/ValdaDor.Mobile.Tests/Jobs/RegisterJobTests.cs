@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using PhoneHost;
 using Syncfusion.XForms.TextInputLayout;
+using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Tests.Server;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -16,6 +17,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// Register with a one-time PIN: from the login page's "Sign up" to the register page, a submit
     /// with no e-mail or number, then a new company address; the PIN the server sends (its outbox
     /// on the console) is entered wrong and then right, and the password she then chooses signs her in.
+    /// A known mobile number, with its country code picked, is sent a PIN too.
     /// </summary>
     [Collection("Server")]
     public class RegisterJobTests
@@ -37,6 +39,24 @@ namespace ValdaDor.Mobile.Tests.Jobs
             {
                 Console.SetOut(console);
             }
+        }
+
+        [Fact]
+        public void A_known_mobile_number_is_sent_a_pin()
+        {
+            Environment.SetEnvironmentVariable("VALDADOR_APPDATA", Directory.CreateTempSubdirectory("valdador-register").FullName);
+            Start.FreshStart.ForgetCachedSettings();
+            var activity = (MainActivity)Phone.Start();
+            var login = Phone.WaitForPage(activity, TimeSpan.FromSeconds(60), TimeSpan.FromSeconds(1));
+            Tap(JobSteps.Views(login).OfType<Label>().SelectMany(l => l.FormattedText?.Spans ?? Enumerable.Empty<Span>()).Single(s => s.Text == " Sign up"));
+            var register = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var fields = JobSteps.Views(register).OfType<SfTextInputLayout>().ToList();
+            Pick(activity, () => Tap(fields.Single(f => f.Hint == "Code")), "South Africa");
+            Type(JobSteps.Views(fields.Single(f => f.Hint == "Number")).OfType<Entry>().Single(), "0821234567");
+            Press(JobSteps.Views(register).OfType<Button>().Single(b => b.Text == "Submit"));
+            var otp = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("OtpScreenPage", otp?.GetType().Name);
+            Assert.Contains(JobSteps.Views(otp).OfType<Label>(), l => l.Text == "Please enter the One-Time Pin sent to your Mobile Number: 0821234567");
         }
 
         private static void Register(StringWriter outbox)
