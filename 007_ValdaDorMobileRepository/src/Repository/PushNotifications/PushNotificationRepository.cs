@@ -168,20 +168,18 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                             serverOfflineMessages.HasNeverSynced = true;
                         }
 
-                        // Sync groups are matched by category type. When none exists, the caller's
-                        // pushGroup object itself becomes the queued group, so later edits to that
-                        // object also change what is queued.
+                        // Sync groups are matched by category type. When none exists, a new group
+                        // of that category is queued, holding only the read notifications below.
                         var syncGroup = serverOfflineMessages.ItemsToSync.FirstOrDefault(x => x.Category.Type == pushGroup.Category.Type);
                         var syncGroupExists = true;
                         if (syncGroup == null)
                         {
                             syncGroupExists = false;
-                            syncGroup = pushGroup;
+                            syncGroup = new PushNotificationGroup { Category = pushGroup.Category };
                         }
 
                         // Read notifications are merged in by Id, so marking the same message
-                        // twice queues it only once. When syncGroup is pushGroup itself, every
-                        // read notification is already present by Id and nothing is added.
+                        // twice queues it only once.
                         foreach (var notification in readNotifications)
                         {
                             if (syncGroup.Notifications.Any(x => x.Id == notification.Id))
