@@ -5,7 +5,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using LaunchDarkly.Sdk;
+using LaunchDarkly.Sdk.Client;
 using ValdaDor.Mobile.Abstractions.Cache;
+using ValdaDor.Mobile.Abstractions.Repository;
 using ValdaDor.Mobile.Abstractions.ServiceClients;
 using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
 using ValdaDor.Mobile.Platform.Models.DataModels.Cache;
@@ -14,10 +17,16 @@ using ValdaDor.Mobile.Platform.Services.Localization;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.Claims;
 using ValdaDor.Mobile.Platform.Models.ContextModels.Expense.NewClaim;
 using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
+using ValdaDor.Mobile.Platform.Models.DataModels.PushNotifications;
+using ValdaDor.Mobile.Platform.Models.DataModels.Sync;
+using ValdaDor.Mobile.Platform.Models.PlatformModels.Results;
+using ValdaDor.Mobile.Platform.Services.RemoteAppConfiguration;
 using ValdaDor.Mobile.Repository.Repository.Cart;
 using ValdaDor.Mobile.Repository.Repository.Expense;
+using ValdaDor.Mobile.Repository.Repository.PushNotifications;
 using ValdaDor.Mobile.Repository.Repository.Search;
 using ValdaDor.Mobile.Repository.Repository.SiteMessage;
+using ValdaDor.Mobile.Repository.Repository.Travel;
 using ValdaDor.Mobile.Services.Models.Attachment;
 using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
 using ValdaDor.Mobile.Services.Models.Cart.CartType;
@@ -25,6 +34,7 @@ using ValdaDor.Mobile.Services.Models.Cart.Response;
 using ValdaDor.Mobile.Services.Models.Generic;
 using ValdaDor.Mobile.Services.Models.Master;
 using ValdaDor.Shared.ServiceClient.Exceptions;
+using Xamarin.Essentials;
 using Xunit;
 using WireExchangeRate = ValdaDor.Mobile.Services.Models.Expense.Currency.ExchangeRate;
 using WireSiteMessage = ValdaDor.Mobile.Services.Models.Messages.SiteMessage;
@@ -35,8 +45,10 @@ namespace ValdaDor.Mobile.Tests.Repository
 {
     /// <summary>
     /// A service client that throws must come back as the failed result the view model shows:
-    /// the failure type it branches on and the message it puts on screen.
+    /// the failure type it branches on and the message it puts on screen. Runs with the server's
+    /// jobs, as the offline cases switch the device's network and the server status for a moment.
     /// </summary>
+    [Collection("Server")]
     public class RepositoryFailureTests
     {
         private static HttpClientException http(HttpStatusCode code) =>
@@ -281,5 +293,33 @@ namespace ValdaDor.Mobile.Tests.Repository
             public Task<List<MasterIdCodeValue>> GetMealTypes(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<MasterProvince>> GetProvinces(Guid sessionUid) => throw new NotSupportedException();
         }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public async Task A_message_read_offline_queues_only_the_read_messages_of_its_category(bool deviceOffline)
+        {
+            var cache = FakeCache.WithLoggedInUser();
+            var group = new PushNotificationGroup();
+            group.Notifications.Add(new PushNotification { Id = 1, IsRead = true });
+            group.Notifications.Add(new PushNotification { Id = 2 });
+            await RemoteConfigManager.Current.DefaultInitialise();
+            try
+            {
+                if (deviceOffline) Connectivity.SetNetworkAccess(NetworkAccess.None);
+                else LdClient.SetJsonFlag("current-server-status", LdValue.Parse("{ \"IsOnline\": false, \"Message\": \"Down\" }"));
+                await new PushNotificationRepository(cache, null).MarkMessageAsRead(group);
+            }
+            finally
+            {
+                Connectivity.SetNetworkAccess(NetworkAccess.Internet);
+                LdClient.SetJsonFlag("current-server-status", LdValue.Null);
+            }
+
+            var queued = await cache.GetStoredObject<PushNotificationSync>(CacheStorageType.Local, CacheStorageKeyType.PushNotificationsOfflineSyncList);
+            Assert.Equal(new[] { 1 }, queued.ItemsToSync.Single().Notifications.Select(n => n.Id));
+            Assert.Equal(1, queued.Count);
+        }
+
     }
 }

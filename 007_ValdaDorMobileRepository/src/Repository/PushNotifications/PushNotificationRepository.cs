@@ -282,7 +282,7 @@ namespace ValdaDor.Mobile.Repository.Repository.PushNotifications
                 if (offlineSyncGroup == null)
                 {
                     offlineSyncGroupExists = false;
-                    offlineSyncGroup = pushGroup;
+                    offlineSyncGroup = new PushNotificationGroup { Category = pushGroup.Category };
                 }
 
                 foreach (var notification in readNotifications)
