@@ -279,15 +279,28 @@ namespace ValdaDor.Mobile.Tests.Repository
             Assert.Equal(19.75m, result.Data.ExchangeRateValue);
         }
 
+        [Fact]
+        public async Task Cached_exchange_rates_answer_only_for_their_own_filter()
+        {
+            var repository = new SearchMasterRepository(FakeCache.WithLoggedInUser(), new RateClient());
+            await repository.GetExchangeRates("USD");
+
+            var result = await repository.GetExchangeRates("EUR", true);
+
+            Assert.Equal("EUR", Assert.Single(result.Data).CurrencyCode);
+        }
+
         private class RateClient : ISearchMasterServiceClient
         {
+            public Task<List<MasterExchangeRate>> GetExchangeRates(Guid sessionUid, string filter) =>
+                Task.FromResult(new List<MasterExchangeRate> { new MasterExchangeRate { CurrencyCode = filter } });
+
             public Task<WireExchangeRate> GetExchangeRate(Guid sessionUid, string fromCurrency, string toCurrency) =>
                 Task.FromResult(new WireExchangeRate { ExchangeRateValue = fromCurrency == "USD" ? 18.25m : 19.75m });
 
             public Task<List<MasterCountry>> GetCountries() => throw new NotSupportedException();
             public Task<List<KeyValueIntStr>> GetCompanyTypes(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<MasterBank>> GetBanks(Guid sessionUid) => throw new NotSupportedException();
-            public Task<List<MasterExchangeRate>> GetExchangeRates(Guid sessionUid, string filter) => throw new NotSupportedException();
             public Task<List<KeyValueIntStr>> GetCardTypes(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<MasterLoyaltyType>> GetLoyaltyTypes(Guid sessionUid) => throw new NotSupportedException();
             public Task<List<MasterIdCodeValue>> GetMealTypes(Guid sessionUid) => throw new NotSupportedException();

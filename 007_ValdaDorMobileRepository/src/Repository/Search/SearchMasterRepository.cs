@@ -400,7 +400,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
         /// <summary>
         /// Returns exchange rates for the given filter, which is passed straight to the service.
-        /// The cache is read and written under a single key, whatever the filter.
+        /// The cache holds one list per filter, keyed by the filter.
         /// </summary>
         public async Task<Result<List<MasterExchangeRate>>> GetExchangeRates(string filter, bool getCached = false)
         {
@@ -414,7 +414,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // rates before the network.
                     if (getCached || !serverConfig.IsOnline)
                     {
-                        var cache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Local, CacheStorageKeyType.MasterExchangeRates);
+                        var cache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Local, CacheStorageKeyType.MasterExchangeRates, filter);
 
                         if (cache != null)
                             return new Result<List<MasterExchangeRate>>(true, true, cache,
@@ -439,7 +439,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
                     // Rates are cached for one hour rather than two weeks. For example, rates
                     // stored at 10:00 can answer offline requests until 11:00.
                     await CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.MasterExchangeRates,
-                                                    CacheStoreExpiryTimeType.OneHour, result.Data);
+                                                    CacheStoreExpiryTimeType.OneHour, result.Data, filter);
 
 
                     return result;
@@ -495,7 +495,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Search
 
             // Offline path: only cached rates can answer.
             var offlineCache = await CacheManager.GetStoredObject<List<MasterExchangeRate>>(CacheStorageType.Local,
-                                                                                    CacheStorageKeyType.MasterExchangeRates);
+                                                                                    CacheStorageKeyType.MasterExchangeRates, filter);
 
             if (offlineCache != null)
                 return new Result<List<MasterExchangeRate>>(true, true, offlineCache,
