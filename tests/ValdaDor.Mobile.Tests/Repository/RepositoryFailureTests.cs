@@ -334,5 +334,40 @@ namespace ValdaDor.Mobile.Tests.Repository
             Assert.Equal(1, queued.Count);
         }
 
+        [Fact]
+        public async Task Cached_trip_documents_answer_only_for_their_own_item()
+        {
+            var repository = new TripItineraryRepository(FakeCache.WithLoggedInUser(), new DocumentClient(), new SavedAttachments(), null);
+            var cart = Guid.NewGuid();
+            await repository.GetTripDocuments(cart, 7, 1, false);
+            await repository.GetTripDocuments(cart, 7, 2, false);
+
+            var result = await repository.GetTripDocuments(cart, 7, 1, false, true);
+
+            Assert.Equal(101, Assert.Single(result.Data).Id);
+        }
+
+        // Serves one document per item, numbered 100 and the item's number.
+        private class DocumentClient : ITripItineraryServiceClient
+        {
+            public Task<List<FileTravelAttachmentDetail>> GetTripDocuments(Guid sessionGuid, int cartId, int itemNumber, bool includeFilePayload) =>
+                Task.FromResult(new List<FileTravelAttachmentDetail> { new FileTravelAttachmentDetail { Id = 100 + itemNumber } });
+
+            public Task<List<ValdaDor.Mobile.Services.Models.Travel.Itinerary.TravelCartOverview>> GetItineraryTripList(Guid sessionGuid, bool includeFutureTrips, bool includePastTrips, int daysToGoBack) => throw new NotSupportedException();
+            public Task<List<TravelCart>> GetTripListDetails(Guid sessionGuid, bool includeFilePayload, Guid cartGuid) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Travel.Itinerary.TravelCartSummary>> GetFutureTripDetails(Guid sessionGuid) => throw new NotSupportedException();
+            public Task<int> AddTripDocument(Guid sessionGuid, Guid cartGuid, int cartId, int itemNumber, short attachmentTypeId, System.IO.FileStream file) => throw new NotSupportedException();
+            public Task<bool> DeleteDocument(Guid sessionGuid, Guid cartGuid, int cartId, int itemNumber, int attachmentId) => throw new NotSupportedException();
+            public Task<List<ValdaDor.Mobile.Services.Models.Travel.Transfer.TransferUpdate>> GetTransferUpdates(Guid sessionGuid, Guid cartGuid, int itemNumber) => throw new NotSupportedException();
+        }
+
+        // Saves each downloaded document under its own id.
+        private class SavedAttachments : IAttachmentRepository
+        {
+            public Task<Result<Attachment>> DownloadAndSaveAttachmentLocally(Guid guid, int id, ValdaDor.Mobile.Platform.Models.Enums.AttachmentType typeId, bool getCached = true) =>
+                Task.FromResult(new Result<Attachment>(true, false, new Attachment { Id = id }, ""));
+
+            public Task<Result<Attachment>> UploadAttachment(Attachment attachment, System.IO.FileStream stream, bool isOcrRequired) => throw new NotSupportedException();
+        }
     }
 }

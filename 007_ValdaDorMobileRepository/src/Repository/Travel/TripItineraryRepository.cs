@@ -352,7 +352,7 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
 
         /// <summary>
         /// Returns the documents attached to one cart item. The cache entry is keyed by the cart
-        /// guid, while the service call is addressed by cartId and itemNumber.
+        /// guid and itemNumber, while the service call is addressed by cartId and itemNumber.
         /// </summary>
         public async Task<Result<List<AttachmentTravel>>> GetTripDocuments(Guid cartGuid,
                                                                           int cartId,
@@ -369,9 +369,9 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     ServerStatusConfig serverOffline = this.FetchServerConfig();
                     if (getCached || !serverOffline.IsOnline)
                     {
-                        // The key suffix is cartGuid.ToString(), so each cart has its own entry
-                        // under DocumentsForCartGuid.
-                        List<AttachmentTravel> cachedResult = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString());
+                        // The key suffix is the cart guid and itemNumber, so each item of a cart
+                        // has its own entry under TripDocumentsList.
+                        List<AttachmentTravel> cachedResult = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString() + itemNumber);
                         if (cachedResult != null)
                         {
                             return new Result<List<AttachmentTravel>>(true, true, cachedResult, "Retrieved cached Trip documents list", FailureType.Default, null);
@@ -394,15 +394,15 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
                     var result = await TripItineraryMapper.TripDocumentResponseToSuccess(serviceResponse, cartGuid, cartId, this._attachmentRepository);
 
                     // A null Data result is returned without writing to the cache, so any earlier
-                    // cached document list for this cart stays in place.
+                    // cached document list for this item stays in place.
                     if (result.Data == null)
                     {
                         return result;
                     }
 
-                    // Written with a weekly expiry. The key holds only the cart guid, so fetching
-                    // another itemNumber of the same cart replaces the stored list.
-                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, CacheStoreExpiryTimeType.OneWeek, result.Data, cartGuid.ToString());
+                    // Written with a weekly expiry under the cart guid and itemNumber, so another
+                    // item of the same cart keeps its own stored list.
+                    await this.CacheManager.InsertObject(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, CacheStoreExpiryTimeType.OneWeek, result.Data, cartGuid.ToString() + itemNumber);
 
                     return result;
                 }
@@ -443,8 +443,8 @@ namespace ValdaDor.Mobile.Repository.Repository.Travel
             }
             else
             {
-                // Offline reads use the same cart-guid key that the online path writes.
-                List<AttachmentTravel> offlineCache = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString());
+                // Offline reads use the same cart-guid and item key that the online path writes.
+                List<AttachmentTravel> offlineCache = await this.CacheManager.GetStoredObject<List<AttachmentTravel>>(CacheStorageType.Local, CacheStorageKeyType.TripDocumentsList, cartGuid.ToString() + itemNumber);
                 if (offlineCache != null)
                 {
                     return new Result<List<AttachmentTravel>>(true, true, offlineCache, "Retrieved cached Trip document list", FailureType.Default, null);
