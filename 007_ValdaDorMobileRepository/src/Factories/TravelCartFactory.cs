@@ -234,9 +234,8 @@ namespace ValdaDor.Mobile.Repository.Factories
                         }
                         else if (fareOption.Flights.Count >= 1)
                         {
-                            // Every stage item gets the full fare's traveller fares, so with two
-                            // stages the same traveller totals show up in both items and are both
-                            // counted by calculateLineTotal.
+                            // The fare's traveller fares price the whole fare, so only the first
+                            // stage item carries them and calculateLineTotal counts them once.
                             cartItems.AddRange(fareOption.Flights.GroupBy(x => x.StageNumber)
                                 .Select(groupedFlights => mapMultiFlight(groupedFlights.ToList(), fareOption, airItem,
                                     costCenterAllocations, attachments)).ToList());
@@ -317,7 +316,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         EndDate = availableFlight.Schedule.EndDate,
                         Duration = availableFlight.Schedule.Duration
                     },
-                    TravellerFares = mapTravellerFares(fareOption),
+                    TravellerFares = availableFlight == fareOption.Flights.First() ? mapTravellerFares(fareOption) : new(),
                     ConnectingFlights = new()
                 },
                 MissedSavingsReason = mapComment(airItem.MissedSavings),
@@ -401,7 +400,7 @@ namespace ValdaDor.Mobile.Repository.Factories
                         EndDate = firstFlight.Schedule.EndDate,
                         Duration = firstFlight.Schedule.Duration
                     },
-                    TravellerFares = mapTravellerFares(fareOption),
+                    TravellerFares = firstFlight == fareOption.Flights.First() ? mapTravellerFares(fareOption) : new(),
                     ConnectingFlights = flights.Select(x =>
                         new ConnectingFlight
                         {

@@ -1,5 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using ValdaDor.Mobile.Platform.Models.ContextModels.Travel.Booking.Booking;
+using ValdaDor.Mobile.Platform.Models.DataModels.Attachments;
+using ValdaDor.Mobile.Platform.Models.DataModels.Auth.LoginOld;
+using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Air.Options;
+using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Availability.Air;
+using ValdaDor.Mobile.Platform.Models.DataModels.Travel.Interfaces;
+using ValdaDor.Mobile.Repository.Factories;
 using ValdaDor.Mobile.Repository.Mappers;
 using ValdaDor.Mobile.Services.Models.Enums;
 using ValdaDor.Mobile.Services.Models.Shared;
@@ -67,6 +75,29 @@ namespace ValdaDor.Mobile.Tests.Repository
             var failed = TravelMapper.TravelSessionToSuccess(outcome);
             Assert.True(failed.HasFailed);
             Assert.Null(failed.Data);
+        }
+
+        // A fare of two stages (a return trip, or one with connections) prices both together, so
+        // the booked cart counts its traveller fares once, whether or not the flights have parents.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void A_fare_over_two_stages_is_counted_once_in_the_cart_total(bool parented)
+        {
+            var fare = new Fare();
+            fare.TravellerFares.Add(new ValdaDor.Mobile.Platform.Models.DataModels.Travel.Availability.Air.TravellerFare { FareCostBreakdowns = { new FareCostBreakdown() } });
+            fare.TravellerFares[0].FareCostBreakdowns[0].TotalFare.TotalIncl = 4715m;
+            foreach (var stage in new[] { 1, 2 })
+                fare.Flights.Add(new Flight { StageNumber = stage, ParentFlight = parented ? new ParentFlight { Id = stage } : null });
+            var context = new CheckoutTravelContext { TravelSession = new ValdaDor.Mobile.Platform.Models.DataModels.Travel.Session.TravelSession { CurrencyCode = "ZAR", TaxRate = 15m } };
+            context.CostCenters.Value = new ObservableCollection<ValdaDor.Mobile.Platform.Models.DataModels.Shared.CostCenterAllocation>();
+            var ticket = new TicketOption { System = new ValdaDor.Mobile.Platform.Models.DataModels.Travel.Shared.TravelSystem() };
+            ticket.Fares.Add(fare);
+            context.SearchOptions.Value = new ObservableCollection<ITravelSearchOption> { new AirTicketSearchOption { SelectedTicket = ticket } };
+
+            var cart = new TravelCartFactory(null).GetTravelCart(new CurrentLoggedInUser(), context, new ObservableCollection<AttachmentTravel>());
+
+            Assert.Equal(4715m, cart.Total.TotalIncl);
         }
     }
 }
