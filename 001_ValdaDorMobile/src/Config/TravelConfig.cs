@@ -21,6 +21,7 @@ using ValdaDor.Mobile.Platform.ViewModels.Travel.Rewards;
 using ValdaDor.Mobile.Views.Travel.Booking.NewBooking;
 using ValdaDor.Mobile.Platform.ViewModels.Travel.Booking.NewBooking;
 using ValdaDor.Mobile.Abstractions.PlatformServices;
+using ValdaDor.Mobile.Services.Models.Settings;
 
 namespace ValdaDor.Mobile.Config
 {
@@ -68,6 +69,9 @@ namespace ValdaDor.Mobile.Config
             var fileManager = containerProvider.Resolve<IFileManager>();
             var attachmentRepository = containerProvider.Resolve<IAttachmentRepository>();
             var attachmentServiceClient = containerProvider.Resolve<IAttachmentServiceClient>();
+
+            // Carrier logos are addressed on the web server that the travel clients call.
+            TravelServiceConstants.LogoServer = config.ValdaDorDomain;
 
             var tripItineraryServiceClient = new TripItineraryServiceClient(config);
             // The itinerary repository receives the resolved attachment repository and client

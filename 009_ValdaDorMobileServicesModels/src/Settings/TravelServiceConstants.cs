@@ -19,12 +19,18 @@ namespace ValdaDor.Mobile.Services.Models.Settings
         }
 
         /// <summary>
-        /// Path of the logo of the airline with the given code; a null code gives the path with an
-        /// empty code.
+        /// The web server the logos come from, ending in a slash; the app sets it where it sets up
+        /// its travel services.
+        /// </summary>
+        public static string LogoServer { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Address of the logo of the airline with the given code on LogoServer; a null code gives
+        /// the address with an empty code.
         /// </summary>
         public static string AirTaleLogoUrl(string vendorCode)
         {
-            return $"{_servicePath}/Vendor/Air/Logo/{Uri.EscapeDataString(vendorCode ?? string.Empty)}";
+            return $"{LogoServer}{_servicePath}/Vendor/Air/Logo/{Uri.EscapeDataString(vendorCode ?? string.Empty)}";
         }
 
         #region Search

@@ -30,7 +30,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// dialog, a line for each flight; the cheaper options were a tap away at checkout), waits for her approver in her pending trips, and
     /// its itinerary holds both flights. Her approver approves it, and the notification of his decision
     /// opens its itinerary. A multi-city search (JNB to CPT, then on to DUR) comes to
-    /// the legs' ticket options.
+    /// the legs' ticket options, and its one fare through checkout to a booked trip.
     /// </summary>
     [Collection("Server")]
     public class FlightBookingJobTests
@@ -64,7 +64,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         [Fact]
-        public void A_booker_searches_a_multi_city_trip_to_its_ticket_options()
+        public void A_booker_books_a_multi_city_trip_through_checkout()
         {
             var activity = (MainActivity)SignIn(Booker, BookerPassword);
             var search = OpenSearch(activity);
@@ -107,6 +107,18 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var options = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TicketOptionSelectionPage", options?.GetType().Name);
             Assert.True(Until(() => new[] { "KR301", "KR611" }.All(flight => JobSteps.Views(options).OfType<Label>().Any(l => l.Text == flight))), "the ticket options hold no KR301 on to KR611");
+
+            // She picks them and a fare for both legs; the checkout opens, its ticket card showing the
+            // carrier's logo from the web server, and its last step and the booked trip count that
+            // one fare once.
+            Tap(Around(JobSteps.Views(options).OfType<Label>().First(l => l.Text == "KR301")).OfType<TicketOptionTemplate>().First());
+            var fares = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("FareSelectionPage", fares?.GetType().Name);
+            Tap(JobSteps.Views(fares).OfType<Label>().First(l => l.Text == "Fare 1"));
+            var checkout = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
+            Checkout(activity, checkout, "Durban visit", "4,715.00", null);
+            lock (_server.Store.Sync)
+                Assert.Equal(4715m, _server.Store.TravelCarts.Last(c => c.Name == "Durban visit").Total.TotalIncl);
         }
 
         /// <summary>Books the trip and returns its reference.</summary>
@@ -157,47 +169,23 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 Tap(JobSteps.Views(fares).OfType<Label>().First(l => l.Text == "Fare 1"));
             }
             var checkout = Phone.WaitForPage(activity, JobSteps.Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("CheckoutTravelPage", checkout?.GetType().Name);
-            // The checkout summary asks for a trip name and shows both chosen flights.
-            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Entry>().Any(e => e.IsVisible && e.Placeholder == "Trip Name")), "checkout shows no trip name");
-            Type(JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name"), "Johannesburg visit");
-            var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
-            Assert.Contains("PW127", shown);
-            Assert.Contains("KR301", shown);
-
-            // She gives the reason for travel, accepts each ticket's change terms, and says why the
-            // cheaper return flight (PW120) was passed over.
-            Pick(activity, "Reason for travel *", "Client meeting");
-            foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
-                OnUi(() => box.IsChecked = true);
-            // "Cheaper options" opens the missed savings, which list the cheaper PW120 (R 184.00 less); she closes them.
-            Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && OnScreen(l)));
-            Page savings = null;
-            Assert.True(Until(() => JobSteps.Views(savings = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == "Missed Savings")), "no missed savings opened");
-            Assert.Contains("184.00", JobSteps.Views(savings).OfType<Label>().Select(l => l.Text));
-            Press(JobSteps.Views(savings).OfType<Button>().Single(b => b.Text == "Close"));
-            Assert.True(Until(() => Phone.CurrentPage(activity) == checkout), "the missed savings do not close");
-            Pick(activity, "Missed savings reason *", "Departure time");
-
-            // With the summary answered, Next leaves it for the compliance step.
-            var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
-            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
-            Assert.True(Until(() => !OnScreen(tripName)), "the summary does not pass");
-
-            // On the compliance step she chooses her travel approver; payment takes her travel card.
-            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
-                .Any(l => l.Hint.StartsWith("Travel approver") && OnScreen(l))), "the compliance step asks for no approver");
-            var approver = JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().Single(l => l.Hint.StartsWith("Travel approver"));
-            JobSteps.Pick(activity, () => Tap(approver), "Pieter van Wyk");
-            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
-            Assert.True(Until(() => Shown(checkout, "************5559")), "payment shows no travel card");
-
-            // The last step totals the trip (R 1 350 + R 1 450 + 15%), and Submit books it; the
-            // company's approval makes it wait for Pieter.
-            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
-            Assert.True(Until(() => Shown(checkout, "3,220.00")), "the last step shows no grand total");
-            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
-            Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
+            // The checkout summary shows both chosen flights, and she says why the cheaper return
+            // flight (PW120) was passed over. The last step totals the trip (R 1 350 + R 1 450 +
+            // 15%), and Submit books it; the company's approval makes it wait for Pieter.
+            Checkout(activity, checkout, "Johannesburg visit", "3,220.00", () =>
+            {
+                var shown = JobSteps.Views(checkout).OfType<Label>().Select(l => l.Text).ToList();
+                Assert.Contains("PW127", shown);
+                Assert.Contains("KR301", shown);
+                // "Cheaper options" opens the missed savings, which list the cheaper PW120 (R 184.00 less); she closes them.
+                Tap(JobSteps.Views(checkout).OfType<Label>().Single(l => l.Text == "Cheaper options" && OnScreen(l)));
+                Page savings = null;
+                Assert.True(Until(() => JobSteps.Views(savings = Phone.CurrentPage(activity)).OfType<Label>().Any(l => l.Text == "Missed Savings")), "no missed savings opened");
+                Assert.Contains("184.00", JobSteps.Views(savings).OfType<Label>().Select(l => l.Text));
+                Press(JobSteps.Views(savings).OfType<Button>().Single(b => b.Text == "Close"));
+                Assert.True(Until(() => Phone.CurrentPage(activity) == checkout), "the missed savings do not close");
+                Pick(activity, "Missed savings reason *", "Departure time");
+            });
             // The booking hub then reports the trip booked, and the booking-success dialog says so;
             // its Go To Itinerary opens the booked trip with both flights.
             Page success = null;
@@ -225,6 +213,35 @@ namespace ValdaDor.Mobile.Tests.Jobs
             Assert.Equal("TripItineraryPage", itinerary?.GetType().Name);
             Assert.True(Until(() => new[] { "PW127", "KR301" }.All(flight => JobSteps.Views(itinerary).OfType<Label>().Any(l => l.Text == flight))), "the itinerary shows not both flights");
             return reference;
+        }
+
+        // The checkout summary asks for a trip name; she gives it and the reason for travel, accepts
+        // each ticket's change terms and answers what else the summary asks, and Next leaves it for
+        // the compliance step. There she chooses her travel approver, payment takes her travel card,
+        // the last step shows the grand total, and Submit books the trip, which waits for approval.
+        private static void Checkout(MainActivity activity, Page checkout, string name, string total, Action summary)
+        {
+            Assert.Equal("CheckoutTravelPage", checkout?.GetType().Name);
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Entry>().Any(e => e.Placeholder == "Trip Name" && OnScreen(e))), "checkout shows no trip name");
+            var tripName = JobSteps.Views(checkout).OfType<Entry>().Single(e => e.Placeholder == "Trip Name");
+            Type(tripName, name);
+            Pick(activity, "Reason for travel *", "Client meeting");
+            foreach (var box in JobSteps.Views(checkout).OfType<CheckBox>())
+                OnUi(() => box.IsChecked = true);
+            summary?.Invoke();
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => !OnScreen(tripName)), "the summary does not pass");
+
+            Assert.True(Until(() => JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>()
+                .Any(l => l.Hint.StartsWith("Travel approver") && OnScreen(l))), "the compliance step asks for no approver");
+            var approver = JobSteps.Views(checkout).OfType<Syncfusion.XForms.TextInputLayout.SfTextInputLayout>().Single(l => l.Hint.StartsWith("Travel approver"));
+            JobSteps.Pick(activity, () => Tap(approver), "Pieter van Wyk");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, "************5559")), "payment shows no travel card");
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Next"));
+            Assert.True(Until(() => Shown(checkout, total)), "the last step shows no grand total of " + total);
+            Press(JobSteps.Views(checkout).OfType<Button>().Single(b => b.Text == "Submit"));
+            Assert.True(Until(() => PageDialogs.Shown.Any(d => d.Message == "This booking is pending approval")), "the booking was not made");
         }
 
         // The travel menu's Book Trip starts a booking with her profile's traveller, business unit
