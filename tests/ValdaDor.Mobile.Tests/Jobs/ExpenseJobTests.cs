@@ -36,24 +36,14 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var before = _server.Store.Receipts.Count;
-            Tap(Text(ExpenseMenu(activity), "Receipts"));
-            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("MyReceiptsListPage", receipts?.GetType().Name);
-            TakePhoto(() => Press(ButtonOn(receipts, "Add New Receipt")));
-
-            // The photo opens in the image editor; its save hands the image back to the list, which uploads it.
-            var editor = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("ImageEditorPage", editor?.GetType().Name);
-            await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
-            Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
+            var receipts = OpenReceipts(activity, ExpenseMenu(activity));
+            // The list uploads the receipt that the image editor hands back.
+            await CaptureReceipt(activity, receipts);
             Assert.True(Until(() => JobSteps.Views(receipts).OfType<Label>().Any(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)), "the receipt is not listed");
             Assert.True(Until(() => _server.Store.Receipts.Count > before), "the receipt did not reach the server");
 
             // Opened again once uploaded, the list holds the server's copy, which she opens.
-            var menu = receipts.Navigation.NavigationStack[0];
-            ProfileJobTests.GoBack(activity, menu);
-            Tap(Text(menu, "Receipts"));
-            receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            receipts = ReopenReceipts(activity, receipts);
             Label row = null;
             Assert.True(Until(() => (row = JobSteps.Views(receipts).OfType<Label>().FirstOrDefault(l => l.IsVisible && l.Text?.StartsWith("Valdador") == true)) != null), "the uploaded receipt is not listed");
 
@@ -88,15 +78,11 @@ namespace ValdaDor.Mobile.Tests.Jobs
         {
             var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
             var before = _server.Store.Receipts.Count;
-            Tap(Text(ExpenseMenu(activity), "Receipts"));
-            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            var receipts = OpenReceipts(activity, ExpenseMenu(activity));
             LdClient.SetJsonFlag("current-server-status", LdValue.Parse("{ \"IsOnline\": false, \"Message\": \"Down for maintenance\" }"));
             try
             {
-                TakePhoto(() => Press(ButtonOn(receipts, "Add New Receipt")));
-                var editor = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-                await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
-                Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
+                await CaptureReceipt(activity, receipts);
                 System.Threading.Thread.Sleep(500);
             }
             finally
@@ -104,9 +90,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 LdClient.SetJsonFlag("current-server-status", LdValue.Null);
             }
 
-            var menu = receipts.Navigation.NavigationStack[0];
-            ProfileJobTests.GoBack(activity, menu);
-            Tap(Text(menu, "Receipts"));
+            ReopenReceipts(activity, receipts);
             Assert.True(Until(() => _server.Store.Receipts.Count > before), "the receipt captured while the server was down never reached it");
         }
 
@@ -250,6 +234,34 @@ namespace ValdaDor.Mobile.Tests.Jobs
         }
 
         // Expense tab → New Claim → general claim, named by the user; the claim line page opens.
+        // Receipts, tapped on the expense menu, opens her receipts list.
+        private static Page OpenReceipts(MainActivity activity, Page menu)
+        {
+            Tap(Text(menu, "Receipts"));
+            var receipts = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyReceiptsListPage", receipts?.GetType().Name);
+            return receipts;
+        }
+
+        // Back to the expense menu and into Receipts again, which lists them afresh.
+        private static Page ReopenReceipts(MainActivity activity, Page receipts)
+        {
+            var menu = receipts.Navigation.NavigationStack[0];
+            ProfileJobTests.GoBack(activity, menu);
+            return OpenReceipts(activity, menu);
+        }
+
+        // Add New Receipt takes a photo, which opens in the image editor; its save hands the image
+        // back to the receipts list.
+        private static async Task CaptureReceipt(MainActivity activity, Page receipts)
+        {
+            TakePhoto(() => Press(ButtonOn(receipts, "Add New Receipt")));
+            var editor = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("ImageEditorPage", editor?.GetType().Name);
+            await OnUi(() => JobSteps.Views(editor).OfType<SfImageEditor>().Single().Save());
+            Assert.True(Until(() => Phone.CurrentPage(activity) == receipts), "the editor did not return to the receipts");
+        }
+
         private static Page StartClaim(MainActivity activity, string name)
         {
             Tap(Text(ExpenseMenu(activity), "New Claim"));
