@@ -7,6 +7,7 @@ using Plugin.PushNotification;
 using ValdaDor.Mobile.Controls.Buttons;
 using ValdaDor.Mobile.Droid;
 using ValdaDor.Mobile.Services.Models.Cart.CartItemType;
+using ValdaDor.Mobile.Services.Models.Cart.CartType;
 using ValdaDor.Mobile.Tests.Server;
 using static ValdaDor.Mobile.Tests.Jobs.JobSteps;
 using Xamarin.Forms;
@@ -20,7 +21,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
     /// holds for her (a flight, a hotel and a transfer), and a tap on it opens its itinerary with a
     /// row for each booked item; a tap on the transfer's row opens its progress. When the server
     /// tells her that the trip's transfer was updated, a tap on the notification opens the
-    /// transfer's progress, named after its drop-off.
+    /// transfer's progress, named after its drop-off. A trip she has travelled shows under past.
     /// </summary>
     [Collection("Server")]
     public class MyTripsJobTests
@@ -57,6 +58,33 @@ namespace ValdaDor.Mobile.Tests.Jobs
             var progress = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
             Assert.Equal("TransferProgressPage", progress?.GetType().Name);
             Assert.True(Until(() => OnUi(() => progress.Title) == "Transfer to V&A Waterfront"), "the progress page names no drop-off");
+        }
+
+        [Fact]
+        public void A_traveller_sees_her_past_trip_under_past()
+        {
+            TravelCart past;
+            lock (_server.Store.Sync)
+            {
+                var trip = _server.Store.TravelCarts.Single(c => c.Name == "Cape Town client visit");
+                var id = _server.Store.NextId();
+                past = new TravelCart { Id = id, Guid = Guid.NewGuid(), Reference = "VT" + id, Name = "Durban roadshow", User = trip.User, Travellers = trip.Travellers, Status = trip.Status,
+                    DateCreated = DateTime.Today.AddDays(-30), LastTravelDate = DateTime.Today.AddDays(-20), Items = new List<TravelCartItem>() };
+                _server.Store.TravelCarts.Add(past);
+            }
+            try
+            {
+                var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+                var travel = TapThrough(activity, Phone.CurrentPage(activity), "TRAVEL");
+                Tap(JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips"));
+                var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                Assert.True(Until(() => JobSteps.Views(trips).OfType<Label>().Any(l => l.Text == "Durban roadshow" && OnScreen(l))), "the past trips show no Durban roadshow");
+            }
+            finally
+            {
+                lock (_server.Store.Sync)
+                    _server.Store.TravelCarts.Remove(past);
+            }
         }
 
         [Fact]

@@ -51,7 +51,7 @@ namespace ValdaDor.Mobile.Views.Travel.Itinerary
 
             var pastTrips = CreateTripsSection(
                 nameof(MyTripsViewModel.HasPastTrips),
-                new ContentView());
+                CreateTripsList(nameof(MyTripsViewModel.PastTrips)));
 
             var tabView = new SfTabView
             {
