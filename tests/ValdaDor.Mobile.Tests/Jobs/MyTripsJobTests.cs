@@ -33,13 +33,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
         [Fact]
         public void A_traveller_opens_her_upcoming_trip_and_sees_its_itinerary()
         {
-            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-            var travel = TapThrough(activity, Phone.CurrentPage(activity), "TRAVEL");
-            var myTrips = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips");
-            Assert.True(Until(() => myTrips.IsVisible), "the travel menu shows no My Trips");
-            Tap(myTrips);
-            var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
-            Assert.Equal("MyTripsPage", trips?.GetType().Name);
+            var (activity, trips) = OpenMyTrips();
 
             // Each row reads its trip's name; a tap on the row opens the trip's itinerary.
             Assert.True(Until(() => JobSteps.Views(trips).OfType<Label>().Any(l => l.Text == "Cape Town client visit")), "the upcoming trips show no Cape Town client visit");
@@ -74,10 +68,7 @@ namespace ValdaDor.Mobile.Tests.Jobs
             }
             try
             {
-                var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
-                var travel = TapThrough(activity, Phone.CurrentPage(activity), "TRAVEL");
-                Tap(JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips"));
-                var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+                var (_, trips) = OpenMyTrips();
                 Assert.True(Until(() => JobSteps.Views(trips).OfType<Label>().Any(l => l.Text == "Durban roadshow" && OnScreen(l))), "the past trips show no Durban roadshow");
             }
             finally
@@ -85,6 +76,19 @@ namespace ValdaDor.Mobile.Tests.Jobs
                 lock (_server.Store.Sync)
                     _server.Store.TravelCarts.Remove(past);
             }
+        }
+
+        // She signs in and opens My Trips from the travel menu.
+        private static (MainActivity, Page) OpenMyTrips()
+        {
+            var activity = (MainActivity)SignIn(ServerFixture.Traveller, ServerFixture.TravellerPassword);
+            var travel = TapThrough(activity, Phone.CurrentPage(activity), "TRAVEL");
+            var myTrips = JobSteps.Views(travel).OfType<MenuButtonControl>().Single(m => m.Title == "My Trips");
+            Assert.True(Until(() => myTrips.IsVisible), "the travel menu shows no My Trips");
+            Tap(myTrips);
+            var trips = Phone.WaitForPage(activity, Timeout, TimeSpan.FromSeconds(1));
+            Assert.Equal("MyTripsPage", trips?.GetType().Name);
+            return (activity, trips);
         }
 
         [Fact]
